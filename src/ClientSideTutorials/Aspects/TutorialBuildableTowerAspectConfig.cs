@@ -1,0 +1,22 @@
+using System;
+using Core.GameLogic.Aspects;
+using Core.GameLogic.Aspects.BuildableObjects;
+using Core.GameLogic.Aspects.Configs;
+using UnityEngine;
+
+namespace ClientSideTutorials.Aspects
+{
+    /// <summary>
+    /// Editor asset for the tutorial buildable tower. CreationTime and DecreathHealthPercentage are
+    /// read by TutorialBuildableTowerAspect, not by this asset.
+    /// </summary>
+    [Serializable]
+    [CreateAssetMenu(fileName = "TutorialBuildableTowerAspectConfig", menuName = "Configs/AspectConfigs/BuildableObjects/TutorialBuildableTowerAspectConfig")]
+    public class TutorialBuildableTowerAspectConfig : AspectConfigBase<IBuildableObjectAspect, TutorialBuildableTowerAspect>
+    {
+        [SerializeField]
+        public float CreationTime;
+        [SerializeField]
+        public float DecreathHealthPercentage;
+    }
+}

@@ -1,0 +1,22 @@
+using UnityEngine;
+using Core.Client;
+using Core.Online;
+
+namespace ClientSideTutorials.Scripts.Tutorial.Actions
+{
+    public class TutorialAction_LevelLoader : TutorialAction
+    {
+        public bool loadMenu;
+        
+        /// <summary>
+        /// Nothing happens unless loadMenu is set.
+        /// </summary>
+        public override void StartAction()
+        {
+            if (loadMenu)
+            {
+                ClientController.ExitToMenu();
+            }
+        }
+    }
+}

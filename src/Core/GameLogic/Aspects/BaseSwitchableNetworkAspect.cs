@@ -1,0 +1,13 @@
+using System;
+
+namespace Core.GameLogic.Aspects
+{
+    public abstract class BaseSwitchableNetworkAspect : BaseNetworkAspect, ISwitchAspectRealization
+    {
+        /// <summary>
+        /// Each realization copies events from the one it replaces.
+        /// </summary>
+        public Action<IAspect> OnSwitchAspectRealization { get; set; }
+        public abstract void CopyEvents(IAspect oldRealization);
+    }
+}

@@ -1,0 +1,15 @@
+using Core.GameLogic.Data;
+using Core.GameLogic.GameObjects;
+using Core.GameLogic.GameObjects.Containers;
+using Core.GameLogic.Damages.DamageParams;
+using Core.GameLogic.Processing;
+
+namespace Core.GameLogic.Aspects.BuildableObjects.Towers {
+    /// <summary>
+    /// Carries no state of its own and releases nothing.
+    /// </summary>
+    public class AreaNodeElementAspect : BaseAspect, IAreaNodeElementAspect, IAspect, IReleasable {
+        public override void Release() {
+        }
+    }
+}

@@ -1,0 +1,26 @@
+using UnityEngine;
+
+namespace Core.GameLogic.Aspects.BuildableObjects.Towers
+{
+    /// <summary>
+    /// One grid cell; IsExists is false where the cell centre lies outside the area collider.
+    /// </summary>
+    public class TowerNode : IBuildableNode
+    {
+        public bool IsExists { get; private set; }
+
+        public Vector3 Position { get; private set; }
+
+        public int Index { get; private set; }
+
+        public IBuildableAreaAspect CreatableArea { get; private set; }
+
+        public void Initialize(bool isExist, Vector3 position, int index, IBuildableAreaAspect creatableArea)
+        {
+            IsExists = isExist;
+            Position = position;
+            Index = index;
+            CreatableArea = creatableArea;
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Core.GameLogic.Aspects.GoldVisual
+{
+    /// <summary>
+    /// Shows a gold amount as a visual.
+    /// </summary>
+    public interface IGoldVisualAspect : IAspect, IReleasable
+    {
+        void ShowGold(float value);
+    }
+}

@@ -1,0 +1,12 @@
+namespace Core.GameLogic.Aspects
+{
+    /// <summary>
+    /// Records what caused a teleport.
+    /// </summary>
+    public enum TeleportType
+    {
+        BySkill,
+        ByBug,
+        ByClientSimulation
+    }
+}

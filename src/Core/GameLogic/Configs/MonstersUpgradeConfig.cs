@@ -1,0 +1,16 @@
+using System;
+using Core.GameLogic.Configs;
+using Core.GameLogic.Curses;
+using Core.GameLogic.ArmoryDataProvider;
+using Core.GameLogic.Aspects.Configs;
+using UnityEngine;
+
+namespace Core.GameLogic.Configs
+{
+    [Serializable]
+    [CreateAssetMenu(fileName = "MonstersUpgradeConfig", menuName = "Configs/OtherConfigs/MonstersUpgradeConfig")]
+    public class MonstersUpgradeConfig : ScriptableObject
+    {
+
+    }
+}

@@ -1,0 +1,44 @@
+using System;
+using Core.GameLogic.GameObjects;
+using UnityEngine;
+using UnityEngine.Networking;
+
+namespace Core.GameLogic.Configures
+{
+    /// <summary>
+    /// Byte values with gaps; NotReady sits between Ready and Casting.
+    /// </summary>
+    public enum SkillState : byte
+    {
+        Ready = 0,
+        NotReady = 5,
+        Casting = 10,
+        InCoolDown = 20,
+        InGlobalCoolDown = 30
+    }
+
+    /// <summary>
+    /// A skill owned by a game object, with its state machine, cooldown and network sync.
+    /// </summary>
+    public interface ISkill
+    {
+        IGameObject Owner { get; }
+        SkillConfig Config { get; }
+        bool IsReady { get; }
+        SkillState State { get; }
+        IGameObject CurrentTarget { get; }
+        float CurrentCooldownTime { get; }
+        /// <summary>
+        /// Raised with the skill and its new state.
+        /// </summary>
+        event Action<ISkill, SkillState> OnStateChange;
+        void SetState(SkillState newState);
+        float GetCastTime();
+        /// <summary>
+        /// isInitialState separates the full initial snapshot from incremental updates.
+        /// </summary>
+        void OnCustomDeserialize(NetworkReader networkReader, bool isInitialState);
+        void UpdateClient();
+        void Release();
+    }
+}

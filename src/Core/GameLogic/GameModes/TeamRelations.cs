@@ -1,0 +1,15 @@
+using System;
+
+namespace Core.GameLogic.GameModes
+{
+    /// <summary>
+    /// Both is zero, so the default covers allied and enemy alike.
+    /// </summary>
+    [Serializable]
+    public enum TeamRelations
+    {
+        Both = 0,
+        Allied = 1,
+        Enemy = 2
+    }
+}

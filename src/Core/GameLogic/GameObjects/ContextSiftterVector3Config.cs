@@ -1,0 +1,18 @@
+using System;
+using Core.GameLogic.Aspects;
+using Core.GameLogic.Aspects.MovableAspects.Tools;
+using Core.GameLogic.GameObjects.Tower;
+using ModTools;
+using UnityEngine;
+
+namespace Core.GameLogic.GameObjects
+{
+    /// <summary>
+    /// Base for config sifters that produce a Vector3 from a ProcessContext.
+    /// </summary>
+    [Serializable]
+    public abstract class ContextSiftterVector3Config : ContextSiftterConfig, IContextSift<Vector3>
+    {
+    
+    }
+}

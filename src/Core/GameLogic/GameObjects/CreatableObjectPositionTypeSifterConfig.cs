@@ -1,0 +1,19 @@
+using Core.GameLogic.Aspects;
+using Core.GameLogic.Aspects.MovableAspects.Tools;
+using ModTools;
+using UnityEngine;
+
+namespace Core.GameLogic.GameObjects
+{
+    [SerializeConfigInfo("Устанавливает позицию для спавна башни, согласно переданным в контекст данным об NodeId и BuildableAreaAid")]
+    public class CreatableObjectPositionTypeSifterConfig : ContextSiftterVector3Config
+    {
+        /// <summary>
+        /// Always returns Vector3.zero.
+        /// </summary>
+        public override Vector3 Evaluate(ProcessContext context)
+        {
+            return Vector3.zero;
+        }
+    }
+}

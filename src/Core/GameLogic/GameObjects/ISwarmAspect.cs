@@ -1,0 +1,14 @@
+using Core.GameLogic.Aspects;
+using Core.GameLogic.GameObjects.Modules;
+using Core.Visual;
+
+namespace Core.GameLogic.GameObjects
+{
+    /// <summary>
+    /// Exposes the swarm's current target.
+    /// </summary>
+    public interface ISwarmAspect : Aspects.IAspect, IReleasable
+    {
+        IGameObject Target { get; }
+    }
+}

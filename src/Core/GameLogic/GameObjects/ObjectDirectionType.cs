@@ -1,0 +1,15 @@
+using System;
+using UnityEngine;
+using UnityEngine.PlayerLoop;
+
+namespace Core.GameLogic.GameObjects
+{
+    /// <summary>
+    /// Chooses the source of an object's direction.
+    /// </summary>
+    [Serializable]
+    public enum ObjectDirectionType
+    {
+        OwnerMovingDirection, OwnerFireDirection, OwnerSkillTargetDirection, CastSkillDirection
+    }
+}

@@ -1,0 +1,15 @@
+using System;
+using Core.Gameplay;
+using UnityEngine;
+
+namespace Core.GameLogic.GameObjects
+{
+    /// <summary>
+    /// Chooses where a target's position is taken from.
+    /// </summary>
+    [Serializable]
+    public enum ObjectPositionType
+    {
+        TargetPosition, TargetCenterPosition, TargetPositionByNavMesh
+    }
+}

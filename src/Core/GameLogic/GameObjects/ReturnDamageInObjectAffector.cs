@@ -1,0 +1,48 @@
+using Core.ComplexValue;
+using Core.GameLogic.Aspects;
+using Core.GameLogic.Factories;
+using Core.GameLogic.GameObjects.Client;
+using Core.ProceduralContent;
+using JetBrains.Annotations;
+using Scripts.Core.GameObjects;
+using System.Numerics;
+using UnityEngine;
+using static Scripts.Core.GameObjects.BaseServerTower;
+
+namespace Core.GameLogic.GameObjects
+{
+    /// <summary>
+    /// Affector whose lifecycle and aura methods all have empty bodies.
+    /// </summary>
+    public class ReturnDamageInObjectAffector : BaseAffector<ReturnDamageInObjectAffectorConfig>
+    {
+        public ReturnDamageInObjectAffector(ReturnDamageInObjectAffectorConfig config) : base(config)
+        {
+        }
+
+        protected override void CustomStart()
+        {
+           
+        }
+
+        protected override void CustomUpdate()
+        {
+
+        }
+
+        protected override void CustomDispose()
+        {
+
+        }
+
+        protected void StartAura()
+        {
+            
+        }
+
+        protected void DisposeAura()
+        {
+
+        }
+    }
+}

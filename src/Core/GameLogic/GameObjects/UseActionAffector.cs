@@ -1,0 +1,43 @@
+using Core.GameLogic.Aspects;
+using Core.GameLogic.Aspects.Conditions;
+using Core.GameLogic.DamageUtils;
+using Core.GameLogic.DamageUtils.Configs;
+using Core.Managers;
+using Core.Managers.ConstManagers;
+using Scripts.Core.GameLogic.Aspects.Conditions;
+using UnityEngine;
+
+namespace Core.GameLogic.GameObjects
+{
+    //UseAction AFFECTOR
+    public class UseActionAffector : BaseAffector<UseActionAffectorConfig>
+    {
+        float CurrentTime;
+        /// <summary>
+        /// The target is stored as given and may be null.
+        /// </summary>
+        private IGameObject target;
+
+        /// <summary>
+        /// Unlike most affectors, this one takes its target at construction.
+        /// </summary>
+        public UseActionAffector(UseActionAffectorConfig config, IGameObject target) : base(config)
+        {
+            this.target = target;
+        }
+
+        protected override void CustomStart()
+        {
+        }
+
+        protected override void CustomDispose()
+        {
+            
+        }
+
+        protected override void CustomUpdate()
+        {
+            
+        }
+    }
+}

@@ -1,0 +1,6 @@
+namespace Core.GameLogic.SessionFinisher
+{
+    public class BattleAdsCalculator
+    {
+    }
+}

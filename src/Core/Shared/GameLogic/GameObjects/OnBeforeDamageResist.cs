@@ -1,0 +1,8 @@
+using Core.Configs.ResistsConfig;
+using Core.GameLogic.GameObjects;
+
+namespace Core.Shared.GameLogic.GameObjects {
+  public class OnBeforeDamageResist : BaseResist<OnBeforeDamageResistConfig> {
+    
+  }
+}

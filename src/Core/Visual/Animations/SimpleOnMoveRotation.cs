@@ -1,0 +1,45 @@
+using UnityEngine;
+
+namespace Core.Visual.Animations
+{
+    public partial class SimpleOnMoveRotation : MonoBehaviour
+    {
+        /// <summary>
+        /// Used as the SmoothDamp time scaled by deltaTime, so higher values turn more slowly.
+        /// </summary>
+        [SerializeField]
+        public float smoothTime = 2f;
+
+        protected void OnEnable()
+        {
+            Reset();
+        }
+
+        protected void Update()
+        {
+            OnMove();
+            lastPosition = transform.position;
+        }
+
+        private void Reset()
+        {
+            lastPosition = transform.position;
+            currentSpeed = Vector3.zero;
+            velocity = Vector3.zero;
+        }
+
+        private void OnMove()
+        {
+            // This is the displacement per frame, not per second.
+            var speed = transform.position - lastPosition;
+            currentSpeed = Vector3.SmoothDamp(currentSpeed, speed, ref velocity, smoothTime * Time.deltaTime);
+
+            if (currentSpeed != Vector3.zero)
+            {
+                // Rotation is added each frame and grows with the smoothed speed, so a faster move
+                // spins the object faster.
+                transform.Rotate(Quaternion.LookRotation(currentSpeed) * Rotations * currentSpeed.magnitude);
+            }
+        }
+    }
+}

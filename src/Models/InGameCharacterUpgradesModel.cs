@@ -1,0 +1,9 @@
+namespace Models
+{
+    /// <summary>
+    /// Empty model with no fields or behaviour.
+    /// </summary>
+    public class InGameCharacterUpgradesModel
+    {
+    }
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class TestCompression : MonoBehaviour
+{
+    void Start()
+    {
+    }
+
+    void Update()
+    {
+    }
+}

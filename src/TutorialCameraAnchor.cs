@@ -1,0 +1,13 @@
+using UnityEngine;
+using Core.GameLogic.Aspects.Visual;
+using Core.GameLogic.Entities;
+
+
+public class TutorialCameraAnchor : MonoBehaviour
+{
+	private void Update()
+	{
+		// Re-aimed every frame; does nothing while no camera instance exists.
+		CameraVisualAspect.Instance?.SetLookAtWorldPosition(this.transform.position, false);
+	}
+}

@@ -1,0 +1,8 @@
+namespace UI.UGUI
+{
+    using UnityEngine;
+
+    public class EquipmentSelectorAbilitiesSelection : EquipmentSelectorGrid
+    {
+    }
+}

@@ -1,0 +1,11 @@
+namespace UI.UGUI
+{
+	public class EquipmentSlotsAbilitiesDropZone : EquipmentSlotsDropZone
+	{
+		void Awake()
+		{
+			// Set in Awake so the zone type is fixed before other components use it.
+			zoneType = ZoneType.AbilitiesZone;
+		}
+	}
+}

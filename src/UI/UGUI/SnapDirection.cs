@@ -1,0 +1,11 @@
+namespace UI.UGUI
+{
+    /// <summary>
+    /// Axis along which the scroll view snaps.
+    /// </summary>
+    public enum SnapDirection
+    {
+        Horizontal,
+        Vertical
+    }
+}

@@ -1,0 +1,21 @@
+using System;
+using UnityEngine;
+
+namespace UI.UGUI
+{
+    /// <summary>
+    /// Numbers are explicit because each tutorial is identified by its stored value.
+    /// </summary>
+    [Serializable]
+    public enum TutorialType
+    {
+        TutorialIntro = 0,
+        TutorialCapturePointSchematic = 1,
+        TutorialCombat = 2,
+        TutorialAbilitiesAndWeapons = 3,
+        TutorialReinforcementsAndTowers = 4,
+        TutorialInGameTowersReinforcements = 5,
+        TutorialGameModeWaterDefenseSchematic = 6,
+        TutorialCharacterUpgrade = 7
+    }
+}

@@ -1,0 +1,11 @@
+namespace UI.UGUI
+{
+    /// <summary>
+    /// Picks which workshop content the view shows.
+    /// </summary>
+    public enum WorkshopShowOption
+    {
+        Chips,
+        Resources
+    }
+}
