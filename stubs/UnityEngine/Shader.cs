@@ -1,0 +1,7 @@
+// Stand-in for the Unity engine: Shader, an asset that the start or a test makes; it holds what is set on it.
+namespace UnityEngine
+{
+    public class Shader : Object
+    {
+    }
+}
