@@ -1,0 +1,72 @@
+// Stand-in for the Unity engine (UnityEngine.Rect): a 2D rectangle given by position and size.
+using System;
+using Newtonsoft.Json;
+
+namespace UnityEngine
+{
+    [Serializable]
+    [JsonObject(MemberSerialization.Fields)]
+    public struct Rect : IEquatable<Rect>
+    {
+        private float m_XMin;
+        private float m_YMin;
+        private float m_Width;
+        private float m_Height;
+
+        internal Rect(float x, float y, float width, float height)
+        {
+            m_XMin = x;
+            m_YMin = y;
+            m_Width = width;
+            m_Height = height;
+        }
+
+        public static Rect zero { get { return new Rect(0f, 0f, 0f, 0f); } }
+
+        public float width
+        {
+            get { return m_Width; }
+        }
+
+        public float height
+        {
+            get { return m_Height; }
+        }
+
+        public Vector2 position
+        {
+            get { return new Vector2(m_XMin, m_YMin); }
+        }
+
+        public Vector2 size
+        {
+            get { return new Vector2(m_Width, m_Height); }
+        }
+
+        /// <summary>Exact comparison of position and size.</summary>
+        public static bool operator ==(Rect lhs, Rect rhs)
+        {
+            return lhs.Equals(rhs);
+        }
+
+        public static bool operator !=(Rect lhs, Rect rhs)
+        {
+            return !lhs.Equals(rhs);
+        }
+
+        public bool Equals(Rect other)
+        {
+            return m_XMin.Equals(other.m_XMin) && m_YMin.Equals(other.m_YMin) && m_Width.Equals(other.m_Width) && m_Height.Equals(other.m_Height);
+        }
+
+        public override bool Equals(object other)
+        {
+            return other is Rect && Equals((Rect)other);
+        }
+
+        public override int GetHashCode()
+        {
+            return m_XMin.GetHashCode() ^ (m_Width.GetHashCode() << 2) ^ (m_YMin.GetHashCode() >> 2) ^ (m_Height.GetHashCode() >> 1);
+        }
+    }
+}
