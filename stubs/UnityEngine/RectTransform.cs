@@ -94,10 +94,10 @@ namespace UnityEngine
 
         public void SetSizeWithCurrentAnchors(Axis axis, float size)
         {
-            Vector2 delta = sizeDelta;
-            int i = (int)axis;
-            delta[i] = size - ParentRect.size[i] * (anchorMax[i] - anchorMin[i]);
-            sizeDelta = delta;
+            Vector2 stretch = Vector2.Scale(ParentRect.size, anchorMax - anchorMin);
+            sizeDelta = axis == Axis.Horizontal
+                ? new Vector2(size - stretch.x, sizeDelta.y)
+                : new Vector2(sizeDelta.x, size - stretch.y);
         }
 
         public void GetLocalCorners(Vector3[] fourCornersArray)

@@ -11,9 +11,6 @@ namespace UnityEngine
         internal const float Deg2Rad = PI / 180f;
         internal const float Rad2Deg = 180f / PI;
 
-        // TODO(lead): Time.deltaTime. The frame length used by the overloads that Unity feeds from Time.deltaTime.
-        internal static float DefaultDeltaTime = 1f / 30f;
-
         public static float Sin(float f)
         {
             return (float)Math.Sin(f);
@@ -175,8 +172,7 @@ namespace UnityEngine
 
         public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime)
         {
-            // TODO(lead): Time.deltaTime
-            return SmoothDamp(current, target, ref currentVelocity, smoothTime, Infinity, DefaultDeltaTime);
+            return SmoothDamp(current, target, ref currentVelocity, smoothTime, Infinity, Time.deltaTime);
         }
 
         /// <summary>A critically damped spring towards target that never overshoots it.</summary>

@@ -35,6 +35,20 @@ namespace UnityEngine
             return m;
         }
 
+        /// <summary>Translation, rotation and scale as one matrix: scale first, then rotate, then move.</summary>
+        internal static Matrix4x4 TRS(Vector3 position, Quaternion rotation, Vector3 scale)
+        {
+            Vector3 xAxis = rotation * new Vector3(scale.x, 0f, 0f);
+            Vector3 yAxis = rotation * new Vector3(0f, scale.y, 0f);
+            Vector3 zAxis = rotation * new Vector3(0f, 0f, scale.z);
+            Matrix4x4 m = new Matrix4x4();
+            m.m00 = xAxis.x; m.m01 = yAxis.x; m.m02 = zAxis.x; m.m03 = position.x;
+            m.m10 = xAxis.y; m.m11 = yAxis.y; m.m12 = zAxis.y; m.m13 = position.y;
+            m.m20 = xAxis.z; m.m21 = yAxis.z; m.m22 = zAxis.z; m.m23 = position.z;
+            m.m33 = 1f;
+            return m;
+        }
+
         /// <summary>Transforms a point by the rotation, scale and translation parts (the projective row is ignored).</summary>
         public Vector3 MultiplyPoint3x4(Vector3 point)
         {

@@ -21,6 +21,35 @@ namespace UnityEngine
             m_Height = height;
         }
 
+        internal Rect(Vector2 position, Vector2 size) : this(position.x, position.y, size.x, size.y)
+        {
+        }
+
+        public float xMin
+        {
+            get { return m_XMin; }
+        }
+
+        public float yMin
+        {
+            get { return m_YMin; }
+        }
+
+        public float xMax
+        {
+            get { return m_XMin + m_Width; }
+        }
+
+        public float yMax
+        {
+            get { return m_YMin + m_Height; }
+        }
+
+        public Vector2 min
+        {
+            get { return new Vector2(m_XMin, m_YMin); }
+        }
+
         public static Rect zero { get { return new Rect(0f, 0f, 0f, 0f); } }
 
         public float width

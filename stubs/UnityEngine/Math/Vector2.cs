@@ -43,6 +43,11 @@ namespace UnityEngine
             }
         }
 
+        internal static Vector2 Scale(Vector2 a, Vector2 b)
+        {
+            return new Vector2(a.x * b.x, a.y * b.y);
+        }
+
         internal static float Dot(Vector2 a, Vector2 b)
         {
             return a.x * b.x + a.y * b.y;
