@@ -3,6 +3,7 @@ namespace UnityEngine
 {
     public class Texture : Object
     {
+        public virtual int width { get; set; }
     }
 
     public class Texture2D : Texture
