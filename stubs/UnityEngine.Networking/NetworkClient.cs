@@ -45,6 +45,7 @@ namespace UnityEngine.Networking
         public void Connect(string serverIp, int serverPort)
         {
             NetworkConnection connecting = new NetworkConnection(serverIp, handlers);
+            connecting.onLost = ClientScene.ConnectionLost;
             conn = connecting;
             EngineLoop.NextFrame(() =>
             {
@@ -92,6 +93,14 @@ namespace UnityEngine.Networking
                 conn.Disconnect();
             }
             clients.Remove(this);
+        }
+
+        internal static void ShutdownAll()
+        {
+            foreach (NetworkClient client in clients.ToArray())
+            {
+                client.Shutdown();
+            }
         }
     }
 }

@@ -109,7 +109,7 @@ namespace UnityEngine.Networking
             {
                 if (msgType != MsgType.Connect && msgType != MsgType.Disconnect)
                 {
-                    Debug.LogError("Unknown message ID " + msgType + " connId:" + connectionId);
+                    Debug.LogError("No handler for message type " + msgType + " on connection " + connectionId);
                 }
                 return;
             }

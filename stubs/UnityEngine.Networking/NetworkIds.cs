@@ -19,11 +19,6 @@ namespace UnityEngine.Networking
             get { return value; }
         }
 
-        public bool IsEmpty()
-        {
-            return value == 0;
-        }
-
         public bool Equals(NetworkInstanceId other)
         {
             return value == other.value;
@@ -73,7 +68,7 @@ namespace UnityEngine.Networking
             return new NetworkHash128(BitConverter.ToUInt64(hash, 0), BitConverter.ToUInt64(hash, 8));
         }
 
-        public bool IsValid()
+        internal bool IsValid()
         {
             return low != 0 || high != 0;
         }
