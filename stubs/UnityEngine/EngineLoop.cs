@@ -100,6 +100,7 @@ namespace UnityEngine
             nextFrame.Clear();
             Time.Reset();
             SceneManager.Reset();
+            Networking.NetworkLoopback.Reset();
             Application.QuitRequested = false;
         }
     }
