@@ -1,0 +1,53 @@
+// Stand-in for the Unity engine's Java bridge (AndroidJavaClass, AndroidJavaObject): there is no Android here, so every call is logged and answers the type's default value.
+namespace UnityEngine
+{
+    public class AndroidJavaObject
+    {
+        private readonly string className;
+
+        internal AndroidJavaObject(string className)
+        {
+            this.className = className;
+        }
+
+        public void Call(string methodName, params object[] args)
+        {
+            Log("Call " + methodName);
+        }
+
+        public T Get<T>(string fieldName)
+        {
+            Log("Get " + fieldName);
+            return default;
+        }
+
+        internal void Log(string what)
+        {
+            Debug.Log("AndroidJava (no Android here): " + className + "." + what);
+        }
+    }
+
+    public class AndroidJavaClass : AndroidJavaObject
+    {
+        public AndroidJavaClass(string className) : base(className)
+        {
+        }
+
+        public void CallStatic(string methodName, params object[] args)
+        {
+            Log("CallStatic " + methodName);
+        }
+
+        public T CallStatic<T>(string methodName, params object[] args)
+        {
+            Log("CallStatic " + methodName);
+            return default;
+        }
+
+        public T GetStatic<T>(string fieldName)
+        {
+            Log("GetStatic " + fieldName);
+            return default;
+        }
+    }
+}
