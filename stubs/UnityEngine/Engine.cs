@@ -551,7 +551,7 @@ namespace UnityEngine
                 bool engineType = type.Assembly == typeof(Engine).Assembly;
                 foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (field.IsNotSerialized || field.IsInitOnly)
+                    if (field.IsInitOnly || field.IsDefined(typeof(NonSerializedAttribute), false))
                     {
                         continue;
                     }

@@ -161,9 +161,13 @@ namespace UnityEngine
             return Engine.FindObjects(typeof(T), false).Cast<T>().ToArray();
         }
 
+        /// <summary>An array of the requested element type, as the engine makes it.</summary>
         public static Object[] FindObjectsOfType(Type type)
         {
-            return Engine.FindObjects(type, false).ToArray();
+            Object[] found = Engine.FindObjects(type, false).ToArray();
+            var typed = (Object[])Array.CreateInstance(type, found.Length);
+            Array.Copy(found, typed, found.Length);
+            return typed;
         }
     }
 }
