@@ -4,6 +4,8 @@ namespace UnityEngine
     [RequireComponent(typeof(RectTransform))]
     public sealed class Canvas : Behaviour
     {
+        public Camera worldCamera { get; set; }
+
         /// <summary>The canvas in pixels: its rect from the origin (a canvas here has a scale factor of one).</summary>
         public Rect pixelRect
         {
