@@ -1,8 +1,6 @@
-using Assets.Scripts.UI.Other;
 using Core;
 using SolleTia;
 using SolleTia.BackEnd;
-using SolleTia.Chests;
 using UI.UGUI;
 using UnityEngine;
 

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Assets.Scripts.UI.Abilities;
 using Assets.Scripts.UI.ResultScreen;
-using Core.EndGameResult;
 using Core.SharedSingletons;
 using UI.UGUI;
 using UnityEngine;

@@ -1,12 +1,9 @@
-using DG.Tweening;
 using ExitGames.Client.Photon.Chat;
 using SolleTia.BackEnd;
-using Polyglot;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using UI.UGUI.FriendsPanel;
 using UnityEngine;
 using UnityEngine.UI;
 using Core.LoadTestBots;

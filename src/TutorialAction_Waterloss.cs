@@ -2,9 +2,6 @@ using UnityEngine;
 
 using System.Collections.Generic;
 using Core.GameLogic.Aspects;
-using Core.GameLogic.Aspects.Control;
-using Core.GameLogic.Aspects.Event;
-using Core.GameLogic.Entities;
 using ClientSideTutorials.Scripts.Tutorial.Actions;
 
 

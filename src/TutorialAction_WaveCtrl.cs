@@ -1,9 +1,6 @@
 using UnityEngine;
 using Core.GameLogic.Aspects;
-using Core.GameLogic.Aspects.Event;
-using Core.GameLogic.Aspects.Control;
 using ClientSideTutorials.Scripts.Tutorial.Actions;
-using Core.GameLogic.Entities;
 
 
 /// <summary>

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Core.GameLogic.Aspects.Visual;
-using Core.GameLogic.Entities;
 
 
 public class TutorialCameraAnchor : MonoBehaviour

@@ -2,8 +2,6 @@ using UnityEngine;
 using UI.UGUI;
 using Core;
 using System.Collections.Generic;
-using Core.GameLogic.Entities;
-using Core.GameLogic.Aspects.Control;
 
 
 

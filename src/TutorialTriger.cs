@@ -1,7 +1,5 @@
 using UnityEngine;
 using ClientSideTutorials.Scripts.Tutorial.Actions;
-using Core.GameLogic.Contexts;
-using Core.GameLogic.Entities;
 
 
 public class TutorialTriger : MonoBehaviour

@@ -1,9 +1,7 @@
 using UnityEngine;
 using System.Collections;
-using Core.GameLogic.Entities;
 using System.Collections.Generic;
 using ClientSideTutorials.Scripts.Tutorial.Actions;
-using Core.GameLogic.Entities.AI;
 using Models;
 
 

@@ -3,7 +3,6 @@ using ClientMigration.PunishSystem;
 using Core.GameLogic.UI;
 using Core.RegionSelector;
 using Core.ScenesLoading;
-using Core.ScenesManagment;
 using PlayFabHelpers;
 using UnityHelpers;
 

@@ -3,7 +3,6 @@ using System.Collections;
 using Core.Matchmake;
 using PlayFab;
 using PlayFab.ClientModels;
-using Tayx.Graphy.Ping;
 using UnityEngine;
 using UnityEngine.Networking;
 using SystemInfo = UnityEngine.Device.SystemInfo;

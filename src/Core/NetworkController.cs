@@ -1,4 +1,3 @@
-using Core.CloudCode;
 using Core.Helpers;
 using Core.Matchmake;
 using Core.Network;

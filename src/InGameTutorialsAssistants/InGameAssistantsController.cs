@@ -18,7 +18,6 @@ using static Core.SharedSingletons;
 using InGameTutorialsAssistants.AbilityAssistants;
 using JetBrains.Annotations;
 using SolleTia.BackEnd;
-using Tutorial.UGUI;
 using UnityEngine;
 
 namespace InGameTutorialsAssistants

@@ -5,7 +5,6 @@ using System.Linq;
 using Core;
 using Core.GameLogic.SessionFinisher;
 using Core.Matchmake;
-using Core.Network.MatchmakingController;
 using Newtonsoft.Json;
 using SolleTia.BackEnd;
 using UI.UGUI;

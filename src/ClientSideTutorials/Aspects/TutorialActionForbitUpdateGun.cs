@@ -1,7 +1,6 @@
 using Core.GameLogic.Aspects.FireAspects;
 using ClientSideTutorials.Scripts.Tutorial.Actions;
 using ClientSideTutorials.Scripts.Tutorial.Elements;
-using ClientSideTutorials.Scripts.Tutorial.Events;
 using UnityEngine;
 
 namespace ClientSideTutorials.Aspects

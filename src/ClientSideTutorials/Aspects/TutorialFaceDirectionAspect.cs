@@ -1,5 +1,4 @@
 using Core.GameLogic.Aspects;
-using Core.GameLogic.Aspects.FaceDirections;
 using Core.GameLogic.Aspects.FireAspects;
 using UnityEngine;
 using ClientSideTutorials.Scripts.Tutorial.Elements;

@@ -1,7 +1,6 @@
 using System;
 using Core.GameLogic.Aspects;
 using Core.GameLogic.Aspects.Configs;
-using Core.GameLogic.Aspects.FaceDirections;
 using UnityEngine;
 
 namespace ClientSideTutorials.Aspects

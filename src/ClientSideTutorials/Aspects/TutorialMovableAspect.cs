@@ -7,7 +7,6 @@ using Core.GameLogic.Behaviours;
 using Core.GameLogic.GameObjects;
 using ClientSideTutorials.Scripts.Tutorial.Elements;
 using Core.UI.SlotsElements;
-using Core.UI.SlotsElements.UISlots;
 using UnityEngine;
 using UnityEngine.AI;
 using UnityEngine.Networking;

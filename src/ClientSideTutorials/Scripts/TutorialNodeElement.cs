@@ -1,6 +1,5 @@
 using ClientSideTutorials.Aspects;
 using Core.GameLogic.Aspects.BuildableObjects;
-using TPS.Scripts.Buildings;
 using UnityEngine;
 
 namespace ClientSideTutorials.Scripts

@@ -1,4 +1,3 @@
-using Core.Shared.Configs;
 using Core.GameLogic.AI;
 using UnityEngine;
 using UnityAI = UnityEngine.AI;

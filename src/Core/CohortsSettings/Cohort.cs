@@ -1,6 +1,5 @@
 using System;
 using Core.Matchmaking;
-using Core.Shared.Utils;
 using UnityEngine;
 using Core.TargetingSystem;
 

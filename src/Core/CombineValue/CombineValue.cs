@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Core.ComplexValue;
-using Core.Exceptions;
 using UnityHelpers.NetworkExtension;
 
 namespace Core.CombineValue {

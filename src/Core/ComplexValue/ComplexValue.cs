@@ -1,7 +1,6 @@
 using UnityHelpers.NetworkExtension;
 using System;
 using System.Collections.Generic;
-using Core.StatsSystem;
 
 namespace Core.ComplexValue {
   /// <summary>

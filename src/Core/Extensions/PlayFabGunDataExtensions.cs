@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Assets.Scripts.CustomPhotonSerializer;
 using SolleTia.BackEnd.Inventory;
 using UnityEngine;
 

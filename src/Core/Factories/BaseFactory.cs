@@ -1,4 +1,3 @@
-using Core.Caching;
 using UnityEngine;
 
 namespace Core.Factories

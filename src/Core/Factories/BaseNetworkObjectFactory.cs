@@ -1,5 +1,4 @@
 using System;
-using Core.Caching;
 using Core.GameLogic.GameObjects;
 using UnityEngine;
 

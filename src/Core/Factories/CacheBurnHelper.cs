@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using ConfigUnion;
 using Core.GameLogic.Aspects;
 using Core.GameLogic.Aspects.Configs;
 using Core.GameLogic.GameObjects;

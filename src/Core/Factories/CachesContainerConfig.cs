@@ -1,4 +1,3 @@
-using Core.Caching;
 using Core.GameLogic.Aspects.Configs;
 using UnityEngine;
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Core.Data;
 using Core.FogOfWar.Faders;
 using Core.GameLogic.Behaviours;
 using Core.Visual;

@@ -1,5 +1,4 @@
 using Core.GameLogic.Aspects;
-using SharedSingletons.GameOptions;
 using System.Threading;
 using UnityEngine;
 using UnityEngine.SceneManagement;

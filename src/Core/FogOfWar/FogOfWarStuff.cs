@@ -1,8 +1,6 @@
 using Core.GameLogic.Aspects;
 using Core.CombineValue;
-using SharedSingletons.GameModifiers;
 using UnityEngine;
-using Core.GameLogic.BoostModificators;
 
 namespace Core.FogOfWar
 {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Assets.Scripts.UI.MiniMap;
 using Assets.Scripts.UI.MiniMap.ActionArea;
 using Core.GameLogic.Aspects.ControlAspects;
-using Core.GameLogic.Enums;
 using Core.GameLogic.GameModes;
 using Core.GameLogic.GameObjects;
 using Core.GameLogic.InGameMessages;

@@ -1,8 +1,5 @@
-using Client;
-using Client.Settings;
 using Core.CohortsSettings;
 using Core.GameModeLogic.ModeData;
-using Core.Levels;
 using Core.Matchmaking;
 using SolleTia.BackEnd;
 using System.Collections.Generic;

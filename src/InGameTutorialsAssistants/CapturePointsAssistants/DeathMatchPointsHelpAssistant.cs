@@ -7,7 +7,6 @@ using Core.GameLogic.GameObjects;
 using SolleTia.BackEnd;
 using UnityEngine;
 using GameObject = UnityEngine.GameObject;
-using UserGameObject = Core.GameLogic.GameObjects.GameObject;
 
 namespace InGameTutorialsAssistants.CapturePointsAssistants
 {

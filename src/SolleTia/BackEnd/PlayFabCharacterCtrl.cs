@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Core;
-using Core.FeatureTutorials;
 using Core.GameLogic.Aspects.Configs;
 using Core.Metrica;
 using Core.PlayFab;
@@ -14,7 +13,6 @@ using UI;
 using UI.UGUI;
 using UnityEngine;
 using UnityHelpers;
-using VkEventsEnums;
 
 namespace SolleTia.BackEnd
 {

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using Lean.Touch;
 
 using PlayFab;
 using PlayFab.ClientModels;

@@ -7,13 +7,10 @@ namespace SolleTia.BackEnd
 	using global::PlayFab.ClientModels;
 	using global::PlayFab.Json;
 	using UnityEngine;
-	using SolleTia.Core;
 	using Core.ClientMigration.Math;
 	using Core.PlayFab.Structures;
 	using Core.RegionSelector;
 	using SolleTia.CharacterUpgrades;
-	using SolleTia.UI.UGUI;
-	using UI.MainMenu;
 	using Core.Shared.ChestsAndTokens;
 	using Debug = UnityEngine.Debug;
 

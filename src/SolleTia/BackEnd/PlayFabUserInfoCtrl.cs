@@ -7,14 +7,11 @@ using PlayFab.ClientModels;
 using Newtonsoft.Json;
 using static Core.Debug;
 using Core.Metrica;
-using Core.Unity;
 using Network.Logins;
 using Core.PlayFab.Structures;
-using Network.Setups;
 using SolleTia.Game.Store;
 using UI;
 using UnityHelpers;
-using Analytics;
 using UI.UGUI;
 
 

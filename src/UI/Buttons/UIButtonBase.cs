@@ -1,8 +1,6 @@
 using SolleTia.BackEnd;
 using System;
 using System.Collections.Generic;
-using UI.Buttons.Components;
-using UI.Buttons.Components.Common;
 using UI.UGUI;
 using UnityEngine;
 using Debug = UnityEngine.Debug;

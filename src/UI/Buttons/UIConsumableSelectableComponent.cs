@@ -1,9 +1,4 @@
-using Core.Gameplay;
-using UI.Components;
 using UI.UGUI;
-using UI.UGUI._Button.UI;
-using UI.UGUI.Extensions;
-using UI.UGUI.View.UI;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,9 +1,7 @@
-using Core.Gameplay;
 using Network.Purchases.PurchaseManagers;
 using SolleTia.BackEnd;
 using SolleTia.CharacterUpgrades;
 using System;
-using UI.Buttons.Configs;
 using UI.Configs;
 using UI.UGUI;
 using UnityEngine;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using UI.Buttons.Configs;
 using UI.Configs;
 using UI.UGUI;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using System.Linq;
-using Core.EasyPrefs.Extensions;
 using SolleTia.BackEnd.Inventory;
 using UnityEngine;
 

@@ -1,11 +1,8 @@
 using System;
 using Assets.Scripts.Models;
 using JetBrains.Annotations;
-using SolleTia.Analytics;
 using SolleTia.BackEnd;
 using PlayFab;
-using UI.UGUI.Localization;
-using UniRx;
 using UnityEngine;
 using UnityEngine.UI;
 using Debug = Core.Debug;

@@ -1,20 +1,11 @@
 using System;
-using GameAnalyticsSDK;
 using JetBrains.Annotations;
 using SolleTia.BackEnd;
-using SolleTia.BackEnd.Other;
 using UnityEngine;
 using UnityEngine.UI;
-using Network.GameModeProperties;
 using Network.Purchases.PurchaseManagers;
-using Network.Purchases.UnlocableItems;
 using SolleTia.BackEnd.Inventory;
 using SolleTia.CharacterUpgrades;
-using SolleTia.BackEnd.OtherItemStructures;
-using SolleTia.Achievements;
-using SolleTia.BackEnd.TasksSystem;
-using SolleTia.BackEnd.TasksSystem.DailyTasks;
-using SolleTia.BackEnd.TasksSystem.WeeklyTasks;
 
 namespace UI.UGUI
 {

@@ -1,12 +1,10 @@
 using System;
 using System.Collections.Generic;
-using Assets.Scripts.Notification;
 using Core;
 using Core.Client;
 using Core.LoadTestBots;
 using Core.Metrica;
 using JetBrains.Annotations;
-using Quavivia.TutorialEngine;
 using SolleTia.BackEnd;
 using Tutorial.DynamicTutorial;
 using UnityEngine;

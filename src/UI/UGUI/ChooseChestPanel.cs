@@ -8,7 +8,6 @@ using PlayFab.ClientModels;
 using UI.UGUI.Windows;
 using UnityEngine;
 using UnityEngine.UI;
-using UI.Windows;
 
 namespace UI.UGUI
 {

@@ -2,12 +2,9 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Assets.Scripts.Common.InventoryItem;
-using Assets.Scripts.UI.NotificationNode;
 using Assets.Scripts.UI.ResultScreen;
-using Assets.Scripts.UI.Service;
 using SolleTia.BackEnd;
 using PlayFab.Json;
-using UniRx;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -7,7 +7,6 @@ namespace UI.UGUI
     using Buttons;
 
     using Core;
-    using Core.Utils;
 
     using JetBrains.Annotations;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Assets.Scripts.UI.Effects;
 using Core.SharedSingletons;
-using Quavivia.TutorialEngine;
 using SolleTia.BackEnd.Chests;
 using PlayFab.ClientModels;
 using UnityEngine;

@@ -3,10 +3,8 @@ using UnityEngine;
 
 using Object = UnityEngine.Object;
 using Core.Client;
-using ComputeShaderPreview;
 
 using JetBrains.Annotations;
-using UI.UGUI.PopUp;
 
 namespace UI.UGUI
 {

@@ -1,8 +1,6 @@
 using System;
 using JetBrains.Annotations;
-using UI.Windows;
 using SolleTia.CharacterUpgrades;
-using SolleTia.Common;
 using SolleTia.BackEnd;
 using UnityEngine;
 using UnityEngine.UI;
@@ -10,7 +8,6 @@ using ClientMigration.PunishSystem;
 using Core;
 using Core.Client;
 using Core.LoadTestBots;
-using Core.LocalizationSystem;
 using Core.Metrica;
 using MatchGameGroup;
 

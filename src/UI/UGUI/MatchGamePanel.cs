@@ -1,10 +1,7 @@
-using RensaNor.Scripts.Common.Utils;
-using ChatBestPracticeExamples;
 using ClientSideTutorials.Client.InGame.Ability.Wall;
 using ClientSideTutorials.Scripts;
 using Core;
 using Core.Helpers;
-using Core.Logic.AbilitiesControlSystem;
 using Core.Metrica;
 using Core.SharedSingletons;
 using JetBrains.Annotations;

@@ -1,15 +1,12 @@
 using System.Collections.Generic;
 using System.Linq;
 using JetBrains.Annotations;
-using Match;
 using MatchGameGroup;
-using MatchmakingData;
 using SolleTia.BackEnd;
 using UnityEngine;
 using Core;
 using Core.Client;
 using UnityEngine.Serialization;
-using Utils;
 
 namespace UI.UGUI
 {

@@ -1,4 +1,3 @@
-using Core.Helpers.Extensions;
 using System.Text;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,5 +1,3 @@
-using Assets.Scripts.RensaNor.Loading;
-using ClientSideTutorials.Scripts.ETC;
 using ClientSideTutorials.Scripts.GameStateChecker;
 using Core;
 using Core.Helpers;

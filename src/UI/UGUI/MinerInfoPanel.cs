@@ -1,5 +1,4 @@
 using System;
-using Core.Events;
 using Core.Extensions;
 using SolleTia.BackEnd;
 using UI.UGUI.Offers;

@@ -1,7 +1,6 @@
 using System;
 using JetBrains.Annotations;
 using SolleTia.BackEnd;
-using UI.ScriptableObjects;
 using UnityEngine;
 
 namespace UI.UGUI

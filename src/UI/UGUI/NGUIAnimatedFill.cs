@@ -1,5 +1,4 @@
 using System;
-using BackEnd.MBResManager;
 using UnityEngine;
 using UnityEngine.UI;
 

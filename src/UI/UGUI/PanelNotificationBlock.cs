@@ -1,4 +1,3 @@
-using BackEnd;
 using Core.Client;
 using SolleTia.BackEnd;
 using UnityEngine;

@@ -1,19 +1,13 @@
 using System.Collections.Generic;
-using BackEnd.Main;
 using Core.Client;
 using SolleTia.BackEnd;
 using UnityEngine;
 
 using System.Linq;
-using I2.Loc;
 using JetBrains.Annotations;
-using SolleTia.BackEnd.PlayFabCail;
 using PlayFab;
 using PlayFab.Json;
 using PlayFab.ClientModels;
-using BackEnd.GameData.Statistics;
-using BackEnd.GameData;
-using BackEnd.MBResManager;
 
 namespace UI.UGUI
 {

@@ -1,5 +1,4 @@
 using SolleTia.BackEnd;
-using UI.Windows;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityHelpers;

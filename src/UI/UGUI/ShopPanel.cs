@@ -5,7 +5,6 @@ using Core;
 using Network.Purchases;
 using Network.Purchases.PurchaseManagers;
 using SolleTia.BackEnd;
-using SolleTia.BackEnd.AdsCtrl;
 using PlayFab;
 using PlayFab.ClientModels;
 using PlayFab.Json;

@@ -7,7 +7,6 @@ using UnityEngine.UI;
 using System.Linq;
 using Core.Client.Data;
 using SolleTia.BackEnd;
-using BackEnd.GameData.Statistics;
 
 namespace UI.UGUI
 {

@@ -1,4 +1,3 @@
-using Network.GameModeProperties;
 using UnityEngine;
 using UnityEngine.UI;
 

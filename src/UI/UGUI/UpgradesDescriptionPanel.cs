@@ -11,7 +11,6 @@ using SolleTia.CharacterUpgrades;
 using SolleTia.CharacterUpgrades.UI;
 using SolleTia.DataProviders;
 using Tutorial.DynamicTutorial;
-using UI.UI.Tutorial;
 using UI.Buttons;
 using UI.UGUI.Recommendations;
 

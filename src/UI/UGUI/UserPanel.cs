@@ -1,16 +1,13 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using AgoraVoice;
 using Core;
 using Core.AdvertisementCore;
 using Core.LoadTestBots;
-using Core.UI.UGUI;
 using JetBrains.Annotations;
 using Network;
 using Network.Logins;
 using SolleTia.BackEnd;
-using SolleTia.Net;
 using UnityEngine;
 using UnityEngine.UI;
 using Debug = Core.Debug;

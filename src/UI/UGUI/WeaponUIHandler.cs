@@ -4,13 +4,11 @@ using System.Collections.Generic;
 using Core;
 using Core.Extensions;
 using Network;
-using Network.CloudSave.UnlockableItems;
 using Network.Purchases.PurchaseManagers;
 using Network.Purchases.UnlocableItems;
 using Network.Purchases.UnlocableItems.Events;
 using SolleTia.BackEnd;
 using SolleTia.BackEnd.Inventory;
-using SolleTia.GunUpgrade;
 using UnityEngine;
 using UnityEngine.UI;
 

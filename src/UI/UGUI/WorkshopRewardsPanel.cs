@@ -2,8 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using SolleTia.BackEnd;
-using RSG;
-using UI.UI_Extensions.ScrollSnaps;
 using UnityEngine;
 using UnityEngine.UI;
 using Logger = SolleTia.Log.Logger;

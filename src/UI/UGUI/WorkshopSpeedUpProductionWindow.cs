@@ -4,7 +4,6 @@ using System;
 using Core.Sound;
 using SolleTia.BackEnd;
 using Core.Helpers;
-using Core.Utils;
 using UI.UGUI;
 using PlayFab;
 namespace UI.UGUI

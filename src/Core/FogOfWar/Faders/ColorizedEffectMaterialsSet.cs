@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Core.Visual.Particles;
-using GameHelpers;
 using UnityEngine;
 
 namespace Core.FogOfWar.Faders

@@ -1,5 +1,4 @@
 using Core.Visual.Particles;
-using GameHelpers;
 using UnityHelpers;
 using System;
 using System.Collections.Generic;

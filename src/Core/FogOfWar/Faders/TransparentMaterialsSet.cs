@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using GameHelpers;
 using UnityEngine;
 
 namespace Core.FogOfWar.Faders

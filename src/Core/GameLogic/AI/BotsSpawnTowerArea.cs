@@ -4,7 +4,6 @@ using Core.GameLogic.Aspects.BuildableObjects.Towers;
 using Core.GameLogic.Aspects.CaptureAspects;
 using Core.GameLogic.Aspects.Configs;
 using Core.GameLogic.GameObjects;
-using TimeService;
 using UnityEngine;
 
 namespace Core.GameLogic.AI

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Core.GameLogic.Aspects.Configs;
 using Core.GameLogic.GameObjects;
-using MileNex.Core.GameLogic;
 using Core.GameLogic.Morphing;
 
 namespace Core.GameLogic.Aspects

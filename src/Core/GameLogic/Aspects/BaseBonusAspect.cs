@@ -1,14 +1,6 @@
 using Core.GameLogic.Aspects.Configs;
 using Core.GameLogic.GameObjects;
-using Core.GameLogic.GameObjects.Heroes;
-using Core.GameLogic.Weapons;
-using Game.Level.ObjectAfterSpawn;
-using Game.Level.ObjectAfterSpawnVisual;
-using Game.Models;
-using ServerCommands;
-using ServerCommands.Battle;
 using Core.GameLogic.Morphing;
-using Tayx.Graphy;
 
 namespace Core.GameLogic.Aspects
 {

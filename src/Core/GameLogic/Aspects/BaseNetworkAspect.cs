@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Core.GameLogic.Aspects.Configs;
-using Core.GameLogic.Content;
 using Core.GameLogic.GameObjects;
 using UnityEngine.Networking;
 using UnityHelpers.NetworkExtension;

@@ -5,7 +5,6 @@ using Core.FogOfWar;
 using Core.FogOfWar.Faders;
 using Core.GameLogic.Aspects.Configs;
 using Core.GameLogic.Aspects.Configs.Visual;
-using Core.GameLogic.Aspects.Configs.Visual.Effects;
 using Core.GameLogic.Configs;
 using Core.GameLogic.GameModes;
 using Core.GameLogic.GameObjects;

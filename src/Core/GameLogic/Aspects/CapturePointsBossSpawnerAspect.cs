@@ -1,8 +1,5 @@
 using Core.Configs.FireConfigs;
-using Core.GameLogic.Aspects.Generic;
 using Core.GameLogic.GameObjects;
-using NetworkExtension.AutoSerializator;
-using SharedSingletons;
 using System;
 using UnityEngine;
 using UnityEngine.Networking;

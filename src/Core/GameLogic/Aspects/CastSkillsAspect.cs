@@ -6,7 +6,6 @@ using Core.GameLogic.Aspects.Configs;
 using Core.GameLogic.Configures;
 using Core.GameLogic.GameObjects;
 using JetBrains.Annotations;
-using SharedSingletons;
 using UnityEngine;
 using UnityEngine.Networking;
 

@@ -1,6 +1,4 @@
 using Core.GameLogic.Aspects;
-using Core.GameLogic.Logging;
-using Core.GameLogic.Logging.Models;
 using UnityEngine;
 
 namespace Core.GameLogic.Aspects

@@ -2,8 +2,6 @@ using Core.GameLogic.Aspects.Aspects;
 using Core.GameLogic.Aspects.Configs;
 using Core.GameLogic.Configures;
 using Core.GameLogic.GameObjects;
-using Core.GameLogic.Predictables;
-using Core.GameLogic.Weapons;
 using UnityEngine;
 
 namespace Core.GameLogic.Aspects

@@ -4,7 +4,6 @@ using Core.GameLogic.Aspects.FireAspects;
 using Core.GameLogic.Aspects.Movable.Helpers;
 using Core.GameLogic.Configures;
 using Core.GameLogic.GameObjects;
-using Core.GameLogic.Processors;
 using Core.GameLogic.Systems.Move;
 using Core.Groups;
 using UnityEngine;

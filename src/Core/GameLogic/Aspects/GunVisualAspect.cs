@@ -7,7 +7,6 @@ using Core.GameLogic.Guns;
 using Core.PlayerGuns;
 using Core.Visual.Guns;
 using JetBrains.Annotations;
-using SharedSingletons.Game.Factories;
 using UnityEngine;
 
 namespace Core.GameLogic.Aspects

@@ -1,10 +1,6 @@
 using System;
 using Core.GameLogic.Aspects.Configs;
 using Core.GameLogic.GameObjects;
-using Core.Networking.Communication.Helpers;
-using GameLogic.GameSystems.GameEvent;
-using GameLogic.GameSystems.GameEvent.DynamicData;
-using GameLogic.GameSystems.GameEvent.ProtocolContainers;
 using JetBrains.Annotations;
 using UnityEngine;
 using UnityEngine.Networking;

@@ -3,9 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using Core.GameLogic.Aspects.Configs;
 using Core.GameLogic.GameObjects;
-using Core.GameLogic.GameObjects.PlayerManager;
 using Core.GameLogic.Morphing;
-using Core.Messenger;
 using JetBrains.Annotations;
 using UnityEngine;
 

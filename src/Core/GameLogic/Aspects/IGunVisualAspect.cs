@@ -1,7 +1,5 @@
 using System;
 using Core.GameLogic.GameObjects;
-using Core.GameLogic.GameObjects.Weapons;
-using Core.Messenger;
 using Core.PlayerGuns;
 using UnityEngine;
 

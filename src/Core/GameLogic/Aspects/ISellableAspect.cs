@@ -1,7 +1,6 @@
 using System;
 using Core.GameLogic.Aspects.Configs;
 using Core.GameLogic.GameObjects;
-using Core.GameLogic.GameObjects.Buildings;
 using UnityEngine.Networking;
 
 namespace Core.GameLogic.Aspects

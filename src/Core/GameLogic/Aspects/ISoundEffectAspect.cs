@@ -1,5 +1,4 @@
 using Core.GameLogic.GameObjects;
-using Sound;
 using UnityEngine;
 
 namespace Core.GameLogic.Aspects

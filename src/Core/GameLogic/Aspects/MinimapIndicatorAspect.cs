@@ -1,5 +1,3 @@
-using Assets.Scripts.GameLogic.Aspects.Configs;
-using Assets.Scripts.GameLogic.HelperClasses;
 using Assets.Scripts.UI.Common;
 using Assets.Scripts.UI.MiniMap.Indicators;
 using Core.FogOfWar;
@@ -8,8 +6,6 @@ using Core.GameLogic.Aspects;
 using Core.GameLogic.Aspects.Configs;
 using Core.GameLogic.GameModes;
 using Core.GameLogic.GameObjects;
-using Core.GameLogic.Repositories;
-using Core.GameLogic.Serialization;
 using Core.Visual;
 
 namespace Core.GameLogic.Aspects

@@ -1,6 +1,4 @@
-using Assets.Scripts.GameLogic.Providers;
 using Core.GameLogic.Aspects.Configs;
-using Core.GameLogic.Serialization;
 using Core.Visual;
 using UnityHelpers.Collections;
 

@@ -1,10 +1,7 @@
-using Assets.Scripts.GameLogic.Aspects.Configs;
-using Assets.Scripts.GameLogic.Providers;
 using Core.FogOfWar;
 using Core.GameLogic.Aspects.Configs;
 using Core.GameLogic.GameModes;
 using Core.GameLogic.GameObjects;
-using Core.GameLogic.Serialization;
 using Core.Visual;
 using UnityHelpers.Collections;
 

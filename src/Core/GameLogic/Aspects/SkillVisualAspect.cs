@@ -1,16 +1,10 @@
 using System;
 using System.Collections.Generic;
-using Assets.Scripts.GameLogic.Configs;
-using Assets.Scripts.Sounds;
-using Assets.Scripts.Visual.Particles;
 using Core.FogOfWar;
 using Core.GameLogic;
 using Core.GameLogic.Aspects;
 using Core.GameLogic.Configures;
 using Core.GameLogic.GameObjects;
-using Core.GameLogic.Repositories;
-using Core.GameLogic.Serialization;
-using Core.Sounds;
 using Core.Visual;
 using Core.Visual.Particles;
 using UnityEngine;

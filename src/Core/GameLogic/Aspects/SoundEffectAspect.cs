@@ -1,12 +1,9 @@
 using System;
 using System.Collections.Generic;
-using Assets.Scripts.Sounds;
 using Core.GameLogic;
 using Core.GameLogic.Aspects;
 using Core.GameLogic.Aspects.Configs;
 using Core.GameLogic.GameObjects;
-using Core.GameLogic.Repositories;
-using Core.Sounds;
 using Core.Visual;
 using Core.Visual.Sounds;
 using UnityEngine;

@@ -1,7 +1,6 @@
 using System.Collections;
 using Assets.Scripts.GameLogic.Aspects.Configs;
 using Assets.Scripts.UI.MiniMap.Indicators;
-using ClientMigration.Core.UI.MiniMap;
 using Core.GameLogic.Aspects;
 using Core.GameLogic.Aspects.Configs;
 using UnityEngine;

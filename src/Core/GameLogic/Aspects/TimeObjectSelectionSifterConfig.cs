@@ -1,8 +1,6 @@
 using Core.GameLogic.Aspects;
 using Core.GameLogic.Aspects.Configs;
-using Core.JsonConfigs;
 using System;
-using Core.TimeSync;
 using UnityEngine;
 
 namespace Core.GameLogic.Aspects

@@ -9,7 +9,6 @@ namespace Core.GameLogic.Aspects
     using UnityHelpers.NetworkExtension;
     using UnityEngine.Networking;
     using Core.GameLogic.GameModes;
-    using SharedFramework;
 
     [NetworkAspectProcessor(GameObjectType.Projectile, GameObjectType.Unit)]
     public class ToPointMovableAspect : BaseSwitchableNetworkAspect, IMovableAspect, ISerializer

@@ -1,7 +1,5 @@
 using System;
-using Core.GameLogic.Aspects.ConstructionAspect;
 using Core.GameLogic.Aspects.Configs;
-using Core.GameLogic.Quests;
 using Core.Visual;
 using UnityEngine;
 using Object = UnityEngine.Object;

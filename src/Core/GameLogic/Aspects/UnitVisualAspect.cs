@@ -1,8 +1,5 @@
 using Core.GameLogic.Aspects.Configs;
 using Core.GameLogic.GameObjects;
-using Core.GameLogic.GameObjects.Interaction;
-using Core.GameLogic.GameObjects.UnitGameObjects;
-using Core.GameLogic.Worlds;
 using Core.Visual;
 using Core.Visual.Animations;
 using UnityEngine;

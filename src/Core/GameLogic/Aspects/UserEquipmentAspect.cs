@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
 using Core.GameLogic.Aspects.Configs;
-using Core.GameLogic.Aspects.PredictableAspect;
 using Core.GameLogic.Configures;
 using Core.GameLogic.GameObjects;
-using Core.GameLogic.Weapons;
 using Models;
 using UnityEngine;
 using UnityEngine.Networking;

@@ -1,6 +1,5 @@
 using System;
 using Assets.Scripts.UI.Common;
-using Assets.Scripts.UI.Control;
 using Assets.Scripts.UI.ProductEntitlementByCharacter;
 using Assets.Scripts.UI.UGUI.HUD;
 using Core.CombineValue;
@@ -8,8 +7,6 @@ using Core.GameLogic;
 using Core.GameLogic.Aspects;
 using Core.GameLogic.Aspects.Configs;
 using Core.GameLogic.GameObjects;
-using Core.GameLogic.Worlds.SidebarCreator;
-using Core.UGUI.ConnectDisconnect;
 using Core.UI;
 using Tutorial.UGUI;
 using UnityEngine;

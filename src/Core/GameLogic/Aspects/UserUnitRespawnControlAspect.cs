@@ -1,4 +1,3 @@
-using Client.UiManager;
 using Core.GameLogic.Aspects.Configs;
 using Core.GameLogic.Data;
 using Core.GameLogic.GameObjects;

@@ -1,8 +1,6 @@
 using System;
-using Core.GameLogic.ArmoryDataProvider;
 using Core.GameLogic.Configs;
 using UnityEngine;
-using Core.GameLogic.Characters;
 
 namespace Core.GameLogic.Configs
 {

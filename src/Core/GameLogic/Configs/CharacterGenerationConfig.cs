@@ -1,10 +1,7 @@
 using Core.GameLogic.Aspects.Configs;
-using Core.GameLogic.Curses;
 using Core.GameLogic.GameObjects;
 using Core.GameLogic.Guns;
 using System;
-using Core.GameLogic.Upgrades;
-using Core.GameLogic.ArmoryDataProvider;
 using UnityEngine;
 
 namespace Core.GameLogic.Configs

@@ -1,7 +1,5 @@
 using System;
 using Core.GameLogic.Configs;
-using Core.GameLogic.Curses;
-using Core.GameLogic.ArmoryDataProvider;
 using Core.GameLogic.Aspects.Configs;
 using UnityEngine;
 

@@ -1,7 +1,6 @@
 using Core.GameLogic.Aspects;
 using Core.GameLogic.Aspects.TrapAspects;
 using System;
-using Core.GameLogic.Aspects.NetworkSerializableContainers;
 using UnityEngine;
 using UnityEngine.Networking;
 

@@ -1,10 +1,6 @@
 using Core.GameLogic.Aspects;
 using Core.GameLogic.Aspects.Configs;
-using Core.GameLogic.Utils;
 using Core.ComplexValue;
-using Core.GameLogic.Aspects.Intrefaces;
-using Core.GameLogic.Aspects.AffectorApplyConditions;
-using Core.Tags;
 using UnityEngine;
 
 namespace Core.GameLogic.GameObjects

@@ -1,8 +1,5 @@
 using Core.GameLogic.Aspects;
 using Core.GameLogic.Aspects.Configs;
-using Core.GameLogic.Aspects.Intrefaces;
-using Core.GameLogic.Aspects.AffectorApplyConditions;
-using Core.GameLogic.Effects;
 using UnityEngine;
 
 namespace Core.GameLogic.GameObjects

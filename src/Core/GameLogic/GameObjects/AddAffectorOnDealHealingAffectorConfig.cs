@@ -1,8 +1,6 @@
 using Core.GameLogic.Aspects;
 using Core.GameLogic.Aspects.Configs;
-using Core.GameLogic.Aspects.Configs.Authorization;
 using Core.GameLogic.Data;
-using Core.GameLogic.SiftConditions;
 using UnityEngine;
 
 namespace Core.GameLogic.GameObjects

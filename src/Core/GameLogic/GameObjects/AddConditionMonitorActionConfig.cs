@@ -3,8 +3,6 @@ namespace Core.GameLogic.GameObjects
     using System;
     using System.Collections.Generic;
     using Aspects;
-    using Aspects.Affectors;
-    using Aspects.AimActions;
     using Scripts.Core.GameLogic.Aspects.Conditions;
     using Aspects.Configs;
 

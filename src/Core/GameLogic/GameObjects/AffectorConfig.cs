@@ -1,9 +1,6 @@
 using Core.ComplexValue;
 using Core.GameLogic.Data;
 using Core.GameLogic.Modifiers.Configs;
-using Core.GameLogic.Publics;
-using Core.GameLogic.SiftConditions;
-using Core.GameLogic.Targets;
 using Core.GameLogic.Aspects;
 using Core.GameLogic.Aspects.Configs;
 using Core.GameLogic.Aspects.Configs.Visual;

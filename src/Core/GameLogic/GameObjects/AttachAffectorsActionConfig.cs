@@ -2,7 +2,6 @@ namespace Core.GameLogic.GameObjects
 {
     using System;
     using Aspects;
-    using Aspects.Affectors;
 
     /// <summary>
     /// Накладывает указанные аффекторы на объект

@@ -1,15 +1,8 @@
 using System;
 using Core.ComplexValue;
-using Core.Eventor.Reactive;
 using Core.GameLogic.Aspects;
 using Core.GameLogic.Aspects.Configs;
-using Core.GameLogic.Aspects.Configs.Authorization;
 using Core.GameLogic.Data;
-using Core.GameLogic.Movable;
-using Core.GameLogic.SiftConditions;
-using Core.GameLogic.SiftConditions.Policies;
-using Core.GameLogic.Targets;
-using Core.Projectiles.Views;
 using Core.Visual;
 using UnityEngine.UI;
 using UnityEngine;

@@ -1,7 +1,6 @@
 using Core.ComplexValue;
 using UnityEngine;
  using Core.GameLogic.Aspects;
- using Core.GameLogic.Aspects.Configs.Authorization;
 using UnityEngine.Serialization;
 
 namespace Core.GameLogic.GameObjects

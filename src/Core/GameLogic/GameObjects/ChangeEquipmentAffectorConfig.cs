@@ -1,4 +1,3 @@
-using Core.GameLogic.Aspects.Configs.Authorization;
 using Core.GameLogic.Data;
 using UnityEngine;
 

@@ -1,10 +1,7 @@
 using Core.ComplexValue;
 using Core.GameLogic.Aspects;
-using Core.GameLogic.Aspects.Configs.Authorization;
 using Core.GameLogic.Data;
 using UnityEngine;
-using Core.GameLogic.Modifiers.Configs;
-using Core.GameLogic.Publics;
 
 namespace Core.GameLogic.GameObjects
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Core.ComplexValue;
-using Core.GameLogic.Aspects.Movement;
 namespace Core.GameLogic.GameObjects
 {
     //ChangeMovmentSpeed AFFECTOR

@@ -1,12 +1,6 @@
 using Core.ComplexValue;
 using Core.GameLogic.Aspects;
 using Core.GameLogic.Aspects.FireAspects;
-using Core.GameLogic.Controllers.CastSkillController;
-using Core.GameLogic.Controllers.ModifyAnimationController;
-using Core.GameLogic.Helpers;
-using Core.GameLogic.Skill;
-using Photon.Pun;
-using Photon.Realtime;
 using UnityEngine;
 
 namespace Core.GameLogic.GameObjects

@@ -1,12 +1,7 @@
 using System;
 using Core.GameLogic.Aspects;
-using Core.GameLogic.Aspects.Configs.Authorization;
 using Core.GameLogic.Aspects.Movable.Helpers;
 using Core.GameLogic.Data;
-using Core.GameLogic.Movable;
-using Core.GameLogic.SiftConditions;
-using Core.OnTrigger;
-using Core.OnTrigger.Policies;
 using UnityEngine;
 using Object = System.Object;
 

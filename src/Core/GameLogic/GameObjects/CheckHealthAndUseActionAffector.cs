@@ -1,11 +1,7 @@
 using System;
 using System.CodeDom;
 using Core.ComplexValue;
-using Core.ContextMenu;
 using Core.GameLogic.Aspects;
-using Core.GameLogic.GameObjects.EntityObjects;
-using Core.NumericMacros;
-using Core.Tutorial;
 using UnityEngine;
 using Random = System.Random;
 

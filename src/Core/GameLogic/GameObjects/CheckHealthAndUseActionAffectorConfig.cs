@@ -2,8 +2,6 @@ using System;
 using Core.ComplexValue;
 using Core.GameLogic.Aspects;
 using Core.GameLogic.Aspects.Configs;
-using Core.GameLogic.GameObjects.EntityObjects;
-using Core.Tutorial;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,5 +1,4 @@
 using Core.GameLogic.Aspects;
-using Core.GameLogic.GameObjects.EntityObjects;
 using UnityEngine;
 
 namespace Core.GameLogic.GameObjects

@@ -1,7 +1,5 @@
 using Core.GameLogic.Aspects;
 using Core.GameLogic.Aspects.Configs;
-using Core.GameLogic.GameObjects.EntityObjects;
-using Core.GameLogic.GameObjects.PlayerObjects;
 
 namespace Core.GameLogic.GameObjects
 {

@@ -1,8 +1,5 @@
 using System;
 using Core.GameLogic.Aspects;
-using Core.GameLogic.Aspects.MovableAspects.Tools;
-using Core.GameLogic.GameObjects.Tower;
-using ModTools;
 using UnityEngine;
 
 namespace Core.GameLogic.GameObjects

@@ -1,6 +1,4 @@
 using Core.GameLogic.Aspects;
-using Core.GameLogic.Aspects.MovableAspects.Tools;
-using ModTools;
 using UnityEngine;
 
 namespace Core.GameLogic.GameObjects

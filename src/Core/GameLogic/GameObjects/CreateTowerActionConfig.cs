@@ -2,7 +2,6 @@ namespace Core.GameLogic.GameObjects
 {
     using System;
     using Aspects;
-    using Aspects.Affectors;
     using Aspects.Configs;
     using Core.Extensions;
 

@@ -3,14 +3,7 @@ using Core.GameLogic.Aspects.BloodVisualAspect;
 using UnityEngine;
 using Core.ComplexValue;
 using Core.GameLogic.Aspects.FireAspects;
-using Core.GameLogic.Controllers.ModifyAnimationController.Modificators;
-using Core.GameLogic.DamageUtils;
-using Core.GameLogic.DamageUtils.Configs;
 using Core.Groups;
-using Core.Managers.ConstManagers;
-using Core.Numealg;
-using Photon.Pun;
-using Photon.Realtime;
 
 namespace Core.GameLogic.GameObjects
 {

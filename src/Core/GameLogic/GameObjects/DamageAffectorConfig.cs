@@ -1,7 +1,6 @@
 using Core.ComplexValue;
 using Core.GameLogic.Aspects;
 using Core.GameLogic.Aspects.Configs;
-using Core.GameLogic.Aspects.Configs.Authorization;
 using Core.GameLogic.Data;
 using UnityEngine;
 

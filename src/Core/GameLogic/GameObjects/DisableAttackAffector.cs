@@ -2,7 +2,6 @@ using Core.GameLogic.Aspects;
 using Core.GameLogic.Aspects.FireAspects;
 using UnityEngine;
 using Core.ComplexValue;
-using Core.GameLogic.Aspects.Movement;
 
 namespace Core.GameLogic.GameObjects
 {

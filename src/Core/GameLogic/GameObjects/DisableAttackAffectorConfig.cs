@@ -1,6 +1,5 @@
 using System;
 using Core.GameLogic.Aspects;
-using Core.GameLogic.Aspects.Configs.Authorization;
 using Core.GameLogic.Data;
 using UnityEngine;
 

@@ -1,5 +1,4 @@
 using Core.GameLogic.Aspects;
-using Core.GameLogic.Aspects.Configs.Authorization;
 using Core.GameLogic.Data;
 using UnityEngine;
 

@@ -1,6 +1,4 @@
-using Core.GameLogic.AI.PathFinding;
 using Core.GameLogic.Aspects.FireAspects;
-using Core.GameLogic.Aspects.Movement;
 using Core.ComplexValue;
 namespace Core.GameLogic.GameObjects
 {

@@ -1,12 +1,7 @@
 using System;
-using Core.Eventor.Reactive;
 using Core.GameLogic.Aspects;
 using Core.GameLogic.Aspects.Configs;
-using Core.GameLogic.Aspects.Configs.Authorization;
 using Core.GameLogic.Data;
-using Core.GameLogic.Modifiers.Configs;
-using Core.GameLogic.Publics;
-using Core.GameLogic.SiftConditions;
 using UnityEngine;
 
 namespace Core.GameLogic.GameObjects

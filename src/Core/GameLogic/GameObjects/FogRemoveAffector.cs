@@ -1,8 +1,5 @@
 using Core.FogOfWar;
 using Core.GameLogic.Aspects;
-using Core.GameLogic.Aspects.FogOfWar.Revealer;
-using Core.GameLogic.Aspects.MapAspects;
-using Core.GameLogic.Helpers;
 using UnityEngine;
 
 namespace Core.GameLogic.GameObjects

@@ -1,8 +1,5 @@
-using Core.Eventor.Reactive;
 using Core.GameLogic.Aspects;
-using Core.GameLogic.Aspects.Configs.Authorization;
 using Core.GameLogic.Data;
-using Core.GameLogic.SiftConditions;
 using Core.Visual;
 using UnityEngine;
 

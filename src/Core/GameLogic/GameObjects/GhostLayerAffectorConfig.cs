@@ -1,15 +1,8 @@
 using System;
 using Core.ComplexValue;
-using Core.Eventor.Reactive;
 using Core.GameLogic.Aspects;
 using Core.GameLogic.Aspects.Configs;
-using Core.GameLogic.Aspects.Configs.Authorization;
 using Core.GameLogic.Data;
-using Core.GameLogic.Modifiers.Configs;
-using Core.GameLogic.Publics;
-using Core.GameLogic.SiftConditions;
-using Core.OnTrigger;
-using Core.OnTrigger.Policies;
 using UnityEngine;
 using Object = System.Object;
 

@@ -1,10 +1,7 @@
 using Core.ComplexValue;
 using Core.GameLogic.Aspects;
 using Core.GameLogic.Aspects.CollidableObjects;
-using Core.GameLogic.HealUtils;
-using Core.GameLogic.HealUtils.Configs;
 using Core.Groups;
-using Core.Numealg;
 using UnityEngine;
 using Debug = UnityEngine.Debug;
 

@@ -1,5 +1,4 @@
 using Core.ComplexValue;
-using Core.Configs.Affectors;
 using Core.GameLogic.Aspects;
 using Core.GameLogic.Aspects.HealthAspects;
 using Core.GameLogic.Behaviours;

@@ -1,9 +1,5 @@
-using Core.Eventor.Reactive;
 using Core.GameLogic.Aspects;
-using Core.GameLogic.Aspects.Configs.Authorization;
 using Core.GameLogic.Data;
-using Core.GameLogic.Modifiers.Configs;
-using Core.GameLogic.Publics;
 using UnityEngine;
 
 namespace Core.GameLogic.GameObjects

@@ -1,19 +1,9 @@
-using Core.Debugs;
-using Core.Facade;
 using Core.Gameplay.Configs.Stats;
-using Core.MovementController.Utils;
-using Core.Physics;
-using Core.Pool;
-using Core.SessionControl;
-using Core.SessionControl.CheatSystem;
 using JetBrains.Annotations;
 using UnityEngine;
 using UnityHelpers.Collections;
 using UnityHelpers.NetworkExtension;
-using Core.Visual.Common;
-using Core.Visual.ObjectsLayerController;
 using Core.GameLogic.Aspects;
-using Core.GameLogic.Common;
 using UnityEngine.Networking;
 
 namespace Core.GameLogic.GameObjects

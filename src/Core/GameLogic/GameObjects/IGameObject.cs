@@ -1,10 +1,8 @@
 using System;
 using Core.Factories;
 using Core.GameLogic.Aspects;
-using Core.GameLogic.Aspects.Conditions;
 using Core.GameLogic.Aspects.Configs;
 using Core.GameLogic.Behaviours;
-using Core.GameLogic.GameObjects.Modules;
 using Core.GameLogic.Morphing;
 using Core.Groups;
 using Core.Visual;

@@ -1,11 +1,9 @@
 using Core.GameLogic.Aspects;
 using Core.GameLogic.Aspects.FireAspects;
-using Core.GameLogic.Helpers;
 using Debug = Core.Helpers.Debug;
 using UnityEngine;
 using Core.ComplexValue;
 using Core.GameLogic.Aspects.HealthAspect;
-using Core.GameLogic.Aspects.Movement;
 using Core.GameLogic.Behaviours;
 
 namespace Core.GameLogic.GameObjects

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Core.GameLogic.Aspects;
-using Core.GameLogic.GameObjects.Modules;
 using Core.Groups;
 
 namespace Core.GameLogic.GameObjects

@@ -1,5 +1,4 @@
 using Core.GameLogic.Aspects;
-using Core.GameLogic.GameObjects.Modules;
 using Core.Visual;
 
 namespace Core.GameLogic.GameObjects

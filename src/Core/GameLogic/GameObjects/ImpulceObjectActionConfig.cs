@@ -3,8 +3,6 @@ namespace Core.GameLogic.GameObjects
     using System;
     using Aspects;
     using Aspects.Configs;
-    using Aspects.Control;
-    using Aspects.Space;
 
     /// <summary>
     /// Desctiption action

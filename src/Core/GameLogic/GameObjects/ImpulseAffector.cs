@@ -1,5 +1,3 @@
-using Core.GameLogic.DamageUtils;
-using Core.GameLogic.DamageUtils.Configs;
 using Core.Groups;
 using UnityEngine;
 

@@ -1,9 +1,6 @@
 using Core.GameLogic.Aspects;
-using Core.GameLogic.Aspects.Animation;
 using Core.GameLogic.Aspects.FireAspects;
-using Core.GameLogic.Helpers;
 using Core.ComplexValue;
-using Core.GameLogic.Aspects.Sight;
 using Core.GameLogic.Behaviours;
 
 namespace Core.GameLogic.GameObjects

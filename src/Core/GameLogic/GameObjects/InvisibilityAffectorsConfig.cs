@@ -1,13 +1,6 @@
 using System;
-using Core.Eventor.Reactive;
 using Core.GameLogic.Aspects;
-using Core.GameLogic.Aspects.Configs.Authorization;
 using Core.GameLogic.Data;
-using Core.GameLogic.Modifiers.Configs;
-using Core.GameLogic.Publics;
-using Core.GameLogic.SiftConditions;
-using Core.OnTrigger;
-using Core.OnTrigger.Policies;
 using UnityEngine;
 using Object = System.Object;
 

@@ -1,15 +1,7 @@
 using Core.ComplexValue;
-using Core.Eventor.Reactive;
 using Core.GameLogic.Aspects;
 using Core.GameLogic.Aspects.Configs;
-using Core.GameLogic.Aspects.Configs.Authorization;
 using Core.GameLogic.Data;
-using Core.GameLogic.Modifiers.Configs;
-using Core.GameLogic.Publics;
-using Core.GameLogic.SiftConditions;
-using Core.OnTrigger;
-using Core.OnTrigger.Policies;
-using Core.Projectiles.Configs;
 using UnityEngine;
 
 namespace Core.GameLogic.GameObjects

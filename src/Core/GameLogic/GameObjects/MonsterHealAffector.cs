@@ -1,7 +1,6 @@
 using Core.GameLogic.Aspects;
 using UnityEngine;
 using Core.GameLogic.Aspects.HealthAspect;
-using Core.GameLogic.Helpers;
 using Core.ComplexValue;
 
 namespace Core.GameLogic.GameObjects

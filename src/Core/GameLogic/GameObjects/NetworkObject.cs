@@ -10,11 +10,9 @@ using Core.GameLogic.Morphing;
 using Core.Groups;
 using Core.Visual;
 using JetBrains.Annotations;
-using Scripts.Core.GameLogic.Aspects.Configs;
 using Scripts.Core.GameLogic.Aspects.Conditions;
 using UnityEngine;
 using UnityEngine.Networking;
-using UnityHelpers.Logging;
 using UnityHelpers.NetworkExtension;
 using static UnityHelpers.NetworkExtension.NetworkCompressionExtensions;
 

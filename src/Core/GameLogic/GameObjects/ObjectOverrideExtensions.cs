@@ -9,7 +9,6 @@ using UnityEngine.EventSystems;
 using UnityEngine;
 
 using static EasyCollections.Constants;
-using Cysharp.Text;
 using Object = UnityEngine.Object;
 
 

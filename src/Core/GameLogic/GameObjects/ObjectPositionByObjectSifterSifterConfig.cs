@@ -1,7 +1,6 @@
 using System;
 using Core.GameLogic.Aspects;
 using Core.GameLogic.Aspects.MovableAspects.Tools;
-using ModTools;
 using UnityEngine;
 using UnityEngine.AI;
 

@@ -1,5 +1,4 @@
 using System;
-using Core.Gameplay;
 using UnityEngine;
 
 namespace Core.GameLogic.GameObjects

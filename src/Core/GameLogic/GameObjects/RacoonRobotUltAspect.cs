@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityHelpers;
 using Core.ComplexValue;
 using Core.GameLogic.Aspects;
-using Core.Window;
 using UnityHelpers.NetworkExtension;
 
 namespace Core.GameLogic.GameObjects

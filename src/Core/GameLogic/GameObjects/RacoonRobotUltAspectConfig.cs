@@ -1,12 +1,9 @@
 using System;
 using Core.ComplexValue;
 using Core.Configs.TargetingSystem;
-using Core.FmodSound.Configs;
 using Core.GameLogic.Aspects;
 using Core.GameLogic.Aspects.Configs;
 using Core.GameLogic.GameObjects.Actions;
-using Core.GameLogic.Scripts.Unity.GameObjects;
-using Core.Visual.Managers;
 using Core.Visual.Particles;
 using UnityEngine;
 

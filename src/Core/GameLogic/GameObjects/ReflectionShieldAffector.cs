@@ -1,5 +1,4 @@
 using Core.ComplexValue;
-using Core.GameLogic.DamageUtils;
 using UnityEngine;
 
 namespace Core.GameLogic.GameObjects

@@ -1,6 +1,5 @@
 using Core.ComplexValue;
 using Core.GameLogic.Aspects;
-using Scripts.Core.GameObjects;
 using UnityEngine;
 using static UnityEngine.ParticleSystem;
 

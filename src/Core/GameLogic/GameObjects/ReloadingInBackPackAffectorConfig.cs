@@ -1,10 +1,6 @@
 using System;
 using Core.ComplexValue;
 using Core.GameLogic.Aspects;
-using Core.GameLogic.Extensions;
-using Core.GameLogic.GameObjects.EntityObjects;
-using Core.GameLogic.GameObjects.PlayerObjects;
-using Globals;
 using UnityEngine;
 
 namespace Core.GameLogic.GameObjects

@@ -1,8 +1,5 @@
 using Core.ComplexValue;
 using Core.GameLogic.Aspects;
-using Core.GameLogic.Factories;
-using Core.GameLogic.GameObjects.Client;
-using Core.ProceduralContent;
 using JetBrains.Annotations;
 using Scripts.Core.GameObjects;
 using System.Numerics;

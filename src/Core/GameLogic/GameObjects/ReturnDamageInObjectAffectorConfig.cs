@@ -1,8 +1,6 @@
 using Core.ComplexValue;
 using Core.GameLogic.Aspects;
 using Core.GameLogic.Aspects.Configs;
-using Core.GameLogic.GameObjects.EntityObjects;
-using Core.NumericMacros;
 using UnityEngine;
 
 namespace Core.GameLogic.GameObjects

@@ -1,6 +1,5 @@
 using Core.ComplexValue;
 using Core.GameLogic.Aspects;
-using Core.GameLogic.Extensions;
 using UnityEngine;
 
 namespace Core.GameLogic.GameObjects

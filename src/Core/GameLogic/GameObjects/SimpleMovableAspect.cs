@@ -4,7 +4,6 @@ using Core.ComplexValue;
 using Core.GameLogic.Aspects;
 using Core.GameLogic.Aspects.Movable.Helpers;
 using Core.GameLogic.Aspects.Util;
-using Unity;
 using UnityEngine;
 using UnityEngine.Networking;
 using WeaponSystem.Helpers;

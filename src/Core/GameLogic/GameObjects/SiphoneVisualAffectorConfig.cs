@@ -1,5 +1,4 @@
 using Core.GameLogic.Aspects;
-using Core.GameLogic.GameObjects.EntityObjects;
 using Core.Visual;
 using Core.Visual.Particles;
 using UnityEngine;

@@ -4,7 +4,6 @@ using Core.DataMining;
 using Core.DataMining.Dictionaries;
 using Core.Factories;
 using Core.GameLogic.Configures;
-using Core.GameLogic.Factories;
 using Core.Visual.Particles;
 using System;
 using UnityEngine;

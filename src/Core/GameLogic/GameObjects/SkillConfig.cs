@@ -2,16 +2,10 @@ using System;
 using System.Collections.Generic;
 using Core.ComplexValue;
 using Core.Configs.TargetingSystem;
-using Core.GameLogic.Animations.Animator;
-using Core.GameLogic.Animations.Animator.AnimationControllers;
 using Core.GameLogic.Aspects;
-using Core.GameLogic.Aspects.AnimatorAspect;
-using Core.GameLogic.Aspects.AnimatorAspect.Configs;
 using Core.GameLogic.Aspects.Configs;
 using Core.GameLogic.Configures;
-using Core.GameLogic.Dependency;
 using Core.GameLogic.GameObjects.CastSkills;
-using Core.UI.Handlers;
 using Core.Visual;
 using UnityEngine;
 

@@ -1,12 +1,9 @@
 using UnityEngine;
 
 using Core.ComplexValue;
-using Core.DataMining;
 using Core.GameLogic.Configures;
 using Core.Configs;
-using Core.DataMining.Dictionaries;
 using Core.Visual.Particles;
-using Core.GameLogic.Factories;
 using UnityEngine.Networking;
 
 namespace Core.GameLogic.GameObjects

@@ -1,11 +1,8 @@
-using Core.GameLogic.GameObjects.Skills;
 using Core.Helpers;
 using JetBrains.Annotations;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityHelpers.Auxilary;
-using UnityHelpers.Helpers;
 using UnityHelpers.NetworkExtension;
 
 namespace Core.GameLogic.GameObjects

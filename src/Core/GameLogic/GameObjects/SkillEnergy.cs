@@ -1,9 +1,6 @@
 using UnityEngine;
-using Core.Configs.Main;
-using Core.GameLogic.Common;
 using Core.GameLogic.Aspects;
 using UnityEngine.Networking;
-using Core.GameLogic.GameObjects.Skills;
 
 namespace Core.GameLogic.GameObjects
 {

@@ -1,7 +1,6 @@
 using System;
 using Core.GameLogic.Aspects;
 using Core.GameLogic.Aspects.Configs;
-using Core.GameLogic.Utils;
 using Random = UnityEngine.Random;
 using UnityEngine;
 using UnityEngine.AI;

@@ -1,6 +1,5 @@
 using System;
 using Core.GameLogic.Aspects;
-using Core.GameLogic.Effects;
 using UnityEngine;
 
 namespace Core.GameLogic.GameObjects

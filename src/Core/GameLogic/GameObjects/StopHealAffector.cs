@@ -1,6 +1,4 @@
 using Core.ComplexValue;
-using Core.GameLogic.Common;
-using Core.GameLogic.GameObjects.ActionContext;
 using Core.GameLogic.Aspects;
 
 namespace Core.GameLogic.GameObjects

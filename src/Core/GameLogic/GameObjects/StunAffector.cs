@@ -1,11 +1,6 @@
 using Core.ComplexValue;
 using Core.GameLogic.Aspects;
 using Core.GameLogic.Aspects.FireAspects;
-using Core.GameLogic.Aspects.Movement;
-using Core.GameLogic.AttackUtils;
-using Core.GameLogic.Controllers.ModifyAnimationController;
-using Core.GameLogic.Helpers;
-using Core.GameLogic.Skill;
 using UnityEngine;
 
 namespace Core.GameLogic.GameObjects

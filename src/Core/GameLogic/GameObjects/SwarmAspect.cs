@@ -1,6 +1,3 @@
-using Core.Debugs;
-using Core.Facade;
-using Core.GameLogic.Physics;
 using JetBrains.Annotations;
 using System;
 using UnityEngine;
@@ -9,7 +6,6 @@ using UnityEngine.Profiling;
 using Core.GameLogic.Aspects;
 using UnityHelpers.NetworkExtension;
 using Core.Visual.Particles;
-using Core.GameLogic.Common;
 
 namespace Core.GameLogic.GameObjects
 {

@@ -1,12 +1,7 @@
-using Core.GameLogic.Physics;
 using System;
 using UnityEngine;
 using UnityEngine.Profiling;
 using Core.ComplexValue;
-using Core.Facade;
-using Core.Configs.Main;
-using Core.GameLogic.Common;
-using Core.GameLogic.Utilities;
 using Core.GameLogic.Aspects;
 
 namespace Core.GameLogic.GameObjects

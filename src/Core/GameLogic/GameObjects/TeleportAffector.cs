@@ -1,6 +1,4 @@
 using UnityEngine;
-using Core.Configs.Main;
-using Core.GameLogic.Common;
 
 namespace Core.GameLogic.GameObjects
 {

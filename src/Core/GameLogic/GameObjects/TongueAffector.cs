@@ -1,6 +1,4 @@
 using Core.GameLogic.Aspects;
-using Core.GameLogic.Common;
-using Core.GameLogic.GameObjects.ActionContext;
 
 namespace Core.GameLogic.GameObjects
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Core.GameLogic.Common;
 using Core.Visual.Particles;
 
 namespace Core.GameLogic.GameObjects

@@ -1,6 +1,5 @@
 using Core.GameLogic.Aspects;
 using Core.GameLogic.Aspects.Configs.TargetingSystem;
-using Core.GameLogic.GameObjects.EntityObjects;
 using Core.Visual;
 using Core.Visual.Particles;
 using UnityEngine;

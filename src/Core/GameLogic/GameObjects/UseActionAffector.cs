@@ -1,9 +1,4 @@
 using Core.GameLogic.Aspects;
-using Core.GameLogic.Aspects.Conditions;
-using Core.GameLogic.DamageUtils;
-using Core.GameLogic.DamageUtils.Configs;
-using Core.Managers;
-using Core.Managers.ConstManagers;
 using Scripts.Core.GameLogic.Aspects.Conditions;
 using UnityEngine;
 

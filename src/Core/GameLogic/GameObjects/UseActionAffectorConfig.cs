@@ -1,9 +1,6 @@
 using Core.ComplexValue;
 using Core.GameLogic.Aspects;
 using Core.GameLogic.Aspects.Configs;
-using Core.GameLogic.GameObjects.EntityObjects;
-using Core.GameLogic.GameObjects.PlayerObjects;
-using Core.GameLogic.ObjectConfigurators;
 using Globals;
 using UnityEngine;
 using UnityEngine.EventSystems;

@@ -1,8 +1,4 @@
 using Core.GameLogic.Aspects;
-using Core.GameLogic.Aspects.Timers;
-using Core.GameLogic.GameObjects.EntityObjects;
-using Core.GameLogic.GameObjects.PlayerObjects;
-using Core.ServerCommunication.Commands;
 using UnityEngine;
 
 namespace Core.GameLogic.GameObjects

@@ -1,5 +1,3 @@
-using Core.Facade;
-using Core.GameLogic.Common;
 using Core.GameLogic.Aspects;
 
 namespace Core.GameLogic.GameObjects

@@ -1,9 +1,5 @@
 using System;
 using Core.GameLogic.Aspects;
-using Core.GameLogic.Aspects.Timers;
-using Core.GameLogic.GameObjects.EntityObjects;
-using Core.GameLogic.GameObjects.PlayerObjects;
-using Core.ServerCommunication.Commands;
 using UnityEngine;
 using Object = Globals.Constants.Object;
 using String = System.String;

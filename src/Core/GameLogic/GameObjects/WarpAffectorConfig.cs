@@ -1,10 +1,6 @@
 using System;
-using Core.GameLogic.GameObjects.EntityObjects;
-using Core.GameLogic.GameObjects.PlayerObjects;
 using Core.ComplexValue;
 using Core.GameLogic.Aspects;
-using Core.GameLogic.Services.Timer;
-using Globals;
 using UnityEngine;
 
 namespace Core.GameLogic.GameObjects

@@ -1,8 +1,6 @@
 using Core.ComplexValue;
 using Core.GameLogic.Aspects;
 using Core.GameLogic.Aspects.FireAspects;
-using Core.GameLogic.Controllers.ModifyAnimationController.Modificators;
-using Core.GameLogic.Helpers;
 using Microsoft.Win32.SafeHandles;
 
 namespace Core.GameLogic.GameObjects

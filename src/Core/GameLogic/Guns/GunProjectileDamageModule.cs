@@ -1,4 +1,3 @@
-using Core.GameLogic.GameObjects.Projectiles;
 using UnityEngine;
 using static Core.GameLogic.GameObjects.Projectile;
 

@@ -2,9 +2,7 @@ using System;
 using Core.GameLogic.Aspects;
 using Core.GameLogic.Aspects.FireAspects;
 using Core.GameLogic.GameObjects;
-using Core.Sounds;
 using Core.Visual.Guns;
-using Core.Visual.Utils;
 using UnityEngine;
 
 namespace Core.GameLogic.Guns

@@ -1,6 +1,5 @@
 using Core.GameLogic.Aspects;
 using Core.GameLogic.GameObjects;
-using Core.Visual.Managers;
 using Core.Visual.Particles;
 using UnityEngine;
 

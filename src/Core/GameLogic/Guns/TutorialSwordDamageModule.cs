@@ -3,11 +3,6 @@ using Core.GameLogic.Aspects.ClientSideTutorials.Aspects;
 using Core.GameLogic.GameObjects;
 using UnityEngine;
 using ClientSideTutorials.Scripts.Tutorial;
-using Core.GameLogic.GameObjects.Controllers;
-using Core.GameLogic.Level;
-using Core.GameLogic.Level.Levels;
-using Core.GameLogic.PlayerRooms;
-using Core.Visual.Managers;
 using Core.Visual.Particles;
 
 namespace Core.GameLogic.Guns

@@ -1,7 +1,6 @@
 using Assets.Scripts.UI.Common;
 using Assets.Scripts.UI.Towers;
 using Core.GameLogic.GameObjects;
-using Core.GameLogic.Utilities;
 using System;
 using UnityEngine;
 

@@ -1,4 +1,3 @@
-using Client;
 using Core.Matchmaking;
 using Core.PlayFab;
 using Network;

@@ -1,12 +1,8 @@
 using System;
-using Client.Settings;
 using Core.Matchmake;
-using Cysharp.Threading.Tasks;
-using MyJetWars;
 using SolleTia.BackEnd;
 using PlayFab.ClientModels;
 using PlayFab.Json;
-using Time;
 using UnityEngine;
 using Debug = Core.Debug;
 

@@ -1,5 +1,3 @@
-using Cysharp.Threading.Tasks;
-using MyJetWars;
 using SolleTia.BackEnd;
 using PlayFab.ClientModels;
 using PlayFab.Json;

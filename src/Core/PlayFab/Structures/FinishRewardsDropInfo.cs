@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Cysharp.Threading.Tasks;
-using MyJetWars;
 using SolleTia.BackEnd;
 using PlayFab.ClientModels;
 using PlayFab.Json;

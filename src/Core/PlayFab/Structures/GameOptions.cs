@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using Cysharp.Threading.Tasks;
-using MyJetWars;
 using SolleTia.BackEnd;
 using PlayFab.ClientModels;
 using PlayFab.Json;

@@ -1,5 +1,4 @@
 using System;
-using Core.GameLogic.Aspects.Configs.LobbyMenu;
 using Newtonsoft.Json;
 using SolleTia.BackEnd;
 using PlayFab.Json;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using BestHTTP.Extensions;
 using Core.Factories;
 using Core.FogOfWar.Faders;
 using Core.GameLogic.Aspects;
@@ -8,8 +7,6 @@ using Core.GameLogic.Aspects.Visuals;
 using Core.GameLogic.Behaviours;
 using Core.GameLogic.GameObjects;
 using Core.GameLogic.Guns;
-using Core.GameLogic.Modificator;
-using Core.GameLogic.Modifiers;
 using Core.PlayerGuns;
 using UnityEngine;
 

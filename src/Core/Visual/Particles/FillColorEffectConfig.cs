@@ -2,7 +2,6 @@ using System;
 using Core.GameLogic.Aspects.Configs;
 using JetBrains.Annotations;
 using PlayFab.Json;
-using Stores.Product.ChestsInfo;
 using UnityEngine;
 using UnityHelpers;
 

@@ -4,7 +4,6 @@ using Core.GameLogic.Aspects.Configs;
 using Core.GameLogic.Behaviours;
 using Core.GameLogic.GameObjects;
 using Core.Visual.Animations;
-using Stores;
 using UnityEngine;
 
 namespace Core.Visual.Particles

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Core.FogOfWar.Faders;
-using Core.FogOfWar.MaterialAdjuster;
 using Core.Factories;
 using Core.GameLogic.Aspects;
 using Core.GameLogic.Behaviours;

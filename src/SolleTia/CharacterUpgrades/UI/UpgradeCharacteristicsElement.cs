@@ -1,7 +1,6 @@
 using JetBrains.Annotations;
 using UnityEngine;
 using UnityEngine.UI;
-using Core.Ui.FavoritesBlock;
 using Core.Metrica;
 using SolleTia.BackEnd;
 using UI.UGUI;

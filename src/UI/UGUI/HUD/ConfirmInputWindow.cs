@@ -1,4 +1,3 @@
-using GameLocalizationBackend;
 using UnityEngine.UI;
 
 namespace UI.UGUI.HUD

@@ -1,6 +1,5 @@
 using Core;
 using JetBrains.Annotations;
-using UI.Extensions;
 using UnityEngine;
 using UnityEngine.UI;
 

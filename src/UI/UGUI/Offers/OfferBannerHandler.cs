@@ -1,4 +1,3 @@
-using BuildSettings;
 using JetBrains.Annotations;
 using Network.Purchases;
 using SolleTia.BackEnd;
@@ -6,7 +5,6 @@ using SolleTia.BackEnd.Inventory;
 using PlayFab.ClientModels;
 using PlayFab.Json;
 using System;
-using UI.UGUI.Units;
 using UnityEngine;
 
 namespace UI.UGUI.Offers

@@ -2,8 +2,6 @@ using System;
 using JetBrains.Annotations;
 using Network.Purchases.PurchaseManagers;
 using PlayFab;
-using UI.DisableAutoCounters;
-using UI.Tutorial;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using JetBrains.Annotations;
 using PlayFab.Json;
-using UI.UGUI.Pagination;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

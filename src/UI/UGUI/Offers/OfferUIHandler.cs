@@ -3,7 +3,6 @@ using System.Linq;
 using Assets.Scripts.UI.Common;
 using Core.Helpers;
 using JetBrains.Annotations;
-using Logic.SD;
 using Newtonsoft.Json;
 using SolleTia.BackEnd;
 using PlayFab;

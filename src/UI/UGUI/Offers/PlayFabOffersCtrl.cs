@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 
 using JetBrains.Annotations;
-using Network.Purchases.Data;
 using SolleTia.BackEnd;
 using PlayFab;
 using PlayFab.ClientModels;
@@ -12,7 +11,6 @@ using PlayFab.Json;
 
 using Core;
 
-using UI.UGUI.Extensions;
 using UnityEngine;
 using Debug = Core.Debug;
 

@@ -1,11 +1,9 @@
 using System;
-using DG.Tweening;
 using Network;
 using JetBrains.Annotations;
 using SolleTia.BackEnd;
 using Core.Extensions;
 using Core;
-using UI.Extensions;
 using UnityEngine.Networking;
 using UnityEngine.UI;
 

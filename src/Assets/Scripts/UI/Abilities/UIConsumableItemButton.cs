@@ -1,12 +1,8 @@
 using Assets.Scripts.UI.NGUI;
-using Client.UI.NGUI;
 using Core;
 using Core.GameLogic.Configures;
 using Core.GameLogic.Data;
 using Core.GameLogic.GameObjects;
-using Core.GameLogic.Modificators;
-using Core.NetworkMessages;
-using GameLogic.StaticObjects.UnitBuildings.ForestSpirit.Aspects;
 using InGameTutorialsAssistants;
 using InGameTutorialsAssistants.AbilityAssistants;
 using UnityEngine;

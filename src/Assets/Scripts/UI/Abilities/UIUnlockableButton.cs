@@ -5,7 +5,6 @@ using Core;
 using Core.GameLogic.Aspects;
 using Core.UI;
 using Core.Visual;
-using Core.Visual.Descriptions;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,7 +1,6 @@
 using System;
 using Core;
 using Core.Client;
-using Core.ScenesManagment;
 using UnityEngine;
 
 namespace Assets.Scripts.UI.Common

@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Core.SharedSingletons;
-using Core.ScenesManagment;
 using Core.Matchmaking;
 
 using SolleTia.BackEnd;

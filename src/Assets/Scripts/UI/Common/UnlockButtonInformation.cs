@@ -1,13 +1,7 @@
 using System;
-using Core.GameLogic.MyPlayFab;
-using Core.GameLogic.MyPlayFab.PlayfabApi.GameEvents.CoreData.GameContents;
-using Core.GameLogic.MyPlayFab.PlayfabApi.GameEvents.Models;
-using Core.GameLogic.MyPlayFab.PlayfabApi.Processors.GenericCatalogImports;
-using Core.GameLogic.MyPlayFab.PlayfabApi.Processors.Store;
 using Core.SharedSingletons;
 using Core.SharedSingletons.ViewModels.InAppPurchases;
 using UI.UGUI;
-using UI.UGUI.Pages.Gameplay;
 using UnityEngine;
 
 namespace Assets.Scripts.UI.Common

@@ -3,10 +3,7 @@ using UnityEngine.UI;
 using JetBrains.Annotations;
 using UnityEngine;
 using UnityEngine.UI;
-using Core.GameLogic.Abilities;
-using Core.GameLogic.Battlelog.Battlelog;
 using Core.GameLogic.GameObjects;
-using Core.GameLogic.Players;
 using Core.Network;
 using UnityEngine.Networking;
 

@@ -1,8 +1,6 @@
 using Core.GameLogic.Aspects;
 using Core.GameLogic.Aspects.CaptureAspects;
-using Core.GameLogic.Battlelog.Battlelog;
 using Core.GameLogic.GameObjects;
-using Core.GameLogic.Health;
 using System;
 using UnityEngine;
 using Assets.Scripts.UI.Common;

@@ -4,9 +4,7 @@ using Core.GameLogic;
 using Core.GameLogic.Aspects;
 using Core.GameLogic.Aspects.CaptureAspects;
 using Core.GameLogic.Aspects.HealthAspects;
-using Core.GameLogic.Aspects.Impl;
 using Core.GameLogic.GameObjects;
-using Core.GameLogic.GameObjects.PropertyAspects.ReinforcementAspects;
 using UnityEngine;
 
 namespace Assets.Scripts.UI.Healthbars

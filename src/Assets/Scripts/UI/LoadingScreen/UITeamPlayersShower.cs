@@ -1,5 +1,4 @@
 using Assets.Scripts.UI.ResultScreen;
-using Photon;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 

@@ -1,6 +1,5 @@
 using Core;
 using Core.GameLogic.Aspects.Visual;
-using Core.Sounds;
 using UnityEngine;
 using UnityEngine.EventSystems;
 

@@ -2,7 +2,6 @@ using Core;
 using Core.GameLogic.Aspects;
 using Core.GameLogic.Aspects.Configs;
 using Core.GameLogic.GameObjects;
-using Core.Sounds;
 using Core.SoundSystems;
 using UnityEngine;
 

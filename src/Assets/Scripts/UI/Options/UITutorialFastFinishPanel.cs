@@ -1,4 +1,3 @@
-using BackEnd;
 using Core;
 using SolleTia.BackEnd;
 using UI.UGUI;

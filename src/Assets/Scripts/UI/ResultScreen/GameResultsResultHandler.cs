@@ -1,10 +1,5 @@
 using Core;
-using Core.GameLogic.SessionResultReporters;
-using Core.GameLogic.SessionResultReporters.Abstract;
-using Core.GameLogic.SessionResultReporters.Scoring;
-using Core.GameLogic.SessionResultReporters.ResultsConclusions;
 using UnityEngine;
-using Core.Stats;
 using Core.GameLogic.SessionFinisher;
 
 namespace Assets.Scripts.UI.ResultScreen

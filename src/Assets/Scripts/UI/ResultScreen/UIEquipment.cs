@@ -2,7 +2,6 @@ using Assets.Scripts.UI.Patterns;
 using Assets.Scripts.UI.Towers;
 using Assets.Scripts.UI.Common;
 using Assets.Scripts.UI.Reinforcements;
-using Assets.Scripts.UI.Weapons;
 using Core.GameLogic.Configs;
 using Models;
 using UI.UGUI;

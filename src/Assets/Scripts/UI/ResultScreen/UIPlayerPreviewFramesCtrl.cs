@@ -3,12 +3,10 @@ using Core;
 using Core.Configs;
 using Core.GameLogic;
 using Core.GameLogic.Data;
-using Core.GameLogic.TeamBattle;
 using UnityEngine;
 using UnityEngine.UI;
 using Assets.Scripts.UI.Extensions;
 using Models;
-using Assets.Scripts.Resources.Runtime;
 using Assets.Scripts.UI.ResultScreen;
 using Assets.Scripts.UI.Common;
 

@@ -7,7 +7,6 @@ using Core.GameLogic.Aspects;
 using Core.GameLogic.Aspects.UserDataAspects;
 using Core.GameLogic.Data;
 using Core.GameLogic.GameObjects.AbilityUserObjects;
-using Core.GameLogic.TeamBattle;
 using UnityEngine;
 using UnityEngine.UI;
 using Core.SharedSingletons;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Core.Client;
-using Core.Online;
 
 namespace ClientSideTutorials.Scripts.Tutorial.Actions
 {

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using Core;
-using UI.Runtime.Player;
 using Models;
 using UnityEngine;
 

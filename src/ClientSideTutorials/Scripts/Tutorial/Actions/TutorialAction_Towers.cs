@@ -1,6 +1,4 @@
 using Core;
-using Core.Game;
-using ScriptableObjects;
 using Tutorial.UGUI;
 using UnityEngine;
 

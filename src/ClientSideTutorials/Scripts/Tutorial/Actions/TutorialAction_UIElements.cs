@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Sound;
 using UI.Buttons;
 using UI.UGUI;
 using UnityEngine;

@@ -2,7 +2,6 @@ using System.Linq;
 using ClientSideTutorials.Scripts.Tutorial.Elements;
 using Core.GameLogic.Aspects.Configs;
 using Core.GameLogic.GameObjects;
-using Core.Session;
 using UnityEngine;
 using SolleTia.BackEnd;
 

@@ -1,6 +1,4 @@
-using Core.Battlegrounds;
 using Core.GameLogic.Aspects.Configs;
-using Core.GameLogic.Aspects.Configs.FogChangeActionAspects;
 
 namespace Core.GameLogic.Aspects.ActionAspects
 {

@@ -1,5 +1,3 @@
-using Core.GameLogic.Aspects.VisualAspects;
-using Core.Triggers;
 
 namespace Core.GameLogic.Aspects.ActionAspects
 {

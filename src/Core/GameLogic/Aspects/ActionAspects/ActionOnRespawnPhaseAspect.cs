@@ -1,4 +1,3 @@
-using Core.Battlegrounds;
 using Core.GameLogic.GameObjects;
 
 namespace Core.GameLogic.Aspects.ActionAspects

@@ -1,5 +1,4 @@
 using Core.Aspects.Configs.CaptureConfigs;
-using Core.Creeps.GameObjects;
 using Core.GameLogic.Aspects.Configs;
 
 namespace Core.GameLogic.Aspects.ActionAspects

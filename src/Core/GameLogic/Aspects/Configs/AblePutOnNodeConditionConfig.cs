@@ -1,11 +1,6 @@
 using System;
-using Core.Battlegrounds;
-using Core.Creeps.GameObjects;
-using Core.GameLogic.Aspects.PerkAspects;
 using Core.GameLogic.Behaviours;
 using Core.GameLogic.GameObjects;
-using Core.Supports.GameObjects;
-using Core.Utilities;
 using UnityEngine;
 
 namespace Core.GameLogic.Aspects.Configs

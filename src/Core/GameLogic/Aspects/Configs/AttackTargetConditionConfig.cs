@@ -1,10 +1,7 @@
 using System;
-using Core.Battlegrounds;
-using Core.Creeps.GameObjects;
 using Core.GameLogic.Aspects.FireAspects;
 using Core.GameLogic.Behaviours;
 using Core.GameLogic.GameObjects;
-using Core.Supports.GameObjects;
 using UnityEngine;
 
 namespace Core.GameLogic.Aspects.Configs

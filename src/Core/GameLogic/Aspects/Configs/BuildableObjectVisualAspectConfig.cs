@@ -2,7 +2,6 @@ using Core.Configs;
 using Core.GameLogic.GameObjects;
 using System;
 using Core.Visual.Particles;
-using Scripts.Core.Visual.Particles;
 using UnityEngine;
 using UnityEngine.Audio;
 

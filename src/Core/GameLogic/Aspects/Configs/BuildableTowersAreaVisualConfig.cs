@@ -1,7 +1,6 @@
 using Core.Configs;
 using Core.GameLogic.GameObjects;
 using System;
-using Scripts.Core.GameLogic.Aspects.Aspects;
 using UnityEngine;
 
 namespace Core.GameLogic.Aspects.Configs

@@ -1,6 +1,5 @@
 using System;
 using Core.GameLogic.GameObjects;
-using Core.GameLogic.GameObjects.Monitors;
 using Scripts.Core.GameLogic.Aspects.Conditions;
 using UnityEngine;
 

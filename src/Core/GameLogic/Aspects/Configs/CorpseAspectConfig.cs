@@ -1,10 +1,8 @@
 using Core.Configs;
 using Core.GameLogic.GameObjects;
-using Core.GameLogic.GameObjects.EmbryoParticle;
 using Core.Visual;
 using Core.Visual.Particles;
 using System;
-using Scripts.Core.Visual.Particles;
 using UnityEngine;
 using CameraMoveEffectConfig = Core.Visual.CameraMoveEffectConfig;
 

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using Scripts.Core.GameLogic.Aspects;
-using Scripts.Core.GameLogic.Aspects.Configs;
 
 namespace Core.GameLogic.Aspects.Configs
 {

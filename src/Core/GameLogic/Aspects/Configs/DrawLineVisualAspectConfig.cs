@@ -6,8 +6,6 @@ using Core.GameLogic.GameObjects;
 using Core.Visual;
 using Core.Visual.Particles;
 using UnityEngine;
-using Core.Visual.Common;
-using Scripts.Core.Visual.Particles;
 
 namespace Core.GameLogic.Aspects.Configs
 {

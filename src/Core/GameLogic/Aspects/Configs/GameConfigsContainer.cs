@@ -4,7 +4,6 @@ using Core.GameLogic.Aspects.Configs.External;
 using Core.GameLogic.Configures.Upgrades;
 using Core.GameLogic.GameObjects;
 using Core.GameLogic.Guns;
-using Core.GameLogic.Perks;
 using Core.Visual;
 using Core.Visual.Particles;
 using JetBrains.Annotations;

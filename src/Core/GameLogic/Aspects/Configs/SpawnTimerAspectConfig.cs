@@ -1,8 +1,5 @@
 using Core.Configs;
-using Core.GameLogic.Dev;
 using Core.GameLogic.GameObjects;
-using Core.Match;
-using Core.Networking;
 using Scripts.Core.GameLogic.Aspects;
 using UnityEngine;
 

@@ -1,5 +1,3 @@
-using Core.Match;
-using Core.Networking;
 using UnityEngine;
 
 

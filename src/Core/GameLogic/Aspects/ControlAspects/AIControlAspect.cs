@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using Core.CommandSystem.Commands;
 using Core.GameLogic.GameObjects;
-using Core.Utils;
 using UnityEngine;
 using UnityEngine.Networking;
 using Core.GameLogic.Aspects.Configs.AIConfigs;

@@ -1,6 +1,4 @@
 using Core.ComplexValue;
-using Core.GameLogic.Aspects.Common;
-using Core.GameLogic.Aspects.Common.PlayerDataAspect;
 using Core.GameLogic.Aspects.GoldVisual;
 using Core.GameLogic.GameObjects;
 using System;

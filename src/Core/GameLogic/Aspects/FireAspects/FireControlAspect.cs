@@ -4,16 +4,13 @@ using System.Linq;
 using Core.ComplexValue;
 using Core.Configs.FireConfigs;
 using Core.GameLogic.Aspects.ControlAspects;
-using Core.GameLogic.Aspects.CoreAspects;
 using Core.GameLogic.GameObjects;
 using Core.GameLogic.Guns;
-using Core.Utils;
 using JetBrains.Annotations;
 using Models;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityHelpers.Collections;
-using Zenject;
 
 namespace Core.GameLogic.Aspects.FireAspects
 {

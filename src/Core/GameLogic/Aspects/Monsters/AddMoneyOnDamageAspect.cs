@@ -1,8 +1,6 @@
 using Core.GameLogic.Aspects.GoldVisual;
 using Core.GameLogic.Configs;
 using Core.GameLogic.GameObjects;
-using Core.GameLogic.ObjectModel;
-using Game.NetworkingManager;
 using UnityEngine;
 using UnityEngine.Networking;
 

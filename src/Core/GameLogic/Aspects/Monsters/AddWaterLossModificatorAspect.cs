@@ -1,5 +1,4 @@
 using UnityEngine;
-using Core.SmartUpdate;
 using Core.GameLogic;
 using Core.GameLogic.Configures;
 using Core.GameLogic.Aspects.Monsters;

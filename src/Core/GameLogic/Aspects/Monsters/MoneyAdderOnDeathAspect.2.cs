@@ -1,12 +1,9 @@
 namespace Core.GameLogic.Aspects.Monsters
 {
-	using ObriRa.Extension.Core.Aspects;
-	using ObriRa.Extension.Core.GameObjects;
 	using Core.GameLogic.Aspects.GoldVisual;
 	using Core.GameLogic.Aspects.Monsters.Network;
 	using Core.GameLogic.Behaviours;
 	using Core.GameLogic.GameObjects;
-	using Core.GameLogic.GameObjects.Definitions;
 	using UnityEngine;
 	using UnityEngine.Networking;
 

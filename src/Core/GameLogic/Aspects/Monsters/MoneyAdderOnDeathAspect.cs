@@ -1,11 +1,9 @@
 using UnityEngine;
-using Core.SmartUpdate;
 using Core.GameLogic;
 using Core.GameLogic.Configures;
 using Core.GameLogic.GameObjects;
 using Core.GameLogic.Aspects.Configs;
 using Core.GameLogic.Aspects.Monsters;
-using AchievementSystem;
 using EffectActions.DealEffect;
 using Core.Groups;
 

@@ -1,9 +1,6 @@
 using UnityEngine;
 using Core.GameLogic.Aspects;
 using Core.GameLogic;
-using Core.GameLogic.Communications.Information;
-using Core.GameLogic.Communications;
-using Core.Utils.CMS.Items;
 using Core.GameLogic.GameObjects;
 
 namespace Core.GameLogic.Aspects.ProtectableItems

@@ -1,9 +1,4 @@
 using Core.GameLogic.GameObjects;
-using Core.GameLogic.GameObjects.HexGrid;
-using Core.GameLogic.GameObjects.Monsters;
-using Core.GameLogic.GameObjects.Towers;
-using Core.GameLogic.GameObjects.Units;
-using Core.GameLogic.Interfaces;
 using Core.Matchmaking;
 using System;
 using System.Collections.Generic;

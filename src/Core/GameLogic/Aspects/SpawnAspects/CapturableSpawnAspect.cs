@@ -1,5 +1,4 @@
 using Core.GameLogic.Communications.Information;
-using Core.Utils.CMS.Items;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 

@@ -2,9 +2,6 @@ using System;
 using UnityEngine;
 using UnityHelpers.Collections;
 using UnityHelpers;
-using Photon.Pun;
-using Core.NetUtils;
-using Pixelplacement;
 using UnityHelpers.Serializable;
 using Core.GameLogic.Aspects.Util;
 

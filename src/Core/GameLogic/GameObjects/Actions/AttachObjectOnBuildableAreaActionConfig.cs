@@ -1,7 +1,5 @@
 using System;
 using Core.GameLogic.Aspects;
-using Core.GameLogic.Buildings;
-using Core.GameLogic.Resources;
 using UnityEngine;
 
 namespace Core.GameLogic.GameObjects.Actions

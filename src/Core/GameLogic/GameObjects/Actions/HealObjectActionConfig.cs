@@ -1,5 +1,4 @@
 using Core.GameLogic.Aspects;
-using Core.GameLogic.Aspects.SceneAspects.HealthCountHolder;
 using UnityEngine;
 
 namespace Core.GameLogic.GameObjects.Actions

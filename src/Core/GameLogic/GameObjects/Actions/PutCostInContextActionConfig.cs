@@ -1,6 +1,5 @@
 using Core.GameLogic.Aspects;
 using Core.GameLogic.Configs;
-using Core.GameLogic.GameObjects.Actions.Contexts;
 using UnityEngine;
 
 namespace Core.GameLogic.GameObjects.Actions

@@ -1,4 +1,3 @@
-using Core.Configs.ResistsConfig;
 using Core.GameLogic.GameObjects;
 
 namespace Core.Shared.GameLogic.GameObjects {

@@ -1,5 +1,4 @@
 using System;
-using Core.Configs.Aspects;
 using Core.GameLogic.Aspects;
 using Core.GameLogic.GameObjects;
 using UnityEngine;

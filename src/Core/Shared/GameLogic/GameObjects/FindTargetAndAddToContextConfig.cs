@@ -3,13 +3,11 @@ using System.Collections.Generic;
 using Core.Configs.TargetingSystem;
 using Core.GameLogic.Aspects;
 using Core.GameLogic.GameObjects;
-using Core.Shared.Utils;
 using Core.ComplexValue;
 using Core.CombineValue;
 using Core.TargetingSystem;
 using UnityEngine;
 using UnityHelpers.NetworkExtension;
-using UnityHelpers.StringHelpersGB;
 
 namespace Core.Shared.GameLogic.GameObjects {
   [Serializable]

@@ -2,7 +2,6 @@ using System;
 using Core.GameLogic.Aspects;
 using Core.GameLogic.Aspects.Configs;
 using Core.GameLogic.GameObjects;
-using Core.Shared.Utils;
 using Core.Visual.Particles;
 using UnityEngine;
 using UnityHelpers.NetworkExtension;

@@ -1,4 +1,3 @@
-using Lib.Accord.Controls;
 using Core.GameLogic.Aspects;
 using Core.GameLogic.Behaviours;
 using Core.GameLogic.GameObjects;

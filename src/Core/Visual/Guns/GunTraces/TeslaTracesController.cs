@@ -5,7 +5,6 @@ using Core.GameLogic.Aspects;
 using Core.GameLogic.Behaviours;
 using Core.GameLogic.GameObjects;
 using Core.GameLogic.Guns;
-using Core.GameLogic.Models;
 using Core.Visual.Guns;
 using Core.Visual.Particles;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using System;
-using Core.GameLogic.Ai;
 using Core.GameLogic.Aspects;
 using Core.GameLogic.Aspects.Configs;
 using Core.GameLogic.GameObjects;

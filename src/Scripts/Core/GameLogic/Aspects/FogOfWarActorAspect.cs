@@ -8,12 +8,9 @@ using Core.GameLogic.Configs;
 using Core.GameLogic.GameObjects;
 using Core.GameLogic;
 using Core.GameLogic.Aspects;
-using Core.SerializableVariables;
-using Core.SerializableVariables.Serializers;
 using Core.SharedSingletons;
 using UnityEngine.Networking;
 using Core.GameLogic.Aspects.Configs;
-using ExitGames.Client.Photon;
 using Byte = System.Byte;
 using Debug = System.Diagnostics.Debug;
 

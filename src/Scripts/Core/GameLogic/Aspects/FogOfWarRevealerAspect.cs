@@ -5,8 +5,6 @@ using Core.GameLogic.Aspects;
 using Core.GameLogic.Aspects.Configs;
 using Core.GameLogic.GameModes;
 using Core.GameLogic.GameObjects;
-using Core.SerializableVariables;
-using Core.SerializableVariables.Serializers;
 using JetBrains.Annotations;
 using UnityEngine;
 using Debug = Core.Debug;

@@ -4,8 +4,6 @@ using JetBrains.Annotations;
 using Core.GameLogic.Aspects;
 using Core.GameLogic.Aspects.Configs;
 using Core.GameLogic.GameObjects;
-using Core.Input;
-using Core.SerializableVariables.Serializers;
 using UnityEngine;
 using UnityEngine.Networking;
 using Debug = Core.Debug;

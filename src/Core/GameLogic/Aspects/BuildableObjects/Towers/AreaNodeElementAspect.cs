@@ -1,8 +1,5 @@
 using Core.GameLogic.Data;
 using Core.GameLogic.GameObjects;
-using Core.GameLogic.GameObjects.Containers;
-using Core.GameLogic.Damages.DamageParams;
-using Core.GameLogic.Processing;
 
 namespace Core.GameLogic.Aspects.BuildableObjects.Towers {
     /// <summary>

@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using Core.Aspects.Configs.CaptureConfigs.Towers;
 using Core.GameLogic.Damages.DamageParams;
-using Core.GameLogic.Processing;
 using Core.GameLogic.Data;
 using Core.GameLogic.GameObjects;
 using UnityEngine.Networking;

@@ -1,6 +1,5 @@
 using Core.ComplexValue;
 using Core.GameLogic.Aspects.BuildableObjects.Towers;
-using Core.Dolly;
 using Core.GameLogic.Configs;
 using UnityEngine;
 

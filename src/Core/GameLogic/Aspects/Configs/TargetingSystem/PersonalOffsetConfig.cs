@@ -1,5 +1,4 @@
 using Core.GameLogic.GameObjects;
-using Core.GameLogic.Rotations;
 using JetBrains.Annotations;
 using UnityEngine;
 using System.Linq;

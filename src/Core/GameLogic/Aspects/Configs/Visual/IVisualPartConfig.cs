@@ -1,4 +1,3 @@
-using Core.Gameplay.Visuals;
 using Core.Visual;
 using UnityEngine;
 

@@ -1,4 +1,3 @@
-using Core.Tools;
 using UnityEngine;
 using UnityHelpers;
 using UnityHelpers.Collections;
