@@ -56,6 +56,11 @@ namespace GooglePlayGames
             get { return false; }
         }
 
+        public string id
+        {
+            get { return null; }
+        }
+
         public void Authenticate(Action<bool> callback)
         {
             Authenticate((success, message) => callback(success), false);

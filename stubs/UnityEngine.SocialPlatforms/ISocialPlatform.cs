@@ -12,6 +12,9 @@ namespace UnityEngine.SocialPlatforms
     {
         bool authenticated { get; }
 
+        /// <summary>The platform's id of the signed-in user; null while nobody is signed in.</summary>
+        string id { get; }
+
         void Authenticate(Action<bool> callback);
 
         void Authenticate(Action<bool, string> callback);
@@ -30,6 +33,11 @@ namespace UnityEngine.SocialPlatforms
         public bool authenticated
         {
             get { return false; }
+        }
+
+        public string id
+        {
+            get { return null; }
         }
 
         public void Authenticate(Action<bool> callback)

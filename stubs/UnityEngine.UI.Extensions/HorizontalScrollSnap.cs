@@ -1,0 +1,78 @@
+// Stand-in for Unity UI Extensions (UnityEngine.UI.Extensions): HorizontalScrollSnap, a scroll view that snaps to one page at a time; pages are the children of the scroll content (or of the object itself when it has no ScrollRect content).
+using System.Collections.Generic;
+using UnityEngine.Events;
+
+namespace UnityEngine.UI.Extensions
+{
+    public class HorizontalScrollSnap : MonoBehaviour
+    {
+        private int currentPage;
+
+        /// <summary>Raised with the new page's index whenever the current page changes.</summary>
+        public UnityEvent<int> OnSelectionPageChangedEvent = new UnityEvent<int>();
+
+        public int CurrentPage
+        {
+            get { return currentPage; }
+        }
+
+        private Transform Container
+        {
+            get
+            {
+                ScrollRect scrollRect = GetComponent<ScrollRect>();
+                if (scrollRect != null && scrollRect.content != null)
+                {
+                    return scrollRect.content;
+                }
+                return transform;
+            }
+        }
+
+        /// <summary>Moves to page <paramref name="page"/>; a page that does not exist is ignored.</summary>
+        public void ChangePage(int page)
+        {
+            if (page < 0 || page >= Container.childCount || page == currentPage)
+            {
+                return;
+            }
+            currentPage = page;
+            OnSelectionPageChangedEvent.Invoke(page);
+        }
+
+        /// <summary>Adds <paramref name="page"/> as the last page.</summary>
+        public void AddChild(GameObject page)
+        {
+            page.transform.SetParent(Container, false);
+        }
+
+        /// <summary>Takes every page out of the view and hands them back; the view is left on page 0.</summary>
+        public void RemoveAllChildren(out GameObject[] childrenRemoved)
+        {
+            Transform container = Container;
+            List<GameObject> removed = new List<GameObject>();
+            while (container.childCount > 0)
+            {
+                Transform page = container.GetChild(0);
+                page.SetParent(null, false);
+                removed.Add(page.gameObject);
+            }
+            childrenRemoved = removed.ToArray();
+            currentPage = 0;
+        }
+
+        /// <summary>Fits the current page to the pages there are now.</summary>
+        public void UpdateLayout()
+        {
+            int pages = Container.childCount;
+            if (pages == 0)
+            {
+                currentPage = 0;
+            }
+            else if (currentPage >= pages)
+            {
+                ChangePage(pages - 1);
+            }
+        }
+    }
+}
