@@ -3,7 +3,6 @@ using Core.GameLogic.Aspects.UserDataAspects;
 using UnityEngine.Networking;
 using JetBrains.Annotations;
 using Core.GameLogic.GameObjects;
-using Core.GameLogic.Models;
 
 namespace Core.GameLogic.Data
 {
