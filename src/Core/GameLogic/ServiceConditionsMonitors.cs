@@ -1,7 +1,6 @@
 using Scripts.Core.GameLogic.Aspects.Conditions;
 using System.Collections.Generic;
 
-using UnityEngine.Assertions;
 
 namespace Core.GameLogic
 {

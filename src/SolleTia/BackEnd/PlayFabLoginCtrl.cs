@@ -13,9 +13,7 @@ using Network.Logins;
 using Network.Purchases;
 using PlayFab;
 using PlayFab.ClientModels;
-using PlayFab.MultiplayerModels;
 using UnityEngine;
-using UnityEngine.Advertisements;
 
 #pragma warning disable 1591
 

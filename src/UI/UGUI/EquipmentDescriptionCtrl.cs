@@ -8,7 +8,6 @@ namespace UI.UGUI
     using SolleTia.CharacterUpgrades.UI;
     using Core.Upgrades;
     using UnityEngine;
-    using UnityEngine.Assertions;
     using UnityEngine.UI;
     using JetBrains.Annotations;
     using UI.Buttons;

@@ -15,7 +15,6 @@ using JetBrains.Annotations;
 using Scripts.Core.GameLogic.Aspects.Conditions;
 using Core.Visual;
 using UnityEngine;
-using UnityEngine.Assertions;
 using UnityEngine.Events;
 using Debug = UnityEngine.Debug;
 using Object = UnityEngine.Object;

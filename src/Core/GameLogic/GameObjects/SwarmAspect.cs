@@ -2,7 +2,6 @@ using JetBrains.Annotations;
 using System;
 using UnityEngine;
 using UnityEngine.Networking;
-using UnityEngine.Profiling;
 using Core.GameLogic.Aspects;
 using UnityHelpers.NetworkExtension;
 using Core.Visual.Particles;

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityEngine.Profiling;
 using Core.ComplexValue;
 using Core.GameLogic.Aspects;
 

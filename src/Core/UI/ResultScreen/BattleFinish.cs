@@ -10,7 +10,6 @@ using Core.GameLogic;
 using Core.Metrica;
 using UI.ResultScreen;
 using UnityEngine;
-using UnityEngine.Assertions;
 
 namespace Core.UI.ResultScreen
 {
