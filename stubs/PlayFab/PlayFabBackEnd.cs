@@ -42,7 +42,11 @@ namespace PlayFab
             public readonly List<ItemInstance> Inventory = new List<ItemInstance>();
             /// <summary>PlayFabIds of this player's friends.</summary>
             public readonly List<string> Friends = new List<string>();
+            /// <summary>The tags this player has put on each friend, by the friend's PlayFabId.</summary>
+            public readonly Dictionary<string, List<string>> FriendTags = new Dictionary<string, List<string>>();
             public readonly List<LocationModel> Locations = new List<LocationModel>();
+            /// <summary>Names of the player segments this player is in.</summary>
+            public readonly List<string> Segments = new List<string>();
         }
 
         /// <summary>What a cloud script function gets: the caller and the request's arguments, parsed as the server would.</summary>

@@ -329,6 +329,11 @@ namespace PlayFab
             Answer(() => new GetPlayerStatisticsResult { Statistics = Statistics(Me(), request.StatisticNames) }, resultCallback, errorCallback);
         }
 
+        public static void GetPlayerSegments(GetPlayerSegmentsRequest request, Action<GetPlayerSegmentsResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null, Dictionary<string, string> extraHeaders = null)
+        {
+            Answer(() => new GetPlayerSegmentsResult { Segments = Me().Segments.Select(name => new GetSegmentResult { Id = name, Name = name }).ToList() }, resultCallback, errorCallback);
+        }
+
         public static void GetLeaderboard(GetLeaderboardRequest request, Action<GetLeaderboardResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null, Dictionary<string, string> extraHeaders = null)
         {
             Answer(() =>
@@ -350,6 +355,24 @@ namespace PlayFab
         public static void GetFriendLeaderboard(GetFriendLeaderboardRequest request, Action<GetLeaderboardResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null, Dictionary<string, string> extraHeaders = null)
         {
             Answer(() => new GetLeaderboardResult { Leaderboard = Top(Ranking(request.StatisticName, WithFriends(Me()), null), request.StartPosition, request.MaxResultsCount) }, resultCallback, errorCallback);
+        }
+
+        public static void GetFriendsList(GetFriendsListRequest request, Action<GetFriendsListResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null, Dictionary<string, string> extraHeaders = null)
+        {
+            Answer(() =>
+            {
+                Player me = Me();
+                return new GetFriendsListResult
+                {
+                    Friends = me.Friends.Select(FindPlayer).Where(p => p != null).Select(p => new FriendInfo
+                    {
+                        FriendPlayFabId = p.PlayFabId,
+                        Username = p.Username,
+                        TitleDisplayName = p.DisplayName,
+                        Tags = me.FriendTags.TryGetValue(p.PlayFabId, out List<string> tags) ? new List<string>(tags) : new List<string>()
+                    }).ToList()
+                };
+            }, resultCallback, errorCallback);
         }
 
         public static void GetFriendLeaderboardAroundPlayer(GetFriendLeaderboardAroundPlayerRequest request, Action<GetFriendLeaderboardAroundPlayerResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null, Dictionary<string, string> extraHeaders = null)

@@ -87,6 +87,21 @@ namespace PlayFab.ClientModels
         public List<StatisticValue> Statistics;
     }
 
+    public class GetPlayerSegmentsRequest : PlayFabRequestCommon
+    {
+    }
+
+    public class GetPlayerSegmentsResult : PlayFabResultCommon
+    {
+        public List<GetSegmentResult> Segments;
+    }
+
+    public class GetSegmentResult
+    {
+        public string Id;
+        public string Name;
+    }
+
     public class PlayerLeaderboardEntry
     {
         public string PlayFabId;
@@ -143,6 +158,16 @@ namespace PlayFab.ClientModels
         public string FriendPlayFabId;
         public string Username;
         public string TitleDisplayName;
+        public List<string> Tags;
+    }
+
+    public class GetFriendsListRequest : PlayFabRequestCommon
+    {
+    }
+
+    public class GetFriendsListResult : PlayFabResultCommon
+    {
+        public List<FriendInfo> Friends;
     }
 
     public class GetSharedGroupDataRequest : PlayFabRequestCommon
