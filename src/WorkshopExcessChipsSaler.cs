@@ -1,4 +1,4 @@
-using Core.SharedSingletons;
+using static Core.SharedSingletons;
 using SolleTia.BackEnd;
 using System.Collections.Generic;
 

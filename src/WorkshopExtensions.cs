@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using UI.UGUI;
 using UnityEngine;
 
 public static class WorkshopExtensions

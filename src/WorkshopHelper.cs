@@ -4,6 +4,7 @@ using System.Linq;
 using Core;
 using SolleTia.BackEnd;
 using PlayFab.ClientModels;
+using UI.UGUI;
 using UnityHelpers;
 
 public static class WorkshopHelper
@@ -39,7 +40,7 @@ public static class WorkshopHelper
     /// Requires the "producible" tag, a workshopInfo entry, and, if present, a MinVersion the
     /// running game satisfies. Missing custom data returns false.
     /// </summary>
-    public static bool ValidateCatalogItem(CatalogItem catalogItem)
+    public static bool ValidateCatalogItem(this CatalogItem catalogItem)
     {
         var hasProducableTag = catalogItem?.Tags?.Contains("producible") ?? false;
         // catalogItem is not null-checked here, unlike the tag lookup above.

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Core;
 using Core.GameLogic.Guns;
 using Core.GameLogic.Perks;
-using Core.SharedSingletons;
+using static Core.SharedSingletons;
 using UnityEngine.Networking;
 
 namespace Models

@@ -7,7 +7,7 @@ using PlayFab.ClientModels;
 
 using SolleTia.BackEnd;
 
-using Core.SharedSingletons;
+using static Core.SharedSingletons;
 
 
 namespace PlayFabHelpers {

@@ -5,7 +5,7 @@ using System;
 using Core.Metrica;
 using PlayFab;
 using PlayFab.ClientModels;
-using SolleTia.UI.UGUI;
+using UI.UGUI;
 using Network.Logins;
 using GooglePlayGames;
 using UnityEngine;

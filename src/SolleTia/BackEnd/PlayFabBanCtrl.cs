@@ -1,12 +1,11 @@
 using System;
 using System.Collections;
-using Core.Client;
+using static Core.Client;
 using UnityEngine;
 using PlayFab;
 using PlayFab.ClientModels;
 using PlayFab.Json;
-using SolleTia.UI.UGUI;
-using UIAlertView = SolleTia.UI.UGUI.UIAlertView;
+using UI.UGUI;
 
 namespace SolleTia.BackEnd
 {

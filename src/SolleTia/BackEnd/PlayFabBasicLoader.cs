@@ -1,5 +1,5 @@
 using Core;
-using Core.Client;
+using static Core.Client;
 using SolleTia.BackEnd.Inventory;
 using Network.Purchases;
 using PlayFab;
@@ -127,6 +127,21 @@ namespace SolleTia.BackEnd {
         /// properties above.
         /// </summary>
         bool?[] basicCoroutinesResults;
+
+        /// <summary>The slot of each loading step in basicCoroutinesResults.</summary>
+        private enum Index
+        {
+            UserInfo,
+            Catalog,
+            Inventory,
+            Guns,
+            Equipment,
+            UserData,
+            Upgrades,
+            ChipsUpgrades,
+            GetVersion,
+            GrantedCharacters
+        }
         #endregion
 
         #region LOAD
@@ -235,7 +250,7 @@ namespace SolleTia.BackEnd {
             }
 
             // Dev builds and release builds read different minimum-version keys from title data.
-            string minimalVersion = PlayFabTitleDataCtrl.GetTitleDataValue(SettingsCtrl.CurrentBuildConfiguration() == BuildConfiguration.dev ? "minimalBuildVersion" : "minimalBuildVersionReliase");
+            string minimalVersion = PlayFabTitleDataCtrl.GetTitleDataValue(SettingsCtrl.CurrentBuildConfiguration() == SettingsCtrl.BuildConfiguration.dev ? "minimalBuildVersion" : "minimalBuildVersionReliase");
             if(minimalVersion != null) {
                 if(minimalVersion.ValidateGameVersion()) {
                     StatisticCtrl.SetLoginProgress(StatisticCtrl.LoginProgress.VersionControll, "True");

@@ -11,7 +11,7 @@ namespace SolleTia.BackEnd
     /// Static cache of the game service's item catalogues, keyed by catalogue name, with per-item
     /// parsed custom data and an index of items by item class.
     /// </summary>
-    public class PlayFabCatalogsCtrl
+    public static class PlayFabCatalogsCtrl
     {
         public static Action<string> onUpdateCatalog;
 
@@ -31,8 +31,8 @@ namespace SolleTia.BackEnd
 
         public const string CUSTOM_DATA_CODE_MIN_VERSION = "MinVersion";
         
-        protected static Dictionary<string, List<CatalogItem>> catalogs = new Dictionary<string, List<CatalogItem>>();
-        protected static Dictionary<string, JsonObject> customDatas = new Dictionary<string, JsonObject>();
+        private static Dictionary<string, List<CatalogItem>> catalogs = new Dictionary<string, List<CatalogItem>>();
+        private static Dictionary<string, JsonObject> customDatas = new Dictionary<string, JsonObject>();
         private static Dictionary<string, List<CatalogItem>> itemsByClasses = new Dictionary<string, List<CatalogItem>>();
 
         /// <summary>
@@ -48,7 +48,7 @@ namespace SolleTia.BackEnd
             return new List<CatalogItem>();
         }
 
-        public static JsonObject GetCustomData(CatalogItem catalogItem)
+        public static JsonObject GetCustomData(this CatalogItem catalogItem)
         {
             if (string.IsNullOrEmpty(catalogItem?.ItemId))
             {

@@ -4,7 +4,6 @@ using System.Linq;
 using Core.Configuration.PlayFab;
 using Core.PlayFab;
 using Core.PlayFab.Structures;
-using Core.PlayFab.Structures.WorkshopPlayerData;
 using Newtonsoft.Json;
 using SolleTia.BackEnd.Inventory;
 using PlayFab;

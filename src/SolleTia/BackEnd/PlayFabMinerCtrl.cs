@@ -6,7 +6,7 @@ using Network.Purchases.PurchaseManagers;
 
 using UnityEngine;
 using UI.UGUI;
-using Core.Client;
+using static Core.Client;
 using PlayFab;
 using PlayFab.ClientModels;
 

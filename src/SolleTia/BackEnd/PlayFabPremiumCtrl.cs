@@ -4,7 +4,6 @@ using UnityEngine.UI;
 
 using PlayFab;
 using PlayFab.ClientModels;
-using Core.Client;
 using UI.UGUI;
 
 namespace SolleTia.BackEnd

@@ -1,6 +1,5 @@
 namespace SolleTia.BackEnd
 {
-	using SolleTia.Core;
 	using System;
 	using System.Collections.Generic;
 	using UnityEngine;

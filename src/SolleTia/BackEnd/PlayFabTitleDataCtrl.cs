@@ -12,6 +12,7 @@ namespace SolleTia.BackEnd
 	using Core.RegionSelector;
 	using SolleTia.CharacterUpgrades;
 	using Core.Shared.ChestsAndTokens;
+	using UI.UGUI;
 	using Debug = UnityEngine.Debug;
 
     public class PlayFabTitleDataCtrl : MonoBehaviour
@@ -138,7 +139,7 @@ namespace SolleTia.BackEnd
 
 		public static bool ValidateVersion()
 		{
-			string keyToCheck = SettingsCtrl.CurrentBuildConfiguration() == BuildConfiguration.Debug ? "minimalBuildVersion" : "minimalBuildVersionReliase";
+			string keyToCheck = SettingsCtrl.CurrentBuildConfiguration() == SettingsCtrl.BuildConfiguration.Debug ? "minimalBuildVersion" : "minimalBuildVersionReliase";
 			return titleData.ContainsKey(keyToCheck) && UnityHelpers.PlayfabExtensions.ValidateGameVersion(titleData[keyToCheck]);
 		}
 

@@ -9,7 +9,6 @@ using static Core.Debug;
 using Core.Metrica;
 using Network.Logins;
 using Core.PlayFab.Structures;
-using SolleTia.Game.Store;
 using UI;
 using UnityHelpers;
 using UI.UGUI;

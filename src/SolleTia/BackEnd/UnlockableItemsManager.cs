@@ -2,10 +2,13 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using SolleTia.Network.Purchases.PurchaseManagers;
+using Core.Metrica;
+using Network.Purchases.PurchaseManagers;
 using PlayFab;
 using PlayFab.ClientModels;
 using PlayFab.Json;
+using UI.UGUI;
+using UI.UGUI.Offers;
 using UnityEngine;
 
 namespace SolleTia.BackEnd

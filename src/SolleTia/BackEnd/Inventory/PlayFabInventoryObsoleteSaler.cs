@@ -192,8 +192,7 @@ namespace SolleTia.BackEnd.Inventory
             // Inventory and user statistics are refreshed only after every sale succeeded, because
             // the server changed both.
             PlayFabInventoryCtrl.UpdateInventory(null);
-            PlayFabUserInfoCtrl.UpdateUserInfo(null, refreshUserData: true, refreshStatistics: true, forceRefreshData: false, forceRefreshTitleData: false,
-                forceRefreshReadOnlyData: false, forceRefreshAdminTitleNews: false, forceRefreshAppTitleNews: false);
+            PlayFabUserInfoCtrl.UpdateUserInfo(null, true, true, false, false, false, false, false);
             Destroy(gameObject);
         }
 

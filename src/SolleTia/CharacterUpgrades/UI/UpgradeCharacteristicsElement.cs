@@ -73,7 +73,7 @@ namespace SolleTia.CharacterUpgrades.UI
 		{
 			// Reported before the window call so the tutorial sees the press even if the upgrade
 			// request later fails.
-			TutorialEventsCtrl.SetEvent("CharacterUpgradeUsed", forceReportToTutor: true);
+			TutorialEventsCtrl.SetEvent("CharacterUpgradeUsed", true);
 
 			// Empty second argument: no extra data is passed for a plain button press.
 			global::UI.UGUI.WindowManager.GetWindow<CharacterUpgradeBlock>().IncreaseCharacteristic(characteristicsName, "");
@@ -92,7 +92,7 @@ namespace SolleTia.CharacterUpgrades.UI
 		/// </summary>
 		public void ShowInfo()
 		{
-			TutorialEventsCtrl.SetEvent("CharacterUpgradeViewInfo", forceReportToTutor: true);
+			TutorialEventsCtrl.SetEvent("CharacterUpgradeViewInfo", true);
 			
 			if (!isDescriptionsRegenerated)
 			{

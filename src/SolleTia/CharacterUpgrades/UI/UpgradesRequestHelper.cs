@@ -55,7 +55,7 @@ namespace SolleTia.CharacterUpgrades.UI
 					{
 						// Обновляем баланс, т.к. чипсы покупаются за валюту
 
-						PlayFabUserInfoCtrl.UpdateUserInfo(onSuccess: b => onFinish?.Invoke());
+						PlayFabUserInfoCtrl.UpdateUserInfo(callBack: b => onFinish?.Invoke());
 
 						// Runs before the refreshed user info arrives, so the cached level is
 						// still the old one: +2 reports the new level as one-based, +1 indexes the
@@ -110,7 +110,7 @@ namespace SolleTia.CharacterUpgrades.UI
 				{
 					if (result.FunctionResult is JsonObject jsonResult && jsonResult.ContainsKey("status") && jsonResult["status"].ToString() == "OK")
 					{
-						PlayFabUserInfoCtrl.UpdateUserInfo(onSuccess: b => onFinish?.Invoke(), forceUpdate: true);
+						PlayFabUserInfoCtrl.UpdateUserInfo(callBack: b => onFinish?.Invoke());
 					}
 					else
 					{
@@ -157,7 +157,7 @@ namespace SolleTia.CharacterUpgrades.UI
 					// Server accepted the decrease; the balance refresh runs in the background.
 					if (result.FunctionResult is JsonObject jsonResult && jsonResult.ContainsKey("status") && jsonResult["status"].ToString() == "OK")
 					{
-						PlayFabUserInfoCtrl.UpdateUserInfo(onSuccess: b => onFinish?.Invoke());
+						PlayFabUserInfoCtrl.UpdateUserInfo(callBack: b => onFinish?.Invoke());
 						// The cached level is read before the refresh, so this reports the level
 						// being removed and its cost as a negative amount.
 						Metrica.ReportEventUpgradeHero(selectedCharacterName, characteristicName,
@@ -281,7 +281,7 @@ namespace SolleTia.CharacterUpgrades.UI
 					{
 						// Forced refresh so the balance and the upgrade state come from the server
 						// before onFinish runs.
-						PlayFabUserInfoCtrl.UpdateUserInfo(onSuccess: b => onFinish?.Invoke(), forceUpdate: true);
+						PlayFabUserInfoCtrl.UpdateUserInfo(callBack: b => onFinish?.Invoke());
 					}
 					else
 					{
