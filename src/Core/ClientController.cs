@@ -120,7 +120,7 @@ namespace Core
             SharedSingletons.NetworkController.MatchmakingController.ExpectedMatchData.Reset();
             SharedSingletons.NetworkController.ServerController.SetServer(null);
             SharedSingletons.NetworkController.ServerController.LastGameController.ClearServer();
-            UI.UGUI.TutorialManager.OnFinishCombat();
+            global::UI.UGUI.TutorialManager.OnFinishCombat();
 
             if (Client.ScenesManager.IsCurrentScenesSet(SceneType.MainMenu))
             {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Core;
-using Core.Client;
 using MatchGameGroup.GroupEvents;
 using SolleTia.BackEnd;
 using SolleTia.BackEnd.Inventory;
@@ -59,7 +58,7 @@ namespace MatchGameGroup
 				try
 				{
 				    OnKickPlayerFromGroup?.Invoke(playFabId);
-                    GetGroupInfo(MatchGroupController.Group.Name);
+                    GetGroupInfo(Client.MatchGroupController.Group.Name);
 				}
 				catch (Exception ex)
 				{
@@ -97,7 +96,7 @@ namespace MatchGameGroup
 				{
 				    // The group chat channel is named after the owner's PlayFab id, so every
 				    // member joins the same channel.
-				    PhotonChatCtrl.GroupChatChanel.chanelName = MatchGroupController.Group.OwnerPlayFabId;
+				    PhotonChatCtrl.GroupChatChanel.chanelName = Client.MatchGroupController.Group.OwnerPlayFabId;
 				    PhotonChatCtrl.GroupChatChanel.ConnectChanel();
 
 				    OnPlayerEnterInGroup?.Invoke();
@@ -156,7 +155,7 @@ namespace MatchGameGroup
 				{
 					// The group is renamed before the data is validated, so it takes this id even
 					// when the data turns out to be malformed and a new group is created.
-					MatchGroupController.Group.ChangeGroupName(groupId);
+					Client.MatchGroupController.Group.ChangeGroupName(groupId);
 					Dictionary<string, SharedGroupDataRecord> data = result.Data;
 					string[] currentPlayersInGroup = DeserializeSharedJson<string[]>(MEMBERS_DATA_KEY, data, null);
 					int[] statuses = DeserializeSharedJson<int[]>(MEMBERS_STATUS_DATA_KEY, data, null);
@@ -184,7 +183,7 @@ namespace MatchGameGroup
 					{
 						// Members missing from the backend list are removed first, and the rest
 						// are then pushed in backend order.
-						MatchGroupController.RemoveUnnecessaryMembers(currentPlayersInGroup);
+						Client.MatchGroupController.RemoveUnnecessaryMembers(currentPlayersInGroup);
 						for (int j = 0; j < currentPlayersInGroup.Length; j++)
 						{
 							// Backend team 0 maps to enum value 1 and any other id to 2, which is
@@ -193,7 +192,7 @@ namespace MatchGameGroup
 							// teamIds, ranks and levels are indexed by member position, so a
 							// shorter array throws and lands in the catch, which also creates a
 							// new group.
-							MatchGroupController.Group.PushPlayer(currentPlayersInGroup[j], "", null, statuses[j], tid, ranks[j],levels[j]);
+							Client.MatchGroupController.Group.PushPlayer(currentPlayersInGroup[j], "", null, statuses[j], tid, ranks[j],levels[j]);
 						}
 					}
 
@@ -267,7 +266,7 @@ namespace MatchGameGroup
 					// server's playerStatus, not from the requested value.
 					if (int.Parse(jsonResult["statusCode"].ToString()) == 0)
 					{
-						var player = MatchGroupController.GetPlayer(requestEvent.MemberId);
+						var player = Client.MatchGroupController.GetPlayer(requestEvent.MemberId);
 						// When the member is no longer known locally, no callback is invoked at
 						// all.
 						if (player != null)

@@ -35,7 +35,7 @@ namespace Core.Extensions
 			return res;
 		}
 
-		public static PlayFabGunData DeserializeFromDictionary(Dictionary<string, string> data)
+		public static PlayFabGunData DeserializeFromDictionary(this Dictionary<string, string> data)
 		{
 			try
 			{

@@ -1,7 +1,6 @@
 using Core.PlayFab;
 using PlayFab;
 using PlayFab.ClientModels;
-using AppError = Core.GameLogic.Errors.AppError;
 
 namespace Core.Matchmaking
 {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Core.PlayFab;
 using Newtonsoft.Json;
 using PlayFab.ClientModels;
-using AppError = Core.GameLogic.Errors.AppError;
 
 namespace Core.Matchmaking
 {

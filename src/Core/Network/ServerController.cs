@@ -1,6 +1,6 @@
 using System.Collections;
 using Assets.Scripts.UI.Common;
-using Client;
+using static Core.Client;
 using Core.GameLogic;
 using Core.GameLogic.Data;
 using Core.Matchmake;
@@ -96,7 +96,7 @@ namespace Core.Network
             SharedSingletons.Game.InGameUsers.OnChangeServer();
         }
 
-        private void SetNewMatchInfo(MatchmakingProcess.MatchInfo matchInfo)
+        private void SetNewMatchInfo(Matchmake.MatchmakingProcess.MatchInfo matchInfo)
         {
             // A match on another host or port only drops the current server here; the new one is
             // not joined in this call.
@@ -150,7 +150,7 @@ namespace Core.Network
                         UIController.Generate();
                         
                         if (SharedSingletons.NetworkController.MatchmakingController.IsActive)
-                            ClientController.StopMatchmaking();
+                            Client.ClientController.StopMatchmaking();
 
                         // ClientScene.Ready is called at most once per connection, since UNET
                         // keeps ClientScene.ready set until disconnect.
@@ -310,7 +310,7 @@ namespace Core.Network
             // matchmaking is not running.
             SetServer(null);
             if(!SharedSingletons.NetworkController.MatchmakingController.IsActive)
-                ClientController.ExitToMenu();
+                Client.ClientController.ExitToMenu();
         }
     }
 

@@ -1,5 +1,5 @@
 using System;
-using Core.GameLogic.AspectExtensions;
+using static Core.GameLogic.AspectExtensions;
 using Core.GameLogic.Events;
 using Core.Matchmake;
 using Core.Matchmaking;

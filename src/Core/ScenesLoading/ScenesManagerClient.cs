@@ -33,7 +33,7 @@ namespace Core.ScenesLoading
         [UsedImplicitly]
         protected void Start()
         {
-            if (Client.Settings.GameType == GameType.SinglePlayer)
+            if (Client.Settings.GameType == GameType.GameTypes.SinglePlayer)
             {
                 Debug.LogErrorSomeMagic("нужна догрузка адитивной сцены. и думаю это надо сделать в базе!");
             }

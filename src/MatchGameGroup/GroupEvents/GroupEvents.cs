@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using PlayFab.Json;
 using Core;
-using Core.Client;
 using Core.Extensions;
 
 namespace MatchGameGroup.GroupEvents
@@ -133,7 +132,7 @@ namespace MatchGameGroup.GroupEvents
         /// </summary>
         public static GroupInfoEvent GetLocal()
         {
-            int count = MatchGroupController.Group.Players.Count;
+            int count = Client.MatchGroupController.Group.Players.Count;
             var groupInfo = new GroupInfoEvent
             {
                 FromPlayFabId = SolleTia.BackEnd.PlayFabCtrl.PlayFabId,
@@ -147,7 +146,7 @@ namespace MatchGameGroup.GroupEvents
             };
             for (int i = 0; i < count; i++)
             {
-                MatchGroupPlayer player = MatchGroupController.Group.Players[i];
+                MatchGroupPlayer player = Client.MatchGroupController.Group.Players[i];
                 groupInfo.PlayerIds[i] = player.PlayFabId;
                 groupInfo.Names[i] = player.Name;
                 groupInfo.PlayersStatuses[i] = (int) player.MemberStatus;
@@ -361,7 +360,7 @@ namespace MatchGameGroup.GroupEvents
         {
             // The local player must already be in the group roster, otherwise player is null and
             // this throws.
-            MatchGroupPlayer player = MatchGroupController.GetPlayer(SolleTia.BackEnd.PlayFabCtrl.PlayFabId);
+            MatchGroupPlayer player = Client.MatchGroupController.GetPlayer(SolleTia.BackEnd.PlayFabCtrl.PlayFabId);
 
             return new NewPlayerEquipmentEvent
             {

@@ -210,6 +210,19 @@ namespace UnityHelpers.Collections
             return Get(Count - 1);
         }
 
+        public bool Contains(T item)
+        {
+            foreach (T element in this)
+            {
+                if (EqualityComparer<T>.Default.Equals(element, item))
+                {
+                    return true;
+                }
+            }
+
+            return false;
+        }
+
         public bool Remove(T item)
         {
             throw new IndexOutOfRangeException("Не сделан, удаляйте по индексу либо реализуйте:");

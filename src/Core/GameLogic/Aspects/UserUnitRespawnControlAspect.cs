@@ -4,7 +4,6 @@ using Core.GameLogic.GameObjects;
 using JetBrains.Annotations;
 using UnityEngine.Networking;
 using UnityHelpers.NetworkExtension;
-using ISerializable = UnityHelpers.NetworkExtension.ISerializable;
 using ISerializer = UnityHelpers.NetworkExtension.ISerializer;
 using System.Collections.Generic;
 using Assets.Scripts.UI.Towers;

@@ -1,5 +1,6 @@
 using Core.Matchmaking;
 using Core.PlayFab;
+using static Core.Client;
 using Network;
 using SolleTia.BackEnd;
 using UI.UGUI;

@@ -1,0 +1,9 @@
+namespace Core.GameType
+{
+    public enum GameTypes
+    {
+        Multiplayer,
+        SinglePlayer,
+        LocalTraining
+    }
+}

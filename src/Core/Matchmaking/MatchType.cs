@@ -1,0 +1,10 @@
+namespace Core.Matchmaking
+{
+    public enum MatchType
+    {
+        DeathMatch,
+        Captured,
+        WaterDefence,
+        GameMode
+    }
+}
