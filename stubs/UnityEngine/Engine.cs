@@ -73,6 +73,7 @@ namespace UnityEngine
                     return transform;
                 }
 
+                FillSerializedFields(component, 0);
                 go.components.Add(component);
                 if (component is MonoBehaviour behaviour)
                 {
@@ -573,6 +574,59 @@ namespace UnityEngine
             return type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
                 ? Activator.CreateInstance(type, true)
                 : RuntimeHelpers.GetUninitializedObject(type);
+        }
+
+        /// <summary>
+        /// What the engine's serializer gives a new component or asset: serialized strings, arrays,
+        /// lists and [Serializable] objects of the game's types are never null but empty.
+        /// </summary>
+        internal static void FillSerializedFields(object target, int depth)
+        {
+            for (Type type = target.GetType(); type != null && type.Assembly != typeof(Engine).Assembly; type = type.BaseType)
+            {
+                foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (field.IsInitOnly || field.IsDefined(typeof(NonSerializedAttribute), false) ||
+                        !(field.IsPublic || field.IsDefined(typeof(SerializeField), false)))
+                    {
+                        continue;
+                    }
+
+                    Type fieldType = field.FieldType;
+                    object current = field.GetValue(target);
+                    if (current != null)
+                    {
+                        if (depth < 10 && fieldType.IsValueType && !fieldType.IsPrimitive && !fieldType.IsEnum &&
+                            fieldType.Assembly != typeof(Engine).Assembly && fieldType.IsDefined(typeof(SerializableAttribute), false))
+                        {
+                            FillSerializedFields(current, depth + 1);
+                            field.SetValue(target, current);
+                        }
+
+                        continue;
+                    }
+
+                    if (fieldType == typeof(string))
+                    {
+                        field.SetValue(target, "");
+                    }
+                    else if (fieldType.IsArray && fieldType.GetArrayRank() == 1 && IsSerializable(fieldType))
+                    {
+                        field.SetValue(target, Array.CreateInstance(fieldType.GetElementType(), 0));
+                    }
+                    else if (fieldType.IsGenericType && fieldType.GetGenericTypeDefinition() == typeof(List<>) && IsSerializable(fieldType))
+                    {
+                        field.SetValue(target, Activator.CreateInstance(fieldType));
+                    }
+                    else if (depth < 10 && fieldType.IsClass && !fieldType.IsAbstract && !typeof(Object).IsAssignableFrom(fieldType) &&
+                             !typeof(Delegate).IsAssignableFrom(fieldType) && fieldType.IsDefined(typeof(SerializableAttribute), false))
+                    {
+                        object value = NewInstance(fieldType);
+                        FillSerializedFields(value, depth + 1);
+                        field.SetValue(target, value);
+                    }
+                }
+            }
         }
 
         private static bool IsSerializable(Type type)

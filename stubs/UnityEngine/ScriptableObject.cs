@@ -20,6 +20,7 @@ namespace UnityEngine
         internal static ScriptableObject CreateInstance(Type type, bool enable)
         {
             var asset = (ScriptableObject)Activator.CreateInstance(type, true);
+            Engine.FillSerializedFields(asset, 0);
             Engine.scriptableObjects.Add(asset);
             return asset;
         }
