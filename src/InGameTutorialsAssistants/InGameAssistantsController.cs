@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Assets.Scripts.UI.Abilities;
 using Core.AI;
-using Core.Data.PlayFab;
 using Core.GameLogic;
 using Core.GameLogic.AI;
 using Core.GameLogic.Aspects;

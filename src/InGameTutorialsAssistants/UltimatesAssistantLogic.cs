@@ -27,7 +27,7 @@ namespace InGameTutorialsAssistants
             if (reminderObject.activeSelf != state)
             {
                 reminderObject.SetActive(state);
-                ultButton.SetPulstation(visible:state);
+                ultButton.SetPulstation(state);
             }
 
         }

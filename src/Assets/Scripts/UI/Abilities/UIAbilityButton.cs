@@ -4,7 +4,6 @@ using Core.GameLogic.Aspects;
 using Core.GameLogic.Configures;
 using Core.GameLogic.Configures.Skills;
 using Core.GameLogic.GameObjects;
-using GameLogic.StaticObjects.UnitBuildings.ForestSpirit.Aspects;
 using InGameTutorialsAssistants;
 using JetBrains.Annotations;
 using System.Linq;
@@ -110,7 +109,7 @@ namespace Assets.Scripts.UI.Abilities
 
             // Remembers whether the last not-castable period was a global cooldown, so leaving it
             // does not replay the "Show" animation.
-            if (!this.lastCanCastValue && this.Skill != null && this.Skill.State != SkillState.OffCoolDown)
+            if (!this.lastCanCastValue && this.Skill != null && this.Skill.State != SkillState.Ready)
                 {
                 this.isInGlobalCoolDown = this.Skill.State == SkillState.InGlobalCoolDown;
                     

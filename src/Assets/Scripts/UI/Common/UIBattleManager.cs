@@ -8,12 +8,10 @@ using Assets.Scripts.UI.MiniMap;
 using Assets.Scripts.UI.PlayerControll;
 using Assets.Scripts.UI.Patterns;
 using Core;
-using Core.Client;
 using Core.GameLogic.Aspects;
 using Core.GameLogic.Aspects.CaptureAspects;
 using Core.GameLogic.Aspects.HealthAspects;
 using Core.GameLogic.InGameMessages;
-using Core.SharedSingletons;
 using JetBrains.Annotations;
 using SolleTia.BackEnd;
 using Tutorial.UGUI;
@@ -220,7 +218,7 @@ namespace Assets.Scripts.UI.Common
 
         public void ExitToMainMenu()
         {
-            ClientController.ExitToMenu();
+            Client.ClientController.ExitToMenu();
         }
 
         public void ShowAnnouncement(short userId, SpecialKillMessageType type, Team team)

@@ -19,7 +19,7 @@ namespace Assets.Scripts.UI.Common
         private Assets.Scripts.UI.Options.UIBattleSettingsPanel settingsPanel;
 
         [SerializeField, UsedImplicitly]
-        private UIUserInfoPanel userInfoPanel;
+        private global::UI.UGUI.UserInfoPanel userInfoPanel;
 
         [UsedImplicitly, SerializeField]
         private UIWaitingPanel waitingPanel;

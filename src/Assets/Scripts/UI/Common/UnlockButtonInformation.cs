@@ -1,6 +1,4 @@
 using System;
-using Core.SharedSingletons;
-using Core.SharedSingletons.ViewModels.InAppPurchases;
 using UI.UGUI;
 using UnityEngine;
 

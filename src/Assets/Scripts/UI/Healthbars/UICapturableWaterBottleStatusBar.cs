@@ -77,7 +77,7 @@ namespace Assets.Scripts.UI.Healthbars
 
             // These states show no marker.
             if (waterBottle.WaterBottleState == global::Scripts.Core.GameLogic.Aspects.WaterBottleState.NotCaptured ||
-                waterBottle.WaterBottleState == global::Scripts.Core.GameLogic.Aspects.WaterBottleState.Default ||
+                waterBottle.WaterBottleState == global::Scripts.Core.GameLogic.Aspects.WaterBottleState.Undefined ||
                (waterBottle.WaterBottleState == global::Scripts.Core.GameLogic.Aspects.WaterBottleState.ForceCollectible))
             {
                 SetActiveContent(false);

@@ -160,7 +160,7 @@ namespace Assets.Scripts.UI.MiniMap
 				{
 					return;
 				}
-				if (aspect.Owner.GameObjectConfig.GameObjectType != GameObjectType.Characters)
+				if (aspect.Owner.GameObjectConfig.GameObjectType != GameObjectType.Unit)
 				{
 					return;
 				}

@@ -1,6 +1,6 @@
 using BackEnd;
 using Core;
-using Core.Client;
+using static Core.Client;
 using Core.Metrica;
 using Core.Network.UnityNetworkMessages;
 using JetBrains.Annotations;
@@ -72,14 +72,14 @@ namespace Assets.Scripts.UI.Options
                     //dont send this event on tutorial finish
                     Core.Metrica.Metrica.ReportEvent("skip_tutorial_button");
                 }
-                ClientController.ExitToMenu();
+                Client.ClientController.ExitToMenu();
             }
             else
             {
                 // Once the match has finished, no leave message is sent and the exit is immediate.
                 if (StatusManager.IsInFinishGameState)
                 {
-                    ClientController.ExitToMenu();
+                    Client.ClientController.ExitToMenu();
                 }
                 else
                 {
@@ -92,7 +92,7 @@ namespace Assets.Scripts.UI.Options
 
                     // ExitToMenu runs later through the delayed coroutine with an offset of 2, not
                     // in the same frame as the send.
-                    SharedSingletons.CoroutinesController.StartSimpleTimeOffsetCoroutine(() => { ClientController.ExitToMenu(); }, 2);
+                    SharedSingletons.CoroutinesController.StartSimpleTimeOffsetCoroutine(() => { Client.ClientController.ExitToMenu(); }, 2);
                 }
             }
         }

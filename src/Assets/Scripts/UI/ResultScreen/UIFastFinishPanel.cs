@@ -1,4 +1,3 @@
-using Core.SharedSingletons;
 using UnityEngine;
 using UnityEngine.UI;
 using Debug = Core.Debug;

@@ -18,7 +18,7 @@ using Core.GameLogic.Aspects.Configs;
 using Core.GameLogic.GameModes;
 using Core.GameLogic.GameObjects;
 using Core.Groups;
-using Core.SharedSingletons;
+using static Core.SharedSingletons;
 using Core.Upgrades;
 using InGameTutorialsAssistants.AbilityAssistants;
 

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using Assets.Scripts.BigPigs.Bonuses;
+using Assets.Scripts.UI.MiniMap.ActionArea;
 using Assets.Scripts.UI.Common;
 using Assets.Scripts.UI.Patterns;
 using Core.GameLogic.Aspects;
