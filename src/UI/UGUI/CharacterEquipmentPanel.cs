@@ -1,12 +1,10 @@
 using System;
-using Assets.Scripts.Models;
 using JetBrains.Annotations;
 using SolleTia.BackEnd;
 using PlayFab;
 using UnityEngine;
 using UnityEngine.UI;
 using Debug = Core.Debug;
-using Reinforcement = Assets.Scripts.Models.Reinforcement;
 
 namespace UI.UGUI
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Core;
-using Core.Client;
+using static Core.Client;
 using Core.LoadTestBots;
 using Core.Metrica;
 using JetBrains.Annotations;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Core.Client;
+using static Core.Client;
 using JetBrains.Annotations;
 using MatchGameGroup;
 using Network.Purchases;

@@ -1,6 +1,6 @@
 using Assets.Scripts.UI.Common;
 using Core;
-using Core.Client;
+using static Core.Client;
 using JetBrains.Annotations;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,7 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using Core;
-using Core.Client;
+using static Core.Client;
 using JetBrains.Annotations;
 using MatchGameGroup.GroupEvents;
 using UnityEngine;

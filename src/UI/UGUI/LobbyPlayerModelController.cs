@@ -3,7 +3,6 @@ namespace UI.UGUI
     using System.Collections;
     using System.Collections.Generic;
     using Core;
-    using Core.Client;
     using MatchGameGroup;
     using SolleTia.BackEnd;
     using Tutorial;

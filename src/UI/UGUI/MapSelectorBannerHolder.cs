@@ -2,7 +2,7 @@ namespace UI.UGUI
 {
     using System.Collections.Generic;
     using Core;
-    using Core.Client;
+    using static Core.Client;
     using Core.Matchmaking;
     using JetBrains.Annotations;
     using SolleTia.BackEnd;

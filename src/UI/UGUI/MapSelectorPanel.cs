@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Core;
 using Core.Matchmaking;
-using Core.Client;
+using static Core.Client;
 
 namespace UI.UGUI {
     public class MapSelectorPanel : MonoBehaviour {

@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using ClientMigration.PunishSystem;
 using Core;
-using Core.Client;
+using static Core.Client;
 using Core.LoadTestBots;
 using Core.Metrica;
 using MatchGameGroup;

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using System;
 using Core;
-using Core.Client;
+using static Core.Client;
 using Match.Roadmap;
 
 namespace UI.UGUI

@@ -5,7 +5,7 @@ using MatchGameGroup;
 using SolleTia.BackEnd;
 using UnityEngine;
 using Core;
-using Core.Client;
+using static Core.Client;
 using UnityEngine.Serialization;
 
 namespace UI.UGUI

@@ -1,7 +1,6 @@
 using Core;
-using Match;
 using UnityEngine;
-using Core.Client;
+using static Core.Client;
 using JetBrains.Annotations;
 using UnityEngine.UI;
 

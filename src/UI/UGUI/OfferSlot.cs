@@ -1,7 +1,5 @@
 using System;
 using PlayFab.ClientModels;
-using Rewards;
-using Rewards.UI;
 using UnityEngine;
 using UnityEngine.UI;
 using UI.Buttons;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Core.Client;
 using SolleTia.BackEnd;
 using UnityEngine;
 

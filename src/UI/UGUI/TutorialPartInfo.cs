@@ -1,4 +1,3 @@
-using Core.Client;
 using SolleTia.BackEnd;
 using UI.UGUI;
 using UnityEngine;

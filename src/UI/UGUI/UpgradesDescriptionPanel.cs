@@ -206,7 +206,7 @@ namespace UI.UGUI
         {
             if (!value)
             {
-                if (EquipmentAnimator.LastItemType == GameplayItemType.ability)
+                if (EquipmentAnimator.LastItemType == GameplayItemType.Ability)
                 {
                     DynamicTutorialsController.Instance.FinishTutorial(DynamicTutorialType.UpgradeSkillTutorial, false);
                     DynamicTutorialsController.Instance.StopAllTutorials();
@@ -222,7 +222,7 @@ namespace UI.UGUI
             else
             {
 
-                if (EquipmentAnimator.LastItemType == GameplayItemType.ability)
+                if (EquipmentAnimator.LastItemType == GameplayItemType.Ability)
                 {
                     if (upgradeNowPanel != null && upgradeNowPanel.gameObject.activeSelf)
                     {
@@ -392,7 +392,7 @@ namespace UI.UGUI
 
             if (upgradeNowPanel != null && upgradeNowPanel.gameObject.activeSelf)
             {
-                if (EquipmentAnimator.LastItemType == GameplayItemType.ability)
+                if (EquipmentAnimator.LastItemType == GameplayItemType.Ability)
                 {
                     DynamicTutorialsController.Instance.RaiseSpecificTutorialStep(DynamicTutorialType.UpgradeSkillTutorial, DynamicTutorialStepType.FreeSpeedUpAbilities, false);
                 }
@@ -449,7 +449,7 @@ namespace UI.UGUI
                         subscription: false);
                 }
 
-                if (EquipmentAnimator.LastItemType == GameplayItemType.ability)
+                if (EquipmentAnimator.LastItemType == GameplayItemType.Ability)
                 {
                     var tut = DynamicTutorialsController.Instance.GetTutorialByType(DynamicTutorialType.UpgradeSkillTutorial);
 
@@ -1197,7 +1197,7 @@ namespace UI.UGUI
 
             if (show)
             {
-                if (itemType == GameplayItemType.ability)
+                if (itemType == GameplayItemType.Ability)
                 {
                     panel.OnEquipmentToAbilitySlots();
                 }

@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Core.Client;
+using static Core.Client;
 
 
 namespace UI.UGUI

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Core;
-using Core.Client;
 using UnityEngine;
 using UnityEngine.UI;
 

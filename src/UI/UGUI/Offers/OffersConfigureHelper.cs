@@ -9,7 +9,6 @@ using PlayFab.ClientModels;
 using PlayFab.Json;
 using UnityEngine;
 using UnityEngine.UI.Extensions;
-using static UI.UGUI.ResourceLoader;
 
 namespace UI.UGUI.Offers
 {

@@ -1,0 +1,20 @@
+namespace UI.UGUI
+{
+    /// <summary>
+    /// Kinds of chest that can be bought; PlayFabChestsCtrl maps each to its catalog item id.
+    /// </summary>
+    public enum ChestType
+    {
+        ChestBasic,
+        ChestGold,
+        ChestHats,
+        ChestSocial,
+        ChestUpgrades,
+        ChestWeaponSkins,
+        Chest_All_In_Common,
+        Chest_All_In_Rare,
+        Chest_All_In_Epic,
+        Chest_Rare,
+        Chest_Epic
+    }
+}
