@@ -82,7 +82,7 @@ namespace UI.Buttons
             
             // Unity's bool conversion also treats a destroyed parent as null, so the button then
             // gets no parent.
-            IUIButton instance = parent
+            UIButtonBase instance = parent
                 ? UnityEngine.Object.Instantiate(prefab, parent, false)
                 : UnityEngine.Object.Instantiate(prefab);
 

@@ -7,7 +7,7 @@ namespace UI.Configs
     [CreateAssetMenu(menuName = "Configs/UI/UIComponentsConfig", fileName = "UIComponentsConfig")]
     public class UIComponentsConfig : ScriptableObject
     {
-        [SerializeField] public ComponentsSet DefaultSet = null;
+        [SerializeField] public ComponentsSet DefaultSet = default;
 
         [SerializeField] public ComponentsSet[] OverrideSets = null;
 

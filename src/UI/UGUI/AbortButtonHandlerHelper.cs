@@ -1,6 +1,5 @@
 using System;
 using Core;
-using static Core.Client;
 using UnityEngine;
 
 namespace UI.UGUI
@@ -36,7 +35,7 @@ namespace UI.UGUI
 
         private void ExitToMenu()
         {
-            ClientController.ExitToMenu();
+            Client.ClientController.ExitToMenu();
         }
     }
 }

@@ -8,5 +8,6 @@ namespace UI.UGUI
         LockedByNotBought,
         LockedByLevel,
         Unlocked,
+        LockedByChips,
     }
 }

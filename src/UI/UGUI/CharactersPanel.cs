@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using static Core.Client;
 using JetBrains.Annotations;
 using MatchGameGroup;
 using Network.Purchases;
@@ -256,10 +255,10 @@ namespace UI.UGUI
 
             PlayFabCharacterCtrl.OnCharacterSuccesfullyGranted += OnGrantedCharacterSelected;
             
-            MatchGroupController.OnPlayerLeaveGroup += OnPlayerLeaveGroup;
-            MatchGroupController.OnKickPlayerFromGroup += OnKickPlayerFromGroup;
+            Client.MatchGroupController.OnPlayerLeaveGroup += OnPlayerLeaveGroup;
+            Client.MatchGroupController.OnKickPlayerFromGroup += OnKickPlayerFromGroup;
             MatchGroupPlayer.OnMemberStatusChanged += OnMemberStatusChanged;
-            MatchGroupController.OnGroupStateChanged += OnGroupStateChanged;
+            Client.MatchGroupController.OnGroupStateChanged += OnGroupStateChanged;
 
             MatchSlotsCharacterUIHandler.OnNeedRefreshChipsObjects += OnNeedRefreshChipsObjects;
             
@@ -296,10 +295,10 @@ namespace UI.UGUI
             PlayFabLoginCtrl.onLogOut -= OnLogOut;
             PlayFabCharacterCtrl.OnCharacterSuccesfullyGranted -= OnGrantedCharacterSelected;
             
-            MatchGroupController.OnPlayerLeaveGroup -= OnPlayerLeaveGroup;
-            MatchGroupController.OnKickPlayerFromGroup -= OnKickPlayerFromGroup;
+            Client.MatchGroupController.OnPlayerLeaveGroup -= OnPlayerLeaveGroup;
+            Client.MatchGroupController.OnKickPlayerFromGroup -= OnKickPlayerFromGroup;
             MatchGroupPlayer.OnMemberStatusChanged -= OnMemberStatusChanged;
-            MatchGroupController.OnGroupStateChanged -= OnGroupStateChanged;
+            Client.MatchGroupController.OnGroupStateChanged -= OnGroupStateChanged;
 
             MatchSlotsCharacterUIHandler.OnNeedRefreshChipsObjects -= OnNeedRefreshChipsObjects;
 
@@ -367,7 +366,7 @@ namespace UI.UGUI
         {
             // Leaving as master with no group left counts as exiting the group, so selection is
             // allowed again.
-            if (MatchGroupController.IsMasterOfGroup && !MatchGroupController.IsInGroup)
+            if (Client.MatchGroupController.IsMasterOfGroup && !Client.MatchGroupController.IsInGroup)
             {
                 CannotChangeCharacters = false;
             }

@@ -362,9 +362,9 @@ namespace UI.UGUI
             // Passed to the panel only when another item of the same type is already being
             // upgraded; null otherwise.
             string currentUpgradableItemId = GetCurrentUpgradableItem();
-            upgradesDescriptionPanel.Show();
+            upgradesDescriptionPanel.Show(true);
             upgradesDescriptionPanel.SetItemInfo(SelectionCtrl.SelectedBtn.Id, currentUpgradableItemId);
-            upgradesDescriptionPanel.UpdateTutorialSteps();
+            upgradesDescriptionPanel.UpdateTutorialSteps(true);
         }
 
         public void OnClickUpgradeNow()
@@ -378,7 +378,7 @@ namespace UI.UGUI
 
             if (!IsMyItem(SelectionCtrl.SelectedBtn.Id)) return;
 
-            upgradesDescriptionPanel.Show();
+            upgradesDescriptionPanel.Show(true);
             upgradesDescriptionPanel.SetItemInfo(SelectionCtrl.SelectedBtn.Id, null);
         }
 

@@ -335,7 +335,7 @@ namespace UI.UGUI
 					{
 						// unlockDuration is read as milliseconds.
 						var durationAsTimeSpan = TimeSpan.FromMilliseconds(gameplayItemInfo.unlockDuration);
-						unlockDurationLabel.SetTextSafe(durationAsTimeSpan.TimeSpanForGay(false, 2u));
+						unlockDurationLabel.SetTextSafe(StringFormatHelper.TimeSpanForGay(durationAsTimeSpan, false, 2u));
 					}
 
 					if (stateForItem == UnlockableItemFrontendState.ItemUnlocking)

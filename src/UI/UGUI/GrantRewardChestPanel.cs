@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Assets.Scripts.UI.Effects;
-using Core.SharedSingletons;
+using static Core.SharedSingletons;
 using SolleTia.BackEnd.Chests;
 using PlayFab.ClientModels;
 using UnityEngine;

@@ -248,7 +248,7 @@ namespace UI.UGUI
         private IEnumerator ChangePlayerModelCoroutine(ChangePlayerModelSettings newSettings,
             CanvasGroup textureHider)
         {
-            newSettings.TargetImage.EnableSafe();
+            newSettings.TargetImage.EnableSafe(true);
             // Carries state over from the previous settings so a fade in progress can continue
             // from the current alpha instead of jumping.
             newSettings.ConfigureFromPreviousSettings(usedSettings);

@@ -2,7 +2,6 @@ namespace UI.UGUI
 {
     using System.Collections.Generic;
     using Core;
-    using static Core.Client;
     using Core.Matchmaking;
     using JetBrains.Annotations;
     using SolleTia.BackEnd;
@@ -101,7 +100,7 @@ namespace UI.UGUI
 
             UpdatePaginations();
             scrollSnap.UpdateLayout();
-            ScrollToCurrent(PlayerPrefsHandler.GetLastSelectedMatchType());
+            ScrollToCurrent(Client.PlayerPrefsHandler.GetLastSelectedMatchType());
         }
 
         private void RefreshPanel()
@@ -111,7 +110,7 @@ namespace UI.UGUI
             }
             
             if (showedHandlers.Count > 0) {
-                ScrollToCurrent(PlayerPrefsHandler.GetLastSelectedMatchType());
+                ScrollToCurrent(Client.PlayerPrefsHandler.GetLastSelectedMatchType());
             }
         }
 
@@ -165,7 +164,7 @@ namespace UI.UGUI
                 MapSelectorPanel.SelectedMatchType = item.MatchType;
                 SharedSingletons.NetworkController.MatchmakingController.ExpectedMatchData
                                 .FetchSelectedMatchType();
-                PlayerPrefsHandler.SaveLastSelectedMatchType(MapSelectorPanel.SelectedMatchType);
+                Client.PlayerPrefsHandler.SaveLastSelectedMatchType(MapSelectorPanel.SelectedMatchType);
                 return;
             }
 

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using Core;
 using Core.Matchmaking;
-using static Core.Client;
 
 namespace UI.UGUI {
     public class MapSelectorPanel : MonoBehaviour {
@@ -76,7 +75,7 @@ namespace UI.UGUI {
         private void OnClickMap(MatchType? matchType) {
             SelectedMatchType = matchType;
             SharedSingletons.NetworkController.MatchmakingController.ExpectedMatchData.FetchSelectedMatchType();
-            ClientController.StartMatchmaking(login: true);
+            Client.ClientController.StartMatchmaking(login: true);
         }
 
         private void TryStartMatchmakingIfOneMatchTypeAvailable() {

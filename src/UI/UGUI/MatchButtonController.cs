@@ -140,7 +140,7 @@ namespace UI.UGUI
 
             // The master of a group, or a player with no group, gets the match or start controls
             // plus invite. A non-master member gets ready, not-ready and leave instead.
-            if (MatchGroupController.IsMasterOfGroup || !MatchGroupController.IsInGroup)
+            if (Client.MatchGroupController.IsMasterOfGroup || !Client.MatchGroupController.IsInGroup)
             {
                 // Only non-masters track a member status. Clearing it here makes a player who
                 // later joins as a member read it again from the group controller.
@@ -149,16 +149,16 @@ namespace UI.UGUI
                 // Master or solo: the match button stays usable only if the default group allows
                 // it, every member is in the group, the others are ready, and no invited player is
                 // still expected.
-                state = state && MatchGroupController.IsAllInMatchGroup && MatchGroupController.IsOthersReadyToMatch() &&
-                        !MatchGroupController.Group.HasAnyExpectedPlayer();
+                state = state && Client.MatchGroupController.IsAllInMatchGroup && Client.MatchGroupController.IsOthersReadyToMatch() &&
+                        !Client.MatchGroupController.Group.HasAnyExpectedPlayer();
 
                 // A missing group or a group of one counts as solo and gets the match button.
-                if (MatchGroupController.Group == null || MatchGroupController.Group.Players.Count <= 1)
+                if (Client.MatchGroupController.Group == null || Client.MatchGroupController.Group.Players.Count <= 1)
                 {
                     ShowMatchBtn();
                 }
-                else if (MatchGroupController.AllMembersFromOneTeam(
-                    MatchGroupController.GetPlayer(PlayFabCtrl.PlayFabId).TeamId))
+                else if (Client.MatchGroupController.AllMembersFromOneTeam(
+                    Client.MatchGroupController.GetPlayer(PlayFabCtrl.PlayFabId).TeamId))
                 {
                     ShowMatchBtn();
                 }
@@ -176,15 +176,15 @@ namespace UI.UGUI
                 // ready/not-ready clicks.
                 if (localPlayerMemberStatus == null)
                 {
-                    localPlayerMemberStatus = MatchGroupController.GetLocalPlayerMemberStatus();
+                    localPlayerMemberStatus = Client.MatchGroupController.GetLocalPlayerMemberStatus();
                 }
 
                 // For a member, the buttons are turned on even when the default group was off,
                 // unless they are in-game or in the tutorial. That needs a named group with
                 // everyone present, no status change pending, and no leave in progress.
-                if (MatchGroupController.Group != null &&
-                    !string.IsNullOrEmpty(MatchGroupController.Group.Name) &&
-                    MatchGroupController.IsAllInMatchGroup &&
+                if (Client.MatchGroupController.Group != null &&
+                    !string.IsNullOrEmpty(Client.MatchGroupController.Group.Name) &&
+                    Client.MatchGroupController.IsAllInMatchGroup &&
                     !waitingOfChangeMemberStatus &&
                     !leaveInProgress)
                 {
@@ -209,7 +209,7 @@ namespace UI.UGUI
             // presumably so the state gets re-evaluated.
             if (!state)
             {
-                MatchGroupController.StartWaitForGroupMembers(10f);
+                Client.MatchGroupController.StartWaitForGroupMembers(10f);
             }
         }
 
@@ -224,7 +224,7 @@ namespace UI.UGUI
             MatchGroup.OnPlayersListChanged += OnPlayersInRoomChanged;
             MatchGroup.OnExpectedPlayersListChanged += OnExpectedPlayersChanged;
             MatchGroupPlayer.OnMemberStatusChanged += OnRoomPlayerMemberStatusChanged;
-            MatchGroupController.OnGroupStateChanged += OnGroupStateChanged;
+            Client.MatchGroupController.OnGroupStateChanged += OnGroupStateChanged;
 
             MatchGamePanel.OnMatchGamePanelLoaded += OnMatchGamePanelLoaded;
             MatchingUIController.OnAbortButtonPressed += OnAbortMatch;
@@ -248,7 +248,7 @@ namespace UI.UGUI
             MatchGroup.OnPlayersListChanged -= OnPlayersInRoomChanged;
             MatchGroup.OnExpectedPlayersListChanged -= OnExpectedPlayersChanged;
             MatchGroupPlayer.OnMemberStatusChanged -= OnRoomPlayerMemberStatusChanged;
-            MatchGroupController.OnGroupStateChanged -= OnGroupStateChanged;
+            Client.MatchGroupController.OnGroupStateChanged -= OnGroupStateChanged;
 
             MatchGamePanel.OnMatchGamePanelLoaded -= OnMatchGamePanelLoaded;
             MatchingUIController.OnAbortButtonPressed -= OnAbortMatch;
@@ -289,7 +289,7 @@ namespace UI.UGUI
         {
             // Becoming master ends any leave in progress, which re-enables control of the match
             // group.
-            if (MatchGroupController.IsMasterOfGroup)
+            if (Client.MatchGroupController.IsMasterOfGroup)
             {
                 leaveInProgress = false;
             }
@@ -354,7 +354,7 @@ namespace UI.UGUI
                 if (PlayFabUserNameCtrl.ChangeNameCount == 0)
                 {
                     var userName = "IgnTestBts_" + Guid.NewGuid().ToString().Substring(0, 8);
-                    PlayFabUserNameCtrl.ChangeDisplayName(userName);
+                    PlayFabUserNameCtrl.ChangeDisplayName(userName, null);
                 }
                 
                 MatchLogic();
@@ -410,7 +410,7 @@ namespace UI.UGUI
             if(showMapSelectorPanel)
                 mapSelectorPanel.ShowPanel();
             else
-                ClientController.StartMatchmaking();
+                Client.ClientController.StartMatchmaking();
             // Equipment is saved after matchmaking starts. The disconnect button is re-enabled
             // only when that save returns.
             EquipmentManager.Save(result => { SaveEquipmentCallback();});
@@ -418,18 +418,18 @@ namespace UI.UGUI
 
         public void PrepareForCombatTutorial() {
             EnableDisconnectButton(false);
-            MatchingUIController.SetInfoText(Localization.Get("lobby_searching_for_server"));
+            MatchingUIController.SetInfoText(Localization.Get("lobby_searching_for_server"), true);
             EnableButtons(false);
         }
 
         public void StartCombatTutorial() {
             Core.Debug.LogErrorSomeMagic("TUTOR need StartMatchmake(MatchType.DeathMatch)");
-            ClientController.StartMatchmaking();
+            Client.ClientController.StartMatchmaking();
         }
 
         public void OnAbortMatch()
         {
-            ClientController.ExitToMenu();
+            Client.ClientController.ExitToMenu();
 
             UpdateMatchButtons();
 
@@ -464,14 +464,14 @@ namespace UI.UGUI
         {
             // The request is sent first. The local status changes only when OnMemberStatusChanged
             // reports it for this player.
-            MatchGroupController.ChangeMemberStatus(MatchGroupPlayer.MembersStatus.notReady);
+            Client.MatchGroupController.ChangeMemberStatus(MatchGroupPlayer.MembersStatus.notReady);
             DisableMatchGroup();
             waitingOfChangeMemberStatus = true;
         }
 
         private void ReadyEquipmentCallback()
         {
-            MatchGroupController.ChangeMemberStatus(MatchGroupPlayer.MembersStatus.ready);
+            Client.MatchGroupController.ChangeMemberStatus(MatchGroupPlayer.MembersStatus.ready);
             EnableDisconnectButton(true);
         }
 
@@ -715,7 +715,7 @@ namespace UI.UGUI
 
             // With no group, the player does not count as alone, so the chip hints are hidden.
             var playerAlone =
-                MatchGroupController.Group != null ? MatchGroupController.Group.Players.Count <= 1 : false;
+                Client.MatchGroupController.Group != null ? Client.MatchGroupController.Group.Players.Count <= 1 : false;
 
             if (!active && playerAlone)
             {
@@ -791,7 +791,7 @@ namespace UI.UGUI
         {
             // The ban is hidden only for a locked hero while the player is alone in a group. In
             // every other case it shows whenever a penalty is active.
-            var showPenaltyInfo = !(!active && MatchGroupController.Group != null && MatchGroupController.Group.Players.Count <= 1);
+            var showPenaltyInfo = !(!active && Client.MatchGroupController.Group != null && Client.MatchGroupController.Group.Players.Count <= 1);
             if (showPenaltyInfo)
                 showPenaltyInfo = MatchingPunishManager.IsPunished;
 
@@ -845,7 +845,7 @@ namespace UI.UGUI
 
             // A matchmaking penalty disables the match button only for a solo player. Inside a
             // group it follows whether this component is enabled.
-            if (!MatchingPunishManager.IsPunished || MatchGroupController.IsInGroup)
+            if (!MatchingPunishManager.IsPunished || Client.MatchGroupController.IsInGroup)
             {
                 matchButton.IsEnabled = this.enabled;
                 return;
@@ -872,7 +872,7 @@ namespace UI.UGUI
         public bool NeedForceMatchMaking()
         {
             return !TutorialManager.IsTutorialInProgress() &&
-                   !MatchGroupController.IsInGroup &&
+                   !Client.MatchGroupController.IsInGroup &&
                    Core.SharedSingletons.NetworkController.MatchmakingController.ExpectedMatchData.IsCustomGame;
         }
 
@@ -886,7 +886,7 @@ namespace UI.UGUI
 
             EnableButtons(false);
             EnableDisconnectButton(false);
-            ClientController.StartMatchmaking();
+            Client.ClientController.StartMatchmaking();
 
             EquipmentManager.Save(result => { SaveEquipmentCallback();});
         }

@@ -3,7 +3,6 @@ using ClientSideTutorials.Scripts;
 using Core;
 using Core.Helpers;
 using Core.Metrica;
-using Core.SharedSingletons;
 using JetBrains.Annotations;
 using SolleTia.BackEnd;
 using SolleTia.CharacterUpgrades.UI;

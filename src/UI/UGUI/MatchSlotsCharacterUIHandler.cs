@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using System;
 using Core;
-using static Core.Client;
 using Match.Roadmap;
 
 namespace UI.UGUI
@@ -70,7 +69,7 @@ namespace UI.UGUI
             }
 
             // Also passes the new name to the group so other views and later lookups see it.
-            MatchGroupController.UpdatePlayerName(_playfabId, newName);
+            Client.MatchGroupController.UpdatePlayerName(_playfabId, newName);
         }
 
         public void ShowPerks()
@@ -165,7 +164,7 @@ namespace UI.UGUI
         {
             if (kickBtn)
             {
-                if (MatchGroupController.IsMasterOfGroup)
+                if (Client.MatchGroupController.IsMasterOfGroup)
                 {
                     kickBtn.SetActive(PlayFabCtrl.PlayFabId != _playfabId);
                 }
@@ -185,7 +184,7 @@ namespace UI.UGUI
             // model cleared.
             if (!String.IsNullOrEmpty(_playfabId))
             {
-                var player = MatchGroupController.GetPlayer(_playfabId);
+                var player = Client.MatchGroupController.GetPlayer(_playfabId);
                 lobbyPlayerModelController.UpdateCharacterIfNeed(gameObject.name, player);
                 LobbyPlayerModelController.OnStartLocalPlayerTextureChange?.Invoke();
                 // The ready marker shows for a group member marked ready who is either the local
@@ -208,7 +207,7 @@ namespace UI.UGUI
         {
             if (readyLabel != null)
             {
-                bool enabled = MatchGroupController.IsInGroup && player.MemberStatus == MatchGroupPlayer.MembersStatus.ready &&
+                bool enabled = Client.MatchGroupController.IsInGroup && player.MemberStatus == MatchGroupPlayer.MembersStatus.ready &&
                                (player.PlayFabId == PlayFabCtrl.PlayFabId ||
                                 PhotonChatCtrl.GetFriendStatus(player.PlayFabId) == 2);
 
@@ -231,7 +230,7 @@ namespace UI.UGUI
                 notInteractableAlpha);
             this.readyLabel.color = new Color(readyLabel.color.r, readyLabel.color.g, readyLabel.color.b,
                 notInteractableAlpha);
-            MatchGroupController.KickPlayer(_playfabId);
+            Client.MatchGroupController.KickPlayer(_playfabId);
         }
 
         /// <summary>
@@ -245,7 +244,7 @@ namespace UI.UGUI
             {
                 if (!_consumableItemsPanelActivator && consumableItemsPanelActivatorPrefab)
                 {
-                    _consumableItemsPanelActivator = consumablesHolder.AddChild(consumableItemsPanelActivatorPrefab.gameObject);
+                    _consumableItemsPanelActivator = UIHelper.AddChild(consumablesHolder, consumableItemsPanelActivatorPrefab.gameObject);
                 }
 
                 bool wasInAllMatches = PlayFabUserInfoCtrl.GetStatistic(PlayFabUserInfoCtrl.STAT_CODE_MATCH_COUNT) >= perksNecessaryBattlesCount;
@@ -290,7 +289,7 @@ namespace UI.UGUI
         {
             if (PlayFabCtrl.PlayFabId != _playfabId) return;
 
-            MatchGroupPlayer player = MatchGroupController.GetPlayer(_playfabId);
+            MatchGroupPlayer player = Client.MatchGroupController.GetPlayer(_playfabId);
 
             if (player != null)
             {

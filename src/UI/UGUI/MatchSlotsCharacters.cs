@@ -5,7 +5,6 @@ using MatchGameGroup;
 using SolleTia.BackEnd;
 using UnityEngine;
 using Core;
-using static Core.Client;
 using UnityEngine.Serialization;
 
 namespace UI.UGUI
@@ -253,20 +252,20 @@ namespace UI.UGUI
         /// </summary>
         private void AddPlayersIntoSlots()
         {
-            if (MatchGroupController.Group == null)
-                MatchGroupController.PushSelfToGroup(Team.Team0);
+            if (Client.MatchGroupController.Group == null)
+                Client.MatchGroupController.PushSelfToGroup(Team.Team0);
             
-            var players = MatchGroupController.Group.Players;
+            var players = Client.MatchGroupController.Group.Players;
             foreach (var player in players)
                 AddShowedPlayerInfo(player.PlayFabId, player.TeamId);
-            var expectedPlayers = MatchGroupController.Group.ExpectedPlayers;
+            var expectedPlayers = Client.MatchGroupController.Group.ExpectedPlayers;
             foreach (var player in expectedPlayers)
                 AddShowedPlayerInfo(player.PlayFabId, player.TeamId);
         }
 
         private string GetName(string playFabId)
         {
-            var player = MatchGroupController.GetPlayer(playFabId);
+            var player = Client.MatchGroupController.GetPlayer(playFabId);
             if (player != null)
             {
                 return player.Name;
@@ -303,7 +302,7 @@ namespace UI.UGUI
         {
             MatchGroup.OnPlayersListChanged += OnPlayersInRoomChanged;
             MatchGroup.OnExpectedPlayersListChanged += OnPlayersInRoomChanged;
-            MatchGroupController.OnGroupStateChanged += OnGroupChanged;
+            Client.MatchGroupController.OnGroupStateChanged += OnGroupChanged;
             PlayFabUserNameCtrl.onChangeName += OnChangeNameHandler;
             MatchGamePanel.OnMatchGamePanelLoaded += OnMatchGamePanelLoaded;
 
@@ -325,7 +324,7 @@ namespace UI.UGUI
         /// </summary>
         private void LateUpdate()
         {
-            if (MatchGroupController.Group == null)
+            if (Client.MatchGroupController.Group == null)
                 return;
 
             if (needUpdate)
@@ -341,7 +340,7 @@ namespace UI.UGUI
         {
             MatchGroup.OnPlayersListChanged -= OnPlayersInRoomChanged;
             MatchGroup.OnExpectedPlayersListChanged -= OnPlayersInRoomChanged;
-            MatchGroupController.OnGroupStateChanged -= OnGroupChanged;
+            Client.MatchGroupController.OnGroupStateChanged -= OnGroupChanged;
             PlayFabUserNameCtrl.onChangeName -= OnChangeNameHandler;
             MatchGamePanel.OnMatchGamePanelLoaded -= OnMatchGamePanelLoaded;
         }

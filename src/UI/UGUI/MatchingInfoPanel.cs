@@ -2,7 +2,6 @@ using Core;
 using Core.Helpers;
 using Core.Matchmake;
 using Core.Matchmaking;
-using Core.SharedSingletons;
 using JetBrains.Annotations;
 using System.Collections.Generic;
 using System.Linq;

@@ -2,7 +2,6 @@ using ClientSideTutorials.Scripts.GameStateChecker;
 using Core;
 using Core.Helpers;
 using Core.Matchmake;
-using Core.SharedSingletons;
 using Core.LoadTestBots;
 using JetBrains.Annotations;
 using SolleTia.BackEnd;
@@ -366,7 +365,7 @@ namespace UI.UGUI
 
             if (LoadTestBotsHandler.IsLoadTestBot)
             {
-                abortButtonHandlerHelper.OnAbortMatchmakingButtonPressed();
+                abortButtonHandlerHelper.OnAbortMatchmakingButtonPressed(OnAbortButtonPressed);
             }
         }
 

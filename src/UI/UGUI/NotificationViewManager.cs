@@ -1,6 +1,7 @@
 namespace UI.UGUI
 {
     using System.Collections.Generic;
+    using Assets.Scripts.UI.Common;
     using JetBrains.Annotations;
     using UnityEngine;
 

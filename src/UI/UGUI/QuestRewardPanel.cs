@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Core.Quests;
-using Core.SharedSingletons;
+using static Core.SharedSingletons;
 using JetBrains.Annotations;
 using SolleTia.BackEnd;
 using Tutorial.DynamicTutorial;

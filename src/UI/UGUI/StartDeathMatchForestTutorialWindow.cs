@@ -4,7 +4,7 @@ using Core.Metrica;
 using Tutorial.DynamicTutorial;
 using UnityEngine;
 using UnityEngine.UI;
-using Core.SharedSingletons;
+using static Core.SharedSingletons;
 
 namespace UI.UGUI
 {

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using Core;
-using static Core.Client;
 using Core.Matchmaking;
 using Core.Network.UnityNetworkMessages;
 using UnityEngine;
@@ -76,7 +75,7 @@ namespace UI.UGUI
         public void OnExit()
         {
             TutorialManager.FinishTutorialPart();
-            ClientController.ExitToMenu();
+            Client.ClientController.ExitToMenu();
         } 
 
         public void OnScrollTo(int index)
@@ -138,7 +137,7 @@ namespace UI.UGUI
             MatchingUIController.MatchingInfoPanel.SetMatchTypeImageForced(MatchType.Captured);
 
             AutoEquipmentSetter.SaveEquipmentFullPart(
-                () => { ClientController.StartMatchmaking(false);});
+                () => { Client.ClientController.StartMatchmaking(false);});
         }
 
         /// <summary>
@@ -159,7 +158,7 @@ namespace UI.UGUI
             MatchingUIController.MatchingInfoPanel.SetMatchTypeImageForced(MatchType.WaterDefence);
 
 
-            ClientController.StartMatchmaking(false);
+            Client.ClientController.StartMatchmaking(false);
         }
 
         public void OnRepeatButtonClick()

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Core.SharedSingletons;
+using static Core.SharedSingletons;
 using UnityEngine;
 using SolleTia.BackEnd;
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Core.SharedSingletons;
 using SolleTia.BackEnd;
 
 namespace UI.UGUI.Recommendations 
