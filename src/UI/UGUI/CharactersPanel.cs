@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Core;
 using JetBrains.Annotations;
 using MatchGameGroup;
 using Network.Purchases;
