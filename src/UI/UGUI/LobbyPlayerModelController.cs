@@ -3,7 +3,6 @@ namespace UI.UGUI
     using System.Collections;
     using System.Collections.Generic;
     using Core;
-    using Core.Client;
     using MatchGameGroup;
     using SolleTia.BackEnd;
     using Tutorial;
@@ -249,7 +248,7 @@ namespace UI.UGUI
         private IEnumerator ChangePlayerModelCoroutine(ChangePlayerModelSettings newSettings,
             CanvasGroup textureHider)
         {
-            newSettings.TargetImage.EnableSafe();
+            newSettings.TargetImage.EnableSafe(true);
             // Carries state over from the previous settings so a fade in progress can continue
             // from the current alpha instead of jumping.
             newSettings.ConfigureFromPreviousSettings(usedSettings);
