@@ -341,7 +341,7 @@ public class PhotonChatCtrl : MonoBehaviour {
     /// </summary>
     void OnGameStateChanged (GameState.State state)
     {
-        if (state == GameState.State.MainMenu)
+        if (state == GameState.State.InMenu)
         {
             chatClient.SetOnlineStatus(ChatUserStatus.Online);
         } else

@@ -13,7 +13,7 @@ namespace UnityHelpers {
 		/// Compares the server build version with a minimum part by part, splitting on '.' or ','.
 		/// The first differing part decides, and equal prefixes pass.
 		/// </summary>
-		public static bool ValidateGameVersion(string minimalVersion) {
+		public static bool ValidateGameVersion(this string minimalVersion) {
 			var serverVersion = Core.Client.Settings.PlayFabConnectionData.BuildVersion;
 			try {
 				var serverVersionConverted = serverVersion.Split('.', ',');

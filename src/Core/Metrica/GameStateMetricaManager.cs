@@ -29,7 +29,7 @@ namespace Core.Metrica
 			CurrentState = state;
 
 			// Only a change from InGame straight to Menu counts as a disconnect.
-			if (CurrentState == GameState.State.Menu &&
+			if (CurrentState == GameState.State.InMenu &&
 				PreState == GameState.State.InGame)
 			{
 				ReportMetricBattleFinish("Дисконнект");

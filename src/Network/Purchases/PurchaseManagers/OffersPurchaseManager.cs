@@ -60,7 +60,7 @@ namespace Network.Purchases.PurchaseManagers
                 yield return null;
                 // Checked once per frame and only in the menu state; nothing advances during other
                 // states.
-                if (GameState.ActiveState != GameState.GameStates.Menu)
+                if (GameState.ActiveState != GameState.State.InMenu)
                     continue;
 
                 if (!PurchaseTicketsContainer.HasTickets()) continue;

@@ -61,7 +61,7 @@ namespace Network.Purchases.PurchaseManagers
                 yield return null;
                 // Tickets are handled only while the game state is Game; otherwise the loop just
                 // waits a frame.
-                if (GameState.ActiveState != GameState.State.Game)
+                if (GameState.ActiveState != GameState.State.InGame)
                     continue;
 
                 if (!PurchaseTicketsContainer.HasTickets())

@@ -168,7 +168,7 @@ namespace UI.UGUI.Offers
                     continue;
                 }
 
-                if (GameState.ActiveState != GameState.State.Lobby)
+                if (GameState.ActiveState != GameState.State.InMenu)
                 {
                     continue;
                 }
