@@ -44,6 +44,17 @@ namespace Core.Factories
 		}
 
 		/// <summary>
+		/// Creates a new object without proxy.
+		/// </summary>
+		protected abstract TObject CreateNewNotProxyObject(UnityEngine.Vector3 position, UnityEngine.Quaternion rotation, TCreateType creationType, TPrototype prototype);
+
+		/// <summary>
+		/// Prepares a cached object without proxy for reuse.
+		/// </summary>
+		protected abstract void PrepareForReuseNotProxyObject(TObject cachedObject, UnityEngine.Vector3 position, UnityEngine.Quaternion rotation, TPrototype prototype,
+															  short userId, System.Action<TObject> rawObjectAction = null, IGameObject creator = null);
+
+		/// <summary>
 		/// Initializes a newly created object without proxy.
 		/// </summary>
 		protected abstract void InitializeNewNotProxyObject(TObject newObject, TCreateType creationType, TPrototype prototype, short userId, System.Action<TObject> rawObjectAction = null, IGameObject creator = null);

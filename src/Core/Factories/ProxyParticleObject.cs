@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Core.FogOfWar.Faders;
 using Core.GameLogic.Behaviours;
+using Core.GameLogic.GameObjects;
 using Core.Visual;
 using Core.Visual.Particles;
 

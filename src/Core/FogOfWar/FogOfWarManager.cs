@@ -26,7 +26,7 @@ namespace Core.FogOfWar
         public Texture2D Resistence;
 
         
-        public SerializableByte HashSetTeams = new SerializableByte();
+        public SerializableByte HashSetTeams = new SerializableByte(0);
         private FogOfWarController fogOfWarController;
         private Thread fogThread;
         private UpdateTimeout updateTimeout;

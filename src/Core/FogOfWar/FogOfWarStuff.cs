@@ -13,7 +13,7 @@ namespace Core.FogOfWar
         /// </summary>
         public bool ForceVisible => visibilityTime > 0f || ForceVisibilityModificator.CurrentValue;
 
-        public CombineBoolValue ForceVisibilityModificator { get; } = new CombineBoolValue();
+        public CombineBoolValue ForceVisibilityModificator { get; } = new CombineBoolValue(false);
 
         public ForceVisibilityParams(float onTime)
         {

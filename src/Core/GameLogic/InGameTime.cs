@@ -20,13 +20,13 @@ namespace Core.GameLogic
 
         private float nextTimeSynch;
 
-        private SerializableBool isTimerStarted = new SerializableBool();
+        private SerializableBool isTimerStarted = new SerializableBool(false);
         private SerializableFloat serverSynchedTime = new SerializableFloat(0, false);
 
-        private SerializableBool isOvertime = new SerializableBool();
+        private SerializableBool isOvertime = new SerializableBool(false);
         private SerializableFloat preparingTime = new SerializableFloat(0, true);
         private SerializableFloat gameLength = new SerializableFloat(0, true);
-        private SerializableBool isPreparing = new SerializableBool();
+        private SerializableBool isPreparing = new SerializableBool(false);
 
         [UsedImplicitly]
         private TimeType timeType;

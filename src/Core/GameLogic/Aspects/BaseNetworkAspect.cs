@@ -70,9 +70,10 @@ namespace Core.GameLogic.Aspects
         protected TConfig GetConfig<TConfig>() where TConfig : AspectConfig => (TConfig) AspectConfig;
 
         /// <summary>
-        /// Sealed, so subclasses read their data in OnDeserializeAspect.
+        /// Subclasses read their data in OnDeserializeAspect; the weaver's pass-through overrides
+        /// call this first.
         /// </summary>
-        public sealed override void OnDeserialize(NetworkReader reader, bool isInitialState)
+        public override void OnDeserialize(NetworkReader reader, bool isInitialState)
         {
             try
             {

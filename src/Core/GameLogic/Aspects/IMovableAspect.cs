@@ -14,6 +14,10 @@ namespace Core.GameLogic.Aspects
         Action<bool> OnChangeMoving { get; set; }
         Action OnTeleported { get; set; }
         bool IsMoving { get; }
+        /// <summary>
+        /// Normalized direction the object moves in.
+        /// </summary>
+        Vector3 MovementDirection { get; }
         ComplexBoolValue IsFlyMode { get; }
         /// <summary>
         /// Current speed factor derived from the modifiers.
@@ -34,6 +38,8 @@ namespace Core.GameLogic.Aspects
         /// Pass recalculatePath as true to rebuild the path to the target at once.
         /// </summary>
         void SetDestinationTarget(IGameObject targetDestination, bool recalculatePath = false);
+        void SetDestination(Vector3 newDestination, bool recalculatePath = false);
+        void TeleportTo(Vector3 point, TeleportType teleportType, bool checkMovSpeed);
         void AppendPhisycAffector(PhisycEffector affector);
 
         /// <summary>

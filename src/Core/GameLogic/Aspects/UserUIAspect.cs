@@ -37,7 +37,7 @@ namespace Core.GameLogic.Aspects
 
         public Action OnUIChanged { get; set; }
 
-        public CombineBoolValue SilenceModificator { get; set; } = new CombineBoolValue();
+        public CombineBoolValue SilenceModificator { get; set; } = new CombineBoolValue(false);
 
         private DamageGlowController damageGlowController = new DamageGlowController();
 
@@ -142,7 +142,7 @@ namespace Core.GameLogic.Aspects
         private void ActivateUiAll()
         {
             var respawnAspect = Owner.GetActiveAspect<IUnitRespawnControlAspect>();
-            Debug.Assert(respawnAspect != null, "Check respawnAspect for  " + Owner.UnityGameObject);
+            Debug.Assert(respawnAspect != null, "Check respawnAspect for  " + Owner.gameObject);
             if (respawnAspect != null)
             {
                 respawnAspect.OnUnitCreated += OnUnitCreatedAll;

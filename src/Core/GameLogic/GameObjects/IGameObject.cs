@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Core.Factories;
 using Core.GameLogic.Aspects;
 using Core.GameLogic.Aspects.Configs;
@@ -34,6 +35,16 @@ namespace Core.GameLogic.GameObjects
         Action<bool> OnChangeBelongToUser { get; set; }
 
         IVisualTransform VisualRootTransform { get; }
+
+        /// <summary>
+        /// World position of the object.
+        /// </summary>
+        Vector3 Position { get; }
+
+        /// <summary>
+        /// Groups added at run time on top of the config's groups (see GetGroups).
+        /// </summary>
+        List<ObjectGroup> AdditiveGroups { get; }
 
         /// <summary>
         /// Gets the aspect implementation that is currently active.

@@ -151,6 +151,20 @@ namespace Core.GameLogic.GameObjects
         }
         
         /// <summary>
+        /// True when the object's team is an ally of the local user's team; false for an object
+        /// without a team aspect, or when there is no local user.
+        /// </summary>
+        public static bool IsAllyForLocalUser(this IGameObject obj)
+        {
+            var teamAspect = obj?.GetActiveAspect<ITeamAspect>();
+            var users = SharedSingletons.Game?.InGameUsers;
+            if (teamAspect == null || users == null || !users.HasLocalUser)
+                return false;
+
+            return teamAspect.IsAlly(users.LocalUser.Team);
+        }
+
+        /// <summary>
         /// Null when there is no user object or no respawn control aspect.
         /// </summary>
         public static IGameObject GetUserControlledUnit(this IGameObject obj)

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Team = Core.GameLogic.Team;
+using Team = Core.Team;
 using ITeamAspect = Core.GameLogic.Aspects.ITeamAspect;
 namespace Core.GameLogic.Aspects.BuildableObjects
 {
@@ -25,5 +25,9 @@ namespace Core.GameLogic.Aspects.BuildableObjects
         bool IsAblePlaceOnNode(int nodeIndex, Team placerTeam);
         ITeamAspect TeamAspect { get; }
         void UpdateMeshColor(Team drawableTeam, bool isVisible);
+        /// <summary>
+        /// The node of the area's grid under a point; null when its index is past the last node.
+        /// </summary>
+        IBuildableNode GetNodeByIntersection(Vector3 intersectionPosition);
     }
 }

@@ -1,3 +1,5 @@
+using UnityEngine;
+
 namespace Core.GameLogic.Aspects.BuildableObjects
 {
     /// <summary>
@@ -6,6 +8,7 @@ namespace Core.GameLogic.Aspects.BuildableObjects
     public interface IBuildableNode
     {
         bool IsExists { get; }
+        Vector3 Position { get; }
         int Index { get; }
         IBuildableAreaAspect CreatableArea { get; }
     }

@@ -15,11 +15,13 @@ namespace Core.GameLogic.Aspects.ControlAspects
 	{
 		bool hasMoveInput;
 		bool hasFireInput;
+		Vector3 fireDirection;
 
 		protected abstract void SubscribeEvents();
 		protected abstract void UnsubscribeEvents();
 		public abstract void SellObject(IGameObject objectToSell);
 		public abstract void ResubmitMovementDirection();
+		public abstract void ResubmitMovementPosition(Vector3 position, float time, byte modeOfMovement);
 
 
 		public bool HasMoveInput

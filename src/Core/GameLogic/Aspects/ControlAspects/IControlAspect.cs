@@ -14,6 +14,10 @@ namespace Core.GameLogic.Aspects.ControlAspects
         Action<bool> OnChangeMoveInput { get; set; }
         bool HasFireInput { get; }
         Action<bool> OnChangeFireInput { get; set; }
+        Vector3 fireFacingDirection { get; }
+        Action<Vector3> OnCahngeFireDirection { get; set; }
+        Action<Vector3, float> OnChangeMovementDirection { get; set; }
+        Action<Vector3, float, TransferMovementPositionType, Movable.Helpers.ModeOfMovement> OnChangeMovementPosition { get; set; }
         ComplexBoolValue IsUnderStun { get; }
         Action OnCastDirectionStarted { get; set; }
         Action OnCastDirectionFinished { get; set; }
@@ -22,6 +26,10 @@ namespace Core.GameLogic.Aspects.ControlAspects
         /// Sends the current movement direction again.
         /// </summary>
         void ResubmitMovementDirection();
+        /// <summary>
+        /// Sends a movement position again, on the reliable channel.
+        /// </summary>
+        void ResubmitMovementPosition(Vector3 position, float time, byte modeOfMovement);
     }
 
     /// <summary>

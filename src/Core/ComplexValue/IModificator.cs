@@ -1,0 +1,5 @@
+namespace Core.ComplexValue {
+  public interface IModificator {
+    IModificator Copy();
+  }
+}

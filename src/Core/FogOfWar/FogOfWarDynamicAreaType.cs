@@ -1,0 +1,8 @@
+namespace Core.FogOfWar
+{
+    public enum FogOfWarDynamicAreaType
+    {
+        BlockVision,
+        AlwaysVisible
+    }
+}

@@ -1,0 +1,140 @@
+using Core.GameLogic.GameObjects;
+using Core.UI.SlotsElements;
+using UnityEngine;
+using UnityEngine.Networking;
+
+namespace Core.GameLogic.Aspects.ControlAspects
+{
+	/// <summary>
+	/// The local player's control: the movement and attack joysticks of the battle UI drive the
+	/// input state and its events; selling and buying reinforcements go to the server as commands.
+	/// </summary>
+	[NetworkAspectProcessor(GameObjectType.UserObject)]
+	public class PlayerControlAspect : BaseControlAspect
+	{
+		private const int kCmdCmdSellObject = 1392341857;
+		private const int kCmdCmdBuyReinforcement = 628447261;
+
+		private readonly JoysticReference movementJoystick = new JoysticReference();
+		private readonly JoysticReference attackJoystick = new JoysticReference();
+
+		private Vector3 lastMovementDirection;
+
+		public override void StartAspect()
+		{
+			base.StartAspect();
+
+			if (Owner.BelongsToUser)
+			{
+				SubscribeEvents();
+			}
+		}
+
+		protected override void SubscribeEvents()
+		{
+			movementJoystick.UpdateScreenCoordinates();
+			attackJoystick.UpdateScreenCoordinates();
+
+			movementJoystick.Subscribe(JoysticksType.MovementJoystick, OnMovementDown, OnMovementUp, OnMovementMove);
+			attackJoystick.Subscribe(JoysticksType.AttackJoystick, OnAttackDown, OnAttackUp, OnAttackMove, true);
+		}
+
+		protected override void UnsubscribeEvents()
+		{
+			movementJoystick.Unsubscribe();
+			attackJoystick.Unsubscribe();
+		}
+
+		public override void SellObject(IGameObject objectToSell)
+		{
+			if (objectToSell is INetworkGameObject networkObject)
+			{
+				CallCmdSellObject(networkObject.NetId);
+			}
+		}
+
+		public void BuyReinforcementWithData(BuyableReinforcementSkillData data)
+		{
+			CallCmdBuyReinforcement(data.SkillId, data.WayId ?? string.Empty);
+		}
+
+		public override void ResubmitMovementDirection()
+		{
+			OnChangeMovementDirection?.Invoke(lastMovementDirection, Time.time);
+		}
+
+		public override void ResubmitMovementPosition(Vector3 position, float time, byte modeOfMovement)
+		{
+			OnChangeMovementPosition?.Invoke(position, time, TransferMovementPositionType.ReliableChannelResubmitPosition,
+				(Movable.Helpers.ModeOfMovement) modeOfMovement);
+		}
+
+		public override void Release()
+		{
+			UnsubscribeEvents();
+			lastMovementDirection = Vector3.zero;
+			base.Release();
+		}
+
+		private void OnMovementDown()
+		{
+			HasMoveInput = true;
+		}
+
+		private void OnMovementUp()
+		{
+			HasMoveInput = false;
+			lastMovementDirection = Vector3.zero;
+			OnChangeMovementDirection?.Invoke(lastMovementDirection, Time.time);
+		}
+
+		private void OnMovementMove(Vector3 direction)
+		{
+			lastMovementDirection = direction;
+			OnChangeMovementDirection?.Invoke(direction, Time.time);
+		}
+
+		private void OnAttackDown()
+		{
+			HasFireInput = true;
+		}
+
+		private void OnAttackUp()
+		{
+			HasFireInput = false;
+		}
+
+		private void OnAttackMove(Vector3 direction)
+		{
+			fireFacingDirection = direction;
+		}
+
+		private void CallCmdSellObject(uint objectNetId)
+		{
+			var writer = StartCommand(kCmdCmdSellObject);
+			writer.Write(objectNetId);
+			SendCommandInternal(writer, 0, "CmdSellObject");
+		}
+
+		private void CallCmdBuyReinforcement(string skillId, string wayId)
+		{
+			var writer = StartCommand(kCmdCmdBuyReinforcement);
+			writer.Write(skillId);
+			writer.Write(wayId);
+			SendCommandInternal(writer, 0, "CmdBuyReinforcement");
+		}
+
+		/// <summary>
+		/// A zero length placeholder, the Command message type (5), the command hash and the net id.
+		/// </summary>
+		private NetworkWriter StartCommand(int commandHash)
+		{
+			var writer = new NetworkWriter();
+			writer.Write((short) 0);
+			writer.Write((short) 5);
+			writer.WritePackedUInt32((uint) commandHash);
+			writer.Write(GetComponent<NetworkIdentity>().netId);
+			return writer;
+		}
+	}
+}

@@ -1,0 +1,8 @@
+namespace Core.UI.SlotsElements
+{
+    public enum JoysticksType
+    {
+        MovementJoystick,
+        AttackJoystick
+    }
+}
