@@ -35,6 +35,7 @@ namespace UnityEngine
         private AudioClip m_Clip;
         private bool m_Loop;
         private float m_SpatialBlend;
+        private float m_Volume = 1f;
         private AudioMixerGroup m_OutputAudioMixerGroup;
         [NonSerialized] private bool loopPlaying;
         [NonSerialized] private float playingUntil = float.NegativeInfinity;
@@ -50,6 +51,13 @@ namespace UnityEngine
         {
             get { return m_Loop; }
             set { m_Loop = value; }
+        }
+
+        /// <summary>The source's own volume, 0 to 1.</summary>
+        public float volume
+        {
+            get { return m_Volume; }
+            set { m_Volume = Mathf.Clamp01(value); }
         }
 
         /// <summary>0 for a flat (2D) sound, 1 for a fully positioned (3D) one.</summary>
