@@ -1,6 +1,7 @@
 using System;
 using Core.GameLogic.Aspects.Visuals;
 using Models;
+using SolleTia.BackEnd;
 using UI.UGUI;
 using UnityEngine;
 
@@ -19,6 +20,15 @@ public static class GunVisualCtrl
     {
         var perksCount = gunModel?.Perks.Count ?? 0;
         return Mathf.Clamp(perksCount, 0, RanksCount - 1);
+    }
+
+    /// <summary>
+    /// Rank of the local player's gun with that id, from its upgrade level; like the stored
+    /// upgrade values elsewhere, the level is shifted by 2 before it is turned into stars.
+    /// </summary>
+    public static int CalculateStars(string gunId)
+    {
+        return CalculateStarsLevel(PlayFabUpgradeCharacteristicsCtrl.GetUpgradeItem(gunId).GetCurrentLevel() + 2);
     }
 
     /// <summary>

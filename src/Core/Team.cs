@@ -8,6 +8,10 @@ namespace Core
     public enum Team
     {
         NotSetted = 0,
+        /// <summary>
+        /// Another name of NotSetted: the team is not known yet.
+        /// </summary>
+        None = NotSetted,
         Team0 = 1,
         Team1 = 2,
 

@@ -10,7 +10,7 @@ namespace Core.Factories {
     /// Places the animator's own transform, which is also the one pooled and reused.
     /// </summary>
     protected override SkinnedMeshUnitAnimator CreateNewObject(Vector3 position, Quaternion rotation, SkinnedMeshesSetPrefab prototype) {
-      var objectT = prototype.InstantiateTo();
+      var objectT = prototype.InstantiateTo(null);
       objectT.SkinnedMeshUnitAnimator.transform.position = position;
       objectT.SkinnedMeshUnitAnimator.transform.rotation = rotation;
       return objectT.SkinnedMeshUnitAnimator;

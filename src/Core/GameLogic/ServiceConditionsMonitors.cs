@@ -1,3 +1,4 @@
+using Core.GameLogic.GameObjects;
 using Scripts.Core.GameLogic.Aspects.Conditions;
 using System.Collections.Generic;
 

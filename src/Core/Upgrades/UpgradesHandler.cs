@@ -348,7 +348,7 @@ namespace Core.Upgrades
 
         private static float GetUltimateUpgradeValue(string characterName, int level, int fieldIndex, int outModificator)
         {
-            GameLogic.GameObjects.SkillEnergyConfig skillEnergyConfig = UIInfoContainer.UpgradesHandlerInfo.GetEnergyConfig(characterName);
+            GameLogic.Configures.SkillEnergyConfig skillEnergyConfig = UIInfoContainer.UpgradesHandlerInfo.GetEnergyConfig(characterName);
 
             if (skillEnergyConfig == null)
             {

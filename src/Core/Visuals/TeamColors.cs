@@ -99,7 +99,7 @@ namespace Core.Visuals
         {
             GameObject gunVisuals;
             // Falls back to the model root when no "GUN" bone exists.
-            var parentBone = root.FindDescendentTransform("GUN", true) ?? root; 
+            var parentBone = SkinnedMeshBuildHelper.FindDescendentTransform(root, "GUN", true) ?? root; 
             if (config == null) // нет визуального префаба. Создадим пустую заглушку
             {
                 Debug.Log("Эй паря, ты создаёшь визуал оружия, без префаба. Возможно ты этого не хочешь?");
@@ -125,7 +125,7 @@ namespace Core.Visuals
                         {
                             // Each part is attached to its own named bone, with the model root as
                             // fallback, and placed at the bone origin.
-                            var root1 = root.FindDescendentTransform(meshOptions.RootName, true) ?? root;
+                            var root1 = SkinnedMeshBuildHelper.FindDescendentTransform(root, meshOptions.RootName, true) ?? root;
                             var part = Object.Instantiate(meshOptions.MeshPrefab, root1);
                             var gunVisualObject = part.gameObject.GetComponent<GunVisualObject>();
                             

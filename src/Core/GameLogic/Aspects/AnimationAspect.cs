@@ -25,6 +25,12 @@ namespace Core.GameLogic.Aspects
         protected const string ATTACK_LAYER_ADDITIVE_NAME = "AttackAdditive";
         protected const string ATTACK_LAYER_OVERRIDE_NAME = "AttackOverride";
         protected const string EMPTY_LAYER_TAG = "Empty";
+
+        /// <summary>
+        /// Position at the last animation update; the move animations measure the walked distance
+        /// from it.
+        /// </summary>
+        protected Vector3 lastPosition;
         /// <summary>
         /// Delay kept before the pose is turned off, so the exit animation can start instead of
         /// being cut short.

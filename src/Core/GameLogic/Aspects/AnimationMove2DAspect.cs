@@ -19,6 +19,12 @@ namespace Core.GameLogic.Aspects
         /// </summary>
         private float targetMovementSpeed = 4.0f;
 
+        /// <summary>
+        /// Smoothed walk velocity in the animator's local space, and the smoothing's own velocity.
+        /// </summary>
+        private Vector3 curentVelocity;
+        private Vector3 velocityChange;
+
         private AnimationMove2DAspectConfig Config => GetConfig<AnimationMove2DAspectConfig>();
 
         public override void AllAspectsStarted()

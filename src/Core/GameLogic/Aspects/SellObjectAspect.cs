@@ -6,9 +6,7 @@ using Core.GameLogic.GameObjects;
 using JetBrains.Annotations;
 using UnityEngine.Networking;
 using UnityHelpers.NetworkExtension;
-using ISerializable = UnityHelpers.NetworkExtension.ISerializable;
 using ISerializer = UnityHelpers.NetworkExtension.ISerializer;
-using Client.UiManager;
 
 namespace Core.GameLogic.Aspects
 {
@@ -60,7 +58,7 @@ namespace Core.GameLogic.Aspects
 
 			BuildableAreasController.ShowNodesMesh(false);
 
-			SellObjectManager.Show(
+			Client.UiManager.SellObjectManager.Show(
 				Owner,
 				(int)(BuyPrice.CurrentValue * Config.SellСoefficient),
 				OnSellAction);

@@ -1,4 +1,5 @@
 using Core.GameLogic.Aspects.Configs;
+using Core.GameLogic.Aspects.Configs.Visual;
 using Core.GameLogic.GameObjects;
 using Core.Visual;
 using Core.Visual.Animations;

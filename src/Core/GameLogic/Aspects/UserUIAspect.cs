@@ -15,16 +15,6 @@ using UnityEngine.UI;
 
 namespace Core.GameLogic.Aspects
 {
-    public interface IUserUIAspect : IAspect
-    {
-        Action OnUIChanged { get; set; }
-
-        bool UseBindings { get; }
-        bool UseSpecialJoystick { get; }
-
-        void ForceUpdateEquipUi();
-    }
-
     /// <summary>
     /// Only one instance drives the shared HUD at a time, tracked in ActiveUIAspect; the "All"
     /// handlers run for every instance and manage per-player state panels.
@@ -116,7 +106,7 @@ namespace Core.GameLogic.Aspects
             // does not apply during this setup.
             ActiveUIAspect = this;
 
-            var team = Owner.GetActiveAspect<ITeamAspect>()?.Team ?? GameObjects.Team.None;
+            var team = Owner.GetActiveAspect<ITeamAspect>()?.Team ?? Team.None;
             UIController.Instance.MiniMapController.InitMinimapForViewer(team);
 
             damageGlowController.Initialize(Owner);
@@ -142,7 +132,7 @@ namespace Core.GameLogic.Aspects
         private void ActivateUiAll()
         {
             var respawnAspect = Owner.GetActiveAspect<IUnitRespawnControlAspect>();
-            Debug.Assert(respawnAspect != null, "Check respawnAspect for  " + Owner.gameObject);
+            UnityEngine.Debug.Assert(respawnAspect != null, "Check respawnAspect for  " + Owner.gameObject);
             if (respawnAspect != null)
             {
                 respawnAspect.OnUnitCreated += OnUnitCreatedAll;

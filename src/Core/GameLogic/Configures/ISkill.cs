@@ -6,14 +6,21 @@ using UnityEngine.Networking;
 namespace Core.GameLogic.Configures
 {
     /// <summary>
-    /// Byte values with gaps; NotReady sits between Ready and Casting.
+    /// Byte values with gaps; NotReady sits between Ready and Casting, and the steps of a cast
+    /// and of the cooldown after it follow their state. OffCoolDown and CoolDown are other names of
+    /// Ready and InCoolDown.
     /// </summary>
     public enum SkillState : byte
     {
         Ready = 0,
+        OffCoolDown = Ready,
         NotReady = 5,
         Casting = 10,
+        OnCastingPrepare = 11,
+        OnCastingUse = 12,
         InCoolDown = 20,
+        CoolDown = InCoolDown,
+        CooldownAfterUse = 21,
         InGlobalCoolDown = 30
     }
 

@@ -9,7 +9,7 @@ namespace Core.GameLogic.Configures
     [CreateAssetMenu(menuName = "Configs/SkillConfigs/Consumable Skill",
         fileName = "Consumable.skill.asset")]
     [ItsCreateIGameObject]
-    [SerializeConfigInfo(info: "Конфиг для консюмабла.")]
+    [SerializeConfigInfo(Info: "Конфиг для консюмабла.")]
     public class SkillConsumableConfig : SkillConfig
     {
         /// <summary>

@@ -2,6 +2,7 @@ using System;
 
 using Core.ComplexValue;
 using Core.GameLogic.Aspects;
+using Core.GameLogic.GameObjects;
 
 using UnityEngine;
 

@@ -3,6 +3,7 @@ using Core.GameLogic.Aspects.UserDataAspects;
 using UnityEngine.Networking;
 using JetBrains.Annotations;
 using Core.GameLogic.GameObjects;
+using Models;
 
 namespace Core.GameLogic.Data
 {

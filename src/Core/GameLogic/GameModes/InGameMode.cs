@@ -3,6 +3,7 @@ using Core.GameLogic.Aspects.BuildableObjects;
 using Core.GameLogic.Aspects.CaptureAspects;
 using Core.GameLogic.Configs;
 using Core.GameLogic.GameModes.TeamMode;
+using Core.GameLogic.SessionFinisher;
 using Core.Matchmaking;
 using UnityEngine;
 
@@ -10,8 +11,8 @@ namespace Core.GameLogic.GameModes
 {
     /// <summary>
     /// The rules object of a match's scene (one subclass per match type): the match's game
-    /// objects, its capture points, the tower building, the match clock and the match-wide
-    /// config with the team relations.
+    /// objects, its capture points, the tower building, the match clock, the end of the match and
+    /// the match-wide config with the team relations.
     /// </summary>
     public abstract class InGameMode : MonoBehaviour
     {
@@ -34,6 +35,8 @@ namespace Core.GameLogic.GameModes
         public TeamModeOptions TeamMode => totalConfig != null ? totalConfig.TeamOptions : null;
 
         public InGameObjectsContainer ObjectsContainer { get; } = new InGameObjectsContainer();
+
+        public GameSessionFinisher SessionFinisher { get; } = new GameSessionFinisher();
 
         public BuildableAreasController BuildableAreasController => buildableAreasController;
 

@@ -8,7 +8,6 @@ using UnityEngine.EventSystems;
 
 using UnityEngine;
 
-using static EasyCollections.Constants;
 using Object = UnityEngine.Object;
 
 

@@ -1,7 +1,5 @@
 using Core.ComplexValue;
 using Core.Configs;
-using Core.DataMining;
-using Core.DataMining.Dictionaries;
 using Core.Factories;
 using Core.GameLogic.Configures;
 using Core.Visual.Particles;

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Core.GameLogic.Aspects;
+using Core.GameLogic.Configures;
 using UnityEngine.Networking;
 
 namespace Core.GameLogic.GameObjects

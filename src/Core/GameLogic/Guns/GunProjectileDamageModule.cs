@@ -1,5 +1,4 @@
 using UnityEngine;
-using static Core.GameLogic.GameObjects.Projectile;
 
 namespace Core.GameLogic.Guns
 {

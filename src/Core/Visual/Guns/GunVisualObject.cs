@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Core.Factories;
 using Core.FogOfWar.Faders;
 using Core.GameLogic.Aspects;
+using Core.GameLogic.Aspects.FireAspects;
 using Core.GameLogic.Aspects.Visuals;
 using Core.GameLogic.Behaviours;
 using Core.GameLogic.GameObjects;
