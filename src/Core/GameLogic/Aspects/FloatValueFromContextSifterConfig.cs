@@ -1,4 +1,5 @@
 using UnityEngine;
+using Core.GameLogic.GameObjects;
 
 namespace Core.GameLogic.Aspects
 {

@@ -1,6 +1,7 @@
 using Core.GameLogic.Aspects;
 using System;
 using UnityEngine;
+using Core.GameLogic.GameObjects;
 
 
 namespace Core.GameLogic.Aspects

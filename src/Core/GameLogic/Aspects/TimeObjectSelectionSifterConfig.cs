@@ -2,6 +2,7 @@ using Core.GameLogic.Aspects;
 using Core.GameLogic.Aspects.Configs;
 using System;
 using UnityEngine;
+using Core.GameLogic.GameObjects;
 
 namespace Core.GameLogic.Aspects
 {

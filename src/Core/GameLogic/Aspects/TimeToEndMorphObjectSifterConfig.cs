@@ -1,5 +1,6 @@
 using Core.GameLogic.Aspects;
 using UnityEngine;
+using Core.GameLogic.GameObjects;
 
 
 namespace Core.GameLogic.Aspects

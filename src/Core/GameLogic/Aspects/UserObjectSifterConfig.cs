@@ -2,6 +2,7 @@ using Core.GameLogic.Aspects;
 using System;
 using UnityEngine;
 using UnityEngine.Networking;
+using Core.GameLogic.GameObjects;
 
 namespace Core.GameLogic.Aspects
 {

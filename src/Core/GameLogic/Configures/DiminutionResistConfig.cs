@@ -5,6 +5,7 @@ using System;
 using JetBrains.Annotations;
 
 using UnityEngine;
+using Core.GameLogic.GameObjects;
 
 namespace Core.GameLogic.Configures
 {

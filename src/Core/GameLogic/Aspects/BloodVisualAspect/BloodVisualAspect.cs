@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Core.Visual.Particles;
 using UnityEngine;
 using UnityHelpers.Collections;
+using Core.GameLogic.GameObjects;
 
 namespace Core.GameLogic.Aspects.BloodVisualAspect
 {
