@@ -7,7 +7,6 @@ using JetBrains.Annotations;
 using UnityEngine.Networking;
 using UnityHelpers.NetworkExtension;
 using ISerializer = UnityHelpers.NetworkExtension.ISerializer;
-using Client.UiManager;
 
 namespace Core.GameLogic.Aspects
 {
@@ -59,7 +58,7 @@ namespace Core.GameLogic.Aspects
 
 			BuildableAreasController.ShowNodesMesh(false);
 
-			SellObjectManager.Show(
+			Client.UiManager.SellObjectManager.Show(
 				Owner,
 				(int)(BuyPrice.CurrentValue * Config.SellСoefficient),
 				OnSellAction);
