@@ -1,5 +1,4 @@
 using Assets.Scripts.UI.Patterns;
-using Core.Client.UiManager;
 using Core;
 using Core.GameLogic.Aspects;
 using Core.GameLogic.GameObjects;
@@ -79,7 +78,7 @@ namespace Assets.Scripts.UI.Abilities
                         ability.transform.SetParent(abilitiesHolder[i], false);
 
                         SlotButtonElement slotElem = abilitiesHolder[i].gameObject.GetComponent<Core.UI.SlotsElements.SlotButtonElement>();
-                        SlotsElementsManager.SetButtonSlotByType(slotElem, Core.UI.SlotsElements.SlotsButtonsType.Abilities, skills[i].playFabId);
+                        Client.UiManager.SlotsElementsManager.SetButtonSlotByType(slotElem, Core.UI.SlotsElements.SlotsButtonsType.Abilities, skills[i].playFabId);
                     }
                 }
 
@@ -104,7 +103,7 @@ namespace Assets.Scripts.UI.Abilities
 
                 SlotButtonElement slotElem = ultimateAbility.GetComponent<SlotButtonElement>();
                 slotElem.SetElementName(ultimatePlayFabId);
-                SlotsElementsManager.SetUltimateButton(slotElem);
+                Client.UiManager.SlotsElementsManager.SetUltimateButton(slotElem);
             }
 
             if (consumables != null)
@@ -129,7 +128,7 @@ namespace Assets.Scripts.UI.Abilities
                         consumable.transform.SetParent(consumableItemHolders[i], false);
 
                         SlotButtonElement slotElem = consumableItemHolders[i].GetComponent<SlotButtonElement>();
-                        SlotsElementsManager.SetButtonSlotByType(slotElem, Core.UI.SlotsElements.SlotsButtonsType.Consumables,
+                        Client.UiManager.SlotsElementsManager.SetButtonSlotByType(slotElem, Core.UI.SlotsElements.SlotsButtonsType.Consumables,
                             consumables[i].playFabId);
                     }
                 }
