@@ -1,6 +1,6 @@
 using System;
 using Core.GameLogic.Aspects.Configs;
-using Core.SharedSingletons;
+using Core;
 using UnityEngine;
 using UnityEngine.Networking;
 
@@ -23,7 +23,7 @@ namespace Models
         /// </summary>
         public void Serialize(NetworkWriter writer)
         {
-            writer.Write(ConfigsContainer.GetConfigNumber(CharacterConfig));
+            writer.Write(SharedSingletons.ConfigsContainer.GetConfigNumber(CharacterConfig));
             PlayerEquipment.Serialize(writer);
         }
 
@@ -32,7 +32,7 @@ namespace Models
         /// </summary>
         public void Deserialize(NetworkReader reader)
         {
-            CharacterConfig = ConfigsContainer.GetConfig<GameObjectConfig>(reader.ReadInt16());
+            CharacterConfig = SharedSingletons.ConfigsContainer.GetConfig<GameObjectConfig>(reader.ReadInt16());
             PlayerEquipment = new InGameUserEquipmentModel(reader);
         }
     }

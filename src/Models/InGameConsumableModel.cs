@@ -1,5 +1,5 @@
-using Core.GameLogic.GameObjects;
-using Core.SharedSingletons;
+using Core.GameLogic.Configures;
+using static Core.SharedSingletons;
 using UnityEngine.Networking;
 
 namespace Models

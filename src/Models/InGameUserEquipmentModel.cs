@@ -1,6 +1,6 @@
 using Core.GameLogic.Aspects.Configs;
 using Core.GameLogic.GameObjects;
-using static Core.SharedSingletons;
+using Core;
 using UnityEngine.Networking;
 
 namespace Models
@@ -68,21 +68,21 @@ namespace Models
             Clothes = ReadConfigs<ClothesConfig>(reader);
         }
 
-        private static void WriteConfigs<TConfig>(NetworkWriter writer, TConfig[] configs) where TConfig : UnityEngine.Object
+        private static void WriteConfigs<TConfig>(NetworkWriter writer, TConfig[] configs) where TConfig : UnionConfig
         {
             writer.Write((byte) configs.Length);
             foreach (var config in configs)
             {
-                writer.Write(ConfigsContainer.GetConfigNumber(config));
+                writer.Write(SharedSingletons.ConfigsContainer.GetConfigNumber(config));
             }
         }
 
-        private static TConfig[] ReadConfigs<TConfig>(NetworkReader reader) where TConfig : UnityEngine.Object
+        private static TConfig[] ReadConfigs<TConfig>(NetworkReader reader) where TConfig : UnionConfig
         {
             var configs = new TConfig[reader.ReadByte()];
             for (var i = 0; i < configs.Length; i++)
             {
-                configs[i] = ConfigsContainer.GetConfig<TConfig>(reader.ReadInt16());
+                configs[i] = SharedSingletons.ConfigsContainer.GetConfig<TConfig>(reader.ReadInt16());
             }
 
             return configs;

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using Core.GameLogic.Aspects.Configs;
-using static Core.SharedSingletons;
+using Core;
 using UnityEngine.Networking;
 
 namespace Models
@@ -48,7 +48,7 @@ namespace Models
         public void Serialize(NetworkWriter writer, bool onlySelectedCharacter = false)
         {
             writer.Write(UserName ?? string.Empty);
-            writer.Write(ConfigsContainer.GetConfigNumber(SelectedCharacter));
+            writer.Write(SharedSingletons.ConfigsContainer.GetConfigNumber(SelectedCharacter));
 
             var characters = new List<InGameCharacterModel>();
             foreach (var character in InGameCharacters)
@@ -71,7 +71,7 @@ namespace Models
         public void Deserialize(NetworkReader reader)
         {
             UserName = reader.ReadString();
-            SelectedCharacter = ConfigsContainer.GetConfig<GameObjectConfig>(reader.ReadInt16());
+            SelectedCharacter = SharedSingletons.ConfigsContainer.GetConfig<GameObjectConfig>(reader.ReadInt16());
 
             InGameCharacters.Clear();
             var charactersCount = reader.ReadByte();

@@ -52,7 +52,7 @@ namespace Core.Matchmaking
             }
         }
 
-        public static PlayFabGameMode PlayFabGameModeForMatchType(MatchType matchType, CohortsSettings.Cohort cohort = null)
+        public static PlayFabGameMode PlayFabGameModeForMatchType(this MatchType matchType, CohortsSettings.Cohort cohort = null)
         {
             // Bots-in-one-team cohorts always use InGame2, logging when the team size is not 2.
             if (cohort != null && cohort.PlayVsBotsInOneTeam)

@@ -1,5 +1,4 @@
 using Core.CohortsSettings;
-using Core.GameModeLogic.ModeData;
 using Core.Matchmaking;
 using SolleTia.BackEnd;
 using System.Collections.Generic;
@@ -21,7 +20,7 @@ namespace Core.PlayFab
         {
             Dictionary<string, string> filterTags = new Dictionary<string, string>
             {
-                {"ServerVersion", PlayFabConnectionData.ServerVersion}, // Не +1, для публичной и закрытой сборок версия должна быть одинаковой
+                {"ServerVersion", Client.Settings.PlayFabConnectionData.ServerVersion}, // Не +1, для публичной и закрытой сборок версия должна быть одинаковой
                 {"GameServersRegion", Client.RegionInfoController.CurrentRegion},
                 {"OpenForConnect", "True"}
             };
@@ -41,14 +40,14 @@ namespace Core.PlayFab
                     var maxLevel = PlayFabUserInfoCtrl.currentLevel;
                     var maxRank = Assets.Scripts.UI.ResultScreen.UIRankTools.RankFromFullRankValue(PlayFabUserInfoCtrl.rank);
 
-                    if (MatchGroupController.IsInGroup)
+                    if (Client.MatchGroupController.IsInGroup)
                     {
-                        maxLevel = MatchGroupController.GetMaxLevel();
-                        maxRank = Assets.Scripts.UI.ResultScreen.UIRankTools.RankFromFullRankValue(MatchGroupController.GetMaxFullRank());
+                        maxLevel = Client.MatchGroupController.GetMaxLevel();
+                        maxRank = Assets.Scripts.UI.ResultScreen.UIRankTools.RankFromFullRankValue(Client.MatchGroupController.GetMaxFullRank());
                     }
 
-                    var cohortForMaxLevelAndRank = CohortsConfig.GetCohortBuyLevelAndRank(maxLevel, maxRank);
-                    var cohortIndex = CohortsConfig.GetCohortIndex(cohortForMaxLevelAndRank);
+                    var cohortForMaxLevelAndRank = Client.Settings.CohortsConfig.GetCohortBuyLevelAndRank(maxLevel, maxRank);
+                    var cohortIndex = Client.Settings.CohortsConfig.GetCohortIndex(cohortForMaxLevelAndRank);
 
                     filterTags.Add("CohortIndex", cohortIndex.ToString());
                     

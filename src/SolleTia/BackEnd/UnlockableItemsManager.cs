@@ -96,13 +96,13 @@ namespace SolleTia.BackEnd
         }
 
 		/// <summary>
-		/// Bought Visual, Reinforcement or Tower items are added locally right away so the
+		/// Bought Character, Reinforcement or Tower items are added locally right away so the
 		/// interface updates, then a reload syncs with the server. result is not checked here.
 		/// </summary>
 		void PurchasableItemsManagerOnBuyCallBack(bool result, string itemId)
         {
             GameplayItemInfo item = GameplayItems.GetGameplayItemInfo(itemId);
-            if (item != null && (item.itemType == GameplayItemType.Visual || item.itemType == GameplayItemType.Reinforcement || item.itemType == GameplayItemType.Tower))
+            if (item != null && (item.itemType == GameplayItemType.Character || item.itemType == GameplayItemType.Reinforcement || item.itemType == GameplayItemType.Tower))
             {
                 // Skip pay for unlock
                 PlayerUnlockItem playerItem = new PlayerUnlockItem();
@@ -127,7 +127,7 @@ namespace SolleTia.BackEnd
                     foreach (var itemId in itemIds)
                     {
                         var itemInfo = GameplayItems.GetGameplayItemInfo(itemId);
-                        if (itemInfo != null && (itemInfo.itemType == GameplayItemType.Visual || itemInfo.itemType == GameplayItemType.Reinforcement ||
+                        if (itemInfo != null && (itemInfo.itemType == GameplayItemType.Character || itemInfo.itemType == GameplayItemType.Reinforcement ||
                             itemInfo.itemType == GameplayItemType.Tower))
                         {
                             found = true;
@@ -195,7 +195,7 @@ namespace SolleTia.BackEnd
 
         /// <summary>
         /// Order matters. The level lock is checked first, then purchasable items, which are
-        /// unlocked only if owned. Weapons always count as unlocked. Free, instant Visual, Tower
+        /// unlocked only if owned. Weapons always count as unlocked. Free, instant Character, Tower
         /// and Reinforcement items are unlocked without ownership. Anything else depends on the
         /// player's record and its start date.
         /// </summary>
@@ -219,7 +219,7 @@ namespace SolleTia.BackEnd
                 {
                     return UnlockableItemFrontendState.ItemUnlocked;
                 }
-                if (gameplayItemInfo.itemType == GameplayItemType.Visual || gameplayItemInfo.itemType == GameplayItemType.Tower || gameplayItemInfo.itemType == GameplayItemType.Reinforcement)
+                if (gameplayItemInfo.itemType == GameplayItemType.Character || gameplayItemInfo.itemType == GameplayItemType.Tower || gameplayItemInfo.itemType == GameplayItemType.Reinforcement)
                 {
                     // Items with both no duration and no price need no player record to count as
                     // unlocked.

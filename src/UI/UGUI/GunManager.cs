@@ -1,5 +1,6 @@
 using Core;
 using Core.GameLogic.Guns;
+using Core.PlayerGuns;
 
 namespace UI.UGUI
 {
@@ -15,6 +16,13 @@ namespace UI.UGUI
         public static bool ContainsGun(string gunId)
         {
             return !string.IsNullOrEmpty(gunId) && SharedSingletons.ConfigsContainer.GetConfig<GunConfig>(gunId) != null;
+        }
+
+        /// <summary>The gun with this catalog id and its config; null when the game has no config for it.</summary>
+        public static GunPrototype GetGun(string gunId)
+        {
+            var config = SharedSingletons.ConfigsContainer.GetConfig<GunConfig>(gunId);
+            return config != null ? new GunPrototype(gunId, config) : null;
         }
     }
 }

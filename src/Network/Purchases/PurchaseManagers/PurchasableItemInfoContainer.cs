@@ -112,7 +112,7 @@ namespace Network.Purchases.PurchaseManagers
             if (string.IsNullOrEmpty(itemInfo?.CustomData))
                 return;
 
-            if (itemInfo.itemType == GameplayItemType.Tower || itemInfo.itemType == GameplayItemType.Heroe ||
+            if (itemInfo.itemType == GameplayItemType.Tower || itemInfo.itemType == GameplayItemType.Character ||
                 itemInfo.itemType == GameplayItemType.Reinforcement)
             {
                 var parts = itemInfo.CustomData.Split(':');
