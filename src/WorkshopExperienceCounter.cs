@@ -1,4 +1,5 @@
 using SolleTia.BackEnd;
+using UI.UGUI;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -122,7 +122,7 @@ namespace Core.Network.UnityNetworkMessages
                 var member = new PartyMember()
                 {
                     PlayFabId = playFabId,
-                    Team = Core.GameLogic.Data.Team.Team0,
+                    Team = Core.Team.Team0,
                     IsMaster = true
                 };
                 Members = new[]{member};
@@ -143,7 +143,7 @@ namespace Core.Network.UnityNetworkMessages
                 for (int i = 0; i < arrayLength; i++)
                 {
                     Members[i].PlayFabId = reader.ReadString();
-                    Members[i].Team = (Core.GameLogic.Data.Team)reader.ReadByte();
+                    Members[i].Team = (Core.Team)reader.ReadByte();
                     Members[i].IsMaster = masterIndex == i;
                     if(Members[i].IsMaster)
                         Master = Members[i];
@@ -172,17 +172,17 @@ namespace Core.Network.UnityNetworkMessages
                 }
             }
 
-            public Core.GameLogic.Data.Team GetExpectedTeamFor(string playFabId)
+            public Core.Team GetExpectedTeamFor(string playFabId)
             {
                 if (Members == null)
                 {
                     Debug.LogError("Its strange PartyData has null list of members!");
-                    return Core.GameLogic.Data.Team.NotSetted;
+                    return Core.Team.NotSetted;
                 }
 
                 // A solo party gets no preset team.
                 if (Members.Length <= 1)
-                    return Core.GameLogic.Data.Team.NotSetted;
+                    return Core.Team.NotSetted;
 
                 foreach (var member in Members)
                 {
@@ -191,7 +191,7 @@ namespace Core.Network.UnityNetworkMessages
                 }
                 
                 Debug.LogError("Can't find user in this party! return Team.NotSetted");
-                return Core.GameLogic.Data.Team.NotSetted;
+                return Core.Team.NotSetted;
             }
 
             public string GetDebugString()
@@ -208,7 +208,7 @@ namespace Core.Network.UnityNetworkMessages
             public struct PartyMember
             {
                 public string PlayFabId;
-                public Core.GameLogic.Data.Team Team;
+                public Core.Team Team;
                 public bool IsMaster;
             }
         }
