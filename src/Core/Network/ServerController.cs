@@ -4,6 +4,7 @@ using static Core.Client;
 using Core.GameLogic;
 using Core.GameLogic.Data;
 using Core.Matchmake;
+using Core.Matchmaking;
 using Core.Network.UnityNetworkMessages;
 using Core.PlayFab;
 using SolleTia.BackEnd;
