@@ -2,6 +2,7 @@ using UnityEngine;
 using UI.UGUI;
 using Core;
 using System.Collections.Generic;
+using ClientSideTutorials.Scripts.Tutorial.Actions;
 
 
 

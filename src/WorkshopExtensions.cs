@@ -48,12 +48,12 @@ public static class WorkshopExtensions
     }
 
     /// <summary>
-    /// SlotLocked and None also count as not unlocked, so this is not the negation of
+    /// SlotLocked and Empty also count as not unlocked, so this is not the negation of
     /// IsContentLocked.
     /// </summary>
     public static bool IsContentUnlocked(this WorkshopHandlerState state)
     {
-        return state != WorkshopHandlerState.None 
+        return state != WorkshopHandlerState.Empty 
                && state != WorkshopHandlerState.SlotLocked
                && state != WorkshopHandlerState.ContentLocked;
     }
@@ -68,7 +68,7 @@ public static class WorkshopExtensions
     /// </summary>
     public static bool NeedGraphic(this WorkshopHandlerState state)
     {
-        return state != WorkshopHandlerState.None 
+        return state != WorkshopHandlerState.Empty 
                && state != WorkshopHandlerState.SlotLocked;
     }
 

@@ -1,4 +1,4 @@
-// Stand-in for Unity's UI (UnityEngine.UI): ScrollRect, whose normalized position is where its content sits inside the viewport; setting it moves the content.
+// Stand-in for Unity's UI (UnityEngine.UI): ScrollRect, whose normalized position is where its content sits inside the viewport; setting it (or ScrollToCenter) moves the content.
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
@@ -75,6 +75,32 @@ namespace UnityEngine.UI
             }
 
             return (Along(view.min, axis) - contentMin) / hidden;
+        }
+
+        /// <summary>Scrolls on each axis where the content is larger than the view so that the target's centre comes as near the view's centre as the content's ends allow.</summary>
+        public void ScrollToCenter(RectTransform target)
+        {
+            if (m_Content == null || target == null)
+            {
+                return;
+            }
+
+            var corners = new Vector3[4];
+            target.GetWorldCorners(corners);
+            Vector3 targetCenter = ViewRect.InverseTransformPoint((corners[0] + corners[2]) * 0.5f);
+            Rect view = ViewRect.rect;
+            for (int axis = 0; axis < 2; axis++)
+            {
+                ContentBounds(axis, out float contentMin, out float contentMax);
+                float hidden = (contentMax - contentMin) - Along(view.size, axis);
+                if (hidden <= 0f)
+                {
+                    continue;
+                }
+
+                float shift = Along(view.min, axis) + Along(view.size, axis) * 0.5f - Along(targetCenter, axis);
+                SetNormalizedPosition(Mathf.Clamp01((Along(view.min, axis) - (contentMin + shift)) / hidden), axis);
+            }
         }
 
         private void SetNormalizedPosition(float value, int axis)

@@ -2,7 +2,7 @@ using System;
 
 namespace Core.Helpers
 {
-    public class StringFormatHelper
+    public static class StringFormatHelper
     {
         public static string TimeSpanToString(TimeSpan span)
         {
@@ -25,7 +25,7 @@ namespace Core.Helpers
                 IntOfTimeToString(span.Seconds);
         }
 
-        public static string TimeSpanForGay(TimeSpan span, bool showZerows = false, uint maxPartsCount = 2)
+        public static string TimeSpanForGay(this TimeSpan span, bool showZerows = false, uint maxPartsCount = 2)
         {
             var validDays = false;
 

@@ -17,6 +17,12 @@ namespace Core.Upgrades
     public static class UpgradesHandler
     {
         /// <summary>
+        /// Upgrade levels run from -1 (not upgraded, the base value) to 13.
+        /// </summary>
+        public const int INITIAL_UPGRADES_LEVEL = -1;
+        public const int MAX_UPGRADES_LEVEL = 13;
+
+        /// <summary>
         /// Maps the string id to a CharacteristicType; an unknown id returns 0.
         /// </summary>
         public static float GetFloatUpgradeValue(int level, string characterName, string characteristicId, int outModificator = 1, int fieldIndex = 0)
@@ -213,7 +219,7 @@ namespace Core.Upgrades
         /// The upgrade config key is the weapon id plus "_upgrade", while the gun config uses the
         /// bare id. Unlike the others, the base value is gunConfig.Damage, not a reflected field.
         /// </summary>
-        public static float GetWeaponDamageUpgradeValue(string playFabId, int level, int outModificator)
+        public static float GetWeaponDamageUpgradeValue(string playFabId, int level, int outModificator = 1)
         {
             UpgradesConfig upgradeConfig = SharedSingletons.ConfigsContainer.GetConfig<UpgradesConfig>(playFabId + "_upgrade");
             GunConfig gunConfig = SharedSingletons.ConfigsContainer.GetConfig<GunConfig>(playFabId);

@@ -131,7 +131,7 @@ namespace SolleTia.BackEnd
         }
 
         /// <summary>Sends a friend request (or accepts theirs), and tells the player through the chat.</summary>
-        public static void InviteByPlayFabId(PlayFabCtrl.CallBackWithError callBack, string playFabId)
+        public static void InviteByPlayFabId(Action<bool> callBack, string playFabId)
         {
             CallFriendsScript("sendFriendRequest", playFabId, result =>
             {
@@ -142,7 +142,7 @@ namespace SolleTia.BackEnd
                         sentInvites.Add(name.ToLower());
                     PhotonChatCtrl.SendPrivateMessage(playFabId, "", PhotonChatCtrl.Message.Type.FriendUpdate);
                 }
-            }, callBack);
+            }, (result, errorMessage, ignoreProcessError) => callBack?.Invoke(result));
         }
 
         public static void RemoveFriendWithName(string userName, bool notifyFriend, PlayFabCtrl.CallBackWithError callBack)

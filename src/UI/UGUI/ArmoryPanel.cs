@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using SolleTia.BackEnd.Inventory;
 using Tutorial.DynamicTutorial;
 using UnityEngine;
 
@@ -42,11 +43,11 @@ namespace UI.UGUI
         /// <summary>
         /// Shows the unique gun's perks and starts the perks tutorial at its first step.
         /// </summary>
-        public void StartSelectPerkTutorial(string uniqueGunId)
+        public void StartSelectPerkTutorial(PlayFabGunData uniqueGun)
         {
-            if (!string.IsNullOrEmpty(uniqueGunId))
+            if (!string.IsNullOrEmpty(uniqueGun.ItemId))
             {
-                SelectedWeaponId = uniqueGunId;
+                SelectedWeaponId = uniqueGun.ItemId;
             }
             DynamicTutorialsController.Instance?.RaiseSpecificTutorialStep(DynamicTutorialType.SetPerksTutorial, DynamicTutorialStepType.SelectPerk, false);
         }

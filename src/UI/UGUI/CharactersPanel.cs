@@ -375,7 +375,7 @@ namespace UI.UGUI
 
         private void OnMemberStatusChanged(string playfabId, MatchGroupPlayer.MembersStatus membersStatus)
         {
-            if ((PlayFabCtrl.PlayFabId == playfabId) && membersStatus == MatchGroupPlayer.MembersStatus.Standby)
+            if ((PlayFabCtrl.PlayFabId == playfabId) && membersStatus == MatchGroupPlayer.MembersStatus.notReady)
             {
                 CannotChangeCharacters = false;
             }

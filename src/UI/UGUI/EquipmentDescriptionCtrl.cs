@@ -119,7 +119,7 @@ namespace UI.UGUI
             var curDamage = UpgradesHandler.GetWeaponDamageUpgradeValue(button.Id, curItem.GetCurrentLevel());
             var nextDamage = UpgradesHandler.GetWeaponDamageUpgradeValue(button.Id, nextLevel);
             var maxDamage = UpgradesHandler.GetWeaponDamageUpgradeValue(button.Id, UpgradesHandler.MAX_UPGRADES_LEVEL);
-            weaponStatsLineController.SetLine(minDamage, maxDamage, curDamage, nextDamage, curLevel, maxLevel);
+            weaponStatsLineController.SetLine(minDamage, maxDamage, curDamage, nextDamage, curLevel, maxLevel, false);
 
             // Only the sword and hammer ids count as melee; every other weapon shows the ranged
             // slider icons.

@@ -63,7 +63,7 @@ namespace UI.UGUI
 
             switch (msg.type)
             {
-                case PhotonChatCtrl.Message.Type.Message:
+                case PhotonChatCtrl.Message.Type.Text:
                     {
                         // Longer text is cut to maxCount characters plus "..", so with maxCount 10
                         // a 25-character message shows 12 characters.

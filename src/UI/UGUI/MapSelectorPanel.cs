@@ -75,7 +75,7 @@ namespace UI.UGUI {
         private void OnClickMap(MatchType? matchType) {
             SelectedMatchType = matchType;
             SharedSingletons.NetworkController.MatchmakingController.ExpectedMatchData.FetchSelectedMatchType();
-            Client.ClientController.StartMatchmaking(login: true);
+            Client.ClientController.StartMatchmaking(reset: true);
         }
 
         private void TryStartMatchmakingIfOneMatchTypeAvailable() {

@@ -793,13 +793,13 @@ namespace UI.UGUI
             // every other case it shows whenever a penalty is active.
             var showPenaltyInfo = !(!active && Client.MatchGroupController.Group != null && Client.MatchGroupController.Group.Players.Count <= 1);
             if (showPenaltyInfo)
-                showPenaltyInfo = MatchingPunishManager.IsPunished;
+                showPenaltyInfo = Client.MatchingPunishManager.IsPunished;
 
             if (showPenaltyInfo)
             {
                 // The remaining seconds are measured against local time, so a penalty date already
                 // past gives a negative value.
-                var banTime = (float) MatchingPunishManager.PenaltyDate.Subtract(DateTime.Now).TotalSeconds;
+                var banTime = (float) Client.MatchingPunishManager.PenaltyDate.Subtract(DateTime.Now).TotalSeconds;
                 banText.Activate(banTime, this);
             }
             else
@@ -845,7 +845,7 @@ namespace UI.UGUI
 
             // A matchmaking penalty disables the match button only for a solo player. Inside a
             // group it follows whether this component is enabled.
-            if (!MatchingPunishManager.IsPunished || Client.MatchGroupController.IsInGroup)
+            if (!Client.MatchingPunishManager.IsPunished || Client.MatchGroupController.IsInGroup)
             {
                 matchButton.IsEnabled = this.enabled;
                 return;

@@ -119,7 +119,7 @@ namespace UI.UGUI
         /// </summary>
         public static void SetInfoText(string text, bool animateDots)
         {
-            if (GameClient.Settings.GameType != GameType.LocalTraining)
+            if (GameClient.Settings.GameType != Core.GameType.GameTypes.LocalTraining)
             {
                 MatchingInfoPanel.SetMatchingInfo(text, animateDots);
             }

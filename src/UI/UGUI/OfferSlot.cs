@@ -1,5 +1,6 @@
 using System;
 using PlayFab.ClientModels;
+using SolleTia.BackEnd;
 using UnityEngine;
 using UnityEngine.UI;
 using UI.Buttons;
@@ -156,7 +157,7 @@ namespace UI.UGUI
     /// Looks up a direct key first, then one level of "parent.child" nesting; deeper paths use only
     /// the first two segments. Returns def on null json or a missing key.
     /// </summary>
-    public static T ArrGet<T>(PlayFab.Json.JsonObject json, string key, T def = default)
+    public static T ArrGet<T>(this PlayFab.Json.JsonObject json, string key, T def = default)
     {
         if (json == null) return def;
         

@@ -1,6 +1,7 @@
 using System;
 using Network.Purchases;
 using PlayFab.ClientModels;
+using SolleTia.BackEnd;
 using UnityEngine;
 using UnityEngine.UI;
 

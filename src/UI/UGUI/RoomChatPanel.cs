@@ -70,7 +70,7 @@ namespace UI.UGUI
             {
                 // Only plain and personalized messages are drawn; other message types in the group
                 // channel are skipped.
-                if ((messages[i].type != PhotonChatCtrl.Message.Type.Message) && (messages[i].type != PhotonChatCtrl.Message.Type.PersonalizedMessage))
+                if ((messages[i].type != PhotonChatCtrl.Message.Type.Text) && (messages[i].type != PhotonChatCtrl.Message.Type.PersonalizedMessage))
                 {
                     continue;
                 }

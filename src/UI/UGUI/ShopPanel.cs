@@ -5,6 +5,7 @@ using Core;
 using Network.Purchases;
 using Network.Purchases.PurchaseManagers;
 using SolleTia.BackEnd;
+using static SolleTia.BackEnd.AdsCtrl;
 using PlayFab;
 using PlayFab.ClientModels;
 using PlayFab.Json;

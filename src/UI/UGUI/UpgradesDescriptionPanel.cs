@@ -440,13 +440,7 @@ namespace UI.UGUI
                 {
                     notFreeUpgradeElements.Add(classNameIdentificator);
                     PlayFabUserInfoCtrl.UpdateUserInfo(null,
-                        buildings: false,
-                        characteristics: true,
-                        dailyRewards: false,
-                        rating: false,
-                        levelRewards: false,
-                        me: false,
-                        subscription: false);
+                        updateReadOnlyData: true);
                 }
 
                 if (EquipmentAnimator.LastItemType == GameplayItemType.Ability)
@@ -1084,13 +1078,7 @@ namespace UI.UGUI
             };
 
             PlayFabUserInfoCtrl.UpdateUserInfo(callback,
-                buildings: true,
-                characteristics: true,
-                dailyRewards: false,
-                rating: false,
-                levelRewards: false,
-                me: false,
-                subscription: false);
+                updateReadOnlyData: true);
         }
 
         private void OnClickAdsButton()

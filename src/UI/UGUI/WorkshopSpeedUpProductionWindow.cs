@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System;
-using Core.Sound;
 using SolleTia.BackEnd;
 using Core.Helpers;
 using UI.UGUI;

@@ -490,6 +490,28 @@ namespace UI.UGUI
         }
         
         /// <summary>
+        /// Puts the root's CharacterLobbyHandler children, including inactive ones, in the order
+        /// unlocked characters first, then the rest, each group keeping its present sibling order.
+        /// </summary>
+        public static void SortCharacterUIHandlers(this GameObject root)
+        {
+            var children = root?.GetComponentsInChildren<CharacterLobbyHandler>(true);
+            if (children == null || children.Length <= 1)
+            {
+                return;
+            }
+            var childList = new List<CharacterLobbyHandler>(children);
+            childList.Sort((handler1, handler2) => handler1.Unlocked != handler2.Unlocked
+                ? (handler1.Unlocked ? -1 : 1)
+                : handler1.transform.GetSiblingIndex().CompareTo(handler2.transform.GetSiblingIndex()));
+
+            for (int i = 0; i < childList.Count; i++)
+            {
+                childList[i].transform.SetSiblingIndex(i);
+            }
+        }
+
+        /// <summary>
         /// Returns a new array with the added graphics appended; the original is returned unchanged
         /// when nothing is added.
         /// </summary>

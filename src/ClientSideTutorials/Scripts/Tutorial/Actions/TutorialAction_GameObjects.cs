@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Core;
 using UnityEngine;
+using Debug = Core.Debug;
 
 namespace ClientSideTutorials.Scripts.Tutorial.Actions
 {
