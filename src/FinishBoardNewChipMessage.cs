@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Assets.Scripts.UI.Abilities;
 using Assets.Scripts.UI.ResultScreen;
-using Core.SharedSingletons;
+using static Core.SharedSingletons;
 using UI.UGUI;
 using UnityEngine;
 using UnityEngine.UI;

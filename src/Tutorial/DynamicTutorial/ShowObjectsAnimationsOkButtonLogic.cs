@@ -1,5 +1,5 @@
 using System.Linq;
-using Core.SharedSingletons;
+using static Core.SharedSingletons;
 using UnityEngine;
 
 namespace Tutorial.DynamicTutorial

@@ -110,13 +110,13 @@ namespace UI.UGUI
             var uniqueGun = UniqueItemsManager.GetUniqueGunForCharacter(EquipmentManager.SelectedCharacterId);
             foreach (var slot in uniqueSlots)
             {
-                if (string.IsNullOrEmpty(uniqueGun))
+                if (string.IsNullOrEmpty(uniqueGun.ItemId))
                 {
                     slot.Clear();
                 }
                 else
                 {
-                    slot.AssignSlot(uniqueGun);
+                    slot.AssignSlot(uniqueGun.ItemId);
                 }
                 slot.DrawElement();
             }

@@ -161,7 +161,7 @@ namespace UI.UGUI {
 			FillAndShowCards(couponResult.GrantedItems.Where(e => (e.BundleContents == null || e.BundleContents.Count == 0)).ToList());
 
 			// Update Player info
-			PlayFabUserInfoCtrl.UpdateUserInfo(null, force: true, updateTitleData: true);
+			PlayFabUserInfoCtrl.UpdateUserInfo(null, loadTitleData: true);
 
 			// Update Inventory
 			PlayFabInventoryCtrl.UpdateInventory();

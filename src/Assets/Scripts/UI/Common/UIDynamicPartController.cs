@@ -1,6 +1,6 @@
 using System;
 using Core;
-using Core.Client;
+using static Core.Client;
 using UnityEngine;
 
 namespace Assets.Scripts.UI.Common

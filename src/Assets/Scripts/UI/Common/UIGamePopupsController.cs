@@ -3,7 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Core.SharedSingletons;
+using Core;
 using Core.Matchmaking;
 
 using SolleTia.BackEnd;

@@ -1,5 +1,5 @@
 using Assets.Scripts.UI.ResultScreen;
-using Core.Client;
+using static Core.Client;
 using JetBrains.Annotations;
 using UnityEngine;
 using UnityEngine.UI;

@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using Assets.Scripts.UI.Effects;
 using Core;
-using Core.Client;
+using static Core.Client;
 using Core.ScenesManagment;
 using global::UI.Configs;
 using global::UI.UGUI;

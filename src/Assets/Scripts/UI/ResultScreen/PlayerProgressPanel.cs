@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using SolleTia.BackEnd;
 using Core.GameLogic.SessionFinisher;
-using Core.Client;
+using static Core.Client;
 using Core.Helpers;
 using UI.ResultScreen;
 using UI.UGUI;

@@ -5,7 +5,7 @@ using System;
 using Assets.Scripts.UI.Common;
 using Assets.Scripts.UI.Patterns;
 using Core.GameLogic.GameObjects;
-using Core.SharedSingletons;
+using static Core.SharedSingletons;
 using UI.ResultScreen;
 using UI.UGUI;
 using UnityEngine;

@@ -9,7 +9,7 @@ using Core.GameLogic.Data;
 using Core.GameLogic.GameObjects.AbilityUserObjects;
 using UnityEngine;
 using UnityEngine.UI;
-using Core.SharedSingletons;
+using static Core.SharedSingletons;
 using Assets.Scripts.UI.Extensions;
 using Assets.Scripts.UI.Common;
 using Assets.Scripts.UI.Patterns;

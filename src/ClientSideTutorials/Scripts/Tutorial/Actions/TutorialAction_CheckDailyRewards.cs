@@ -1,4 +1,4 @@
-using Core.SharedSingletons;
+using static Core.SharedSingletons;
 using UI.UGUI;
 
 namespace ClientSideTutorials.Scripts.Tutorial.Actions

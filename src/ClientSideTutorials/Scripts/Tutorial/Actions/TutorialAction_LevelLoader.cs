@@ -1,5 +1,5 @@
 using UnityEngine;
-using Core.Client;
+using static Core.Client;
 
 namespace ClientSideTutorials.Scripts.Tutorial.Actions
 {
