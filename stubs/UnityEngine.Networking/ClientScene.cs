@@ -7,7 +7,8 @@ namespace UnityEngine.Networking
     {
         private static readonly Dictionary<NetworkHash128, GameObject> prefabs = new Dictionary<NetworkHash128, GameObject>();
         private static readonly Dictionary<NetworkInstanceId, NetworkIdentity> objects = new Dictionary<NetworkInstanceId, NetworkIdentity>();
-        private static NetworkConnection readyConnection;
+        /// <summary>The connection that Ready was called with; TargetRpcs arrive on it.</summary>
+        public static NetworkConnection readyConnection { get; private set; }
 
         /// <summary>True from Ready until that connection goes down.</summary>
         public static bool ready { get; private set; }

@@ -162,8 +162,7 @@ namespace ClientSideTutorials.Aspects
         {
         }
 
-        public void SetDestination(Vector3 newDestination, bool recalculatePath = false,
-            AsideMovementHelper asideHelper = null)
+        public void SetDestination(Vector3 newDestination, bool recalculatePath = false)
         {
             // The flag is set before the helper call, so it holds even when the helper is null.
             this.MoveToPoint = true;

@@ -152,7 +152,7 @@ namespace Core.GameLogic.Aspects
 
         public float MoveSpeedSynchronical { get; }
 
-        public void SetDestination(Vector3 newDestination, bool recalculatePath = false, AsideMovementHelper asideHelper = null)
+        public void SetDestination(Vector3 newDestination, bool recalculatePath = false)
         {
             Debug.LogError("You try set Destination at client!");
         }

@@ -184,8 +184,7 @@ namespace Core.GameLogic.GameObjects
         }
 
 
-        public void SetDestination(Vector3 newDestination, bool recalculatePath = false,
-            AsideMovementHelper asideHelper = null)
+        public void SetDestination(Vector3 newDestination, bool recalculatePath = false)
         {
             SubmitTask(new SimpleMovableTask(new SimpleMovableTask.Point(newDestination,(IGameObject)null)), false);
         }

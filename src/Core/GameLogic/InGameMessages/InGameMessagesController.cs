@@ -9,7 +9,7 @@ namespace Core.GameLogic.InGameMessages
     /// One active instance routes all messages. The static send methods do nothing while no
     /// instance exists.
     /// </summary>
-    public class InGameMessagesController : NetworkBehaviour
+    public partial class InGameMessagesController : NetworkBehaviour
     {
         private static InGameMessagesController instance;
         protected Dictionary<InGameMessage.MessageType, Action<InGameMessage>> CallBacks = new Dictionary<InGameMessage.MessageType, Action<InGameMessage>>();

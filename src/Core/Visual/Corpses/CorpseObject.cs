@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Core.Factories;
 using Core.GameLogic.Aspects;
 using Core.GameLogic.GameObjects;
+using Core.Visual.Animations;
 using UnityEngine;
 using UnityHelpers;
 
@@ -48,7 +49,7 @@ namespace Core.Visual.Corpses
         private IEnumerator DeadCoroutine(float animationTime)
         {
             var startTime = Time.time;
-            var startPosition = UnityHelpers.NavMeshHelper.FindNavmeshPoint(this.transform.position);
+            var startPosition = UnityHelpers.NavMeshHelper.FindNavmeshPoint(this.transform.position, 5f);
 
             // 走到指定位置
             while ((this.transform.position - startPosition).sqrMagnitude > 0.1f)
