@@ -1,6 +1,5 @@
 using System;
 using Core;
-using Core.Client.Animation;
 using SolleTia.BackEnd;
 using PlayFab.ClientModels;
 using UnityEngine;

@@ -92,7 +92,7 @@ namespace UI.UGUI
                 var newHandlerObj = Instantiate(handlerPrefab.gameObject);
                 var newHandler = newHandlerObj.GetComponent<MatchTypeUIHandler>();
                 scrollSnap.AddChild(newHandlerObj);
-                newHandler.Initialize(matchType);
+                newHandler.Initialize(matchType, null);
                 showedHandlers.Add(newHandler);
             }
             

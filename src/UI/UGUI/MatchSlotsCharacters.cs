@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using Assets.Scripts.UI.Common;
 using JetBrains.Annotations;
 using MatchGameGroup;
 using SolleTia.BackEnd;

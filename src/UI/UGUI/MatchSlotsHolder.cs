@@ -1,3 +1,4 @@
+using Assets.Scripts.UI.Common;
 using Core;
 using UnityEngine;
 using static Core.Client;

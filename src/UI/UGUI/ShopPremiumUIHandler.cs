@@ -1,5 +1,6 @@
 using PlayFab.ClientModels;
 using PlayFab.Json;
+using SolleTia.BackEnd;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -5,7 +5,6 @@ using UnityEngine;
 using UnityEngine.UI;
 
 using System.Linq;
-using Core.Client.Data;
 using SolleTia.BackEnd;
 
 namespace UI.UGUI

@@ -137,7 +137,7 @@ namespace UI.UGUI
             MatchingUIController.MatchingInfoPanel.SetMatchTypeImageForced(MatchType.Captured);
 
             AutoEquipmentSetter.SaveEquipmentFullPart(
-                () => { Client.ClientController.StartMatchmaking(false);});
+                () => { Client.ClientController.StartMatchmaking(false);}, fadeObject);
         }
 
         /// <summary>

@@ -5,8 +5,6 @@ using Core;
 using Core.Extensions;
 using Network;
 using Network.Purchases.PurchaseManagers;
-using Network.Purchases.UnlocableItems;
-using Network.Purchases.UnlocableItems.Events;
 using SolleTia.BackEnd;
 using SolleTia.BackEnd.Inventory;
 using UnityEngine;
@@ -160,7 +158,7 @@ namespace UI.UGUI
             // Guns without an item id keep their previous background and perks.
             if (string.IsNullOrEmpty(gunItem.ItemId)) return;
 
-            var stars = GunVisualCtrl.CalculateStars(gunItem);
+            var stars = GunVisualCtrl.CalculateStars(gunItem.ItemId);
             UpdateMainBack(stars);
             
             bool atLeastOnePerkActive = false;

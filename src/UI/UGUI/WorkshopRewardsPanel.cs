@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using SolleTia.BackEnd;
 using UnityEngine;
 using UnityEngine.UI;
-using Logger = SolleTia.Log.Logger;
 
 namespace UI.UGUI {
     

@@ -52,14 +52,28 @@ namespace UnityEngine
 
         public static Rect zero { get { return new Rect(0f, 0f, 0f, 0f); } }
 
+        public float x
+        {
+            get { return m_XMin; }
+            set { m_XMin = value; }
+        }
+
+        public float y
+        {
+            get { return m_YMin; }
+            set { m_YMin = value; }
+        }
+
         public float width
         {
             get { return m_Width; }
+            set { m_Width = value; }
         }
 
         public float height
         {
             get { return m_Height; }
+            set { m_Height = value; }
         }
 
         public Vector2 position

@@ -1,0 +1,10 @@
+namespace MiniGame
+{
+    public enum PlatformState
+    {
+        Stopped,
+        Started,
+        AllShowed,
+        Moved
+    }
+}
