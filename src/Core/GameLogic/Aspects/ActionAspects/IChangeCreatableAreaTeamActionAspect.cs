@@ -1,0 +1,9 @@
+namespace Core.GameLogic.Aspects.ActionAspects
+{
+    /// <summary>
+    /// Changes a creatable area's team on a scene action.
+    /// </summary>
+    public interface IChangeCreatableAreaTeamActionAspect : IAspect
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Core.GameLogic.Aspects.ActionAspects
+{
+    /// <summary>
+    /// Spawns bosses on a scene action.
+    /// </summary>
+    public interface ISpawnBossesAspect : IAspect
+    {
+    }
+}

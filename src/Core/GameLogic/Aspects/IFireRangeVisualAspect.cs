@@ -1,0 +1,9 @@
+namespace Core.GameLogic.Aspects
+{
+    /// <summary>
+    /// Shows the owner's fire range.
+    /// </summary>
+    public interface IFireRangeVisualAspect : IAspect
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Core.GameLogic.Aspects
+{
+    /// <summary>
+    /// Controls a thrown grenade.
+    /// </summary>
+    public interface IGrenadeControllAspect : IAspect
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Core.GameLogic.Aspects
+{
+    /// <summary>
+    /// Shows the owner's hat.
+    /// </summary>
+    public interface IHatVisualAspect : IAspect
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Core.GameLogic.Aspects.ProtectableItems
+{
+    /// <summary>
+    /// An item that its team protects.
+    /// </summary>
+    public interface IProtectableItem : IAspect
+    {
+    }
+}
