@@ -6,6 +6,7 @@ namespace Core.GameLogic.Aspects
     using Core.Visual.Animations;
     using System.Collections;
     using UnityEngine;
+    using Debug = Core.Debug;
 
     /// <summary>
     /// Turns fire phases into attack triggers and keeps the aiming pose on while firing, with its

@@ -3,6 +3,8 @@ using Core.GameLogic.Aspects.Configs;
 using Core.GameLogic.Aspects.FireAspects;
 using Core.PlayerGuns;
 using JetBrains.Annotations;
+using Core.GameLogic.GameObjects;
+using Core.Visual.Animations;
 using UnityEngine;
 
 namespace Core.GameLogic.Aspects

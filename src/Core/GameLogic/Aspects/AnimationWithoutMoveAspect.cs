@@ -2,6 +2,7 @@ using Core.GameLogic.Aspects.Configs;
 using Core.GameLogic.Aspects.FireAspects;
 using Core.PlayerGuns;
 using JetBrains.Annotations;
+using Core.GameLogic.GameObjects;
 using UnityEngine;
 
 namespace Core.GameLogic.Aspects

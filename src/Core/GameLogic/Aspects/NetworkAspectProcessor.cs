@@ -16,7 +16,7 @@ namespace Core.GameLogic.Aspects
         /// </summary>
         public double version;
 
-        public NetworkAspectProcessor(GameObjectType[] gameObjectTypes)
+        public NetworkAspectProcessor(params GameObjectType[] gameObjectTypes)
         {
             GameObjectTypes = gameObjectTypes;
         }

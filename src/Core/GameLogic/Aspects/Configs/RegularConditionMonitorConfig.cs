@@ -9,7 +9,7 @@ namespace Core.GameLogic.Aspects.Configs
     /// the monitor.
     /// </summary>
     [Serializable]
-    [Serialization.SerializeConfigInfo("Монитор обновляет своё состояние каждый кадр.")]
+    [SerializeConfigInfo("Монитор обновляет своё состояние каждый кадр.")]
     [UnityEngine.CreateAssetMenu(fileName = "RegularConditionMonitorConfig", menuName = "Configs/ConditionMonitors/RegularConditionMonitorConfig", order = 1)]
     public class RegularConditionMonitorConfig : ConditionMonitorConfig
     {

@@ -1,9 +1,10 @@
 using System;
+using Core.GameLogic.GameObjects;
 
 namespace Core.GameLogic.Aspects.Configs
 {
     [UnityEngine.CreateAssetMenu(fileName = "UnitRespawnCondition", menuName = "Configs/Condition/UnitRespawnCondition")]
-    [Serialization.SerializeConfigInfo("Проверяет для Caster-а респавнится ли подконтрольный юнит данного юзера. True - если респавнится.")]
+    [SerializeConfigInfo("Проверяет для Caster-а респавнится ли подконтрольный юнит данного юзера. True - если респавнится.")]
     [Serializable]
     public class UnitRespawnConditionConfig : ConditionConfig
     {
