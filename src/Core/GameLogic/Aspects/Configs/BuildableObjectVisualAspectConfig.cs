@@ -17,6 +17,8 @@ namespace Core.GameLogic.Aspects.Configs
         public float YOffset;
         public AudioClip BuildSource;
         public AudioMixerGroup MixerGroup;
+        public Vector3 StartScale;
+        public Vector3 FinishScale;
         
         /// <summary>
         /// Defaults for new assets: the object grows from zero scale to full scale, and is offset

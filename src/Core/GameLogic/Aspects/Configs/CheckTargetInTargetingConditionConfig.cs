@@ -42,7 +42,7 @@ namespace Core.GameLogic.Aspects.Configs
                 range.InitializeValue(SkillConfig.TargetingConfig.SearchRange, caster.UserId);
             }
             
-            TargetData finalTarget = TargetingExtensions.FindTarget(SkillConfig.TargetingConfig, caster, faceDirection, range.CurrentValue);
+            AimingTarget finalTarget = TargetingExtensions.FindTarget(SkillConfig.TargetingConfig, caster, faceDirection, range.CurrentValue);
             IGameObject targetceil = finalTarget?.Target;
             // The range is released after every search so the next call starts from a fresh value.
             range.Release();

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using Core.Aspects.Configs.CaptureConfigs.Towers;
-using Core.GameLogic.Damages.DamageParams;
 using Core.GameLogic.Data;
 using Core.GameLogic.GameObjects;
 using UnityEngine.Networking;
