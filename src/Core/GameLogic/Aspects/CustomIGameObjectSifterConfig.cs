@@ -1,6 +1,5 @@
 using Core.GameLogic.Aspects;
 using UnityEngine;
-using static Core.GameLogic.GameObjects.Client.VisualEffectMonitor;
 using Core.GameLogic.GameObjects;
 
 namespace Core.GameLogic.Aspects

@@ -4,7 +4,6 @@ using Core.GameLogic.Aspects.FireAspects;
 using Core.GameLogic.Aspects.Movable.Helpers;
 using Core.GameLogic.Configures;
 using Core.GameLogic.GameObjects;
-using Core.GameLogic.Systems.Move;
 using Core.Groups;
 using UnityEngine;
 using UnityEngine.Networking;
@@ -44,6 +43,11 @@ namespace Core.GameLogic.Aspects
         private FaceDirectionAspectConfig Config => this.GetConfig<FaceDirectionAspectConfig>();
 
         private float lastMoveJoystickInputTime;
+
+        /// <summary>
+        /// The direction the unit turns toward; zero until some source gives one.
+        /// </summary>
+        private Vector3 currentTargetDirection;
 
         private IMovableAspect movableAspect;
         private IFireControlAspect firingAspect;

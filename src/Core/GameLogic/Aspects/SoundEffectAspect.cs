@@ -86,7 +86,7 @@ namespace Core.GameLogic.Aspects
                     {
                         // Several sound configs are combined into one disposable, so a single
                         // Dispose stops all of them.
-                        newLiveSounds = Append(newLiveSounds, SharedSingletons.Game.Factories.SoundFactory.PlayLoop(cfg.OnProccess, gameObject, Layer));
+                        newLiveSounds = newLiveSounds.Append(SharedSingletons.Game.Factories.SoundFactory.PlayLoop(cfg.OnProccess, gameObject, Layer));
                     }
                 }
             }

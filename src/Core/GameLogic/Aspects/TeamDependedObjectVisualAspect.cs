@@ -76,15 +76,15 @@ namespace Core.GameLogic.Aspects
 
         protected override void UpdateVisibility()
         {
-            // With fog of war the base visibility rules apply; otherwise the object simply fades
-            // by whether it is allied to the local user.
+            // With fog of war the base visibility rules apply; otherwise only its friendliness to
+            // the local user is set, with no fade.
             if (Config.IsFogOfWarActive)
             {
                 base.UpdateVisibility();
                 return;
             }
 
-            Owner.VisualRootTransform.Fader.UpdateFadeState(Owner.IsAllyForLocalUser());
+            Owner.VisualRootTransform.Fader.UpdateFadeState(Owner.IsAllyForLocalUser(), false);
         }
     }
 }

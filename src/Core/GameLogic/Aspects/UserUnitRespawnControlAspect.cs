@@ -9,6 +9,7 @@ using System.Collections.Generic;
 using Assets.Scripts.UI.Towers;
 using System;
 using Core.GameLogic.Aspects.BuildableObjects;
+using Core.GameLogic.Aspects.Respawn;
 
 namespace Core.GameLogic.Aspects
 {

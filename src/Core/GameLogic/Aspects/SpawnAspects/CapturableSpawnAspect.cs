@@ -1,4 +1,3 @@
-using Core.GameLogic.Communications.Information;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 

@@ -9,6 +9,8 @@ namespace Core.GameLogic.Aspects.MovableAspects.Util
     // Class containing array of last position to interpolate between it
     public class PositionBuffer : HistoryBuffer<Vector3>
     {
+        private const float INTERPOLATE_MIN_TIME_RANGE = 0.001f;
+
         // Type of interpolation
         public enum InterType
         {
