@@ -188,7 +188,7 @@ namespace Core.GameLogic.Aspects
         {
             var skillConfigIndex = networkReader.ReadInt16();
 
-            var config = ConfigsContainer.GetConfig<SkillConfig>(skillConfigIndex);
+            var config = SharedSingletons.ConfigsContainer.GetConfig<SkillConfig>(skillConfigIndex);
 
             if (!skills.ContainsKey(config.PlayFabId)) //first time
             {
@@ -204,7 +204,7 @@ namespace Core.GameLogic.Aspects
         [ClientRpc]
         protected void RpcOnSkillStateChange(short skillConfigIndex, SkillState newState)
         {
-            var config = ConfigsContainer.GetConfig<SkillConfig>(skillConfigIndex);
+            var config = SharedSingletons.ConfigsContainer.GetConfig<SkillConfig>(skillConfigIndex);
             // The RPC may arrive before the skill was deserialized, so it can create the skill
             // too.
             if (!skills.ContainsKey(config.PlayFabId))
