@@ -108,14 +108,14 @@ namespace Core.GameLogic.Aspects.BloodVisualAspect
     #endregion
     
     /// <summary>
-    /// Default points from the owner toward the creator, and BehindObject points away from it. Any
-    /// other value falls back to Default.
+    /// BeforeObject points from the owner toward the creator, and BehindObject points away from it.
+    /// Any other value falls back to BeforeObject.
     /// </summary>
     private Vector3 ShootDirection(BloodTypesTime bloodTypesTime,Vector3 creatorPos)
     {
       switch (bloodTypesTime.RotationBlood)
       {
-        case RotationBlood.Default:
+        case RotationBlood.BeforeObject:
           return (creatorPos - Owner.Position).normalized;
         case RotationBlood.BehindObject:
           return (Owner.Position - creatorPos).normalized;
@@ -132,9 +132,9 @@ namespace Core.GameLogic.Aspects.BloodVisualAspect
     {
       var parentGameObject = parent.gameObject;
       var pointTransform = parentGameObject.transform;
-      var position = Config.PersonalOffsetConfig.CalculateOffcet(parentGameObject, pointTransform.position,
+      var position = Config.PersonalOffsetConfig.CalculateOffcet(Owner, pointTransform.position,
         pointTransform.forward);
-      var scale = Config.PersonalOffsetScalerConfig.GetOffcet(parentGameObject);
+      var scale = Config.PersonalOffsetScalerConfig.GetOffcet(Owner);
 
       // Rotates the direction into the frame that looks along the parent's forward, scales it
       // there, then rotates it back. For example, scale (1,0,1) removes the local vertical part.

@@ -1,6 +1,7 @@
 using Core.ComplexValue;
 using Core.GameLogic.Behaviours;
 using Core.GameLogic.GameObjects;
+using Core.Matchmaking;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityHelpers.NetworkExtension;
@@ -20,8 +21,8 @@ namespace Core.GameLogic.Aspects.CollidableObjects
 
         // Both flags are registered as serializable variables, so their change handlers run
         // whenever the synced value changes.
-        private readonly SerializableBool state = new SerializableBool();
-        private readonly SerializableBool isTrigger = new SerializableBool();
+        private readonly SerializableBool state = new SerializableBool(false);
+        private readonly SerializableBool isTrigger = new SerializableBool(false);
         private Collider elementCollider;
         private Rigidbody selfRigidbody;
 

@@ -14,6 +14,8 @@ namespace Core.GameLogic.Aspects.CollidableObjects
         /// </summary>
         public CollidersTypes ColliderType;
         public bool IsTrigger;
+        public Vector3 Center;
+        public Vector3 Size;
         [Header("Capsule Collider properties")]
         public float Radius;
         public float Height;

@@ -12,6 +12,14 @@ namespace Core.GameLogic.Aspects.CollidableObjects
         /// </summary>
         public string Name = "CollidableObject";
         /// <summary>
+        /// World position and Euler rotation of the child object, and its box collider's centre
+        /// and size.
+        /// </summary>
+        public Vector3 SpawnPosition;
+        public Vector3 SpawnRotation;
+        public Vector3 ColliderCenter;
+        public Vector3 ColliderSize;
+        /// <summary>
         /// If any one condition holds for an object, its collider ignores the blocker; an empty
         /// array blocks everything.
         /// </summary>

@@ -15,6 +15,8 @@ namespace Core.GameLogic.Aspects.CollidableObjects
         /// Only box and capsule shapes are handled.
         /// </summary>
         public CollidersTypes ShapeType;
+        public Vector3 Center;
+        public Vector3 Size;
         [Header("Capsule Collider properties")]
         public float Radius;
         public float Height;
