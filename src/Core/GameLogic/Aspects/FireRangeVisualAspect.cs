@@ -2,7 +2,6 @@ using Core.GameLogic.Aspects.Configs;
 using Core.GameLogic.GameObjects;
 using Core.GameLogic.Guns;
 using Core.Visual;
-using SharedSingletons.Game.Factories;
 using UnityEngine;
 
 namespace Core.GameLogic.Aspects
@@ -40,7 +39,7 @@ namespace Core.GameLogic.Aspects
                 respawnControlAspect.OnUnitCreated -= OnUnitCreated;
 
             if (fireRangeObject != null)
-                GameObjectFactory.SendToCache(fireRangeObject);
+                SharedSingletons.Game.Factories.GameObjectFactory.SendToCache(fireRangeObject);
         }
 
         //-------------------------------------------------------------
@@ -67,7 +66,7 @@ namespace Core.GameLogic.Aspects
             if (controlledUnit != null)
                 if (fireRangeObject != null)
                 {
-                    IGun currentWeapon = controlledUnit.GetActiveAspect<Aspects.FireAspects.IFireControlAspect>()?.ActiveGun;
+                    IGun currentWeapon = controlledUnit.GetActiveAspect<FireAspects.IFireControlAspect>()?.ActiveGun;
                     Vector3? faceDirection = controlledUnit.GetActiveAspect<IFaceDirectionAspect>()?.FaceDirection;
                     // The marker is hidden, not destroyed, while there is no gun, the gun config
                     // disallows it or no facing is known.
@@ -92,7 +91,7 @@ namespace Core.GameLogic.Aspects
         {
             controlledUnit.OnDestroyGameObject -= OnControlledUnitDestroy;
             if (fireRangeObject != null)
-                GameObjectFactory.SendToCache(fireRangeObject);
+                SharedSingletons.Game.Factories.GameObjectFactory.SendToCache(fireRangeObject);
         }
 
         //-------------------------------------------------------------
@@ -118,9 +117,9 @@ namespace Core.GameLogic.Aspects
             // Returns any previous marker to the cache first, so a respawn never leaves two
             // markers alive.
             if (fireRangeObject != null)
-                GameObjectFactory.SendToCache(fireRangeObject);
+                SharedSingletons.Game.Factories.GameObjectFactory.SendToCache(fireRangeObject);
 
-            fireRangeObject = GameObjectFactory.CreateObject(transform.position, transform.rotation,
+            fireRangeObject = SharedSingletons.Game.Factories.GameObjectFactory.CreateObject(transform.position, transform.rotation,
                 Config.fireRangePrefab);
         }
     }

@@ -200,7 +200,7 @@ namespace Core.GameLogic.Aspects
             // The skin depends on equipped clothes, so a model built before a clothes change keeps
             // the older skin.
             var skin = gun.GunConfig.GetSkin(equipmentAspect?.GetClothes());
-            var gunVisualObject = GunVisualFactory.CreateObject(Vector3.zero, Quaternion.identity, skin);
+            var gunVisualObject = SharedSingletons.Game.Factories.GunVisualFactory.CreateObject(Vector3.zero, Quaternion.identity, skin);
             gunVisualObject.InitializeGunVisualObject(skin, gun, Owner);
 
             gunsContainer.Add(gun.GunConfig, gunVisualObject);
@@ -250,7 +250,7 @@ namespace Core.GameLogic.Aspects
                     // The empty-gun model is destroyed instead of being cached.
                     if (visual.Value.name != EMPTY_GUN_NAME)
                     {
-                        GunVisualFactory.SendToCache(visual.Value);
+                        SharedSingletons.Game.Factories.GunVisualFactory.SendToCache(visual.Value);
                     }
                     else
                     {
