@@ -2,7 +2,6 @@ using UnityEngine;
 using ClientSideTutorials.Aspects;
 using Core.GameLogic.AI;
 using Core.GameLogic.Aspects;
-using Core.GameLogic.Scenes;
 
 namespace Core.GameLogic.Aspects.Configs.AIConfigs
 {
