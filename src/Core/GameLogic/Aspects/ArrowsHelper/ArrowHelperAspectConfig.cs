@@ -16,6 +16,10 @@ namespace Core.GameLogic.Aspects.ArrowsHelper
         [SerializeField]
         public GameObject FireArrowObject;
         public float MinDistanceToDraw;
+        /// <summary>
+        /// Where the arrow stands relative to the player's unit.
+        /// </summary>
+        public Vector3 ArrowOffset;
 
 
         public ArrowHelperAspectConfig()
