@@ -24,6 +24,7 @@ namespace Core.GameLogic.Aspects.Visual
         private float followSpeed = 5f;
 
         private Vector3 lookAtPosition;
+        private Vector3 lastEffectOffset;
 
         public override void StartAspect()
         {
@@ -83,10 +84,16 @@ namespace Core.GameLogic.Aspects.Visual
 
             var target = lookAtPosition + cameraOffset;
             var cameraTransform = camera.transform;
+            var basePosition = cameraTransform.position - lastEffectOffset;
             cameraTransform.position = instant
                 ? target
-                : Vector3.Lerp(cameraTransform.position, target, Mathf.Clamp01(followSpeed * Time.deltaTime));
+                : Vector3.Lerp(basePosition, target, Mathf.Clamp01(followSpeed * Time.deltaTime));
             cameraTransform.LookAt(cameraTransform.position - cameraOffset);
+
+            // Camera move effects shift the camera on top of its path and are taken off again
+            // before the next step.
+            lastEffectOffset = CameraMoveEffectConfig.GetCurrentOffset(lookAtPosition);
+            cameraTransform.position += lastEffectOffset;
         }
     }
 }
