@@ -4,9 +4,9 @@ using Core.GameLogic.Behaviours;
 namespace Core.GameLogic.Aspects.Monsters
 {
 	/// <summary>
-	/// Not a network aspect. It only hands out its water-loss config.
+	/// Hands out its water-loss config.
 	/// </summary>
-	public class AddWaterLossModificatorAspect: BaseAspect, IWaterLossModificator
+	public partial class AddWaterLossModificatorAspect: BaseMonsterAspect, IWaterLossModificator
 	{
 		public override void Release()
 		{

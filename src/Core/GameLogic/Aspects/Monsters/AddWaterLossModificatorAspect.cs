@@ -8,15 +8,13 @@ using EffectActions.DealEffect;
 
 namespace Core.GameLogic.Aspects.Monsters
 {
-    public class AddWaterLossModificatorAspect : BaseMonsterAspect, IWaterLossModificator
+    public partial class AddWaterLossModificatorAspect : BaseMonsterAspect, IWaterLossModificator
     {
         private AddWaterLossModificatorAspectConfig Config
         {
             get { return GetConfig<AddWaterLossModificatorAspectConfig>(); }
         }
 
-        public override void Release()
-        { }
         /// <summary>
         /// Requires an IDealEffectAspect on the owner. Otherwise it logs an error and returns.
         /// </summary>

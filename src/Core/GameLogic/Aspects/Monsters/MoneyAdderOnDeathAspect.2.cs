@@ -1,15 +1,14 @@
 namespace Core.GameLogic.Aspects.Monsters
 {
 	using Core.GameLogic.Aspects.GoldVisual;
-	using Core.GameLogic.Aspects.Monsters.Network;
 	using Core.GameLogic.Behaviours;
 	using Core.GameLogic.GameObjects;
 	using UnityEngine;
 	using UnityEngine.Networking;
 
 	[NetworkAspectProcessor(GameObjectType.Unit, GameObjectType.Tower)]
-	public class MoneyAdderOnDeathAspect : 
-		BaseNetworkAspect, IMoneyAdderOnDeath
+	public partial class MoneyAdderOnDeathAspect : 
+		BaseMonsterAspect, IMoneyAdderOnDeath
 	{
 		public override void Release()
 		{

@@ -9,7 +9,7 @@ using Core.Groups;
 
 namespace Core.GameLogic.Aspects.Monsters
 {
-    public class MoneyAdderOnDeathAspect : BaseMonsterAspect, IMoneyAdderOnDeath
+    public partial class MoneyAdderOnDeathAspect : BaseMonsterAspect, IMoneyAdderOnDeath
     {
         public int MoneysCount;
         private MoneyAdderOnDeathAspectConfig Config
@@ -38,9 +38,6 @@ namespace Core.GameLogic.Aspects.Monsters
                 }
             }
         }
-
-        public override void Release()
-        { }
 
     }
 }

@@ -1,0 +1,9 @@
+namespace Core.GameLogic.Aspects.Monsters
+{
+    /// <summary>
+    /// Gives money to the killer of the owner.
+    /// </summary>
+    public interface IMoneyAdderOnDeath : INetworkAspect
+    {
+    }
+}
