@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
 using Core.Configs;
-using Core.GameLogic.Aspects.GameLogic;
 using Core.GameLogic.GameObjects;
 using Core.Visual;
 using Core.Visual.Particles;

@@ -3,7 +3,7 @@ using Core.GameLogic.GameObjects;
 using Core.Visual.Particles;
 using UnityEngine;
 
-namespace Core.GameLogic.Aspects.GameLogic
+namespace Core.GameLogic.Aspects
 {
     /// <summary>
     /// Draws a line, LineHieght wide and in the material of the owner's team, between two points
