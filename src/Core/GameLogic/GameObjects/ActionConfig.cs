@@ -24,5 +24,32 @@ namespace Core.GameLogic.GameObjects
 
             return context.Get<IGameObject>(objectId.ToString(), null);
         }
+
+        /// <summary>
+        /// Uses each action of the list, in order, on the context; a list left unset runs nothing.
+        /// </summary>
+        protected static void InvokeActions(ProcessContext context, ActionConfig[] actions)
+        {
+            if (actions == null)
+            {
+                return;
+            }
+
+            foreach (var action in actions)
+            {
+                InvokeAction(context, action);
+            }
+        }
+
+        /// <summary>
+        /// Uses the action on the context; an empty slot is skipped.
+        /// </summary>
+        protected static void InvokeAction(ProcessContext context, ActionConfig action)
+        {
+            if (action != null)
+            {
+                action.Use(context);
+            }
+        }
     }
 }

@@ -10,6 +10,6 @@ namespace Core.GameLogic.GameObjects
     [Serializable]
     public abstract class ContextSiftterVector3Config : ContextSiftterConfig, IContextSift<Vector3>
     {
-    
+        public abstract Vector3 Evaluate(ProcessContext context);
     }
 }

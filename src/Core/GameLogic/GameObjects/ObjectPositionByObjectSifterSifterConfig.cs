@@ -1,6 +1,5 @@
 using System;
 using Core.GameLogic.Aspects;
-using Core.GameLogic.Aspects.MovableAspects.Tools;
 using UnityEngine;
 using UnityEngine.AI;
 

@@ -9,6 +9,8 @@ namespace Core.GameLogic.GameObjects
     [SerializeConfigInfo("Получает позицию из контекста.")]
     public class PositionByContextSifter : ContextSiftterVector3Config
     {
+        [SerializeField, SerializeFieldName("ContextId", "Идентификатор")] public string ContextId;
+
         /// <summary>
         /// Falls back to Vector3.zero when the context has no value under ContextId.
         /// </summary>

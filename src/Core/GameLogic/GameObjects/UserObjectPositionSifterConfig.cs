@@ -4,6 +4,7 @@ using Core.GameLogic.Behaviours;
 using Core.GameLogic.Aspects;
 using Core.GameLogic.Aspects.Util;
 using UnityEngine;
+using static Core.GameLogic.Aspects.UserObjectSifterConfig;
 
 namespace Core.GameLogic.GameObjects
 {

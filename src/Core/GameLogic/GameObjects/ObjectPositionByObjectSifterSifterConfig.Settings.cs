@@ -1,0 +1,9 @@
+namespace Core.GameLogic.GameObjects
+{
+    public partial class ObjectPositionByObjectSifterSifterConfig
+    {
+        public ContextSiftterIGameObjectConfig TargetSifter;
+
+        public bool SampleToNavmesh;
+    }
+}
