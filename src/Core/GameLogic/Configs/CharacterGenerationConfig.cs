@@ -3,6 +3,7 @@ using Core.GameLogic.GameObjects;
 using Core.GameLogic.Guns;
 using System;
 using UnityEngine;
+using Core.GameLogic.Configures;
 
 namespace Core.GameLogic.Configs
 {

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Core.GameLogic.Aspects;
 using UnityEngine;
+using Core.GameLogic.Aspects.Respawn;
 
 namespace Core.GameLogic.Configs
 {

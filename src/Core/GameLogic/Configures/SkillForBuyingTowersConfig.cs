@@ -2,6 +2,7 @@ using Core.GameLogic.Aspects;
 using Core.GameLogic.Configures;
 using System.Collections.Generic;
 using UnityEngine;
+using Core.GameLogic.GameObjects;
 
 namespace Core.GameLogic.Configures
 {

@@ -1,3 +1,5 @@
+using Core.GameLogic.Configures;
+
 namespace Core.GameLogic.GameObjects
 {
     /// <summary>
