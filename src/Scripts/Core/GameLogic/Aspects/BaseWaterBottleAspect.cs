@@ -2,7 +2,6 @@ using System;
 using Core.GameLogic.Aspects;
 using Core.GameLogic.Aspects.Configs;
 using Core.GameLogic.GameModes;
-using Core.SharedSingletons;
 using JetBrains.Annotations;
 using UnityEngine;
 using UnityEngine.Networking;

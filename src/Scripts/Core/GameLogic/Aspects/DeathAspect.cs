@@ -2,7 +2,7 @@ using System;
 using Core.GameLogic.Aspects;
 using Core.GameLogic.Aspects.Configs;
 using Core.GameLogic.GameObjects;
-using Core.SharedSingletons;
+using static Core.SharedSingletons;
 using UnityEngine;
 using UnityEngine.Networking;
 

@@ -8,7 +8,7 @@ using Core.GameLogic.Configs;
 using Core.GameLogic.GameObjects;
 using Core.GameLogic;
 using Core.GameLogic.Aspects;
-using Core.SharedSingletons;
+using static Core.SharedSingletons;
 using UnityEngine.Networking;
 using Core.GameLogic.Aspects.Configs;
 using Byte = System.Byte;
@@ -34,7 +34,7 @@ namespace Scripts.Core.GameLogic.Aspects
         public Action<bool> OnVisibleChanged { get; set; }
         public Action<bool> OnInvisibleChanged { get; set; }
 
-        public ComplexBoolValue IsInvisible { get; } = new ComplexBoolValue();
+        public ComplexBoolValue IsInvisible { get; } = new ComplexBoolValue(false);
 
         private const float UPDATE_POSITION_DISTANCE = 0.1f;
 

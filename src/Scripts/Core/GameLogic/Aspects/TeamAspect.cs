@@ -4,7 +4,7 @@ using Core.GameLogic.Aspects;
 using Core.GameLogic.Aspects.Configs;
 using Core.GameLogic.GameModes;
 using Core.GameLogic.GameObjects;
-using Core.SharedSingletons;
+using static Core.SharedSingletons;
 using JetBrains.Annotations;
 using UnityEngine.Networking;
 
