@@ -59,7 +59,7 @@ namespace Core.Factories
                .Concat(new[] { eq.GetUltimate() }).ToArray();
                skilsConfigs = skilsConfigs.Union(skills);
            });
-            allObjects.ForEach(obj =>
+            Array.ForEach(allObjects, obj =>
             {
                 obj.GetAspectConfigsByType<CustomEquipmentAspectConfig>().ForEach(eqc =>
                 {
