@@ -2,7 +2,7 @@ namespace Core.GameLogic.GameObjects
 {
     using System;
     using Aspects;
-    using Visual.Particles;
+    using Core.Visual.Particles;
 
     /// <summary>
     /// Кастим партикл в заданном месте

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Core.GameLogic.Aspects;
 using Core.GameLogic.Aspects.Configs;
-using Core.GameLogic.Aspects.EquipmentAspect;
 using Core.GameLogic.Aspects.FireAspects;
 using Core.GameLogic.Configures;
 using Core.GameLogic.Guns;

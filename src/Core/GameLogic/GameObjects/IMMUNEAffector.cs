@@ -1,9 +1,8 @@
 using Core.GameLogic.Aspects;
 using Core.GameLogic.Aspects.FireAspects;
-using Debug = Core.Helpers.Debug;
+using Debug = Core.Debug;
 using UnityEngine;
 using Core.ComplexValue;
-using Core.GameLogic.Aspects.HealthAspect;
 using Core.GameLogic.Behaviours;
 
 namespace Core.GameLogic.GameObjects

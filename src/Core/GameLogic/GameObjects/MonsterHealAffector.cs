@@ -1,6 +1,5 @@
 using Core.GameLogic.Aspects;
 using UnityEngine;
-using Core.GameLogic.Aspects.HealthAspect;
 using Core.ComplexValue;
 
 namespace Core.GameLogic.GameObjects

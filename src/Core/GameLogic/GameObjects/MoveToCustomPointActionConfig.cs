@@ -15,6 +15,10 @@ namespace Core.GameLogic.GameObjects
 		[SerializeFieldName("Siftter Who", "Сифтер обьекта который будет двигаться")]
 		public ContextSiftterIGameObjectConfig Who;
 
+		[SerializeField]
+		[SerializeFieldName("Siftter To", "Сифтер точки, в которую будет двигаться обьект")]
+		public ContextSiftterVector3Config To;
+
 		[SerializeField] [SerializeFieldName("MoveToObject", "По какому условию будет происходить движение")]
 		public MoveToObject MoveToObject;
 
@@ -94,6 +98,10 @@ namespace Core.GameLogic.GameObjects
 		[SerializeField]
 		[SerializeFieldName("Siftter Who", "Сифтер обьекта который будет двигаться")]
 		public ContextSiftterIGameObjectConfig Who;
+
+		[SerializeField]
+		[SerializeFieldName("Siftter To", "Сифтер точки, в которую будет двигаться обьект")]
+		public ContextSiftterVector3Config To;
 		
 		[SerializeField] 
 		[SerializeFieldName("MoveToObject", "По какому условию будет происходить движение")]

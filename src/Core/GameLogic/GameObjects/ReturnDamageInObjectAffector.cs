@@ -1,10 +1,8 @@
 using Core.ComplexValue;
 using Core.GameLogic.Aspects;
 using JetBrains.Annotations;
-using Scripts.Core.GameObjects;
 using System.Numerics;
 using UnityEngine;
-using static Scripts.Core.GameObjects.BaseServerTower;
 
 namespace Core.GameLogic.GameObjects
 {

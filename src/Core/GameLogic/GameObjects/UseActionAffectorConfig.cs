@@ -1,10 +1,8 @@
 using Core.ComplexValue;
 using Core.GameLogic.Aspects;
 using Core.GameLogic.Aspects.Configs;
-using Globals;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using Object = Globals.Constants.Object;
 
 
 namespace Core.GameLogic.GameObjects

@@ -1,7 +1,6 @@
 using System;
 using Core.GameLogic.Aspects;
 using UnityEngine;
-using Object = Globals.Constants.Object;
 using String = System.String;
 
 namespace Core.GameLogic.GameObjects

@@ -1,0 +1,7 @@
+namespace Core.GameLogic.GameObjects
+{
+    public partial class ImpulceObjectActionConfig
+    {
+        public UnityEngine.Vector3 AdditionalImpulse;
+    }
+}
