@@ -1,4 +1,3 @@
-using Core.Gameplay.Configs.Stats;
 using JetBrains.Annotations;
 using UnityEngine;
 using UnityHelpers.Collections;

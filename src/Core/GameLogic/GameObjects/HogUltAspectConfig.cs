@@ -5,11 +5,8 @@ using Core.ComplexValue;
 using Core.Visual.Particles;
 using UnityHelpers.NetworkExtension;
 using UnityHelpers.Collections;
-using static Core.Visual.Common.VisualGameObjectControllerBase;
-using Core.Gameplay.Configs.Stats;
 using Core.GameLogic.Aspects.Configs;
 using Core.GameLogic.Aspects;
-using Core.Visual.Common;
 
 namespace Core.GameLogic.GameObjects
 {

@@ -1,4 +1,5 @@
 using Core.GameLogic.Aspects;
+using Core.UI.ResultScreen;
 using JetBrains.Annotations;
 using UnityEngine.Networking;
 

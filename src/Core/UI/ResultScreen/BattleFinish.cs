@@ -1,5 +1,6 @@
 using Core.GameLogic.Aspects;
 using Core.GameLogic.Aspects.Configs;
+using Core.GameLogic.GameObjects;
 using Core.GameLogic.Aspects.UserDataAspects;
 using Core.GameLogic.SessionFinisher;
 using Core.Matchmake;
@@ -126,13 +127,13 @@ namespace Core.UI.ResultScreen
             }
             
             GameStateMetricaManager.SetBattleFinishResult(
-                lobbyId: LobbyId,
-                battleResult: "",
-                battleDuration: BattleDuration,
-                nameHeroes: names,
-                damage: Damage, kills: Kills, death: Death, gameMode: GameMode,
+                battleId: LobbyId,
+                playerResult: "",
+                duration: BattleDuration,
+                hero: names,
+                damage: Damage, kills: Kills, deaths: Death, gameMode: GameMode,
                 finishReason: "", endType: "",
-                placeInTeam: 0, xpReward: 0, softReward: 0);
+                placeInTeam: 0, xpReward: 0, softRaward: 0);
         }
 
         /// <summary>

@@ -1,0 +1,11 @@
+using Core.GameLogic.Aspects;
+
+namespace Core.GameLogic.GameObjects
+{
+    /// <summary>
+    /// The hog's ultimate.
+    /// </summary>
+    public interface IHogUltAspect : IAspect
+    {
+    }
+}
