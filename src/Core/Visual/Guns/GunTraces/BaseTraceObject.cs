@@ -8,6 +8,9 @@ namespace Core.Visual.Guns.GunTraces
     /// </summary>
     public abstract class BaseTraceObject : SimpleVisualGameObject
     {
-        
+        /// <summary>
+        /// Places the trace for a shot from startPos to endPos.
+        /// </summary>
+        public abstract void Initialize(Vector3 startPos, Vector3 endPos);
     }
 }

@@ -18,6 +18,8 @@ namespace Core.Visual.Guns.GunTraces
 
         protected float Dist;
 
+        private Vector3? initScale;
+
         /// <summary>
         /// Faces the object toward the end point and stores the full distance to travel; equal
         /// points give zero distance.

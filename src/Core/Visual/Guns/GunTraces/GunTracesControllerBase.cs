@@ -18,8 +18,8 @@ namespace Core.Visual.Guns.GunTraces
         /// </summary>
         public static Transform GetTracesSpawnTransform(IGameObject owner, GunVisualObject gun)
         {
-            return CharacterCustomizer.FindDescendentTransform(transform: owner.transform,
-                descendentName: TRACES_SPAWN_POINT) ?? gun.transform;
+            return SkinnedMeshBuildHelper.FindDescendentTransform(searchTransform: owner.transform,
+                descendantName: TRACES_SPAWN_POINT) ?? gun.transform;
         }
 
         /// <summary>

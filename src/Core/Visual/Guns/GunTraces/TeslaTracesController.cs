@@ -1,5 +1,3 @@
-using Core.Client.Modules.Beam;
-using Core.Client.Pet;
 using Core.Factories;
 using Core.GameLogic.Aspects;
 using Core.GameLogic.Behaviours;
