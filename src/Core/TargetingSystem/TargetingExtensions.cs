@@ -4,8 +4,6 @@ using Core.Configs.TargetingSystem;
 using Core.GameLogic.Aspects;
 using Core.GameLogic.GameModes;
 using Core.GameLogic.GameObjects;
-using Core.GameLogic.GameObjects.PlaceableObjects;
-using Core.GameLogic.GameObjects.PlaceableObjects.HighlitePlaceholders;
 using Core.GameLogic.Guns;
 using Core.Groups;
 using System.Collections.Generic;

@@ -16,7 +16,7 @@ namespace Core.GameLogic.Guns
     public class CheckAffectorHealGunMuzzleFlashConfig : GunMuzzleFlashBaseConfig
     {
         public AffectorConfig AffectorConfig;
-        public Visual.Particles.ParticleConfig HealGunFxConfig;
+        public Core.Visual.Particles.ParticleConfig HealGunFxConfig;
         
         public override GunVisualPartBase Create(GunVisualObject gun)
         {

@@ -1,4 +1,5 @@
 using Core.ComplexValue;
+using Core.GameLogic.Aspects;
 using Core.GameLogic.GameObjects;
 using UnityEngine;
 
@@ -34,6 +35,44 @@ namespace Core.GameLogic.Guns
 
         public virtual void Update(bool isFiring)
         {
+        }
+
+        /// <summary>
+        /// The first collider that a shot in the direction hits within the damage range, cast from
+        /// the owner's collider centre (its position when it has none) against the fire mask; null
+        /// when nothing is hit.
+        /// </summary>
+        protected Collider GetRaycastResult(Vector3 direction)
+        {
+            var origin = Owner.Collider != null ? Owner.Collider.bounds.center : Owner.Position;
+            RaycastHit hit;
+            if (Physics.Raycast(origin, direction, out hit, DamageRange.CurrentValue,
+                SharedSingletons.ConfigsContainer.Configs.RaycastHelperConfig.FireBaseMask))
+            {
+                return hit.collider;
+            }
+
+            return null;
+        }
+
+        /// <summary>
+        /// Deals the shot's damage to the target when it is not the owner, is in another team than
+        /// the owner's, and no targeting exclusion of the gun holds for it.
+        /// </summary>
+        protected void TryDealDamage(IGameObject target)
+        {
+            if (target == null || target.Equals(Owner))
+                return;
+
+            var ownerTeam = Owner.GetActiveAspect<ITeamAspect>();
+            var targetTeam = target.GetActiveAspect<ITeamAspect>();
+            if (ownerTeam == null || targetTeam == null || targetTeam.Team == ownerTeam.Team)
+                return;
+
+            if (!ValidateTargetingConfig(target))
+                return;
+
+            target.GetActiveAspect<IHealthAspect>()?.DealDamage(Damage);
         }
 
         /// <summary>

@@ -1,3 +1,4 @@
+using ClientSideTutorials.Aspects.ClientSideTutorials.Aspects;
 using Core.GameLogic.Aspects;
 using Core.GameLogic.GameObjects;
 using Core.Visual.Particles;
@@ -44,7 +45,7 @@ namespace Core.GameLogic.Guns
                             }
                             // Rage is granted even if the target has no health aspect. The cast
                             // assumes the owner's rage aspect is the tutorial one.
-                            var tutorialRageAspect = (Aspects.ClientSideTutorials.Aspects.TutorialRageAspect)Owner.GetActiveAspect<IRageAspect>();
+                            var tutorialRageAspect = (TutorialRageAspect)Owner.GetActiveAspect<IRageAspect>();
                             if (tutorialRageAspect != null )
                             {
                                 // The owner gains one third of the damage as rage, for example 30

@@ -1,5 +1,5 @@
 using Core.GameLogic.Aspects;
-using Core.GameLogic.Aspects.ClientSideTutorials.Aspects;
+using ClientSideTutorials.Aspects.ClientSideTutorials.Aspects;
 using Core.GameLogic.GameObjects;
 using UnityEngine;
 using ClientSideTutorials.Scripts.Tutorial;
@@ -75,7 +75,7 @@ namespace Core.GameLogic.Guns
 				health.DealDamage( Damage );
 			}
 			
-			var tutorialRageAspect = ( Aspects.ClientSideTutorials.Aspects.TutorialRageAspect )Owner.GetActiveAspect<IRageAspect>();
+			var tutorialRageAspect = ( TutorialRageAspect )Owner.GetActiveAspect<IRageAspect>();
 			if ( tutorialRageAspect != null )
 			{
 				// One third of Damage goes to rage for each target hit, so hitting several enemies

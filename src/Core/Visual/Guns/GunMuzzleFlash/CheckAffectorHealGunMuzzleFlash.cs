@@ -95,14 +95,14 @@ namespace Core.Visual.Guns.GunMuzzleFlash
             switch (newPhase)
             {
                 case FirePhase.StartFire:
-                    if (config.PlayingType == GunMuzzleFlashBaseConfig.SignalPlayingType.WithAttack)
+                    if (config.PlayingType == GunMuzzleFlashPlayingType.OnShootingStart)
                     {
                         IsFiring = true;
                     }
 
                     break;
                 case FirePhase.StopFire:
-                    if (config.PlayingType == GunMuzzleFlashBaseConfig.SignalPlayingType.WithAttack)
+                    if (config.PlayingType == GunMuzzleFlashPlayingType.OnShootingStart)
                     {
                         IsFiring = false;
                     }
