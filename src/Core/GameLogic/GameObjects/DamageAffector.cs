@@ -32,7 +32,7 @@ namespace Core.GameLogic.GameObjects
         {
             if (Config?.BloodConfig != null && Caster!= null)
             {
-                foreach (BloodVisualAspect.BloodConfig bloodConfig in Config.BloodConfig)
+                foreach (Aspects.BloodVisualAspect.BloodConfig bloodConfig in Config.BloodConfig)
                 {
                     owner?.GetActiveAspect<IBloodVisualAspect>()?.ShowBlood(bloodConfig, Caster);
                 }

@@ -54,7 +54,7 @@ namespace Core.GameLogic.GameObjects
         
         [SerializeField]
         [SerializeFieldName("BloodConfig", "Конфиг крови")]        
-        public BloodVisualAspect.BloodConfig[] BloodConfig;
+        public Aspects.BloodVisualAspect.BloodConfig[] BloodConfig;
 
         protected override IAffector CreateAffector(IGameObject target)
         {

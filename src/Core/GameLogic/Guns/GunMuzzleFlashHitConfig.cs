@@ -18,7 +18,7 @@ namespace Core.GameLogic.Guns
         public float ShotPeriod;
 
         [SerializeField]
-        public BloodVisualAspect.BloodConfig[] BloodConfig;
+        public Aspects.BloodVisualAspect.BloodConfig[] BloodConfig;
 
         [SerializeField]
         public SearchTypeBlood SearchTypeBlood;

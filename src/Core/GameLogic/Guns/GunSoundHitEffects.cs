@@ -3,7 +3,6 @@ using Core.GameLogic.Aspects.FireAspects;
 using Core.GameLogic.GameObjects;
 using Core.Visual.Guns;
 using Core.Visual.Guns.GunTraces;
-using MileNex.Core.GameLogic;
 using UnityEngine;
 
 namespace Core.GameLogic.Guns
