@@ -1,6 +1,7 @@
 using Core.GameLogic.Aspects;
 using Core.GameLogic.Aspects.FireAspects;
 using Core.GameLogic.GameObjects;
+using Core.Groups;
 using Core.Visual.Guns;
 using Core.Visual.Guns.GunTraces;
 using UnityEngine;
