@@ -407,6 +407,9 @@ namespace UnityEngine
     {
         private static readonly HashSet<(Collider, Collider)> ignoredPairs = new HashSet<(Collider, Collider)>();
 
+        /// <summary>The world's gravity, set by the game or left at Earth's pull downwards.</summary>
+        public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
+
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
         {
             hitInfo = default;

@@ -26,7 +26,7 @@ namespace Core.GameLogic.GameObjects
         /// Synced to every client, so each client runs IsDraggingOnChange and shows or hides
         /// movement effects itself.
         /// </summary>
-        public SerializableBool IsDragging { get; } = new SerializableBool(false, isSyncToAll:true);
+        public SerializableBool IsDragging { get; } = new SerializableBool(false, necessarilySerialize: true);
 
         #endregion 
 

@@ -25,6 +25,11 @@ namespace Core.GameLogic.GameObjects
         [SerializeField]
         public float HookAngle;
 
+        /// <summary>
+        /// Where the hook is launched from, relative to the owner.
+        /// </summary>
+        public Vector3 HookLounchPointOffset;
+
         [Header("Damage Options")]
         [SerializeField]
         public float HitRadius;

@@ -28,6 +28,16 @@ namespace Core.GameLogic.GameObjects
         private UpdateOffsetter lastRotatedOffsetter;
         private static int kRpcRpcSubmitTask;
 
+        /// <summary>
+        /// Spin per second, chosen on the first rotating update after a start.
+        /// </summary>
+        private Vector3? rotationConstant;
+
+        /// <summary>
+        /// Where the current task puts the object now.
+        /// </summary>
+        private Vector3 lastTaskTarget;
+
         public override void StartAspect()
         {
             ClearTasks();
@@ -123,6 +133,13 @@ namespace Core.GameLogic.GameObjects
         #region IMovableAspect implementation
 
         private Vector3 Destination => offsetter?.EndPoint ?? Owner.Position;
+
+        public override void CopyEvents(IAspect oldRealization)
+        {
+            var oldMovable = oldRealization.Cast<IMovableAspect>();
+            OnChangeMoving = oldMovable.OnChangeMoving;
+            OnTeleported = oldMovable.OnTeleported;
+        }
 
         /// <summary>
         /// Overall progress across every task submitted since the last clear. With 3 tasks and the

@@ -25,7 +25,7 @@ namespace Core.GameLogic.GameObjects
 
         public SwarmAspectConfig Config => GetConfig<SwarmAspectConfig>();
 
-        SerializableUint target = new SerializableUint();
+        SerializableUint target = new SerializableUint(0);
 
         void OnChangeValue(uint val)
         {

@@ -25,8 +25,10 @@ namespace Core.GameLogic.GameObjects.Actions
             // Every condition must return AllStateResult; the first one that differs stops the
             // whole action. With AllStateResult set to false, the action runs only when every
             // condition is false.
+            // Each condition is asked in its context form, with the context's root object (kept
+            // under id "0") as caster and target.
             foreach ( var condition in Conditions ) {
-                if ( condition.GetCondition( processContext ) != AllStateResult ) {
+                if ( condition.GetCondition( processContext, "0", "0" ) != AllStateResult ) {
                     return;
                 }
             }
