@@ -11,7 +11,7 @@ namespace Core.Visual
     /// </summary>
     [Serializable]
     [CreateAssetMenu(fileName = "SceneVisualContainerConfig", menuName = "Configs/SceneVisualContainerConfig")]
-    [Core.GameLogic.Aspects.SerializeConfigInfo(info: " Конфиг, с префабами визуалов привязаннх к сценам")]
+    [Core.GameLogic.Aspects.SerializeConfigInfo(Info: " Конфиг, с префабами визуалов привязаннх к сценам")]
     public class SceneVisualContainerConfig : UnionConfig
     {
         [SerializeField]

@@ -41,11 +41,10 @@ namespace Core.GameLogic.GameObjects
                 return;
             }
 
+            // Created at the caster's visual root and attached to it.
             particleObject = Config.ParticleSiphone.SimpleCreateParticleObject(
-                Caster.VisualRootTransform.transform.position, 
-                Caster.VisualRootTransform.transform.rotation, 
-                Caster,
-                VisualHelper.ATTACH_TO_VISUAL_GROUP
+                Caster.VisualRootTransform,
+                Caster
             );
 
             if (particleObject != null)

@@ -5,7 +5,6 @@ using Core.GameLogic.GameObjects;
 using Core.Visual.Particles;
 using UnityEngine;
 using UnityHelpers.NetworkExtension;
-using ITimeManager = Core.Visual.ITimeManager;
 
 namespace Core.Shared.GameLogic.GameObjects {
   [Serializable]
