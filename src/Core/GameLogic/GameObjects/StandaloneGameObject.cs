@@ -384,6 +384,129 @@ namespace Core.GameLogic.GameObjects
         #endregion
         #endregion
 
+        #region Aspect switching
+
+        public bool IHaveAspect<TAspect>() where TAspect : IAspect
+        {
+            return activeAspects.ContainsKey(typeof(TAspect));
+        }
+
+        /// <summary>
+        /// Makes the created realization of that type the active one for the interface: the new
+        /// one takes over the events and starts, the old one stops.
+        /// </summary>
+        public void SetActiveAspect(Type interfaceType, Type realisationType)
+        {
+            if (!activeAspects.ContainsKey(interfaceType))
+            {
+                Debug.LogError("Don't find aspect interface!");
+                return;
+            }
+
+            if (!allObjectAspects.ContainsKey(realisationType))
+            {
+                Debug.LogError("Don't find aspect type in standalone object!");
+                return;
+            }
+
+            var oldActiveAspect = activeAspects[interfaceType];
+            var newActiveAspect = allObjectAspects[realisationType];
+            if (oldActiveAspect == newActiveAspect)
+            {
+                return;
+            }
+
+            SwitchActiveAspect(oldActiveAspect, newActiveAspect);
+            activeAspects[interfaceType] = newActiveAspect;
+            StartOrStopAspect(newActiveAspect);
+            StartOrStopAspect(oldActiveAspect, start: false);
+        }
+
+        #endregion
+
+        #region Condition monitors
+
+        private readonly ServiceConditionsMonitors serviceConditionsMonitor = new ServiceConditionsMonitors();
+
+        public void AddConditionMonitorAction(IConditionMonitor conditionMonitor, IAction action, bool status, bool oneUse)
+        {
+            serviceConditionsMonitor.AddMonitor(conditionMonitor, action, status, oneUse);
+        }
+
+        public void AddConditionMonitorActions(IConditionMonitor conditionMonitor, List<IAction> actions, bool status, bool oneUse)
+        {
+            foreach (var action in actions)
+            {
+                serviceConditionsMonitor.AddMonitor(conditionMonitor, action, status, oneUse);
+            }
+        }
+
+        public void RemoveConditionMonitor(IConditionMonitor conditionMonitor)
+        {
+            serviceConditionsMonitor.RemoveMonitor(conditionMonitor);
+        }
+
+        #endregion
+
+        #region Morphing
+
+        /// <summary>
+        /// A standalone object keeps its own config: it takes no morph stack, does not morph, and
+        /// demorphs to itself (as the network object does in the client).
+        /// </summary>
+        public void SetMorphStack(Stack<MorphingObject> stack, float startMorphingTime, float morphingTime)
+        {
+            StartMorphTime = startMorphingTime;
+            MorphingTime = morphingTime;
+        }
+
+        public IGameObject Morph(GameObjectConfig to, float time, MorphOption morphOption)
+        {
+            return null;
+        }
+
+        public IGameObject DeMorph()
+        {
+            return this;
+        }
+
+        public bool IsMorphingStackNotEmpty()
+        {
+            return false;
+        }
+
+        #endregion
+
+        #region Cache
+
+        /// <summary>
+        /// Taken (again) into use: the object shows and reads as alive.
+        /// </summary>
+        public void InitializeCache()
+        {
+            IsDestroyed = false;
+            gameObject.SetActive(true);
+        }
+
+        /// <summary>
+        /// Put away: its condition monitors are dropped, its aspects stop and the object hides.
+        /// </summary>
+        public void ReleaseCache()
+        {
+            serviceConditionsMonitor.Clear();
+            foreach (var aspect in activeAspects.Values)
+            {
+                if (aspect != null)
+                {
+                    StartOrStopAspect(aspect, start: false);
+                }
+            }
+
+            gameObject.SetActive(false);
+        }
+
+        #endregion
+
         #region Other
 
         public Vector3 Position => transform.position;
