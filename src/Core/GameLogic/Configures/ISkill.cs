@@ -42,6 +42,10 @@ namespace Core.GameLogic.Configures
         void SetState(SkillState newState);
         float GetCastTime();
         /// <summary>
+        /// The direction the skill is cast in from the owner's position; zero when it has none.
+        /// </summary>
+        Vector3 CalculateDestinationPosition(Vector3 ownerPosition);
+        /// <summary>
         /// isInitialState separates the full initial snapshot from incremental updates.
         /// </summary>
         void OnCustomDeserialize(NetworkReader networkReader, bool isInitialState);

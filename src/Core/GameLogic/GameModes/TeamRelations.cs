@@ -10,6 +10,10 @@ namespace Core.GameLogic.GameModes
     {
         Both = 0,
         Allied = 1,
-        Enemy = 2
+        Enemy = 2,
+        /// <summary>
+        /// No relation of its own: the team check is left to the targeting settings.
+        /// </summary>
+        Targeting = 3
     }
 }

@@ -106,6 +106,25 @@ namespace Core.GameLogic.Guns
             SetPhase(newPhase);
         }
 
+        /// <summary>
+        /// Whether the holder wants to fire, as of its last Update.
+        /// </summary>
+        public bool IsFiring { get; private set; }
+
+        /// <summary>
+        /// Where the holder faced at its last Update.
+        /// </summary>
+        public Vector3 FaceDirection { get; private set; }
+
+        /// <summary>
+        /// Keeps the holder's input; the fire phases themselves come from the server (SynchPhase).
+        /// </summary>
+        public void Update(bool isFiring, Vector3 faceDirection)
+        {
+            IsFiring = isFiring;
+            FaceDirection = faceDirection;
+        }
+
         public void SetBulletsCount(int bulletsCount)
         {
             AmmoCount = Mathf.Clamp(bulletsCount, 0, GunConfig.ClipSize);

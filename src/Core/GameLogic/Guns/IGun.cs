@@ -48,6 +48,10 @@ namespace Core.GameLogic.Guns
         /// SetPhase drives a phase change, and SynchPhase applies a phase received from sync.
         /// </summary>
         void SetPhase(FirePhase newPhase);
+        /// <summary>
+        /// The holder's input for this frame: whether it wants to fire, and where it faces.
+        /// </summary>
+        void Update(bool isFiring, Vector3 faceDirection);
         void SynchPhase(FirePhase newPhase);
 
         /// <summary>
