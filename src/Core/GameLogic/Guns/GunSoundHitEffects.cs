@@ -1,9 +1,9 @@
 using Core.GameLogic.Aspects;
 using Core.GameLogic.Aspects.FireAspects;
 using Core.GameLogic.GameObjects;
+using Core.Groups;
 using Core.Visual.Guns;
 using Core.Visual.Guns.GunTraces;
-using MileNex.Core.GameLogic;
 using UnityEngine;
 
 namespace Core.GameLogic.Guns
