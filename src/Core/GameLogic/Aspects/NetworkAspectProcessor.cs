@@ -72,7 +72,12 @@ namespace Core.GameLogic.Aspects
     [AttributeUsage(AttributeTargets.Field)]
     public class ObjectIsCreated : Attribute
     {
-        
+        public ObjectIsCreated(bool isCreated = true)
+        {
+            IsCreated = isCreated;
+        }
+
+        public bool IsCreated { get; }
     }
     
     [AttributeUsage(AttributeTargets.Field)]
