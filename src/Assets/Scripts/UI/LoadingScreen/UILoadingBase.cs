@@ -39,24 +39,24 @@ namespace Assets.Scripts.UI.LoadingScreen
         {
             // Subscribed in Start and removed in OnDestroy; the null check there allows the
             // manager to be gone first.
-            ClientController.ScenesManager.OnStartLoading += ScenesManagerOnStartLoading;
-            ClientController.ScenesManager.OnCompleteLoading += ScenesManagerOnCompleteLoading;
+            Client.ScenesManager.OnStartLoading += ScenesManagerOnStartLoading;
+            Client.ScenesManager.OnCompleteLoading += ScenesManagerOnCompleteLoading;
         }
         
         [UsedImplicitly]
         private void OnDestroy()
         {
-            if (ClientController.ScenesManager != null)
+            if (Client.ScenesManager != null)
             {
-                ClientController.ScenesManager.OnStartLoading -= ScenesManagerOnStartLoading;
-                ClientController.ScenesManager.OnCompleteLoading -= ScenesManagerOnCompleteLoading;
+                Client.ScenesManager.OnStartLoading -= ScenesManagerOnStartLoading;
+                Client.ScenesManager.OnCompleteLoading -= ScenesManagerOnCompleteLoading;
             }
         }
 
         private void ScenesManagerOnStartLoading(ScenesSet scenesSet)
         {
             // No overlay is shown while the first menu scene is loading.
-            if (ClientController.ScenesManager.FirtsMenuScene) return;
+            if (Client.ScenesManager.FirtsMenuScene) return;
             
             ConfigureUIVisibility(true,1.8f);
             SetLoadingUIState(scenesSet);
@@ -89,20 +89,20 @@ namespace Assets.Scripts.UI.LoadingScreen
             loadingValue.fillAmount = 0f;
             loadingProgressValue.text = "0";
             
-            while (ClientController.ScenesManager.LoadingInProgress)
+            while (Client.ScenesManager.LoadingInProgress)
             {
                 // Yields first, so the progress shown is from the frame after loading started.
                 yield return null;
 
-                loadingValue.fillAmount = ClientController.ScenesManager.LoadingProgress;
-                var loadingProgress = (int) (ClientController.ScenesManager.LoadingProgress * 100f);
+                loadingValue.fillAmount = Client.ScenesManager.LoadingProgress;
+                var loadingProgress = (int) (Client.ScenesManager.LoadingProgress * 100f);
                 loadingProgressValue.text = loadingProgress.ToString();
 
                 if (loadingProgress >= 100 )
                 {
                     // Fully loaded ends the loop; the fade-out itself comes from the
                     // complete-loading event.
-                    if (ClientController.ScenesManager.IsLoaded) break;
+                    if (Client.ScenesManager.IsLoaded) break;
 
                     if (TutorialManager.TutorialIsActive)
                     {
@@ -158,7 +158,7 @@ namespace Assets.Scripts.UI.LoadingScreen
         [UsedImplicitly]
         public void ExitInMenu()
         {
-            ClientController.ExitToMenu();
+            Client.ClientController.ExitToMenu();
         }
 
         private void ConfigureUIVisibility(bool needVisible, float duration)

@@ -264,12 +264,12 @@ namespace Assets.Scripts.UI.Options
         {
             if (previousUser != null) {
                 if (previousUser.Team.Equals(currentUser.Team)) {
-                    playerStatsWidget.ShowTeamBkt(true);
+                    playerStatsWidget.ShowTeamBkt(true, 0f);
                     return;
                 }
             }
 
-            playerStatsWidget.ShowTeamBkt(false);
+            playerStatsWidget.ShowTeamBkt(false, 0f);
         }
     }
 }

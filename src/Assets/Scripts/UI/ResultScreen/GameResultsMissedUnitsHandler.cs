@@ -3,6 +3,7 @@ using Core.GameLogic.Aspects.CaptureAspects;
 using Core.GameLogic.GameModes;
 using UnityEngine;
 using UnityEngine.UI;
+using Debug = Core.Debug;
 
 namespace Assets.Scripts.UI.ResultScreen
 {

@@ -450,7 +450,7 @@ namespace Assets.Scripts.UI.ResultScreen
                     Core.Metrica.Metrica.ReportEventShopEnter("BattlePremiumBonus");
 
                     // Sets the shop redirect preference before returning to the menu.
-                    PlayerPrefs.SetInt(UGUI.WindowManager.RedirectToShopKey(), 0);
+                    PlayerPrefs.SetInt(WindowManager.RedirectToShopKey(), 0);
 
                     ClientController.ExitToMenu();
                 }

@@ -6,7 +6,6 @@ using Core.GameLogic;
 using Core.GameLogic.Aspects;
 using Core.GameLogic.Aspects.UserDataAspects;
 using Core.GameLogic.Data;
-using Core.GameLogic.GameObjects.AbilityUserObjects;
 using UnityEngine;
 using UnityEngine.UI;
 using static Core.SharedSingletons;
@@ -118,7 +117,7 @@ namespace Assets.Scripts.UI.ResultScreen
                 // If the user data can't supply stats, the row is hidden instead of showing
                 // partial numbers.
                 killsPlayers.text = userData.PlayersKills.ToString();
-                killsMonsters.text = userData.OtherKills().ToString();
+                killsMonsters.text = userData.OtherKills.ToString();
                 death.text = userData.Death.ToString();
             }
             catch (Exception e)
@@ -177,9 +176,9 @@ namespace Assets.Scripts.UI.ResultScreen
             
             // Once game results exist, the highlighted row is the local player from the finish
             // data rather than the live local user.
-            var SourcePlayerId = SingletonType<CoreGame>.GetInstance().ModeData.SessionFinisher.HasGameResults ? 
-                SingletonType<CoreGame>.GetInstance().ModeData.SessionFinisher.GetLocalFinishGameData().InGameUser.UniqueId :
-                SingletonType<CoreGame>.GetInstance().InGameUsers.LocalUser.UniqueId;
+            var SourcePlayerId = Game.ModeData.SessionFinisher.HasGameResults ? 
+                Game.ModeData.SessionFinisher.GetLocalFinishGameData().InGameUser.UniqueId :
+                Game.InGameUsers.LocalUser.UniqueId;
             if (UniqueId == SourcePlayerId)
             {
                 backSprite.SetAlpha(currentPlayerBackAlpha);
@@ -243,7 +242,7 @@ namespace Assets.Scripts.UI.ResultScreen
             
             // Only real users get a profile panel, so other entity types and missing users are
             // ignored.
-            if (inGameUser == null || inGameUser.EntityType != EntityType.User)
+            if (inGameUser == null || inGameUser.EntityType != IngameEntityType.Player)
             {
                 return;
             }
