@@ -13,8 +13,33 @@ namespace UnityEngine.AI
         public Vector3 position { get; }
     }
 
+    /// <summary>The corners of a path found on the navigation mesh.</summary>
+    public class NavMeshPath
+    {
+        private Vector3[] m_Corners = new Vector3[0];
+
+        public Vector3[] corners
+        {
+            get { return (Vector3[])m_Corners.Clone(); }
+        }
+
+        public void ClearCorners()
+        {
+            m_Corners = new Vector3[0];
+        }
+    }
+
     public class NavMesh
     {
+        public const int AllAreas = -1;
+
+        /// <summary>A path between two points of the navigation mesh: there is no mesh, so none (false, path cleared).</summary>
+        public static bool CalculatePath(Vector3 sourcePosition, Vector3 targetPosition, int areaMask, NavMeshPath path)
+        {
+            path.ClearCorners();
+            return false;
+        }
+
         /// <summary>The nearest point of the navigation mesh within maxDistance: there is no mesh, so none (false).</summary>
         public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int areaMask)
         {

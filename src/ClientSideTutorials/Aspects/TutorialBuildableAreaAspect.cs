@@ -21,6 +21,8 @@ namespace ClientSideTutorials.Aspects
         int heightCount;
 
         Vector2 cellSize;
+        Vector3 startBoundsPoint;
+        Vector3 endBoundsPoint;
 
         [SerializeField]
         TutorialNodeElement[] towerNodes;

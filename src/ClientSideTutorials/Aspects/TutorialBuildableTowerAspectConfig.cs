@@ -7,8 +7,8 @@ using UnityEngine;
 namespace ClientSideTutorials.Aspects
 {
     /// <summary>
-    /// Editor asset for the tutorial buildable tower. CreationTime and DecreathHealthPercentage are
-    /// read by TutorialBuildableTowerAspect, not by this asset.
+    /// Editor asset for the tutorial buildable tower. TutorialBuildableTowerAspect reads
+    /// CreationTime, the build time in seconds; DecreathHealthPercentage is not read by it.
     /// </summary>
     [Serializable]
     [CreateAssetMenu(fileName = "TutorialBuildableTowerAspectConfig", menuName = "Configs/AspectConfigs/BuildableObjects/TutorialBuildableTowerAspectConfig")]

@@ -16,6 +16,8 @@ namespace ClientSideTutorials.Aspects
         /// </summary>
         public CollidersTypes ColliderType;
         public bool IsTrigger;
+        public Vector3 Center;
+        public Vector3 Size;
         
         [Header("Capsule Collider properties")]
         public float Radius;

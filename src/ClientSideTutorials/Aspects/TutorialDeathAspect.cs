@@ -54,8 +54,8 @@ namespace ClientSideTutorials.Aspects
             if (!IsDead && healthAspect.CurrentHealth <= 0)
             {
                 IsDead = true;
-                // No killer or victim is passed, and the corpse type is always Destroy.
-                OnDeath?.Invoke(null, null, CorpseType.Destroy);
+                // No killer or victim is passed, and the corpse type is always Default.
+                OnDeath?.Invoke(null, null, CorpseType.Default);
                 Owner.SendToCache();
             }
         }

@@ -255,7 +255,7 @@ namespace InGameTutorialsAssistants.CapturePointsAssistants
 						return;
 					}
 
-					if (aspect.Owner.GameObjectConfig.GameObjectType != GameObjectType.User) return; 
+					if (aspect.Owner.GameObjectConfig.GameObjectType != GameObjectType.Unit) return; 
 					if (!(aspect.Owner.GetActiveAspect<ITeamAspect>()?.Team is Team team) ||
 					    team == userTeam) return;
 

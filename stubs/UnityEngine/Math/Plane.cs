@@ -16,6 +16,24 @@ namespace UnityEngine
             m_Distance = -Vector3.Dot(m_Normal, inPoint);
         }
 
+        /// <summary>
+        /// Distance along the ray to the plane; false when the ray is parallel to the plane or
+        /// points away from it (enter is then 0 or negative).
+        /// </summary>
+        public bool Raycast(Ray ray, out float enter)
+        {
+            float vdot = Vector3.Dot(ray.direction, m_Normal);
+            float ndot = -Vector3.Dot(ray.origin, m_Normal) - m_Distance;
+            if (Mathf.Abs(vdot) < 1e-6f)
+            {
+                enter = 0f;
+                return false;
+            }
+
+            enter = ndot / vdot;
+            return enter > 0f;
+        }
+
         internal Vector3 normal
         {
             get { return m_Normal; }

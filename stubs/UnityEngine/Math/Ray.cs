@@ -25,5 +25,10 @@ namespace UnityEngine
         {
             get { return m_Direction; }
         }
+
+        public Vector3 GetPoint(float distance)
+        {
+            return m_Origin + m_Direction * distance;
+        }
     }
 }

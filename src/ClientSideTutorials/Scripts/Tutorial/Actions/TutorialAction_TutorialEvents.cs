@@ -33,7 +33,7 @@ namespace ClientSideTutorials.Scripts.Tutorial.Actions
                 {
                     TutorialEventsCtrl.SetEvent(a.eventName, a.value);
                 }
-                else if (a.globalEvent != TutorialEventsCtrl.TutorialGlobalEvents.None)
+                else if (a.globalEvent != TutorialEventsCtrl.TutorialGlobalEvents.GlobalEvent_NaN)
                 {
                     TutorialEventsCtrl.SetEvent(a.globalEvent.ToString(), a.value);
                 }

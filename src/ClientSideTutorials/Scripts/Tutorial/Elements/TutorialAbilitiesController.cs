@@ -1,0 +1,49 @@
+using System;
+using Assets.Scripts.UI.Patterns;
+using ClientSideTutorials.Aspects;
+using Core.GameLogic.Aspects;
+using Core.GameLogic.GameObjects;
+using Core.UI.SlotsElements;
+using UnityEngine;
+
+namespace ClientSideTutorials.Scripts.Tutorial.Elements
+{
+    /// <summary>
+    /// The tutorial's skill buttons: pressing one casts its skill through the player unit's
+    /// tutorial cast-skill aspect.
+    /// </summary>
+    public class TutorialAbilitiesController : SingletonMonobehaviour<TutorialAbilitiesController>
+    {
+        [Serializable]
+        public class SkillButton
+        {
+            public SlotButtonElement Button;
+            public TutorialSkillsTypes SkillType;
+        }
+
+        [SerializeField]
+        private SkillButton[] skillButtons = new SkillButton[0];
+
+        public IGameObject Unit { get; private set; }
+
+        /// <summary>
+        /// Binds the buttons to the new unit; handlers from an earlier unit are dropped.
+        /// </summary>
+        public void SetUnit(IGameObject unit)
+        {
+            Unit = unit;
+
+            foreach (SkillButton skillButton in skillButtons)
+            {
+                TutorialSkillsTypes skillType = skillButton.SkillType;
+                skillButton.Button.Clear();
+                skillButton.Button.OnDown += elementName => CastSkill(skillType);
+            }
+        }
+
+        private void CastSkill(TutorialSkillsTypes skillType)
+        {
+            (Unit?.GetActiveAspect<ICastSkillsAspect>() as TutorialCastSkillAspect)?.CastTutorialSkill(skillType);
+        }
+    }
+}
