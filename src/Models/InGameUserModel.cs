@@ -13,6 +13,11 @@ namespace Models
     {
         public string UserName { get; private set; }
 
+        /// <summary>
+        /// The user's rank as the rank badge encodes it (rank * 1000 + stars).
+        /// </summary>
+        public int PlayerRank { get; private set; }
+
         public Dictionary<GameObjectConfig, InGameCharacterModel> InGameCharacters { get; } =
             new Dictionary<GameObjectConfig, InGameCharacterModel>();
 
@@ -42,12 +47,13 @@ namespace Models
         }
 
         /// <summary>
-        /// Name, selected character number, the characters (only the selected one when asked),
+        /// Name, rank, selected character number, the characters (only the selected one when asked),
         /// then the upgrades; Deserialize reads the same order.
         /// </summary>
         public void Serialize(NetworkWriter writer, bool onlySelectedCharacter = false)
         {
             writer.Write(UserName ?? string.Empty);
+            writer.Write(PlayerRank);
             writer.Write(SharedSingletons.ConfigsContainer.GetConfigNumber(SelectedCharacter));
 
             var characters = new List<InGameCharacterModel>();
@@ -71,6 +77,7 @@ namespace Models
         public void Deserialize(NetworkReader reader)
         {
             UserName = reader.ReadString();
+            PlayerRank = reader.ReadInt32();
             SelectedCharacter = SharedSingletons.ConfigsContainer.GetConfig<GameObjectConfig>(reader.ReadInt16());
 
             InGameCharacters.Clear();

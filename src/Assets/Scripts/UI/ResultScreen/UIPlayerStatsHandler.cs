@@ -169,9 +169,9 @@ namespace Assets.Scripts.UI.ResultScreen
             {
                 var playerRank = prototype.PlayerRank;
                 this.rank = this.rankPos.gameObject.AddChild<UIRankHandler>(this.rankPrefab);
-                this.rank.SetRank(playerRank, false, flipX: true);
+                this.rank.SetRank(playerRank, false);
                 this.rank.SetCharacterType(prototype.SelectedCharacter.PlayFabId);
-                this.rankLabel.text = playerRank.RankToString();
+                this.rankLabel.text = UIRankTools.RankToString(playerRank);
             }
             
             // Once game results exist, the highlighted row is the local player from the finish
