@@ -27,18 +27,20 @@ namespace ClientSideTutorials.Scripts.Tutorial.Elements
         public IGameObject Unit { get; private set; }
 
         /// <summary>
-        /// Binds the buttons to the new unit; handlers from an earlier unit are dropped.
+        /// Each button casts its skill through whatever unit is set when it is pressed.
         /// </summary>
-        public void SetUnit(IGameObject unit)
+        private void Start()
         {
-            Unit = unit;
-
             foreach (SkillButton skillButton in skillButtons)
             {
                 TutorialSkillsTypes skillType = skillButton.SkillType;
-                skillButton.Button.Clear();
                 skillButton.Button.OnDown += elementName => CastSkill(skillType);
             }
+        }
+
+        public void SetUnit(IGameObject unit)
+        {
+            Unit = unit;
         }
 
         private void CastSkill(TutorialSkillsTypes skillType)
