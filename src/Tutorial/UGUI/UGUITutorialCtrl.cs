@@ -12,23 +12,13 @@ namespace Tutorial.UGUI
     /// </summary>
     public class UGUITutorialCtrl : MonoBehaviour
     {
-        private struct TeacherMessage
-        {
-            public string Text;
-            public float Duration;
-            public bool Persistent;
-            public AudioClip Sound;
-        }
-
         [SerializeField] private GameObject teacherObject;
         [SerializeField] private Text teacherText;
         [SerializeField] private GameObject arrowPrefab;
 
         private static UGUITutorialCtrl instance;
 
-        private readonly Queue<TeacherMessage> teacherQueue = new Queue<TeacherMessage>();
-        private bool teacherBusy;
-        private float teacherMessageEnd;
+        private TeacherMessageQueue teacherMessages;
         private readonly Dictionary<string, GameObject> arrows = new Dictionary<string, GameObject>();
 
         #region Teacher
@@ -38,7 +28,7 @@ namespace Tutorial.UGUI
         /// </summary>
         public static void AddTeacherText(string text, AudioClip sound, bool forceOverride)
         {
-            instance.AddTeacherMessage(new TeacherMessage { Text = text, Persistent = true, Sound = sound }, forceOverride);
+            instance.teacherMessages.Add(new TeacherMessageQueue.Message { Text = text, Persistent = true, Sound = sound }, forceOverride);
         }
 
         /// <summary>
@@ -47,51 +37,12 @@ namespace Tutorial.UGUI
         /// </summary>
         public static void AddTeacherText(string text, float duration, AudioClip sound, bool forceOverride)
         {
-            instance.AddTeacherMessage(new TeacherMessage { Text = text, Duration = duration, Sound = sound }, forceOverride);
+            instance.teacherMessages.Add(new TeacherMessageQueue.Message { Text = text, Duration = duration, Sound = sound }, forceOverride);
         }
 
         public static void ClearTeacherText()
         {
-            instance.teacherQueue.Clear();
-            instance.HideTeacher();
-        }
-
-        private void AddTeacherMessage(TeacherMessage message, bool forceOverride)
-        {
-            if (forceOverride)
-            {
-                teacherQueue.Clear();
-                ShowTeacherMessage(message);
-                return;
-            }
-
-            if (teacherBusy)
-            {
-                teacherQueue.Enqueue(message);
-                return;
-            }
-
-            ShowTeacherMessage(message);
-        }
-
-        private void ShowTeacherMessage(TeacherMessage message)
-        {
-            teacherBusy = true;
-            teacherMessageEnd = message.Persistent ? float.MaxValue : Time.unscaledTime + message.Duration;
-            teacherObject.SetActive(true);
-            teacherText.text = message.Text;
-
-            if (message.Sound != null)
-            {
-                GuiSoundsController.PlayClip(message.Sound, GuiSoundsController.Chanel.SpeechCommentator);
-            }
-        }
-
-        private void HideTeacher()
-        {
-            teacherBusy = false;
-            teacherText.text = string.Empty;
-            teacherObject.SetActive(false);
+            instance.teacherMessages.Clear();
         }
 
         #endregion
@@ -127,22 +78,20 @@ namespace Tutorial.UGUI
         private void Awake()
         {
             instance = this;
+            teacherMessages = new TeacherMessageQueue(message =>
+            {
+                teacherObject.SetActive(true);
+                teacherText.text = message.Text;
+            }, () =>
+            {
+                teacherText.text = string.Empty;
+                teacherObject.SetActive(false);
+            });
         }
 
         private void Update()
         {
-            // A timed message is over: the next queued one follows, or the teacher is hidden.
-            if (teacherBusy && Time.unscaledTime >= teacherMessageEnd)
-            {
-                if (teacherQueue.Count > 0)
-                {
-                    ShowTeacherMessage(teacherQueue.Dequeue());
-                }
-                else
-                {
-                    HideTeacher();
-                }
-            }
+            teacherMessages.Update();
         }
 
         private void OnDestroy()

@@ -11,14 +11,6 @@ namespace UI.UGUI
     /// </summary>
     public class NGUITutorialCtrl : MonoBehaviour
     {
-        private struct TeacherMessage
-        {
-            public string Text;
-            public float Duration;
-            public bool Persistent;
-            public AudioClip Sound;
-        }
-
         [SerializeField] private UITeacherHandler teacher;
         [SerializeField] private UIObjectiveHandler objectivePrefab;
         [SerializeField] private Transform objectivesHolder;
@@ -27,9 +19,7 @@ namespace UI.UGUI
 
         private static NGUITutorialCtrl instance;
 
-        private readonly Queue<TeacherMessage> teacherQueue = new Queue<TeacherMessage>();
-        private bool teacherBusy;
-        private float teacherMessageEnd;
+        private TeacherMessageQueue teacherMessages;
         private readonly List<UIObjectiveHandler> objectives = new List<UIObjectiveHandler>();
         private readonly Dictionary<string, UITutorialDescription> descriptions = new Dictionary<string, UITutorialDescription>();
 
@@ -40,7 +30,7 @@ namespace UI.UGUI
         /// </summary>
         public static void AddTeacherText(string text, AudioClip sound, bool forceOverride)
         {
-            instance.AddTeacherMessage(new TeacherMessage { Text = text, Persistent = true, Sound = sound }, forceOverride);
+            instance.teacherMessages.Add(new TeacherMessageQueue.Message { Text = text, Persistent = true, Sound = sound }, forceOverride);
         }
 
         /// <summary>
@@ -49,52 +39,12 @@ namespace UI.UGUI
         /// </summary>
         public static void AddTeacherText(string text, float duration, AudioClip sound, bool forceOverride)
         {
-            instance.AddTeacherMessage(new TeacherMessage { Text = text, Duration = duration, Sound = sound }, forceOverride);
+            instance.teacherMessages.Add(new TeacherMessageQueue.Message { Text = text, Duration = duration, Sound = sound }, forceOverride);
         }
 
         public static void ClearTeacherText()
         {
-            instance.teacherQueue.Clear();
-            instance.teacherBusy = false;
-            instance.teacher.ClearMessage();
-        }
-
-        private void AddTeacherMessage(TeacherMessage message, bool forceOverride)
-        {
-            if (forceOverride)
-            {
-                teacherQueue.Clear();
-                ShowTeacherMessage(message);
-                return;
-            }
-
-            if (teacherBusy)
-            {
-                teacherQueue.Enqueue(message);
-                return;
-            }
-
-            ShowTeacherMessage(message);
-        }
-
-        private void ShowTeacherMessage(TeacherMessage message)
-        {
-            teacherBusy = true;
-            if (message.Persistent)
-            {
-                teacherMessageEnd = float.MaxValue;
-                teacher.SetText(message.Text);
-            }
-            else
-            {
-                teacherMessageEnd = Time.unscaledTime + message.Duration;
-                teacher.SetText(message.Text, message.Duration);
-            }
-
-            if (message.Sound != null)
-            {
-                GuiSoundsController.PlayClip(message.Sound, GuiSoundsController.Chanel.SpeechCommentator);
-            }
+            instance.teacherMessages.Clear();
         }
 
         #endregion
@@ -192,19 +142,22 @@ namespace UI.UGUI
         private void Awake()
         {
             instance = this;
+            teacherMessages = new TeacherMessageQueue(message =>
+            {
+                if (message.Persistent)
+                {
+                    teacher.SetText(message.Text);
+                }
+                else
+                {
+                    teacher.SetText(message.Text, message.Duration);
+                }
+            }, teacher.ClearMessage);
         }
 
         private void Update()
         {
-            // A timed message is over: the next queued one follows.
-            if (teacherBusy && Time.unscaledTime >= teacherMessageEnd)
-            {
-                teacherBusy = false;
-                if (teacherQueue.Count > 0)
-                {
-                    ShowTeacherMessage(teacherQueue.Dequeue());
-                }
-            }
+            teacherMessages.Update();
         }
 
         private void OnDestroy()
