@@ -170,6 +170,7 @@ namespace Core.Factories
         
         public List<ObjectGroup> AdditiveGroups => ReferenceObject?.AdditiveGroups;
         public List<ObjectGroup> GetGroups      => ReferenceObject?.GetGroups;
+        public IGameObject LastHitSource { get => ReferenceObject?.LastHitSource; set => ReferenceObject.LastHitSource = value; }
 
         public bool BelongsToUser
         {

@@ -13,6 +13,11 @@ namespace Core.Groups
             return objectGroups.Groups.Contains(group);
         }
 
+        public static bool IsMemberOfGroup(this IGroupHolder holder, ObjectGroup group)
+        {
+            return holder.GetGroups.Contains(group);
+        }
+
         public static bool Contains(this TargetingGroupsConfig targetingGroups, ObjectGroup group)
         {
             return targetingGroups.Groups.Contains(group);

@@ -47,6 +47,11 @@ namespace Core.GameLogic.GameObjects
         List<ObjectGroup> AdditiveGroups { get; }
 
         /// <summary>
+        /// The object that hit this one last: the killer that the death event names.
+        /// </summary>
+        IGameObject LastHitSource { get; set; }
+
+        /// <summary>
         /// Gets the aspect implementation that is currently active.
         /// </summary>
         TAspect GetActiveAspect<TAspect>() where TAspect : IAspect;

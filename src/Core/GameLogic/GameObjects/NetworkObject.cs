@@ -127,6 +127,7 @@ namespace Core.GameLogic.GameObjects
 
         public Collider Collider => GetActiveAspect<ICollidableObjectAspect>()?.Collider;
         public List<ObjectGroup> AdditiveGroups => additiveGroups;
+        public IGameObject LastHitSource { get; set; }
 
         /// <summary>
         /// Additive groups come first, then config groups. Duplicates are kept. With no additive

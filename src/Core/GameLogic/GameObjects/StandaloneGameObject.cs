@@ -95,6 +95,7 @@ namespace Core.GameLogic.GameObjects
 		public bool IsDestroyed { get; private set; }
 
         public List<ObjectGroup> AdditiveGroups { get; }
+        public IGameObject LastHitSource { get; set; }
 
         /// <summary>
         /// Builds a new list on each call. It needs a group config, which Initialize only logs

@@ -62,6 +62,7 @@ namespace Scripts.Core.GameLogic.Aspects
 
         private void InvokeOnDeath(IGameObject killerGameObject, CorpseType corpseType)
         {
+            Owner.LastHitSource = killerGameObject;
             try
             {
                 // A throwing listener is logged instead of escaping the RPC, but listeners after
