@@ -87,6 +87,8 @@ namespace PlayFab
 
         public static readonly Dictionary<string, Player> Players = new Dictionary<string, Player>();
         public static readonly Dictionary<string, string> TitleData = new Dictionary<string, string>();
+        /// <summary>The title's virtual currencies, by code, with the balance that a new player starts with.</summary>
+        public static readonly Dictionary<string, int> StartingCurrency = new Dictionary<string, int>();
         /// <summary>Oldest first.</summary>
         public static readonly List<TitleNewsItem> News = new List<TitleNewsItem>();
         /// <summary>Catalog items by catalog version.</summary>
@@ -114,6 +116,7 @@ namespace PlayFab
         {
             Players.Clear();
             TitleData.Clear();
+            StartingCurrency.Clear();
             News.Clear();
             Catalogs.Clear();
             Containers.Clear();
@@ -132,6 +135,10 @@ namespace PlayFab
         public static Player CreatePlayer()
         {
             var player = new Player { PlayFabId = NewId(), Created = DateTime.UtcNow };
+            foreach (KeyValuePair<string, int> currency in StartingCurrency)
+            {
+                player.Currency[currency.Key] = currency.Value;
+            }
             Players.Add(player.PlayFabId, player);
             return player;
         }

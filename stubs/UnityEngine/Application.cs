@@ -42,15 +42,12 @@ namespace UnityEngine
 
         public static event Action quitting;
 
-        /// <summary>This machine: a desktop Linux player, never a phone.</summary>
-        public static RuntimePlatform platform
-        {
-            get { return RuntimePlatform.LinuxPlayer; }
-        }
+        /// <summary>The platform that the build was made for, from its build settings: set by the start (by default this machine, a desktop Linux player).</summary>
+        public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
 
         public static bool isMobilePlatform
         {
-            get { return false; }
+            get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; }
         }
 
         public static bool isEditor

@@ -112,6 +112,11 @@ namespace UnityEngine
             }
 
             (type == LogType.Log ? Console.Out : Console.Error).WriteLine(type == LogType.Log ? text : type + ": " + text);
+            if (stackTrace.Length > 0)
+            {
+                // As the player's log, an exception is followed by its stack trace.
+                Console.Error.WriteLine(stackTrace);
+            }
             Application.RaiseLogMessage(text, stackTrace, type);
         }
     }

@@ -596,8 +596,9 @@ namespace UnityEngine
                     object current = field.GetValue(target);
                     if (current != null)
                     {
-                        if (depth < 10 && fieldType.IsValueType && !fieldType.IsPrimitive && !fieldType.IsEnum &&
-                            fieldType.Assembly != typeof(Engine).Assembly && fieldType.IsDefined(typeof(SerializableAttribute), false))
+                        Type currentType = current.GetType();
+                        if (depth < 10 && !currentType.IsPrimitive && !currentType.IsEnum && !(current is Object) && !(current is Delegate) &&
+                            currentType.Assembly != typeof(Engine).Assembly && currentType.IsDefined(typeof(SerializableAttribute), false))
                         {
                             FillSerializedFields(current, depth + 1);
                             field.SetValue(target, current);

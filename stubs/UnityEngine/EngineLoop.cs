@@ -26,11 +26,13 @@ namespace UnityEngine
             return prefab;
         }
 
-        public static void RunFrames(int count)
+        /// <summary>Runs frames until <paramref name="count"/> have run or the player quits; <paramref name="afterFrame"/> gets each frame's number, from 1, when it has run.</summary>
+        public static void RunFrames(int count, Action<int> afterFrame = null)
         {
             for (int i = 0; i < count && !Application.QuitRequested; i++)
             {
                 RunFrame();
+                afterFrame?.Invoke(i + 1);
             }
         }
 

@@ -239,7 +239,9 @@ namespace SolleTia.BackEnd {
                 yield return waiter;
             }
             PlayFabCtrl.ProcessChange();
-            PlayFabUserInfoCtrl.UpdateUserInfo();
+            // Everything the other steps wait for comes with it: the inventory, the private data and
+            // the equipment, and the title data that the version check reads.
+            PlayFabUserInfoCtrl.UpdateUserInfo(null, true, true, true, true, true, true, true);
             PurchaseTicketsContainer.OnLogIn(PlayFabCtrl.PlayFabId);
             yield return null;
         }

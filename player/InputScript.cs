@@ -1,0 +1,145 @@
+// The start's input and screen: a file of lines "<frame> click <path>", "<frame> type <path> <text>"
+// and "<frame> show <path>", played at their frames as the engine's input, and what the screen shows.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+namespace Player
+{
+    public sealed class InputScript
+    {
+        private readonly List<(int frame, string verb, string path, string text)> lines = new List<(int, string, string, string)>();
+
+        /// <summary>Where show writes; the console unless a test reads it.</summary>
+        public TextWriter Screen = Console.Out;
+
+        public static InputScript Read(string path)
+        {
+            var script = new InputScript();
+            foreach (string line in File.ReadAllLines(path))
+            {
+                string[] parts = line.Trim().Split(new[] { ' ' }, 4, StringSplitOptions.RemoveEmptyEntries);
+                if (parts.Length < 3 || parts[0].StartsWith("#"))
+                {
+                    continue;
+                }
+
+                script.lines.Add((int.Parse(parts[0]), parts[1], parts[2], parts.Length > 3 ? parts[3] : ""));
+            }
+
+            return script;
+        }
+
+        /// <summary>Runs the frames, playing each line after the frame it names.</summary>
+        public void Run(int frames)
+        {
+            EngineLoop.RunFrames(frames, frame =>
+            {
+                foreach (var line in lines.Where(l => l.frame == frame))
+                {
+                    try
+                    {
+                        Play(line.verb, line.path, line.text);
+                    }
+                    catch (Exception e)
+                    {
+                        UnityEngine.Debug.LogException(e.InnerException ?? e);
+                    }
+                }
+            });
+        }
+
+        private void Play(string verb, string path, string text)
+        {
+            GameObject target = GameObject.Find(path);
+            if (target == null)
+            {
+                Screen.WriteLine($"{verb} {path}: no active object there");
+                return;
+            }
+
+            switch (verb)
+            {
+                case "click":
+                    var pointer = new PointerEventData(WindowManagerEventSystem()) { button = PointerEventData.InputButton.Left };
+                    foreach (IPointerClickHandler handler in target.GetComponents<IPointerClickHandler>())
+                    {
+                        handler.OnPointerClick(pointer);
+                    }
+
+                    break;
+                case "type":
+                    target.GetComponent<InputField>().text = text;
+                    break;
+                case "show":
+                    Show(target.transform, path);
+                    break;
+                default:
+                    Screen.WriteLine($"unknown input: {verb}");
+                    break;
+            }
+        }
+
+        private static EventSystem WindowManagerEventSystem()
+        {
+            return UnityEngine.Object.FindObjectOfType<EventSystem>();
+        }
+
+        /// <summary>Prints each active object under the path that a canvas draws, with what it shows.</summary>
+        private void Show(Transform transform, string path)
+        {
+            Canvas canvas = transform.GetComponent<Canvas>();
+            if (!transform.gameObject.activeInHierarchy || (canvas != null && !canvas.enabled))
+            {
+                return;
+            }
+
+            string shown = Shows(transform.gameObject);
+            if (shown.Length > 0)
+            {
+                Screen.WriteLine($"{path}:{shown}");
+            }
+
+            foreach (Transform child in transform)
+            {
+                Show(child, path + "/" + child.name);
+            }
+        }
+
+        private static string Shows(GameObject go)
+        {
+            var shown = new StringBuilder();
+            foreach (Component component in go.GetComponents<Component>())
+            {
+                switch (component)
+                {
+                    case Text label when label.enabled && !string.IsNullOrEmpty(label.text):
+                        shown.Append($" text \"{label.text}\"");
+                        break;
+                    case InputField field:
+                        shown.Append($" input \"{field.text}\"");
+                        break;
+                    case Toggle toggle:
+                        shown.Append($" toggle {(toggle.isOn ? "on" : "off")}");
+                        break;
+                    case Slider slider:
+                        shown.Append($" slider {slider.value:0.##}");
+                        break;
+                    case Image image when image.fillAmount < 1f:
+                        shown.Append($" fill {image.fillAmount:0.##}");
+                        break;
+                    case Button button when !button.interactable:
+                        shown.Append(" button disabled");
+                        break;
+                }
+            }
+
+            return shown.ToString();
+        }
+    }
+}
