@@ -46,8 +46,13 @@ namespace Player
                     {
                         Play(line.verb, line.path, line.text);
                     }
+                    catch (ArgumentException e)
+                    {
+                        Screen.WriteLine($"{line.verb} {line.path}: {e.Message}");
+                    }
                     catch (Exception e)
                     {
+                        // As the engine does with an exception in an event's listener.
                         UnityEngine.Debug.LogException(e.InnerException ?? e);
                     }
                 }
@@ -56,28 +61,16 @@ namespace Player
 
         private void Play(string verb, string path, string text)
         {
-            GameObject target = GameObject.Find(path);
-            if (target == null)
-            {
-                Screen.WriteLine($"{verb} {path}: no active object there");
-                return;
-            }
-
             switch (verb)
             {
                 case "click":
-                    var pointer = new PointerEventData(WindowManagerEventSystem()) { button = PointerEventData.InputButton.Left };
-                    foreach (IPointerClickHandler handler in target.GetComponents<IPointerClickHandler>())
-                    {
-                        handler.OnPointerClick(pointer);
-                    }
-
+                    Click(path);
                     break;
                 case "type":
-                    target.GetComponent<InputField>().text = text;
+                    Type(path, text);
                     break;
                 case "show":
-                    Show(target.transform, path);
+                    Screen.Write(Show(path));
                     break;
                 default:
                     Screen.WriteLine($"unknown input: {verb}");
@@ -85,13 +78,36 @@ namespace Player
             }
         }
 
-        private static EventSystem WindowManagerEventSystem()
+        /// <summary>A pointer click on the active object at the path, as the event system delivers it.</summary>
+        public static void Click(string path)
         {
-            return UnityEngine.Object.FindObjectOfType<EventSystem>();
+            var pointer = new PointerEventData(UnityEngine.Object.FindObjectOfType<EventSystem>()) { button = PointerEventData.InputButton.Left };
+            foreach (IPointerClickHandler handler in Find(path).GetComponents<IPointerClickHandler>())
+            {
+                handler.OnPointerClick(pointer);
+            }
         }
 
-        /// <summary>Prints each active object under the path that a canvas draws, with what it shows.</summary>
-        private void Show(Transform transform, string path)
+        /// <summary>Text typed into the input field at the path.</summary>
+        public static void Type(string path, string text)
+        {
+            Find(path).GetComponent<InputField>().text = text;
+        }
+
+        /// <summary>A line for each active object under the path that a canvas draws, with what it shows.</summary>
+        public static string Show(string path)
+        {
+            var lines = new StringBuilder();
+            Show(Find(path).transform, path, lines);
+            return lines.ToString();
+        }
+
+        private static GameObject Find(string path)
+        {
+            return GameObject.Find(path) ?? throw new ArgumentException($"no active object at {path}");
+        }
+
+        private static void Show(Transform transform, string path, StringBuilder lines)
         {
             Canvas canvas = transform.GetComponent<Canvas>();
             if (!transform.gameObject.activeInHierarchy || (canvas != null && !canvas.enabled))
@@ -102,12 +118,12 @@ namespace Player
             string shown = Shows(transform.gameObject);
             if (shown.Length > 0)
             {
-                Screen.WriteLine($"{path}:{shown}");
+                lines.AppendLine($"{path}:{shown}");
             }
 
             foreach (Transform child in transform)
             {
-                Show(child, path + "/" + child.name);
+                Show(child, path + "/" + child.name, lines);
             }
         }
 

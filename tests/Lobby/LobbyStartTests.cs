@@ -1,0 +1,39 @@
+using PlayFab;
+using Player;
+using SolleTia.BackEnd;
+using UI.UGUI;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests.Lobby
+{
+    public class LobbyStartTests
+    {
+        [Fact]
+        public void TheFirstStartLogsInWithANewDeviceIdAndReachesTheLobby()
+        {
+            BootScenes.Load();
+            EngineLoop.RunFrames(300);
+
+            Assert.True(PlayFabCtrl.IsLogged);
+            PlayFabBackEnd.Player player = PlayFabBackEnd.FindPlayer(PlayFabCtrl.PlayFabId);
+            Assert.Equal(DeviceIdLogin(), player.Logins[PlayFabBackEnd.LoginKind.AndroidDevice]);
+            Assert.Equal(PanelType.MatchGamePanel, WindowManager.GetLastPanelType());
+            Assert.Contains("Character-Armorer", PlayFabCharacterCtrl.AvaileableCharacters);
+            Assert.Equal("1000", Shown("Canvas/CurrencyDisplay/MO"));
+            Assert.Equal(PlayFabCtrl.UserName, Shown("Canvas/UserInfoDisplay/nameText"));
+            Assert.False(GameObject.Find("Canvas/UserPanel").GetComponent<Canvas>().enabled);
+        }
+
+        private static string DeviceIdLogin()
+        {
+            return Network.Logins.DeviceIdController.GetCurrentDeviceId();
+        }
+
+        private static string Shown(string path)
+        {
+            return GameObject.Find(path).GetComponent<Text>().text;
+        }
+    }
+}
