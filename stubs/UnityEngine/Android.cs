@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's Java bridge (AndroidJavaClass, AndroidJavaObject): there is no Android here, so every call is logged and answers the type's default value.
+// Stand-in for the Unity engine's Java bridge (AndroidJavaClass, AndroidJavaObject): there is no Android here, so every call is logged and answers the type's default value (a Java object: one whose calls answer so too).
 namespace UnityEngine
 {
     public class AndroidJavaObject
@@ -18,7 +18,12 @@ namespace UnityEngine
         public T Get<T>(string fieldName)
         {
             Log("Get " + fieldName);
-            return default;
+            return Default<T>(fieldName);
+        }
+
+        internal T Default<T>(string member)
+        {
+            return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(className + "." + member) : default;
         }
 
         internal void Log(string what)
@@ -41,13 +46,13 @@ namespace UnityEngine
         public T CallStatic<T>(string methodName, params object[] args)
         {
             Log("CallStatic " + methodName);
-            return default;
+            return Default<T>(methodName);
         }
 
         public T GetStatic<T>(string fieldName)
         {
             Log("GetStatic " + fieldName);
-            return default;
+            return Default<T>(fieldName);
         }
     }
 }

@@ -1,5 +1,4 @@
 using PlayFab;
-using Player;
 using SolleTia.BackEnd;
 using UI.UGUI;
 using UnityEngine;
@@ -13,8 +12,7 @@ namespace Game.Tests.Lobby
         [Fact]
         public void TheFirstStartLogsInWithANewDeviceIdAndReachesTheLobby()
         {
-            BootScenes.Load();
-            EngineLoop.RunFrames(300);
+            Lobby.Open();
 
             Assert.True(PlayFabCtrl.IsLogged);
             PlayFabBackEnd.Player player = PlayFabBackEnd.FindPlayer(PlayFabCtrl.PlayFabId);
