@@ -108,6 +108,10 @@ namespace Player
 
             GameObject[] roots = { eventSystem, lobbyControllers, buttonPrefabs, tutorials, canvas };
             SceneFiller.Fill(roots);
+            // The match button, wired as the scene wires it to its controller.
+            MatchButtonController matchButtons = matchPanel.GetComponent<MatchGamePanel>().matchButtonController;
+            var matchButton = (Component)BootScenes.FindField(typeof(MatchButtonController), "matchButton").GetValue(matchButtons);
+            matchButton.GetComponentInChildren<UnityEngine.UI.Button>(true).onClick.AddListener(matchButtons.OnMatchGame);
             foreach (GameObject root in roots)
             {
                 BootScenes.Activate(root);

@@ -65,6 +65,7 @@ namespace UnityEngine.Networking
         internal static void RegisterSystemHandlers(Dictionary<short, NetworkMessageDelegate> handlers)
         {
             handlers[MsgType.ObjectSpawn] = OnObjectSpawn;
+            handlers[MsgType.ObjectSpawnScene] = OnObjectSpawn;
             handlers[MsgType.ObjectDestroy] = OnObjectDestroy;
             handlers[MsgType.UpdateVars] = OnUpdateVars;
             handlers[MsgType.Rpc] = OnRpc;
@@ -99,14 +100,16 @@ namespace UnityEngine.Networking
         }
 
         /// <summary>
-        /// Makes the object from its prefab (or takes the one it already has with that net id, after a reconnect),
+        /// Makes the object from its prefab or takes the scene's object with that scene id (or the one it already has with that net id, after a reconnect),
         /// hands each behaviour its initial state, then calls OnStartClient and the authority calls.
         /// </summary>
         private static void OnObjectSpawn(NetworkMessage msg)
         {
             NetworkReader reader = msg.reader;
             NetworkInstanceId netId = reader.ReadNetworkId();
-            NetworkHash128 assetId = reader.ReadNetworkHash128();
+            bool sceneObject = msg.msgType == MsgType.ObjectSpawnScene;
+            uint sceneId = sceneObject ? reader.ReadPackedUInt32() : 0;
+            NetworkHash128 assetId = sceneObject ? default(NetworkHash128) : reader.ReadNetworkHash128();
             Vector3 position = reader.ReadVector3();
             Quaternion rotation = reader.ReadQuaternion();
             bool authority = reader.ReadBoolean();
@@ -114,7 +117,20 @@ namespace UnityEngine.Networking
 
             NetworkIdentity identity = Find(netId);
             bool isNew = identity == null;
-            if (isNew)
+            if (isNew && sceneObject)
+            {
+                // The scene's own object with that id, which the client's scene holds.
+                identity = System.Array.Find(Object.FindObjectsOfType<NetworkIdentity>(), i => i.sceneId == sceneId && !i.isServer);
+                if (identity == null)
+                {
+                    Debug.LogError("No scene object with scene id " + sceneId + " (netId " + netId + ")");
+                    return;
+                }
+                identity.netId = netId;
+                identity.isClient = true;
+                objects[netId] = identity;
+            }
+            else if (isNew)
             {
                 GameObject prefab;
                 if (!prefabs.TryGetValue(assetId, out prefab))

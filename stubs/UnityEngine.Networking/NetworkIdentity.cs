@@ -6,7 +6,10 @@ namespace UnityEngine.Networking
     public sealed class NetworkIdentity : MonoBehaviour
     {
         /// <summary>The prefab's id, copied into its instances: ClientScene.RegisterPrefab sets it.</summary>
-        internal NetworkHash128 assetId;
+        public NetworkHash128 assetId { get; internal set; }
+
+        /// <summary>Non-zero for an object that a scene holds: the scene's data gives it, and the server's copy of the scene the same.</summary>
+        public uint sceneId { get; private set; }
 
         [NonSerialized] private NetworkInstanceId id;
         [NonSerialized] internal bool isServer;
@@ -31,12 +34,17 @@ namespace UnityEngine.Networking
             internal set { authority = value; }
         }
 
+        public void ForceSceneId(int newSceneId)
+        {
+            sceneId = (uint)newSceneId;
+        }
+
         internal NetworkBehaviour[] Behaviours()
         {
             return GetComponents<NetworkBehaviour>();
         }
 
-        /// <summary>For each behaviour (all of them in the initial state, else the dirty ones): its index, then what its OnSerialize wrote.</summary>
+        /// <summary>For each behaviour (all of them in the initial state, else the dirty ones) that wrote something: its index, then what its OnSerialize wrote.</summary>
         internal bool WriteState(NetworkWriter writer, bool initialState)
         {
             bool wrote = false;
@@ -49,7 +57,7 @@ namespace UnityEngine.Networking
                 }
                 NetworkWriter part = new NetworkWriter();
                 bool changed = behaviours[i].OnSerialize(part, initialState);
-                if (initialState || changed)
+                if (changed)
                 {
                     writer.Write((byte)i);
                     writer.WriteBytesFull(part.ToArray());
@@ -59,12 +67,12 @@ namespace UnityEngine.Networking
             return wrote;
         }
 
-        /// <summary>Hands each behaviour its part of what WriteState wrote, in a reader of its own.</summary>
+        /// <summary>Hands each behaviour its part of what WriteState wrote, in a reader of its own; behaviours that an earlier part added count.</summary>
         internal void ReadState(NetworkReader reader, bool initialState)
         {
-            NetworkBehaviour[] behaviours = Behaviours();
             while (reader.Position < reader.Length)
             {
+                NetworkBehaviour[] behaviours = Behaviours();
                 int index = reader.ReadByte();
                 byte[] part = reader.ReadBytesAndSize();
                 if (index >= behaviours.Length)

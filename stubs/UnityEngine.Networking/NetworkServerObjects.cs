@@ -16,6 +16,19 @@ namespace UnityEngine.Networking
             SpawnObject(obj, null, false);
         }
 
+        /// <summary>Spawns an object that the server made itself as an instance of the prefab with <paramref name="assetId"/>.</summary>
+        public static void Spawn(GameObject obj, NetworkHash128 assetId)
+        {
+            obj.GetComponent<NetworkIdentity>().assetId = assetId;
+            SpawnObject(obj, null, false);
+        }
+
+        public static bool SpawnWithClientAuthority(GameObject obj, NetworkHash128 assetId, NetworkConnection conn)
+        {
+            obj.GetComponent<NetworkIdentity>().assetId = assetId;
+            return SpawnObject(obj, conn, false);
+        }
+
         /// <summary>Spawns the object with <paramref name="conn"/>'s client as its owner (hasAuthority there).</summary>
         public static bool SpawnWithClientAuthority(GameObject obj, NetworkConnection conn)
         {
@@ -62,9 +75,9 @@ namespace UnityEngine.Networking
                 return false;
             }
             NetworkIdentity identity = obj.GetComponent<NetworkIdentity>();
-            if (identity == null || !identity.assetId.IsValid())
+            if (identity == null || (!identity.assetId.IsValid() && identity.sceneId == 0))
             {
-                Debug.LogError("Cannot spawn " + obj.name + ": it is no instance of a prefab registered with ClientScene.RegisterPrefab");
+                Debug.LogError("Cannot spawn " + obj.name + ": it is no scene object and no instance of a prefab registered with ClientScene.RegisterPrefab");
                 return false;
             }
             identity.netId = new NetworkInstanceId(nextNetId++);
@@ -87,13 +100,23 @@ namespace UnityEngine.Networking
             return true;
         }
 
-        /// <summary>Net id, asset id, position, rotation, whether the receiver owns it and whether it is the receiver's player, then every behaviour's initial state.</summary>
+        /// <summary>
+        /// Net id, asset id (a scene object: its scene id), position, rotation, whether the receiver owns it and whether it
+        /// is the receiver's player, then every behaviour's initial state.
+        /// </summary>
         private static void SendSpawn(NetworkIdentity identity, NetworkConnection conn)
         {
             NetworkWriter writer = new NetworkWriter();
-            writer.StartMessage(MsgType.ObjectSpawn);
+            writer.StartMessage(identity.sceneId != 0 ? MsgType.ObjectSpawnScene : MsgType.ObjectSpawn);
             writer.Write(identity.netId);
-            writer.Write(identity.assetId);
+            if (identity.sceneId != 0)
+            {
+                writer.WritePackedUInt32(identity.sceneId);
+            }
+            else
+            {
+                writer.Write(identity.assetId);
+            }
             writer.Write(identity.transform.position);
             writer.Write(identity.transform.rotation);
             bool owned = identity.connectionToClient == conn;

@@ -6,7 +6,7 @@ using UnityHelpers.NetworkExtension;
 
 namespace Core.GameLogic
 {
-	public class TimeController : NetworkBehaviour, INetworkBehaviour
+	public partial class TimeController : NetworkBehaviour, INetworkBehaviour
 	{
 		public float GameTimeLength = 90;
 
@@ -52,11 +52,13 @@ namespace Core.GameLogic
 		protected void Awake()
 		{
 			timeScaleController = new TimeScaleController();
+			InitializeInGameTime();
 		}
 
 		protected void OnDestroy()
 		{
 			timeScaleController.Release();
+			ReleaseInGameTime();
 		}
 
 		protected void Update()

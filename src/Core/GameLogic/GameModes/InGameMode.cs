@@ -49,7 +49,16 @@ namespace Core.GameLogic.GameModes
 
         protected virtual void Awake()
         {
+            SharedSingletons.Game.ModeData = this;
             CapturablePointsAspects = FindObjectsOfType<CapturablePointAspect>();
+        }
+
+        protected virtual void OnDestroy()
+        {
+            if (SharedSingletons.Game.ModeData == this)
+            {
+                SharedSingletons.Game.ModeData = null;
+            }
         }
 
         /// <summary>

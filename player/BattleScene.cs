@@ -1,0 +1,150 @@
+// The start's copy of the "battle" scene and of the battle's assets, which are not written as files: the scene's root
+// objects and the values that the scene sets on them (SceneFiller fills the rest), and the network prefabs and the
+// configs of the objects that the match server spawns, in their plainest form.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Assets.Scripts.UI.Common;
+using Core.GameLogic;
+using Core.GameLogic.Aspects;
+using Core.GameLogic.Aspects.Configs;
+using Core.GameLogic.Aspects.ControlAspects;
+using Core.GameLogic.Configs;
+using Core.GameLogic.GameModes;
+using Core.GameLogic.GameObjects;
+using Core.GameLogic.Guns;
+using Core.Groups;
+using PlayFab;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.Networking;
+
+namespace Player
+{
+    public static class BattleScene
+    {
+        /// <summary>The scene id of the battle's time controller, as the scene file gives it to the scene's network objects.</summary>
+        public const int TimeControllerSceneId = 1;
+
+        /// <summary>The network prefabs: one per kind of object that the server spawns, as the prefabs' config lists them.</summary>
+        public static NetworkObjectPrefabsConfig Prefabs { get; private set; }
+
+        /// <summary>The objects' configs: the user object, and a unit for each hero of the catalog.</summary>
+        public static GameObjectConfig[] Configs { get; private set; }
+
+        /// <summary>The guns: the sword that every hero carries.</summary>
+        public static GunConfig[] Guns { get; private set; }
+
+        /// <summary>The heroes' abilities, three each.</summary>
+        public static SkillConfig[] Skills { get; private set; }
+
+        /// <summary>Makes the battle's assets, which the client and the match server share.</summary>
+        public static void CreateAssets()
+        {
+            Prefabs = ScriptableObject.CreateInstance<NetworkObjectPrefabsConfig>();
+            Prefabs.NetworkObjectsPrefabs = new[] { NetworkPrefab("UserObject", GameObjectType.UserObject), NetworkPrefab("NetworkUnit", GameObjectType.Unit) };
+
+            var configs = new List<GameObjectConfig>
+            {
+                Config("User", GameObjectType.UserObject, ObjectGroup.UserObject,
+                    Aspect<UserDataAspectConfig>(), Aspect<PlayerControlAspectConfig>(), Aspect<UserUnitRespawnControlConfig>()),
+            };
+            var sword = ScriptableObject.CreateInstance<GunConfig>();
+            sword.name = "Gun-Sword";
+            BootScenes.Set(sword, "playFabId", sword.name);
+            var skills = new List<SkillConfig>();
+            foreach (string hero in PlayFabBackEnd.Catalogs.Values.SelectMany(c => c).Where(i => i.ItemClass == "character").Select(i => i.ItemId).Distinct())
+            {
+                var equipment = Aspect<UserEquipmentAspectConfig>();
+                equipment.AvaileableGunsConfigs = new[] { sword };
+                equipment.AvaileableSkillsConfigs = Enumerable.Range(1, 3).Select(i => Skill($"{hero}-Ability{i}")).ToArray();
+                skills.AddRange(equipment.AvaileableSkillsConfigs);
+                GameObjectConfig unit = Config(hero, GameObjectType.Unit, ObjectGroup.Player, Aspect<HealthAspectConfig>(), equipment);
+                BootScenes.Set(unit, "playFabId", hero);
+                configs.Add(unit);
+            }
+
+            Configs = configs.ToArray();
+            Guns = new[] { sword };
+            Skills = skills.ToArray();
+        }
+
+        public static void Load()
+        {
+            GameObject mode = NewObject("DeathMatchMode", null, typeof(DeathMatchMode));
+            GameObject time = NewObject(nameof(TimeController), mode.transform, typeof(NetworkIdentity), typeof(TimeController));
+            time.GetComponent<NetworkIdentity>().ForceSceneId(TimeControllerSceneId);
+            BootScenes.Set(mode.GetComponent<DeathMatchMode>(), "timeController", time.GetComponent<TimeController>());
+
+            GameObject camera = NewObject("Main Camera", null, typeof(Camera));
+            camera.tag = "MainCamera";
+            GameObject eventSystem = NewObject("EventSystem", null, typeof(EventSystem));
+
+            GameObject ui = NewObject(nameof(UIController), null, typeof(UIController));
+            var battleUi = EngineLoop.MarkAsPrefab(new GameObject(nameof(UIBattleManager), typeof(RectTransform), typeof(Canvas), typeof(UIBattleManager)));
+            SceneFiller.Fill(battleUi);
+            BootScenes.Set(ui.GetComponent<UIController>(), "uiBattleManager", battleUi.GetComponent<UIBattleManager>());
+
+            GameObject[] roots = { mode, camera, eventSystem, ui };
+            SceneFiller.Fill(roots);
+            foreach (GameObject root in roots)
+            {
+                BootScenes.Activate(root);
+            }
+        }
+
+        private static GameObject NetworkPrefab(string name, GameObjectType type)
+        {
+            var prefab = EngineLoop.MarkAsPrefab(new GameObject(name, typeof(NetworkIdentity), typeof(NetworkObject)));
+            prefab.GetComponent<NetworkObject>().GameObjectType = type;
+            return prefab;
+        }
+
+        private static GameObjectConfig Config(string name, GameObjectType type, ObjectGroup group, params AspectConfig[] aspects)
+        {
+            var config = ScriptableObject.CreateInstance<GameObjectConfig>();
+            config.name = name;
+            config.GameObjectType = type;
+            var groups = ScriptableObject.CreateInstance<ObjectGroupsConfig>();
+            groups.Groups = new[] { group };
+            config.SetGroupConfig = groups;
+            BootScenes.Set(config, "AspectsConfigs", aspects.Select(a => new AspectsConfigContainer { IsStarted = true, AspectConfig = a }).ToArray());
+            BootScenes.Set(config, "ClientAspectsConfigs", new AspectsConfigContainer[0]);
+            BootScenes.Set(config, "ServerAspectsConfigs", new AspectsConfigContainer[0]);
+            return config;
+        }
+
+        private static SkillConfig Skill(string id)
+        {
+            var skill = ScriptableObject.CreateInstance<SkillConfig>();
+            skill.name = id;
+            skill.playFabId = id;
+            return skill;
+        }
+
+        private static TConfig Aspect<TConfig>() where TConfig : AspectConfig
+        {
+            var config = ScriptableObject.CreateInstance<TConfig>();
+            config.name = typeof(TConfig).Name;
+            return config;
+        }
+
+        private static GameObject NewObject(string name, Transform parent, params Type[] components)
+        {
+            var go = new GameObject(name);
+            go.SetActive(false);
+            if (parent != null)
+            {
+                go.transform.SetParent(parent, false);
+                go.SetActive(true);
+            }
+
+            foreach (Type component in components)
+            {
+                go.AddComponent(component);
+            }
+
+            return go;
+        }
+    }
+}

@@ -1,0 +1,405 @@
+// Stand-in for the game's match server (a UNet server build that shares the game's messages and configs), which is
+// not here: its plain part. It listens on the client settings' port through the UNet loopback, registers its game
+// lobby with the back end as a game server does, takes the clients' user data, answers the server data, the roster
+// and time sync, spawns the scene's network objects and each player's objects from the registered prefabs, answers
+// pause requests and a leave, and ends the match after its time or when the last player leaves. The game's rules
+// (damage, AI, scoring) are not here.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Core;
+using Core.GameLogic.Aspects.Configs;
+using Core.GameLogic.Configs;
+using Core.GameLogic.Events;
+using Core.GameLogic.GameObjects;
+using Core.Matchmake;
+using Core.Matchmaking;
+using Core.Network;
+using Core.Network.UnityNetworkMessages;
+using Core.PlayFab;
+using Newtonsoft.Json.Linq;
+using PlayFab;
+using PlayFab.ClientModels;
+using UnityEngine;
+using UnityEngine.Networking;
+using Debug = UnityEngine.Debug;
+
+namespace MatchServer
+{
+    /// <summary>What the server is started with: where it listens, its versions, the match it plays and the prefabs it spawns.</summary>
+    public sealed class Settings
+    {
+        public string Host;
+        public int Port;
+        public string BuildVersion;
+        public string ServerVersion;
+        public MatchType MatchType;
+        public float MatchSeconds;
+        public NetworkObjectPrefabsConfig Prefabs;
+        /// <summary>The scene id of the battle scene's time controller, as the scene's data gives it.</summary>
+        public int TimeControllerSceneId;
+    }
+
+    public static class Server
+    {
+        /// <summary>A player of the match: the user data it sent and its objects.</summary>
+        public sealed class User
+        {
+            public short UniqueId;
+            public string PlayFabId;
+            public Team Team;
+            public string Name;
+            public int Rank;
+            public GameObjectConfig Character;
+            public bool CustomGame;
+            public NetworkConnection Connection;
+            public readonly List<GameObject> Objects = new List<GameObject>();
+            public UserDataState Data;
+        }
+
+        private static Settings settings;
+        private static PlayFabBackEnd.GameLobby lobby;
+        private static GameObject root;
+        private static TimeState time;
+        private static short nextUserId;
+
+        public static readonly List<User> Users = new List<User>();
+        public static ServerStatusOnClient Status { get; private set; }
+        public static bool Paused { get; private set; }
+        /// <summary>Seconds of the match played, not counting pauses.</summary>
+        public static float MatchTime { get; private set; }
+        public static string LobbyId => lobby?.LobbyId;
+
+        public static void Start(Settings serverSettings)
+        {
+            settings = serverSettings;
+            NetworkServer.Listen(settings.Port);
+            NetworkServer.RegisterHandler(GameServerMsgTypes.TO_SERVER_USER_DATA, OnUserData);
+            NetworkServer.RegisterHandler(GameServerMsgTypes.TO_SERVER_USER_LEAVE, OnUserLeave);
+            NetworkServer.RegisterHandler(GameServerMsgTypes.TO_SERVER_PAUSE_REQUEST, OnPauseRequest);
+            NetworkServer.RegisterHandler(GameServerMsgTypes.OnTimeSynch, OnTimeSynch);
+            NetworkServer.RegisterHandler(MsgType.Disconnect, OnDisconnect);
+            NetworkServer.RegisterHandler(MsgType.Command, OnCommand);
+            root = new GameObject("MatchServer", typeof(ServerLoop));
+            UnityEngine.Object.DontDestroyOnLoad(root);
+            Open();
+        }
+
+        /// <summary>A new, empty match: a lobby of its own in the back end that matchmaking finds as an empty server.</summary>
+        private static void Open()
+        {
+            foreach (User user in Users)
+            {
+                DestroyObjects(user);
+            }
+
+            Users.Clear();
+            if (time != null)
+            {
+                NetworkServer.Destroy(time.gameObject);
+                time = null;
+            }
+
+            Status = ServerStatusOnClient.Matching;
+            Paused = false;
+            MatchTime = 0;
+            lobby = new PlayFabBackEnd.GameLobby
+            {
+                LobbyId = Guid.NewGuid().ToString("N"),
+                GameMode = PlayFabGameMode.EmptyServer.ToString(),
+                BuildVersion = settings.BuildVersion,
+                Region = Region.EUWest,
+                ServerIPV4Address = settings.Host,
+                ServerPort = settings.Port,
+            };
+            lobby.Tags["ServerVersion"] = settings.ServerVersion;
+            lobby.Tags["GameServersRegion"] = ServerRegion();
+            lobby.Tags["OpenForConnect"] = "True";
+            PlayFabBackEnd.Lobbies.Add(lobby);
+            Debug.Log($"Match server: lobby {lobby.LobbyId} open on {settings.Host}:{settings.Port}");
+        }
+
+        /// <summary>The server region that the title's regions list names this machine's address in.</summary>
+        private static string ServerRegion()
+        {
+            PlayFabBackEnd.TitleData.TryGetValue("regionsInfo", out string regions);
+            JToken region = regions == null ? null : JObject.Parse(regions)["regionsInfo"]?
+                .FirstOrDefault(r => r["adresses"]?.Any(a => (string)a == settings.Host) == true);
+            return (string)region?["id"];
+        }
+
+        private static void OnUserData(NetworkMessage message)
+        {
+            var data = message.ReadMessage<UserDataMessage>();
+            PlayFabBackEnd.Player player = PlayFabBackEnd.FindPlayer(data.PlayFabId);
+            if (player == null || data.AuthTicket != PlayFabBackEnd.SessionTicket || PlayFabBackEnd.LoggedIn != player)
+            {
+                Kick(message.conn, UserKickedMessage.KickReason.ValidationIsFailed);
+                return;
+            }
+
+            if (data.CurrentLobbyAuthData?.LobbyId != lobby.LobbyId || Status == ServerStatusOnClient.Finished && Find(data.PlayFabId) == null)
+            {
+                Kick(message.conn, UserKickedMessage.KickReason.WrongUserDataMessage);
+                return;
+            }
+
+            User user = Find(data.PlayFabId);
+            if (user == null)
+            {
+                player.Data.TryGetValue("SelectedCharacter", out string character);
+                player.Statistics.TryGetValue("rank", out int rank);
+                user = new User
+                {
+                    UniqueId = ++nextUserId,
+                    PlayFabId = data.PlayFabId,
+                    Team = data.Party.GetExpectedTeamFor(data.PlayFabId) == Team.NotSetted ? Team.Team0 : data.Party.GetExpectedTeamFor(data.PlayFabId),
+                    Name = player.DisplayName,
+                    Rank = rank,
+                    Character = ConfigsContainer.GetConfig<GameObjectConfig>(character ?? "") ?? Configs().First(c => c.GameObjectType == GameObjectType.Unit),
+                    CustomGame = data.ExpectedMatchData.IsCustomGame,
+                };
+                Users.Add(user);
+                if (Status == ServerStatusOnClient.Matching)
+                {
+                    StartMatch();
+                }
+
+                SpawnPlayer(user, message.conn);
+            }
+
+            user.Connection = message.conn;
+            Debug.Log($"Match server: user {user.UniqueId} ({user.PlayFabId}) in the match");
+            SendServerData();
+            NetworkServer.SendToAll(GameServerMsgTypes.TO_CLIENT_INGAME_USERS, new RosterMessage { Users = Users });
+        }
+
+        /// <summary>The match is under way: its lobby is a running game for the match's players, no longer an empty server.</summary>
+        private static void StartMatch()
+        {
+            Status = ServerStatusOnClient.InGame;
+            lobby.GameMode = settings.MatchType.PlayFabGameModeForMatchType().ToString();
+            lobby.Tags["MatchType"] = settings.MatchType.ToString();
+            var scene = new GameObject("TimeController", typeof(NetworkIdentity));
+            scene.transform.SetParent(root.transform, false);
+            scene.GetComponent<NetworkIdentity>().ForceSceneId(settings.TimeControllerSceneId);
+            time = scene.AddComponent<TimeState>();
+            time.GameLength = settings.MatchSeconds;
+            NetworkServer.Spawn(scene);
+        }
+
+        /// <summary>The player's unit of its character, then its user object, owned by its client, that controls the unit.</summary>
+        private static void SpawnPlayer(User user, NetworkConnection connection)
+        {
+            GameObject unit = Spawn(user.Character, user, connection, false);
+            user.Objects.Add(unit);
+            GameObject userObject = Spawn(Configs().First(c => c.GameObjectType == GameObjectType.UserObject), user, connection, true);
+            userObject.GetComponent<RespawnState>().Unit = unit.GetComponent<NetworkIdentity>().netId.Value;
+            user.Objects.Add(userObject);
+            user.Data = userObject.GetComponent<UserDataState>();
+        }
+
+        /// <summary>
+        /// An instance of the config's prefab as the clients build it: the prefab's network behaviours, then those of the
+        /// config's aspects (shared, then the client's), each written by the server's side of it.
+        /// </summary>
+        private static GameObject Spawn(GameObjectConfig config, User user, NetworkConnection owner, bool owned)
+        {
+            GameObject prefab = settings.Prefabs.NetworkObjectsPrefabs.First(p => p.GetComponent<NetworkObject>().GameObjectType == config.GameObjectType);
+            var types = prefab.GetComponents<NetworkBehaviour>().Select(b => b.GetType()).ToList();
+            foreach (AspectsConfigContainer aspect in config.GetAspects().Concat(config.GetClientAspects()))
+            {
+                Type type = aspect.AspectConfig?.ObjectType;
+                if (type != null && typeof(NetworkBehaviour).IsAssignableFrom(type) && !types.Contains(type))
+                {
+                    types.Add(type);
+                }
+            }
+
+            var go = new GameObject(config.name, typeof(NetworkIdentity));
+            go.transform.SetParent(root.transform, false);
+            foreach (Type type in types)
+            {
+                go.AddComponent(StateOf(type));
+            }
+
+            var state = go.GetComponent<ObjectState>();
+            state.Config = ConfigsContainer.GetConfigNumber(config);
+            state.UserId = user.UniqueId;
+            if (go.GetComponent<RespawnState>() is RespawnState respawn)
+            {
+                respawn.Character = ConfigsContainer.GetConfigNumber(user.Character);
+            }
+
+            NetworkHash128 assetId = prefab.GetComponent<NetworkIdentity>().assetId;
+            if (owned)
+            {
+                NetworkServer.SpawnWithClientAuthority(go, assetId, owner);
+            }
+            else
+            {
+                NetworkServer.Spawn(go, assetId);
+            }
+
+            return go;
+        }
+
+        private static Type StateOf(Type clientType)
+        {
+            if (clientType == typeof(NetworkObject)) return typeof(ObjectState);
+            if (clientType == typeof(Core.GameLogic.Aspects.UserUnitRespawnControlAspect)) return typeof(RespawnState);
+            if (clientType == typeof(Core.GameLogic.Aspects.UserDataAspect)) return typeof(UserDataState);
+            return typeof(NoState);
+        }
+
+        private static void OnUserLeave(NetworkMessage message)
+        {
+            User user = Find(message.ReadMessage<UserLeaveMessage>().PlayFabId);
+            if (user == null)
+            {
+                return;
+            }
+
+            Debug.Log($"Match server: user {user.UniqueId} left");
+            Kick(message.conn, UserKickedMessage.KickReason.UserRequest);
+            DestroyObjects(user);
+            Users.Remove(user);
+            if (Users.Count == 0)
+            {
+                Finish();
+            }
+            else
+            {
+                NetworkServer.SendToAll(GameServerMsgTypes.TO_CLIENT_INGAME_USERS, new RosterMessage { Users = Users });
+            }
+        }
+
+        /// <summary>Only a custom game (each team has a player of the party) may be paused; the time controller tells every client.</summary>
+        private static void OnPauseRequest(NetworkMessage message)
+        {
+            bool pause = message.ReadMessage<PauseRequestMessage>().PauseValue;
+            User user = Users.FirstOrDefault(u => u.Connection == message.conn);
+            if (user == null || !user.CustomGame || time == null || Status != ServerStatusOnClient.InGame)
+            {
+                Debug.Log($"Match server: pause {pause} refused");
+                return;
+            }
+
+            Paused = pause;
+            time.SetPause(pause);
+        }
+
+        private static void OnTimeSynch(NetworkMessage message)
+        {
+            var ping = message.ReadMessage<OnTimeSynchMessage>();
+            message.conn.Send(GameServerMsgTypes.OnTimeSynch, new OnTimeSynchMessage { ClientTime = ping.ClientTime, ServerTime = Time.unscaledTime });
+        }
+
+        /// <summary>A client's command: the game's rules that answer it are not here; the server keeps what it was asked.</summary>
+        private static void OnCommand(NetworkMessage message)
+        {
+            var command = new Command { Hash = (int)message.reader.ReadPackedUInt32(), NetId = message.reader.ReadNetworkId().Value };
+            Commands.Add(command);
+            Debug.Log($"Match server: command {command.Hash} for netId {command.NetId}");
+        }
+
+        public struct Command
+        {
+            public int Hash;
+            public uint NetId;
+        }
+
+        /// <summary>The commands the clients sent, oldest first.</summary>
+        public static readonly List<Command> Commands = new List<Command>();
+
+        /// <summary>A dropped client keeps its place for a reconnect; a finished match opens anew when nobody is left.</summary>
+        private static void OnDisconnect(NetworkMessage message)
+        {
+            if (Status == ServerStatusOnClient.Finished && NetworkServer.connections.All(c => c == message.conn))
+            {
+                Open();
+            }
+        }
+
+        internal static void Update()
+        {
+            if (Status != ServerStatusOnClient.InGame || Paused)
+            {
+                return;
+            }
+
+            MatchTime += Time.unscaledDeltaTime;
+            if (MatchTime >= settings.MatchSeconds)
+            {
+                Finish();
+            }
+        }
+
+        /// <summary>The end of the match: the lobby closes and the clients get the server data that says so.</summary>
+        public static void Finish()
+        {
+            Debug.Log("Match server: the match is over");
+            Status = ServerStatusOnClient.Finished;
+            PlayFabBackEnd.Lobbies.Remove(lobby);
+            SendServerData();
+            if (NetworkServer.connections.Count == 0)
+            {
+                Open();
+            }
+        }
+
+        private static void SendServerData()
+        {
+            NetworkServer.SendToAll(GameServerMsgTypes.TO_CLIENT_SERVER_DATA, new ServerDataMessage
+            {
+                ServerData = new ServerData
+                {
+                    ServerStatus = Status,
+                    MatchTypeInfo = new MatchTypeInfo { ServerHasMatchType = true, MatchType = settings.MatchType },
+                    EmptyLobbyData = new ServerLobbyData { LobbyId = lobby.LobbyId, PlayFabGameMode = PlayFabGameMode.EmptyServer },
+                    CurrentLobbyData = new ServerLobbyData { LobbyId = lobby.LobbyId, PlayFabGameMode = (PlayFabGameMode)Enum.Parse(typeof(PlayFabGameMode), lobby.GameMode) },
+                    Users = new ServerUserData[Users.Count],
+                    IsCustomGame = Users.Any(u => u.CustomGame),
+                },
+            });
+        }
+
+        private static void Kick(NetworkConnection connection, UserKickedMessage.KickReason reason)
+        {
+            Debug.Log($"Match server: kick ({reason})");
+            connection.Send(GameServerMsgTypes.TO_CLIENT_KICK_MESSAGE, new UserKickedMessage { Reason = reason });
+        }
+
+        private static void DestroyObjects(User user)
+        {
+            foreach (GameObject go in user.Objects.Where(o => o != null))
+            {
+                NetworkServer.Destroy(go);
+            }
+
+            user.Objects.Clear();
+        }
+
+        private static User Find(string playFabId)
+        {
+            return Users.FirstOrDefault(u => u.PlayFabId == playFabId);
+        }
+
+        /// <summary>The game's configs, numbered as on the clients: the server is built from the same assets.</summary>
+        private static ConfigsContainer ConfigsContainer => SharedSingletons.ConfigsContainer;
+
+        private static IEnumerable<GameObjectConfig> Configs()
+        {
+            return ConfigsContainer.Configs.GameObjectConfigs;
+        }
+    }
+
+    /// <summary>The server's frame.</summary>
+    internal sealed class ServerLoop : MonoBehaviour
+    {
+        private void Update()
+        {
+            Server.Update();
+        }
+    }
+}

@@ -1,0 +1,194 @@
+// Stand-in for the game's match server, which is not here: the server's side of the network objects, which writes
+// the state that the clients' NetworkObject, aspects and time controller read in OnDeserialize, and sends their RPCs.
+using System.Collections.Generic;
+using Core;
+using UnityEngine;
+using UnityEngine.Networking;
+
+namespace MatchServer
+{
+    /// <summary>A network behaviour of the client's object whose state the server does not write.</summary>
+    public sealed class NoState : NetworkBehaviour
+    {
+    }
+
+    /// <summary>NetworkObject's initial state: not in the pool, net id, config number, user id, position, rotation.</summary>
+    public sealed class ObjectState : NetworkBehaviour
+    {
+        public short Config;
+        public short UserId;
+
+        public override bool OnSerialize(NetworkWriter writer, bool initialState)
+        {
+            if (!initialState)
+            {
+                return false;
+            }
+
+            writer.Write(false);
+            writer.Write(netId.Value);
+            writer.Write(Config);
+            writer.Write(UserId);
+            writer.Write(transform.position);
+            writer.Write(transform.eulerAngles);
+            return true;
+        }
+    }
+
+    /// <summary>
+    /// UserUnitRespawnControlAspect's initial state: the respawn prices (none here), the selected character, no
+    /// penalties, the living unit it controls, and the character selection hidden.
+    /// </summary>
+    public sealed class RespawnState : NetworkBehaviour
+    {
+        public short Character;
+        public uint Unit;
+
+        public override bool OnSerialize(NetworkWriter writer, bool initialState)
+        {
+            if (!initialState)
+            {
+                return false;
+            }
+
+            writer.Write(true);
+            writer.Write(0f);
+            writer.Write(0);
+            writer.Write(0);
+            writer.Write(0f);
+            writer.Write(0f);
+            writer.Write(0f);
+            writer.Write(Character);
+            writer.Write(0);
+            writer.Write(true);
+            writer.Write(Unit);
+            writer.Write(false);
+            return true;
+        }
+    }
+
+    /// <summary>UserDataAspect's counters (money, kills, deaths, towers and reinforcements killed), sent when they change.</summary>
+    public sealed class UserDataState : NetworkBehaviour
+    {
+        private readonly short[] counters = new short[5];
+
+        public short Money
+        {
+            get { return counters[0]; }
+            set { Set(0, value); }
+        }
+
+        public short Kills
+        {
+            get { return counters[1]; }
+            set { Set(1, value); }
+        }
+
+        public short Deaths
+        {
+            get { return counters[2]; }
+            set { Set(2, value); }
+        }
+
+        private void Set(int index, short value)
+        {
+            counters[index] = value;
+            SetDirtyBit(1u << index);
+        }
+
+        public override bool OnSerialize(NetworkWriter writer, bool initialState)
+        {
+            if (!initialState)
+            {
+                writer.Write((byte)syncVarDirtyBits);
+            }
+
+            for (int i = 0; i < counters.Length; i++)
+            {
+                if (initialState || (syncVarDirtyBits & (1u << i)) != 0)
+                {
+                    writer.Write(counters[i]);
+                }
+            }
+
+            if (initialState)
+            {
+                writer.Write(false);
+            }
+
+            return true;
+        }
+    }
+
+    /// <summary>The battle scene's TimeController: the pause, then the match clock (InGameTime's variables); RpcSetPause.</summary>
+    public sealed class TimeState : NetworkBehaviour
+    {
+        /// <summary>The hash that TimeController registers its RpcSetPause under.</summary>
+        private const int RpcSetPause = 1839247017;
+
+        public float GameLength;
+        private bool paused;
+
+        public override bool OnSerialize(NetworkWriter writer, bool initialState)
+        {
+            if (!initialState)
+            {
+                return false;
+            }
+
+            writer.Write(paused);
+            writer.Write(true);
+            writer.Write(false);
+            writer.Write(Server.MatchTime);
+            writer.Write(0f);
+            writer.Write(false);
+            writer.Write(GameLength);
+            return true;
+        }
+
+        public void SetPause(bool value)
+        {
+            paused = value;
+            var writer = new NetworkWriter();
+            writer.Write((short)0);
+            writer.Write(MsgType.Rpc);
+            writer.WritePackedUInt32((uint)RpcSetPause);
+            writer.Write(netId);
+            writer.Write(value);
+            SendRPCInternal(writer, Channels.DefaultReliable, "RpcSetPause");
+        }
+    }
+
+    /// <summary>
+    /// The roster (InGameUsersMessage's layout): the count, then each user: id, PlayFab id, a player, team, name, rank,
+    /// the selected character and it as the one character brought, with no equipment, and no upgrades.
+    /// </summary>
+    public sealed class RosterMessage : MessageBase
+    {
+        public List<Server.User> Users;
+
+        public override void Serialize(NetworkWriter writer)
+        {
+            writer.Write(Users.Count);
+            foreach (Server.User user in Users)
+            {
+                short character = SharedSingletons.ConfigsContainer.GetConfigNumber(user.Character);
+                writer.Write(user.UniqueId);
+                writer.Write(user.PlayFabId);
+                writer.Write((byte)0);
+                writer.Write((byte)user.Team);
+                writer.Write(user.Name ?? string.Empty);
+                writer.Write(user.Rank);
+                writer.Write(character);
+                writer.Write((byte)1);
+                writer.Write(character);
+                for (int list = 0; list < 6; list++)
+                {
+                    writer.Write((byte)0);
+                }
+
+                writer.Write((byte)0);
+            }
+        }
+    }
+}
