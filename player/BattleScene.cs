@@ -81,8 +81,11 @@ namespace Player
             GameObject eventSystem = NewObject("EventSystem", null, typeof(EventSystem));
 
             GameObject ui = NewObject(nameof(UIController), null, typeof(UIController));
-            var battleUi = EngineLoop.MarkAsPrefab(new GameObject(nameof(UIBattleManager), typeof(RectTransform), typeof(Canvas), typeof(UIBattleManager)));
+            GameObject battleUi = Prefab(nameof(UIBattleManager), typeof(RectTransform), typeof(Canvas), typeof(UIBattleManager));
             SceneFiller.Fill(battleUi);
+            // The status bars' templates, which the bars' pools copy, are inactive in the scene.
+            Inactive(battleUi.GetComponent<UIBattleManager>().StatusBarManager,
+                "playerStatusBar", "capturablePointStatusBar", "capturableBridgeStatusBar", "capturableWaterBottleStatusBar");
             BootScenes.Set(ui.GetComponent<UIController>(), "uiBattleManager", battleUi.GetComponent<UIBattleManager>());
 
             GameObject[] roots = { mode, camera, eventSystem, ui };
@@ -93,9 +96,29 @@ namespace Player
             }
         }
 
+        /// <summary>A prefab asset: a template holding the given components, never awake, only copied.</summary>
+        private static GameObject Prefab(string name, params Type[] components)
+        {
+            var prefab = EngineLoop.MarkAsPrefab(new GameObject(name));
+            foreach (Type component in components)
+            {
+                prefab.AddComponent(component);
+            }
+
+            return prefab;
+        }
+
+        private static void Inactive(Component owner, params string[] templates)
+        {
+            foreach (string template in templates)
+            {
+                ((Component)BootScenes.FindField(owner.GetType(), template).GetValue(owner)).gameObject.SetActive(false);
+            }
+        }
+
         private static GameObject NetworkPrefab(string name, GameObjectType type)
         {
-            var prefab = EngineLoop.MarkAsPrefab(new GameObject(name, typeof(NetworkIdentity), typeof(NetworkObject)));
+            GameObject prefab = Prefab(name, typeof(NetworkIdentity), typeof(NetworkObject));
             prefab.GetComponent<NetworkObject>().GameObjectType = type;
             return prefab;
         }

@@ -459,7 +459,8 @@ namespace UnityEngine
 
         internal static Object Clone(Object original, Transform parent, bool worldPositionStays, Vector3? position, Quaternion? rotation)
         {
-            var map = new Dictionary<Object, Object>();
+            // By reference, as the engine keeps objects: a script may override Equals and GetHashCode.
+            var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
             switch (original)
             {
                 case GameObject go:

@@ -36,6 +36,7 @@ namespace Game.Tests.GameLogic
                 Config(killerGroup),
                 Config(ObjectGroup.Tower, ScriptableObject.CreateInstance<DeathAspectConfig>(), moneyConfig),
             };
+            Set(SharedSingletons.ConfigsContainer, "numbered", null); // numbered anew from the configs set here
             var killer = Spawn(netId: 1, configId: 0);
             var monster = Spawn(netId: 2, configId: 1);
 
