@@ -158,6 +158,7 @@ namespace MatchServer
                     Rank = rank,
                     Character = ConfigsContainer.GetConfig<GameObjectConfig>(character ?? "") ?? Configs().First(c => c.GameObjectType == GameObjectType.Unit),
                     CustomGame = data.ExpectedMatchData.IsCustomGame,
+                    Connection = message.conn,
                 };
                 Users.Add(user);
                 if (Status == ServerStatusOnClient.Matching)
@@ -168,7 +169,13 @@ namespace MatchServer
                 SpawnPlayer(user, message.conn);
             }
 
-            user.Connection = message.conn;
+            if (user.Connection != message.conn)
+            {
+                // A reconnect: the player's user object belongs to its new connection.
+                user.Connection = message.conn;
+                user.Data.GetComponent<NetworkIdentity>().AssignClientAuthority(message.conn);
+            }
+
             Debug.Log($"Match server: user {user.UniqueId} ({user.PlayFabId}) in the match");
             SendServerData();
             NetworkServer.SendToAll(GameServerMsgTypes.TO_CLIENT_INGAME_USERS, new RosterMessage { Users = Users });

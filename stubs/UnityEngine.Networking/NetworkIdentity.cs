@@ -34,6 +34,18 @@ namespace UnityEngine.Networking
             internal set { authority = value; }
         }
 
+        /// <summary>On the server: makes <paramref name="conn"/>'s client the owner; the clients learn it when the object is next spawned to them.</summary>
+        public bool AssignClientAuthority(NetworkConnection conn)
+        {
+            if (!isServer)
+            {
+                return false;
+            }
+            connectionToClient = conn;
+            hasAuthority = false;
+            return true;
+        }
+
         public void ForceSceneId(int newSceneId)
         {
             sceneId = (uint)newSceneId;

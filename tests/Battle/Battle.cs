@@ -1,6 +1,7 @@
+using System.Collections.Generic;
+using System.Reflection;
 using Core;
-using Game.Tests.Lobby;
-using Player;
+using SolleTia.BackEnd;
 using UnityEngine.Networking;
 
 namespace Game.Tests.Battle
@@ -10,12 +11,23 @@ namespace Game.Tests.Battle
     {
         public const string MatchButton = "Canvas/MatchGamePanel/matchButtonController/matchButton/button";
 
+        /// <summary>
+        /// Opens the lobby as a new process would: the title data that an earlier test's world left in the game's
+        /// static cache is dropped, so that the new world reads every key (the server regions among them) anew.
+        /// </summary>
+        public static void OpenLobby()
+        {
+            var cache = (Dictionary<string, string>)typeof(PlayFabTitleDataCtrl).GetField("titleData", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+            cache.Clear();
+            Lobby.Lobby.Open();
+        }
+
         /// <summary>Opens the lobby, presses the match button and runs frames until the player's user object is in the battle.</summary>
         public static void Join()
         {
-            Lobby.Lobby.Open();
-            InputScript.Click(MatchButton);
-            Lobby.Lobby.RunUntil(() => SharedSingletons.Game.InGameUsers.LocalUser?.UserObject != null);
+            OpenLobby();
+            Player.InputScript.Click(MatchButton);
+            Lobby.Lobby.RunUntil(() => ClientScene.ready && SharedSingletons.Game.InGameUsers.LocalUser?.UserObject != null);
         }
     }
 }
