@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Assets.Scripts.UI.Common;
+using Assets.Scripts.UI.LoadingScreen;
 using Core.GameLogic;
 using Core.GameLogic.Aspects;
 using Core.GameLogic.Aspects.Configs;
@@ -15,6 +16,8 @@ using Core.GameLogic.GameObjects;
 using Core.GameLogic.Guns;
 using Core.Groups;
 using PlayFab;
+using UI.Configs;
+using UI.UGUI;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.Networking;
@@ -67,6 +70,30 @@ namespace Player
             Configs = configs.ToArray();
             Guns = new[] { sword };
             Skills = skills.ToArray();
+        }
+
+        /// <summary>The loading overlay of the "init" scene, which outlives the scenes it covers while they load.</summary>
+        public static GameObject LoadingCanvas()
+        {
+            var go = new GameObject("LoadingCanvas", typeof(RectTransform), typeof(Canvas), typeof(UILoadingBase));
+            go.SetActive(false);
+            go.GetComponent<Canvas>().enabled = false;
+            BootScenes.Set(go.GetComponent<UILoadingBase>(), "canvas", go.GetComponent<Canvas>());
+            return go;
+        }
+
+        /// <summary>The loading screen that the overlay shows for every scene: a title, a description and a tip.</summary>
+        public static LoadingScreenSettings LoadingScreen()
+        {
+            var tips = Prefab("TipsCtrl", typeof(TipsCtrl));
+            tips.GetComponent<TipsCtrl>().tips = new[]
+            {
+                new TipsCtrl.Tip { text = "loading_tip_joystick", conditions = new[] { new TipsCtrl.Tip.TipConditions { minPlayerLevel = 0, maxPlayerLevel = 100 } } },
+            };
+            GameObject screen = Prefab("LoadingScreen", typeof(RectTransform), typeof(LoadingScreenHandler), typeof(TipsShower));
+            SceneFiller.Fill(screen);
+            screen.GetComponent<TipsShower>().tipsCtrlPrefab = tips;
+            return new LoadingScreenSettings { LoadingScreen = screen, TitleLocalizationKey = "loading_screen_title", DescriptionLocalizatonKey = "loading_screen_description" };
         }
 
         public static void Load()
