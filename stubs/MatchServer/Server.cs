@@ -51,6 +51,8 @@ namespace MatchServer
             public string Name;
             public int Rank;
             public GameObjectConfig Character;
+            /// <summary>The abilities of the player's loadout for the character, as its saved equipment lists them.</summary>
+            public short[] Abilities;
             public bool CustomGame;
             public NetworkConnection Connection;
             public readonly List<GameObject> Objects = new List<GameObject>();
@@ -157,6 +159,7 @@ namespace MatchServer
                     Name = player.DisplayName,
                     Rank = rank,
                     Character = ConfigsContainer.GetConfig<GameObjectConfig>(character ?? "") ?? Configs().First(c => c.GameObjectType == GameObjectType.Unit),
+                    Abilities = Loadout(player, character, "abilities"),
                     CustomGame = data.ExpectedMatchData.IsCustomGame,
                     Connection = message.conn,
                 };
@@ -179,6 +182,14 @@ namespace MatchServer
             Debug.Log($"Match server: user {user.UniqueId} ({user.PlayFabId}) in the match");
             SendServerData();
             NetworkServer.SendToAll(GameServerMsgTypes.TO_CLIENT_INGAME_USERS, new RosterMessage { Users = Users });
+        }
+
+        /// <summary>The config numbers of a list of the player's saved equipment for the character.</summary>
+        private static short[] Loadout(PlayFabBackEnd.Player player, string character, string list)
+        {
+            player.Data.TryGetValue(character + "-equip", out string equipment);
+            JToken ids = equipment == null ? null : JObject.Parse(equipment)[list];
+            return ids == null ? new short[0] : ids.Select(id => ConfigsContainer.GetConfigNumber((string)id)).Where(n => n >= 0).ToArray();
         }
 
         /// <summary>The match is under way: its lobby is a running game for the match's players, no longer an empty server.</summary>

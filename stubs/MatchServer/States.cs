@@ -161,7 +161,7 @@ namespace MatchServer
 
     /// <summary>
     /// The roster (InGameUsersMessage's layout): the count, then each user: id, PlayFab id, a player, team, name, rank,
-    /// the selected character and it as the one character brought, with no equipment, and no upgrades.
+    /// the selected character and it as the one character brought, with its abilities and no other equipment, and no upgrades.
     /// </summary>
     public sealed class RosterMessage : MessageBase
     {
@@ -182,7 +182,14 @@ namespace MatchServer
                 writer.Write(character);
                 writer.Write((byte)1);
                 writer.Write(character);
-                for (int list = 0; list < 6; list++)
+                writer.Write((byte)0);
+                writer.Write((byte)user.Abilities.Length);
+                foreach (short ability in user.Abilities)
+                {
+                    writer.Write(ability);
+                }
+
+                for (int list = 0; list < 4; list++)
                 {
                     writer.Write((byte)0);
                 }
