@@ -6,6 +6,8 @@ using System.Collections.Generic;
 using System.Linq;
 using Assets.Scripts.UI.Common;
 using Assets.Scripts.UI.LoadingScreen;
+using Assets.Scripts.UI.Options;
+using Assets.Scripts.UI.ResultScreen;
 using Core.GameLogic;
 using Core.GameLogic.Aspects;
 using Core.GameLogic.Aspects.Configs;
@@ -67,6 +69,14 @@ namespace Player
                 configs.Add(unit);
             }
 
+            // The battle UI's singletons, which it loads by path, as the build's Resources folder holds them.
+            foreach (Type singleton in new[] { typeof(UIButtonFactory), typeof(UISpriteManager) })
+            {
+                GameObject prefab = Prefab(singleton.Name, singleton);
+                SceneFiller.Fill(prefab);
+                Resources.Register("Singletones/" + singleton.Name, prefab.GetComponent(singleton));
+            }
+
             Configs = configs.ToArray();
             Guns = new[] { sword };
             Skills = skills.ToArray();
@@ -113,6 +123,8 @@ namespace Player
             // The status bars' templates, which the bars' pools copy, are inactive in the scene.
             Inactive(battleUi.GetComponent<UIBattleManager>().StatusBarManager,
                 "playerStatusBar", "capturablePointStatusBar", "capturableBridgeStatusBar", "capturableWaterBottleStatusBar");
+            Options(battleUi);
+            RankBadges(battleUi, new HashSet<GameObject>());
             BootScenes.Set(ui.GetComponent<UIController>(), "uiBattleManager", battleUi.GetComponent<UIBattleManager>());
 
             GameObject[] roots = { mode, camera, eventSystem, ui };
@@ -120,6 +132,72 @@ namespace Player
             foreach (GameObject root in roots)
             {
                 BootScenes.Activate(root);
+            }
+        }
+
+        /// <summary>
+        /// The battle UI's options: the HUD's settings button, and in the settings panel the exit confirmation, the
+        /// effects volume and the players' stats table, wired as the prefab wires them.
+        /// </summary>
+        private static void Options(GameObject battleUi)
+        {
+            UIPanelsController panels = battleUi.GetComponent<UIBattleManager>().Panels;
+            UIBattleSettingsPanel settings = panels.SettingsPanel;
+            var content = (GameObject)BootScenes.FindField(typeof(UIBattleSettingsPanel), "content").GetValue(settings);
+            var volume = NewObject("volume", content.transform, typeof(RectTransform), typeof(UIVolumeCtrl)).GetComponent<UIVolumeCtrl>();
+            volume.paramName = UIVolumeCtrl.FX_VOLUME_NAME;
+            volume.mixer = new UnityEngine.Audio.AudioMixer();
+            NewObject("statsTable", content.transform, typeof(RectTransform), typeof(UIStatsTable));
+            GameObject settingsButton = NewObject("settingsButton", battleUi.transform, typeof(RectTransform), typeof(UnityEngine.UI.Button));
+            SceneFiller.Fill(battleUi);
+
+            SceneListener.Wire(settingsButton, settings, nameof(UIBattleSettingsPanel.Show));
+            var exit = (UIGameExitPanel)BootScenes.FindField(typeof(UIBattleSettingsPanel), "gameExitPanel").GetValue(settings);
+            SceneListener.Wire(NewObject("confirmButton", exit.transform, typeof(RectTransform), typeof(UnityEngine.UI.Button)), exit, nameof(UIGameExitPanel.ConfirmQuit));
+            var slider = (Component)BootScenes.FindField(typeof(UIVolumeCtrl), "slider").GetValue(volume);
+            SceneListener.Wire(slider.gameObject, volume, nameof(UIVolumeCtrl.OnValueChanged));
+        }
+
+        /// <summary>
+        /// The rank badges of the battle UI and of the templates it copies, with what their prefab gives them: five
+        /// places for the rank's stars, a star, no tier marks, a hero icon and the colours of the rank's text; the
+        /// players' stats rows have their animator.
+        /// </summary>
+        private static void RankBadges(GameObject root, HashSet<GameObject> seen)
+        {
+            if (!seen.Add(root))
+            {
+                return;
+            }
+
+            foreach (Component component in root.GetComponentsInChildren<Component>(true))
+            {
+                if (component is UIPlayerStatsHandler && component.GetComponent<Animator>() == null)
+                {
+                    component.gameObject.AddComponent<Animator>();
+                }
+
+                if (component is UIRankHandler badge && badge.starPositions.Length == 0)
+                {
+                    var places = Enumerable.Range(1, 5).Select(i => NewObject("star" + i, badge.transform, typeof(RectTransform)).transform).ToArray();
+                    badge.starPositions = new[] { new UIRankHandler.StarPositions { positions = places } };
+                    badge.rankTierProgressPositions = new[] { new UIRankHandler.StarPositions { positions = new Transform[0] } };
+                    badge.starPrefab = Prefab("star", typeof(RectTransform), typeof(Animator), typeof(UIRankStarHandler));
+                    badge.charactersIcons = new[] { NewObject("heroIcon", badge.transform, typeof(RectTransform), typeof(UnityEngine.UI.Image)).GetComponent<UnityEngine.UI.Image>() };
+                    BootScenes.Set(badge, "colorsForRankText", new[] { Color.white, Color.gray });
+                }
+
+                for (Type type = component.GetType(); type != null && type.Assembly == typeof(UIRankHandler).Assembly; type = type.BaseType)
+                {
+                    foreach (var field in type.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
+                    {
+                        GameObject template = (field.GetValue(component) as GameObject) ?? (field.GetValue(component) as Component)?.gameObject;
+                        if (template != null && template.transform.root != root.transform)
+                        {
+                            RankBadges(template.transform.root.gameObject, seen);
+                        }
+                    }
+                }
             }
         }
 

@@ -88,10 +88,17 @@ namespace Player
             }
         }
 
-        /// <summary>Text typed into the input field at the path.</summary>
+        /// <summary>Text typed into the input field at the path; at a slider, the value it is moved to.</summary>
         public static void Type(string path, string text)
         {
-            Find(path).GetComponent<InputField>().text = text;
+            GameObject go = Find(path);
+            if (go.GetComponent<Slider>() is Slider slider)
+            {
+                slider.value = float.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
+                return;
+            }
+
+            go.GetComponent<InputField>().text = text;
         }
 
         /// <summary>A line for each active object under the path that a canvas draws, with what it shows.</summary>
