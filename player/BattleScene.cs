@@ -123,6 +123,8 @@ namespace Player
             // The status bars' templates, which the bars' pools copy, are inactive in the scene.
             Inactive(battleUi.GetComponent<UIBattleManager>().StatusBarManager,
                 "playerStatusBar", "capturablePointStatusBar", "capturableBridgeStatusBar", "capturableWaterBottleStatusBar");
+            // The panels that the battle UI copies when it first shows them are inactive templates in its prefab.
+            Inactive(battleUi.GetComponent<UIBattleManager>().Panels, "finishResultsMainPanel", "waitingPanel", "fastFinishPanel", "linkNotificationWindow", "reportPlayerWindow");
             Options(battleUi);
             RankBadges(battleUi, new HashSet<GameObject>());
             BootScenes.Set(ui.GetComponent<UIController>(), "uiBattleManager", battleUi.GetComponent<UIBattleManager>());
@@ -156,6 +158,39 @@ namespace Player
             SceneListener.Wire(NewObject("confirmButton", exit.transform, typeof(RectTransform), typeof(UnityEngine.UI.Button)), exit, nameof(UIGameExitPanel.ConfirmQuit));
             var slider = (Component)BootScenes.FindField(typeof(UIVolumeCtrl), "slider").GetValue(volume);
             SceneListener.Wire(slider.gameObject, volume, nameof(UIVolumeCtrl.OnValueChanged));
+
+            Results((FinishResultsMainPanel)BootScenes.FindField(typeof(UIPanelsController), "finishResultsMainPanel").GetValue(panels));
+        }
+
+        /// <summary>
+        /// The results' prefab data: the death match's result panel (victory, defeat or draw, and the match's time),
+        /// the players' stats rows, and the button back to the lobby.
+        /// </summary>
+        private static void Results(FinishResultsMainPanel results)
+        {
+            SceneListener.Wire(NewObject("toLobbyButton", results.transform, typeof(RectTransform), typeof(UnityEngine.UI.Button)), results, nameof(FinishResultsMainPanel.ExitToLobby));
+            GameObject panel = Prefab("DeathMatchResults", typeof(RectTransform), typeof(Animator), typeof(GameResultsBase));
+            var result = NewObject("result", panel.transform, typeof(RectTransform), typeof(GameResultsResultHandler)).GetComponent<GameResultsResultHandler>();
+            foreach (string shown in new[] { "victory", "wasted", "draw" })
+            {
+                GameObject sprite = Prefab(shown, typeof(RectTransform), typeof(UnityEngine.UI.Text));
+                sprite.GetComponent<UnityEngine.UI.Text>().text = shown;
+                BootScenes.Set(result, shown + "Prefab", sprite);
+            }
+
+            NewObject("time", panel.transform, typeof(RectTransform), typeof(UnityEngine.UI.Text), typeof(GameResultsTimeHandler));
+            SceneFiller.Fill(panel);
+            var gameResults = (GameResultsPanel)BootScenes.FindField(typeof(FinishResultsMainPanel), "gameResultsPanel").GetValue(results);
+            BootScenes.Set(gameResults, "prefabsParent", NewObject("prefabsParent", gameResults.transform, typeof(RectTransform)).transform);
+            BootScenes.Set(gameResults, "prefabs", new[] { new GameResultsPanel.PrefabForGameMode { matchType = Core.Matchmaking.MatchType.DeathMatch, panelPrefab = panel } });
+
+            var stats = (GameStatsPanel)BootScenes.FindField(typeof(FinishResultsMainPanel), "gameStatsPanel").GetValue(results);
+            foreach (string row in new[] { "playerStatsPrefab_Blue", "playerStatsPrefab_Orange" })
+            {
+                GameObject statsRow = Prefab(row, typeof(RectTransform), typeof(Animator), typeof(UIPlayerStatsHandler));
+                SceneFiller.Fill(statsRow);
+                BootScenes.Set(stats, row, statsRow);
+            }
         }
 
         /// <summary>

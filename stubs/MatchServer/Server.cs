@@ -7,6 +7,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Calculation;
 using Core;
 using Core.GameLogic.Aspects.Configs;
 using Core.GameLogic.Configs;
@@ -57,6 +58,8 @@ namespace MatchServer
             public NetworkConnection Connection;
             public readonly List<GameObject> Objects = new List<GameObject>();
             public UserDataState Data;
+            public bool Won;
+            public int NewRank;
         }
 
         private static Settings settings;
@@ -158,6 +161,7 @@ namespace MatchServer
                     Team = data.Party.GetExpectedTeamFor(data.PlayFabId) == Team.NotSetted ? Team.Team0 : data.Party.GetExpectedTeamFor(data.PlayFabId),
                     Name = player.DisplayName,
                     Rank = rank,
+                    NewRank = rank,
                     Character = ConfigsContainer.GetConfig<GameObjectConfig>(character ?? "") ?? Configs().First(c => c.GameObjectType == GameObjectType.Unit),
                     Abilities = Loadout(player, character, "abilities"),
                     CustomGame = data.ExpectedMatchData.IsCustomGame,
@@ -353,11 +357,22 @@ namespace MatchServer
             }
         }
 
-        /// <summary>The end of the match: the lobby closes and the clients get the server data that says so.</summary>
-        public static void Finish()
+        /// <summary>
+        /// The end of the match: the lobby closes, the winners (the team that the game's rules, played by a test,
+        /// name; none after the match time: a draw) gain a star of rank in the back end, and the clients get the
+        /// server data that says so, with each user's result.
+        /// </summary>
+        public static void Finish(Team winner = Team.NotSetted)
         {
-            Debug.Log("Match server: the match is over");
+            Debug.Log($"Match server: the match is over, won by {winner}");
             Status = ServerStatusOnClient.Finished;
+            foreach (User user in Users)
+            {
+                user.Won = user.Team == winner;
+                user.NewRank = user.Won ? PlayerRankCalculator.IncreaseRank(user.Rank) : user.Rank;
+                PlayFabBackEnd.FindPlayer(user.PlayFabId).Statistics["rank"] = user.NewRank;
+            }
+
             PlayFabBackEnd.Lobbies.Remove(lobby);
             SendServerData();
             if (NetworkServer.connections.Count == 0)
@@ -376,7 +391,7 @@ namespace MatchServer
                     MatchTypeInfo = new MatchTypeInfo { ServerHasMatchType = true, MatchType = settings.MatchType },
                     EmptyLobbyData = new ServerLobbyData { LobbyId = lobby.LobbyId, PlayFabGameMode = PlayFabGameMode.EmptyServer },
                     CurrentLobbyData = new ServerLobbyData { LobbyId = lobby.LobbyId, PlayFabGameMode = (PlayFabGameMode)Enum.Parse(typeof(PlayFabGameMode), lobby.GameMode) },
-                    Users = new ServerUserData[Users.Count],
+                    Users = Users.Select(u => new ServerUserData { PlayFabId = u.PlayFabId, Team = u.Team, Won = u.Won, PreviousRank = u.Rank, NewRank = u.NewRank }).ToArray(),
                     IsCustomGame = Users.Any(u => u.CustomGame),
                 },
             });

@@ -3,6 +3,7 @@ using Assets.Scripts.UI.Common;
 using static Core.Client;
 using Core.GameLogic;
 using Core.GameLogic.Data;
+using Core.GameLogic.Events;
 using Core.Matchmake;
 using Core.Matchmaking;
 using Core.Network.UnityNetworkMessages;
@@ -213,6 +214,10 @@ namespace Core.Network
             var newServerInfo = CurrentServer.Value;
             newServerInfo.ServerData = newServerData;
             CurrentServer = newServerInfo;
+
+            // The server data of the finished match lists its users' results.
+            if (newServerData.ServerStatus == ServerStatusOnClient.Finished)
+                SharedSingletons.Game.ModeData?.SessionFinisher.FinishGame(newServerData.Users ?? new ServerUserData[0]);
         }
 
         void OnStartClient(NetworkClient client)

@@ -1,5 +1,8 @@
 using System;
 using System.Collections.Generic;
+using Core.GameLogic.Aspects;
+using Core.GameLogic.Aspects.UserDataAspects;
+using Core.GameLogic.Events;
 
 namespace Core.GameLogic.SessionFinisher
 {
@@ -74,6 +77,35 @@ namespace Core.GameLogic.SessionFinisher
             {
                 OnBonusIssue?.Invoke(localData);
             }
+        }
+
+        /// <summary>
+        /// The end of the match as the server data lists its users: the team of those who won (a draw when none
+        /// did), and each user's finish data with its match stats. Only the first such server data counts.
+        /// </summary>
+        public void FinishGame(ServerUserData[] users)
+        {
+            if (IsGameFinished)
+                return;
+
+            var results = new List<FinishGameData>();
+            foreach (var user in users)
+            {
+                var inGameUser = SharedSingletons.Game.InGameUsers.Get(user.PlayFabId);
+                var userData = inGameUser?.UserObject?.GetActiveAspect<IUserDataAspect>();
+                results.Add(new FinishGameData
+                {
+                    PlayFabId = user.PlayFabId,
+                    InGameUser = inGameUser,
+                    Team = user.Team,
+                    UserData = userData != null ? new UserData(userData) : default,
+                    PreviousRank = user.PreviousRank,
+                    NewRank = user.NewRank,
+                });
+            }
+
+            var winners = Array.FindAll(users, user => user.Won);
+            FinishGame(winners.Length > 0 ? winners[0].Team : Team.NotSetted, winners.Length == 0, results, null, null);
         }
 
         public void SetTeamGoingToLooseState(Team team)

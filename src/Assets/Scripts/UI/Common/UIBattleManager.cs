@@ -114,6 +114,8 @@ namespace Assets.Scripts.UI.Common
 
         private void Start()
         {
+            SharedSingletons.Game.ModeData.SessionFinisher.OnGameFinished += ShowFinishResults;
+
             // Replays bars queued by AddPlayerStatusBar while Instance was null; Start runs after
             // Awake, so StatusBarManager is already serialized in.
             foreach (var playerHealthAspect in playersHealthAspects)
@@ -193,6 +195,11 @@ namespace Assets.Scripts.UI.Common
         protected override void OnDestroy()
         {
             base.OnDestroy();
+
+            if (SharedSingletons.Game.ModeData != null)
+            {
+                SharedSingletons.Game.ModeData.SessionFinisher.OnGameFinished -= ShowFinishResults;
+            }
 
             // Returns early, so the static queue of health aspects is not cleared in this case and
             // carries into the next instance.
@@ -296,6 +303,13 @@ namespace Assets.Scripts.UI.Common
 
 
         #region private
+
+        /// <summary>The match is over: the results take the HUD's place.</summary>
+        private void ShowFinishResults(Team winnerTeam)
+        {
+            DisableHud();
+            Panels.FinishGameResultsMainPanel.gameObject.SetActive(true);
+        }
 
         /// <summary>
         /// Exceptions are caught and logged so a broken panel does not escape into the connection
