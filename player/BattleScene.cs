@@ -4,20 +4,31 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Assets.Scripts.UI.Chat;
 using Assets.Scripts.UI.Common;
+using Assets.Scripts.UI.Abilities;
+using Assets.Scripts.UI.Healthbars;
+using Assets.Scripts.UI.MiniMap;
 using Assets.Scripts.UI.LoadingScreen;
 using Assets.Scripts.UI.Options;
 using Assets.Scripts.UI.ResultScreen;
 using Core.GameLogic;
 using Core.GameLogic.Aspects;
 using Core.GameLogic.Aspects.Configs;
+using Core.GameLogic.Aspects.HealthAspects;
 using Core.GameLogic.Aspects.ControlAspects;
 using Core.GameLogic.Configs;
 using Core.GameLogic.GameModes;
 using Core.GameLogic.GameObjects;
+using Core.GameLogic.InGameMessages;
+using Core.GameLogic.ObjectModel;
+using Core.GameLogic.UI;
+using Core.UI.SlotsElements;
 using Core.GameLogic.Guns;
 using Core.Groups;
 using PlayFab;
+using Scripts.Core.GameLogic.Aspects;
+using Tutorial.UGUI;
 using UI.Configs;
 using UI.UGUI;
 using UnityEngine;
@@ -28,8 +39,9 @@ namespace Player
 {
     public static class BattleScene
     {
-        /// <summary>The scene id of the battle's time controller, as the scene file gives it to the scene's network objects.</summary>
+        /// <summary>The scene ids of the battle's time controller and messages controller, as the scene file gives them to the scene's network objects.</summary>
         public const int TimeControllerSceneId = 1;
+        public const int MessagesSceneId = 2;
 
         /// <summary>The network prefabs: one per kind of object that the server spawns, as the prefabs' config lists them.</summary>
         public static NetworkObjectPrefabsConfig Prefabs { get; private set; }
@@ -51,8 +63,8 @@ namespace Player
 
             var configs = new List<GameObjectConfig>
             {
-                Config("User", GameObjectType.UserObject, ObjectGroup.UserObject,
-                    Aspect<UserDataAspectConfig>(), Aspect<PlayerControlAspectConfig>(), Aspect<UserUnitRespawnControlConfig>()),
+                Config("User", GameObjectType.UserObject, ObjectGroup.UserObject, new AspectConfig[] { Aspect<UserUIAspectConfig>() },
+                    Aspect<UserDataAspectConfig>(), Aspect<UserUnitRespawnControlConfig>(), Aspect<PlayerControlAspectConfig>()),
             };
             var sword = ScriptableObject.CreateInstance<GunConfig>();
             sword.name = "Gun-Sword";
@@ -64,7 +76,8 @@ namespace Player
                 equipment.AvaileableGunsConfigs = new[] { sword };
                 equipment.AvaileableSkillsConfigs = Enumerable.Range(1, 3).Select(i => Skill($"{hero}-Ability{i}")).ToArray();
                 skills.AddRange(equipment.AvaileableSkillsConfigs);
-                GameObjectConfig unit = Config(hero, GameObjectType.Unit, ObjectGroup.Player, Aspect<HealthAspectConfig>(), equipment);
+                GameObjectConfig unit = Config(hero, GameObjectType.Unit, ObjectGroup.Player, new AspectConfig[] { Aspect<HealthVisualAspectConfig>() },
+                    Aspect<HealthAspectConfig>(), Aspect<TeamAspectConfig>(), equipment);
                 BootScenes.Set(unit, "playFabId", hero);
                 configs.Add(unit);
             }
@@ -113,28 +126,53 @@ namespace Player
             time.GetComponent<NetworkIdentity>().ForceSceneId(TimeControllerSceneId);
             BootScenes.Set(mode.GetComponent<DeathMatchMode>(), "timeController", time.GetComponent<TimeController>());
 
+            GameObject messages = NewObject(nameof(InGameMessagesController), null, typeof(NetworkIdentity), typeof(InGameMessagesController));
+            messages.GetComponent<NetworkIdentity>().ForceSceneId(MessagesSceneId);
             GameObject camera = NewObject("Main Camera", null, typeof(Camera));
             camera.tag = "MainCamera";
             GameObject eventSystem = NewObject("EventSystem", null, typeof(EventSystem));
 
             GameObject ui = NewObject(nameof(UIController), null, typeof(UIController));
-            GameObject battleUi = Prefab(nameof(UIBattleManager), typeof(RectTransform), typeof(Canvas), typeof(UIBattleManager));
+            GameObject battleUi = Prefab(nameof(UIBattleManager), typeof(RectTransform), typeof(Canvas), typeof(UIBattleManager), typeof(UGUIEquipHandler), typeof(UiManager));
+            NewObject("battleChat", battleUi.transform, typeof(RectTransform), typeof(UIBattleChat));
+            NewObject("miniMap", battleUi.transform, typeof(RectTransform), typeof(UIMiniMapController));
+            NewObject("dynamicParts", battleUi.transform, typeof(RectTransform), typeof(UIDynamicPartController));
             SceneFiller.Fill(battleUi);
+            Hud(battleUi);
             // The status bars' templates, which the bars' pools copy, are inactive in the scene.
             Inactive(battleUi.GetComponent<UIBattleManager>().StatusBarManager,
                 "playerStatusBar", "capturablePointStatusBar", "capturableBridgeStatusBar", "capturableWaterBottleStatusBar");
             // The panels that the battle UI copies when it first shows them are inactive templates in its prefab.
             Inactive(battleUi.GetComponent<UIBattleManager>().Panels, "finishResultsMainPanel", "waitingPanel", "fastFinishPanel", "linkNotificationWindow", "reportPlayerWindow");
             Options(battleUi);
-            RankBadges(battleUi, new HashSet<GameObject>());
+            PrefabData(battleUi, new HashSet<GameObject>());
             BootScenes.Set(ui.GetComponent<UIController>(), "uiBattleManager", battleUi.GetComponent<UIBattleManager>());
 
-            GameObject[] roots = { mode, camera, eventSystem, ui };
+            GameObject[] roots = { mode, messages, camera, eventSystem, ui };
             SceneFiller.Fill(roots);
             foreach (GameObject root in roots)
             {
                 BootScenes.Activate(root);
             }
+        }
+
+        /// <summary>
+        /// The HUD's prefab data: the three ability slots, the joysticks' slots (movement and attack), the kill feed's
+        /// line template inactive.
+        /// </summary>
+        private static void Hud(GameObject battleUi)
+        {
+            var equip = battleUi.GetComponent<UGUIEquipHandler>();
+            BootScenes.Set(equip.UIAbilityController, "abilitiesHolder", Enumerable.Range(1, 3)
+                .Select(i => (RectTransform)NewObject("ability" + i, equip.UIAbilityController.transform, typeof(RectTransform), typeof(SlotButtonElement)).transform).ToArray());
+            var manager = battleUi.GetComponent<UIBattleManager>();
+            foreach ((string joystick, JoysticksType type) in new[] { ("movementJoystick", JoysticksType.MovementJoystick), ("attackJoystick", JoysticksType.AttackJoystick) })
+            {
+                var slot = ((Component)BootScenes.FindField(typeof(UIBattleManager), joystick).GetValue(manager)).gameObject.AddComponent<SlotJoystickElement>();
+                BootScenes.Set(slot, "joystickType", type);
+            }
+
+            Inactive(battleUi.GetComponentInChildren<UIBattleChat>(true), "killMessageTemplate", "notificationTemplate");
         }
 
         /// <summary>
@@ -194,11 +232,12 @@ namespace Player
         }
 
         /// <summary>
-        /// The rank badges of the battle UI and of the templates it copies, with what their prefab gives them: five
-        /// places for the rank's stars, a star, no tier marks, a hero icon and the colours of the rank's text; the
-        /// players' stats rows have their animator.
+        /// What the prefabs of the battle UI and of the templates it copies give their parts: a rank badge five places
+        /// for the rank's stars, a star, no tier marks, a hero icon and the colours of the rank's text; a players' stats
+        /// row its animator; a health bar one sprite; a HUD button an icon for each ability and gun; the parts that a
+        /// component's serializable groups name (a bar's unit root and sprites), children of it.
         /// </summary>
-        private static void RankBadges(GameObject root, HashSet<GameObject> seen)
+        private static void PrefabData(GameObject root, HashSet<GameObject> seen)
         {
             if (!seen.Add(root))
             {
@@ -210,6 +249,20 @@ namespace Player
                 if (component is UIPlayerStatsHandler && component.GetComponent<Animator>() == null)
                 {
                     component.gameObject.AddComponent<Animator>();
+                }
+
+                if (component is UIHealthBar bar)
+                {
+                    var sprite = new TiledSpriteSettings();
+                    BootScenes.Set(sprite, "sprite", new Sprite { name = "health" });
+                    BootScenes.Set(sprite, "width", 100f);
+                    BootScenes.Set(bar, "sprites", new[] { sprite });
+                }
+
+                if (component is UIUnlockableButton button)
+                {
+                    BootScenes.Set(button, "iconPrefabs", Skills.Select(skill => skill.playFabId).Concat(Guns.Select(gun => gun.PlayFabId))
+                        .Select(id => Prefab(id, typeof(RectTransform), typeof(UnityEngine.UI.Image)).GetComponent<UnityEngine.UI.Image>()).ToArray());
                 }
 
                 if (component is UIRankHandler badge && badge.starPositions.Length == 0)
@@ -226,10 +279,26 @@ namespace Player
                 {
                     foreach (var field in type.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
                     {
+                        object group = field.GetValue(component);
+                        if (group != null && !(group is UnityEngine.Object) && group.GetType().Assembly == type.Assembly && group.GetType().IsClass && group.GetType().IsDefined(typeof(SerializableAttribute), false))
+                        {
+                            foreach (var part in group.GetType().GetFields().Where(f => f.GetValue(group) == null))
+                            {
+                                if (part.FieldType == typeof(GameObject))
+                                {
+                                    part.SetValue(group, NewObject(part.Name, component.transform, typeof(RectTransform)));
+                                }
+                                else if (typeof(Component).IsAssignableFrom(part.FieldType) && !part.FieldType.IsAbstract)
+                                {
+                                    part.SetValue(group, NewObject(part.Name, component.transform, typeof(RectTransform), part.FieldType).GetComponent(part.FieldType));
+                                }
+                            }
+                        }
+
                         GameObject template = (field.GetValue(component) as GameObject) ?? (field.GetValue(component) as Component)?.gameObject;
                         if (template != null && template.transform.root != root.transform)
                         {
-                            RankBadges(template.transform.root.gameObject, seen);
+                            PrefabData(template.transform.root.gameObject, seen);
                         }
                     }
                 }
@@ -263,7 +332,7 @@ namespace Player
             return prefab;
         }
 
-        private static GameObjectConfig Config(string name, GameObjectType type, ObjectGroup group, params AspectConfig[] aspects)
+        private static GameObjectConfig Config(string name, GameObjectType type, ObjectGroup group, AspectConfig[] clientAspects, params AspectConfig[] aspects)
         {
             var config = ScriptableObject.CreateInstance<GameObjectConfig>();
             config.name = name;
@@ -272,7 +341,7 @@ namespace Player
             groups.Groups = new[] { group };
             config.SetGroupConfig = groups;
             BootScenes.Set(config, "AspectsConfigs", aspects.Select(a => new AspectsConfigContainer { IsStarted = true, AspectConfig = a }).ToArray());
-            BootScenes.Set(config, "ClientAspectsConfigs", new AspectsConfigContainer[0]);
+            BootScenes.Set(config, "ClientAspectsConfigs", clientAspects.Select(a => new AspectsConfigContainer { IsStarted = true, AspectConfig = a }).ToArray());
             BootScenes.Set(config, "ServerAspectsConfigs", new AspectsConfigContainer[0]);
             return config;
         }

@@ -141,7 +141,8 @@ namespace Player
 
         private static GameObject NewObject(string name, Transform parent, bool prefab)
         {
-            var go = new GameObject(name);
+            // Under a UI object, a UI object (with a rect transform), as the scene's UI is made.
+            var go = !prefab && parent is RectTransform ? new GameObject(name, typeof(RectTransform)) : new GameObject(name);
             if (prefab)
             {
                 EngineLoop.MarkAsPrefab(go);

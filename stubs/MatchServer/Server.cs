@@ -13,6 +13,7 @@ using Core.GameLogic.Aspects.Configs;
 using Core.GameLogic.Configs;
 using Core.GameLogic.Events;
 using Core.GameLogic.GameObjects;
+using Core.GameLogic.InGameMessages;
 using Core.Matchmake;
 using Core.Matchmaking;
 using Core.Network;
@@ -37,8 +38,9 @@ namespace MatchServer
         public MatchType MatchType;
         public float MatchSeconds;
         public NetworkObjectPrefabsConfig Prefabs;
-        /// <summary>The scene id of the battle scene's time controller, as the scene's data gives it.</summary>
+        /// <summary>The scene ids of the battle scene's time controller and in-game messages controller, as the scene's data gives them.</summary>
         public int TimeControllerSceneId;
+        public int MessagesSceneId;
     }
 
     public static class Server
@@ -66,6 +68,7 @@ namespace MatchServer
         private static PlayFabBackEnd.GameLobby lobby;
         private static GameObject root;
         private static TimeState time;
+        private static MessagesState messages;
         private static short nextUserId;
 
         public static readonly List<User> Users = new List<User>();
@@ -102,6 +105,7 @@ namespace MatchServer
             if (time != null)
             {
                 NetworkServer.Destroy(time.gameObject);
+                NetworkServer.Destroy(messages.gameObject);
                 time = null;
             }
 
@@ -202,12 +206,26 @@ namespace MatchServer
             Status = ServerStatusOnClient.InGame;
             lobby.GameMode = settings.MatchType.PlayFabGameModeForMatchType().ToString();
             lobby.Tags["MatchType"] = settings.MatchType.ToString();
-            var scene = new GameObject("TimeController", typeof(NetworkIdentity));
-            scene.transform.SetParent(root.transform, false);
-            scene.GetComponent<NetworkIdentity>().ForceSceneId(settings.TimeControllerSceneId);
-            time = scene.AddComponent<TimeState>();
+            time = SceneObject<TimeState>(settings.TimeControllerSceneId);
             time.GameLength = settings.MatchSeconds;
-            NetworkServer.Spawn(scene);
+            NetworkServer.Spawn(time.gameObject);
+            messages = SceneObject<MessagesState>(settings.MessagesSceneId);
+            NetworkServer.Spawn(messages.gameObject);
+        }
+
+        /// <summary>The server's copy of a network object that the battle scene holds.</summary>
+        private static TState SceneObject<TState>(int sceneId) where TState : NetworkBehaviour
+        {
+            var scene = new GameObject(typeof(TState).Name, typeof(NetworkIdentity));
+            scene.transform.SetParent(root.transform, false);
+            scene.GetComponent<NetworkIdentity>().ForceSceneId(sceneId);
+            return scene.AddComponent<TState>();
+        }
+
+        /// <summary>An in-game message (a kill, a chat line) to every player, as the game's rules send them.</summary>
+        public static void SendMessageToAll(InGameMessage message)
+        {
+            messages.SendToAll(message.Serialize());
         }
 
         /// <summary>The player's unit of its character, then its user object, owned by its client, that controls the unit.</summary>
@@ -248,6 +266,11 @@ namespace MatchServer
             var state = go.GetComponent<ObjectState>();
             state.Config = ConfigsContainer.GetConfigNumber(config);
             state.UserId = user.UniqueId;
+            if (go.GetComponent<TeamState>() is TeamState team)
+            {
+                team.Team = user.Team;
+            }
+
             if (go.GetComponent<RespawnState>() is RespawnState respawn)
             {
                 respawn.Character = ConfigsContainer.GetConfigNumber(user.Character);
@@ -271,6 +294,7 @@ namespace MatchServer
             if (clientType == typeof(NetworkObject)) return typeof(ObjectState);
             if (clientType == typeof(Core.GameLogic.Aspects.UserUnitRespawnControlAspect)) return typeof(RespawnState);
             if (clientType == typeof(Core.GameLogic.Aspects.UserDataAspect)) return typeof(UserDataState);
+            if (clientType == typeof(Scripts.Core.GameLogic.Aspects.TeamAspect)) return typeof(TeamState);
             return typeof(NoState);
         }
 

@@ -67,6 +67,24 @@ namespace MatchServer
         }
     }
 
+    /// <summary>TeamAspect's initial state: the team of the player the object belongs to.</summary>
+    public sealed class TeamState : NetworkBehaviour
+    {
+        public Team Team;
+
+        public override bool OnSerialize(NetworkWriter writer, bool initialState)
+        {
+            if (!initialState)
+            {
+                return false;
+            }
+
+            writer.Write(true);
+            writer.Write((byte)Team);
+            return true;
+        }
+    }
+
     /// <summary>UserDataAspect's counters (money, kills, deaths, towers and reinforcements killed), sent when they change.</summary>
     public sealed class UserDataState : NetworkBehaviour
     {
@@ -156,6 +174,24 @@ namespace MatchServer
             writer.Write(netId);
             writer.Write(value);
             SendRPCInternal(writer, Channels.DefaultReliable, "RpcSetPause");
+        }
+    }
+
+    /// <summary>The battle scene's InGameMessagesController: RpcSendMessage, a message's bytes to every player.</summary>
+    public sealed class MessagesState : NetworkBehaviour
+    {
+        /// <summary>The hash that InGameMessagesController registers its RpcSendMessage under.</summary>
+        private const int RpcSendMessage = 2045718731;
+
+        public void SendToAll(byte[] message)
+        {
+            var writer = new NetworkWriter();
+            writer.Write((short)0);
+            writer.Write(MsgType.Rpc);
+            writer.WritePackedUInt32((uint)RpcSendMessage);
+            writer.Write(netId);
+            writer.WriteBytesFull(message);
+            SendRPCInternal(writer, Channels.DefaultUnreliable, "RpcSendMessage");
         }
     }
 
