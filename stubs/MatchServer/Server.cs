@@ -307,16 +307,22 @@ namespace MatchServer
             }
 
             Debug.Log($"Match server: user {user.UniqueId} left");
-            Kick(message.conn, UserKickedMessage.KickReason.UserRequest);
+            bool playing = Status == ServerStatusOnClient.InGame;
+            if (playing)
+            {
+                // Leaving a match under way: the player is let go as asked.
+                Kick(message.conn, UserKickedMessage.KickReason.UserRequest);
+            }
+
             DestroyObjects(user);
             Users.Remove(user);
-            if (Users.Count == 0)
-            {
-                Finish();
-            }
-            else
+            if (Users.Count > 0)
             {
                 NetworkServer.SendToAll(GameServerMsgTypes.TO_CLIENT_INGAME_USERS, new RosterMessage { Users = Users });
+            }
+            else if (playing)
+            {
+                Finish();
             }
         }
 
