@@ -6,6 +6,7 @@ using System.Linq;
 using SolleTia.BackEnd;
 using SolleTia.CharacterUpgrades.UI;
 using ClientSideTutorials.Scripts.GameStateChecker;
+using MiniGame;
 using Tutorial.DynamicTutorial;
 using UI.UGUI;
 using UI.UGUI.Offers;
@@ -106,6 +107,9 @@ namespace Player
                 new CurrencyDisplay.CurrencyLabel { currencyCode = "GD", label = Label(currency, "GD") },
             });
 
+            GameObject miniGame = NewObject(nameof(MiniGame), canvas.transform, true, typeof(RectTransform), typeof(MiniGameCreator));
+            BootScenes.Set(miniGame.GetComponent<MiniGameCreator>(), "miniGamePrefab", MiniGamePrefab());
+
             GameObject[] roots = { eventSystem, lobbyControllers, buttonPrefabs, tutorials, canvas };
             SceneFiller.Fill(roots);
             foreach (GameObject root in roots)
@@ -128,8 +132,59 @@ namespace Player
             }
         }
 
+        /// <summary>
+        /// The mini game: a player over the space between two walls, [-400, 0] in its platforms' space,
+        /// which platforms as wide as that space cross from right to left; the scene's buttons are the
+        /// controller's StartGame and ResetGame and the player's Jump.
+        /// </summary>
+        private static GameObject MiniGamePrefab()
+        {
+            var root = Template("MiniGame", typeof(MiniGameController), typeof(PlatformsManager), typeof(MiniGameUI));
+            var player = Child(root, "player", new Vector3(-300, 60, 0), typeof(UnityEngine.UI.RawImage), typeof(UI.UGUI.HUD.UIRawImageAnimation), typeof(MiniGamePlayer));
+            player.GetComponent<UnityEngine.UI.RawImage>().texture = new Texture2D(50, 50, TextureFormat.ARGB32, false);
+            var platforms = root.GetComponent<PlatformsManager>();
+            BootScenes.Set(platforms, "platformPrefab", Prefab("platform", typeof(UnityEngine.UI.Image), typeof(MovingPlatform)).GetComponent<MovingPlatform>());
+            BootScenes.Set(platforms, "platformsParent", Child(root, "platformsParent", Vector3.zero).transform);
+            BootScenes.Set(platforms, "leftWall", Child(root, "leftWall", new Vector3(-400, 0, 0)).transform);
+            BootScenes.Set(platforms, "rightWall", Child(root, "rightWall", Vector3.zero).transform);
+            BootScenes.Set(root.GetComponent<MiniGameController>(), "accelerationChangeWithScores", 10);
+            foreach ((string field, object value) in new (string, object)[] { ("gravity", 1f), ("jumpSpeed", 5f), ("gravityChangeSpeed", 2f) })
+            {
+                BootScenes.Set(player.GetComponent<MiniGamePlayer>(), field, value);
+            }
+
+            SceneFiller.Fill(root);
+            var ui = root.GetComponent<MiniGameUI>();
+            BootScenes.Set(ui, "playButton", root.transform.Find("StartGame").gameObject);
+            BootScenes.Set(ui, "resetButton", root.transform.Find("ResetGame").gameObject);
+            BootScenes.Set(ui, "jumpButton", player.transform.Find("Jump").gameObject);
+            root.transform.Find("gameOverText").GetComponent<UnityEngine.UI.Text>().text = "GAME OVER";
+            return root;
+        }
+
+        private static GameObject Child(GameObject parent, string name, Vector3 position, params Type[] components)
+        {
+            var go = new GameObject(name);
+            go.transform.SetParent(parent.transform, false);
+            go.AddComponent<RectTransform>();
+            go.transform.localPosition = position;
+            foreach (Type component in components)
+            {
+                go.AddComponent(component);
+            }
+
+            return go;
+        }
+
         /// <summary>A prefab asset of the scene: a template holding the given components, never awake, only copied.</summary>
         private static GameObject Prefab(string name, params Type[] components)
+        {
+            GameObject prefab = Template(name, components);
+            SceneFiller.Fill(prefab);
+            return prefab;
+        }
+
+        private static GameObject Template(string name, params Type[] components)
         {
             var prefab = EngineLoop.MarkAsPrefab(new GameObject(name));
             prefab.AddComponent<RectTransform>();
@@ -138,7 +193,6 @@ namespace Player
                 prefab.AddComponent(component);
             }
 
-            SceneFiller.Fill(prefab);
             return prefab;
         }
 

@@ -167,12 +167,34 @@ namespace Player
                         continue;
                     }
 
-                    object[] arguments = method.GetParameters().Select(p => p.DefaultValue).ToArray();
                     var go = new GameObject(method.Name);
                     go.transform.SetParent(component.transform, false);
-                    go.AddComponent<Button>().onClick.AddListener(() => method.Invoke(component, arguments));
+                    go.AddComponent<Button>();
+                    var handler = go.AddComponent<HandlerButton>();
+                    handler.target = component;
+                    handler.method = method.Name;
                 }
             }
+        }
+    }
+
+    /// <summary>
+    /// The scene's wiring of a handler button: its click calls the method on the target component,
+    /// a reference that a copy of the object (Instantiate) points at the copy's own component.
+    /// </summary>
+    public sealed class HandlerButton : MonoBehaviour
+    {
+        [SerializeField] internal Component target;
+        [SerializeField] internal string method;
+
+        private void Awake()
+        {
+            GetComponent<Button>().onClick.AddListener(() =>
+            {
+                MethodInfo call = target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
+                    .First(m => m.Name == method && m.GetParameters().All(p => p.HasDefaultValue));
+                call.Invoke(target, call.GetParameters().Select(p => p.DefaultValue).ToArray());
+            });
         }
     }
 }
