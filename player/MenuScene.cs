@@ -107,6 +107,12 @@ namespace Player
                 new CurrencyDisplay.CurrencyLabel { currencyCode = "GD", label = Label(currency, "GD") },
             });
 
+            var tips = NewObject(nameof(TipsShower), canvas.transform, true, typeof(RectTransform), typeof(TipsShower)).GetComponent<TipsShower>();
+            tips.autoChange = true;
+            tips.tipsCtrlPrefab = Prefab(nameof(TipsCtrl), typeof(TipsCtrl));
+            tips.tipsCtrlPrefab.GetComponent<TipsCtrl>().tips = new[] { "tip_heroes", "tip_chests", "tip_workshop", "tip_seasons" }
+                .Select((text, i) => new TipsCtrl.Tip { text = text, conditions = new[] { new TipsCtrl.Tip.TipConditions { minPlayerLevel = i < 3 ? 0 : 10, maxPlayerLevel = 100 } } })
+                .ToArray();
             GameObject miniGame = NewObject(nameof(MiniGame), canvas.transform, true, typeof(RectTransform), typeof(MiniGameCreator));
             BootScenes.Set(miniGame.GetComponent<MiniGameCreator>(), "miniGamePrefab", MiniGamePrefab());
 
