@@ -83,6 +83,12 @@ namespace Player
             // The hero lists: the lobby's, and the one that character selection grants new heroes from.
             GameObject matchPanel = managed.Find(e => e.type == PanelType.MatchGamePanel).panelGameObject;
             NewObject(nameof(CharactersPanel), matchPanel.transform, true, typeof(RectTransform), typeof(CharactersPanel));
+            // The clothes shop button's badge: new clothes of the catalog.
+            GameObject badges = NewObject("clothesNotifications", matchPanel.transform, true, typeof(RectTransform), typeof(GetablePanelNotificationBlock), typeof(PanelsNotificationsHandler));
+            BootScenes.Set(badges.GetComponent<GetablePanelNotificationBlock>(), "elementTypes", new[] { new ElementTypes { name = "clothes", typesNames = new[] { "Clothes-Hat" } } });
+            BootScenes.Set(badges.GetComponent<PanelsNotificationsHandler>(), "notificationsBlocks", new List<PanelNotificationBlock> { badges.GetComponent<GetablePanelNotificationBlock>() });
+            Label(badges, "notificationIcon").text = "new";
+            BootScenes.Set(badges.GetComponent<PanelsNotificationsHandler>(), "notificationIcon", badges.transform.Find("notificationIcon").gameObject);
             GameObject selection = managed.Find(e => e.type == PanelType.CharacterSelectionPanel).panelGameObject;
             var grantList = NewObject(nameof(CharactersPanel), selection.transform, true, typeof(RectTransform), typeof(CharactersPanel)).GetComponent<CharactersPanel>();
             BootScenes.Set(grantList, "panelState", CharactersPanelState.GrantNewCharacter);

@@ -24,7 +24,7 @@ namespace UI.UGUI
 
         public virtual bool ProcessNotificationEvent()
         {
-            // Returns the stored flag and does not call ProcessNotificationLogic.
+            notificationStatus = ProcessNotificationLogic();
             return notificationStatus;
         }
 

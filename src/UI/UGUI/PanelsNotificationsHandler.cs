@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using SolleTia.BackEnd;
+using SolleTia.BackEnd.Inventory;
 using UnityEngine;
 
 using System.Linq;
@@ -31,29 +32,49 @@ namespace UI.UGUI
 
         void Awake()
         {
-
+            instance = this;
+            PlayFabInventoryClothes.onNewItems += OnNewItems;
+            PlayFabInventoryCtrl.onUpdateInventory += OnUpdateInventory;
+            PlayFabCtrl.onLoadBasic += LoadItems;
+            PlayFabCtrl.onLoadBasic += OnUpdateInventory;
+            if (PlayFabCtrl.IsLogged)
+            {
+                LoadItems();
+                OnUpdateInventory();
+            }
         }
 
         private void OnUpdateInventory()
 
         {
+            bool hasNotification = false;
+            foreach (var block in notificationsBlocks)
+            {
+                hasNotification |= block.ProcessNotificationEvent();
+            }
 
+            notificationIcon.SetActive(hasNotification);
+            UpdateAnimators();
         }
 
 
         public void UpdateAnimators()
         {
+            foreach (var block in notificationsBlocks)
+            {
+                block.UpdateAnimators();
+            }
         }
 
 
         public static bool IsNewItem(string itemId)
         {
-            return false;
+            return newItems.Contains(itemId);
         }
 
         public static bool HasNewItem(string itemId)
         {
-            return false;
+            return newItems.Contains(itemId);
         }
 
 
@@ -75,7 +96,7 @@ namespace UI.UGUI
 
         private static void SaveItems()
         {
-
+            PlayerPrefs.SetString(PREFS_CODE_NEW_ITEMS + PlayFabCtrl.PlayFabId, JsonWrapper.SerializeObject(newItems));
         }
 
         /// <summary>
@@ -93,7 +114,14 @@ namespace UI.UGUI
 
         void OnDestroy()
         {
-
+            PlayFabInventoryClothes.onNewItems -= OnNewItems;
+            PlayFabInventoryCtrl.onUpdateInventory -= OnUpdateInventory;
+            PlayFabCtrl.onLoadBasic -= LoadItems;
+            PlayFabCtrl.onLoadBasic -= OnUpdateInventory;
+            if (instance == this)
+            {
+                instance = null;
+            }
         }
 
         public static bool IsNeedShowNewItemsNotifications(string itemId)
@@ -101,8 +129,16 @@ namespace UI.UGUI
             return newItems.Contains(itemId);
         }
 
+        /// <summary>
+        /// A seen item is no longer new: it leaves the saved list and the badges are checked again.
+        /// </summary>
         public static void RemoveItem(string itemId)
         {
+            if (newItems.Remove(itemId))
+            {
+                SaveItems();
+                instance?.OnUpdateInventory();
+            }
         }
     }
 }
