@@ -98,7 +98,27 @@ namespace Player
                 .Select(panel => new PanelTypeEntry { panelGameObject = NewObject(panel.Name, canvas.transform, false, typeof(RectTransform), panel) })
                 .ToList();
 
+            // The pop-ups that WindowManager queues: the change-name prompt at login, the water defence tutorial's offer.
+            GameObject changeName = others.Find(e => e.panelGameObject.name == nameof(ChangeNameWindow)).panelGameObject;
+            GameObject waterDefence = others.Find(e => e.panelGameObject.name == nameof(StartWaterDefenceTutorialWindow)).panelGameObject;
+            foreach ((GameObject window, string id, WindowShowMoment moment, int priority) in new[]
+            {
+                (changeName, "ChangeNameWindow", WindowShowMoment.ShowAtLogin, 1),
+                (waterDefence, "StartWaterDefenceTutorialWindow", WindowShowMoment.ShowAtEnterMatchPanel, 2),
+            })
+            {
+                Component component = window.GetComponent<IManageableWindow>() as Component;
+                BootScenes.Set(component, "windowId", id);
+                BootScenes.Set(component, "showMoment", moment);
+                BootScenes.Set(component, "windowPriority", priority);
+                BootScenes.Set(component, "maxWindowsStackSizeToShow", 1);
+            }
+
+            BootScenes.Set(changeName.GetComponent<ChangeNameWindow>(), "levelToCheck", 1);
+            DynamicTutorials(tutorials.GetComponent<DynamicTutorialsController>(), canvas);
+
             var windowManager = canvas.GetComponent<WindowManager>();
+            BootScenes.Set(windowManager, "managedWindows", new List<GameObject> { changeName, waterDefence });
             BootScenes.Set(windowManager, "managedPanels", managed);
             BootScenes.Set(windowManager, "otherPanels", others);
             BootScenes.Set(windowManager, "eventSystem", eventSystem.GetComponent<EventSystem>());
@@ -128,6 +148,23 @@ namespace Player
             {
                 BootScenes.Activate(root);
             }
+        }
+
+        /// <summary>The lobby's dynamic tutorials: the teacher on the canvas, and the map selector's mode change tutorial.</summary>
+        private static void DynamicTutorials(DynamicTutorialsController controller, GameObject canvas)
+        {
+            GameObject teacher = NewObject("Teacher", canvas.transform, false, typeof(RectTransform));
+            BootScenes.Set(controller, "teachers", new[]
+            {
+                new UITeacher { TeacherType = TeacherType.SelectHeroTeacher, TeacherObject = teacher, TeacherCloudText = Label(teacher, "cloudText") },
+            });
+            GameObject modeChange = NewObject("ModeChangeTutorial", controller.transform, true, typeof(DynamicTutorial), typeof(ShowTeacherWithTextDynamicTutorialStep));
+            var step = modeChange.GetComponent<ShowTeacherWithTextDynamicTutorialStep>();
+            BootScenes.Set(step, "stepId", DynamicTutorialStepType.ModeChange_01);
+            BootScenes.Set(step, "localization", "tutorial_mode_change");
+            BootScenes.Set(modeChange.GetComponent<DynamicTutorial>(), "tutorialType", DynamicTutorialType.ModeChange_01);
+            BootScenes.Set(modeChange.GetComponent<DynamicTutorial>(), "steps", new DynamicTutorialStep[] { step });
+            BootScenes.Set(controller, "tutorials", new List<DynamicTutorial> { modeChange.GetComponent<DynamicTutorial>() });
         }
 
         /// <summary>The windows that the lobby loads by path, as the build's Resources folder holds them.</summary>

@@ -1,0 +1,32 @@
+using Player;
+using Tutorial.DynamicTutorial;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests.Notifications
+{
+    public class DynamicTutorialTests
+    {
+        [Fact]
+        public void TheLobbyTutorialRaisesItsStepWhenThePopupsAreDoneAndOnceFinishedStaysDone()
+        {
+            PopupsTests.OpenAfterTutorial();
+            InputScript.Click("Canvas/MatchGamePanel/Activate");
+            InputScript.Click("Canvas/ChangeNameWindow/OnPressCloseButton");
+            Assert.Equal("tutorial_mode_change", GameObject.Find("Canvas/Teacher/cloudText").GetComponent<Text>().text);
+            DynamicTutorial tutorial = DynamicTutorialsController.Instance.GetTutorialByType(DynamicTutorialType.ModeChange_01);
+            Assert.Equal(nameof(DynamicTutorialStepType.ModeChange_01), tutorial.StateInfo.currentStepId);
+
+            // Changing the mode finishes it, as the map selector's drag does.
+            DynamicTutorialsController.Instance.FinishTutorial(DynamicTutorialType.ModeChange_01);
+            Assert.True(tutorial.StateInfo.isCompleted);
+            Assert.Null(GameObject.Find("Canvas/Teacher"));
+
+            // The next lobby view has no pop-up left, and no finished tutorial is raised again.
+            InputScript.Click("Canvas/MatchGamePanel/Activate");
+            Assert.True(tutorial.StateInfo.isCompleted);
+            Assert.Null(GameObject.Find("Canvas/Teacher"));
+        }
+    }
+}
