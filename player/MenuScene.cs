@@ -90,6 +90,7 @@ namespace Player
             var others = OtherPanels
                 .Select(panel => new PanelTypeEntry { panelGameObject = NewObject(panel.Name, canvas.transform, false, typeof(RectTransform), panel) })
                 .ToList();
+            others.Add(new PanelTypeEntry { panelGameObject = LobbyChests(matchPanel) });
 
             var windowManager = canvas.GetComponent<WindowManager>();
             BootScenes.Set(windowManager, "managedPanels", managed);
@@ -106,12 +107,45 @@ namespace Player
                 new CurrencyDisplay.CurrencyLabel { currencyCode = "GD", label = Label(currency, "GD") },
             });
 
-            GameObject[] roots = { eventSystem, lobbyControllers, buttonPrefabs, tutorials, canvas };
+            GameObject cards = NewObject(nameof(UICardsCache), canvas.transform, true, typeof(RectTransform), typeof(UICardsCache));
+            BootScenes.Set(cards.GetComponent<UICardsCache>(), "cardBacksPrefabs", new CardBackGraphicHandler[0]);
+            BootScenes.Set(cards.GetComponent<UICardsCache>(), "cardPrefab", Prefab("Card", typeof(UnityEngine.UI.Button), typeof(CardUIHandler)).GetComponent<CardUIHandler>());
+            GameObject factory = NewObject(nameof(UIFactory), null, true, typeof(UIFactory));
+            BootScenes.Set(factory.GetComponent<UIFactory>(), "graphicSets", new[] { Graphics(UIFactory.GraphicType.SimpleSprite, "Chest_basic", "Chest_basic-gold") });
+            GameObject[] roots = { eventSystem, lobbyControllers, buttonPrefabs, tutorials, factory, canvas };
             SceneFiller.Fill(roots);
             foreach (GameObject root in roots)
             {
                 BootScenes.Activate(root);
             }
+        }
+
+        /// <summary>The lobby's chests: the chests panel (closed) with a slot template, and the buttons that buy a chest of a type.</summary>
+        private static GameObject LobbyChests(GameObject matchPanel)
+        {
+            GameObject chests = NewObject(nameof(MatchPanelChestsUIHandler), matchPanel.transform, true, typeof(RectTransform), typeof(MatchPanelChestsUIHandler));
+            NewObject("chestsPanel", chests.transform, false, typeof(RectTransform));
+            BootScenes.Set(chests.GetComponent<MatchPanelChestsUIHandler>(), "chestsPanel", chests.transform.Find("chestsPanel").gameObject);
+            BootScenes.Set(chests.GetComponent<MatchPanelChestsUIHandler>(), "chestSlotPrefab", Prefab("ChestSlot", typeof(UnityEngine.UI.Button), typeof(ChestUIHandler)).GetComponent<ChestUIHandler>());
+            var preview = NewObject(nameof(ChestsPreviewPanelUIHandler), chests.transform, true, typeof(RectTransform), typeof(ChestsPreviewPanelUIHandler)).GetComponent<ChestsPreviewPanelUIHandler>();
+            foreach (ChestType type in new[] { ChestType.ChestBasic, ChestType.ChestGold })
+            {
+                var button = NewObject(type.ToString(), preview.transform, true, typeof(RectTransform), typeof(UnityEngine.UI.Button), typeof(ChestUIBtnType));
+                button.GetComponent<ChestUIBtnType>().ChestType = type;
+                button.GetComponent<UnityEngine.UI.Button>().onClick.AddListener(() => preview.OnBuyButton(button.GetComponent<ChestUIBtnType>()));
+            }
+
+            return chests;
+        }
+
+        /// <summary>The factory's graphics of a type: a blank picture for each item id.</summary>
+        private static UIFactory.GraphicSet Graphics(UIFactory.GraphicType type, params string[] itemIds)
+        {
+            return new UIFactory.GraphicSet
+            {
+                type = type,
+                items = itemIds.Select(id => new UIFactory.ItemGraphic { itemId = id, prefab = Prefab(id, typeof(UnityEngine.UI.Image)) }).ToArray(),
+            };
         }
 
         /// <summary>The windows that the lobby loads by path, as the build's Resources folder holds them.</summary>

@@ -24,6 +24,7 @@ namespace UI.UGUI
         [SerializeField] private Animator chestPreviewAnimator;
         [SerializeField] private Text tokensChestsText;
         [SerializeField] private AudioClip defaultChestClickClip;
+        [SerializeField] private ChestUIHandler chestSlotPrefab;
 
         private bool chestsAllowed;
         private bool chestsButtonWanted = true;
@@ -120,6 +121,60 @@ namespace UI.UGUI
                         : string.Format(Localization.Get("shop_screen_not_enough_bills", true), cost));
                 }
             }, false);
+        }
+
+        private void Awake()
+        {
+            PlayFabChestsCtrl.onChestsUpdate += OnChestsUpdate;
+        }
+
+        private void OnDestroy()
+        {
+            PlayFabChestsCtrl.onChestsUpdate -= OnChestsUpdate;
+        }
+
+        /// <summary>
+        /// Lays out a slot for each of the player's chests in the chests panel.
+        /// </summary>
+        private void OnChestsUpdate(bool result)
+        {
+            if (!result || chestsPanel == null || chestSlotPrefab == null)
+            {
+                return;
+            }
+            chestsPanel.DestroyAllChilds();
+            foreach (var container in PlayFabChestsCtrl.GetAllContainersInfoList())
+            {
+                var slot = UIHelper.AddChild(chestsPanel, chestSlotPrefab.gameObject).GetComponent<ChestUIHandler>();
+                slot.name = container.containerId;
+                slot.SetChest(container.containerId, container.containerCatalogItemId);
+                slot.onClickDelegete = OnChestClick;
+                slot.GetComponent<Button>()?.onClick.AddListener(slot.ClickOn);
+            }
+        }
+
+        /// <summary>
+        /// A chest whose time is up opens; one still waiting or opening opens at once for its price.
+        /// </summary>
+        private void OnChestClick(ChestUIHandler slot)
+        {
+            var openChestPanel = WindowManager.GetWindow<OpenChestPanel>();
+            openChestPanel.gameObject.SetActive(true);
+            openChestPanel.ShowChest(slot.Id, slot.CatalogItemId, ChestOpenRequester.ChestsPanel);
+            PlayFabChestsCtrl.OpenChestCallBack callBack = (result, items, category, chestInfo) =>
+            {
+                OpenChestPanel.BaseOpenChestCallBack(result, items, chestInfo, category);
+                PlayFabUserInfoCtrl.UpdateUserInfo(null);
+                PlayFabInventoryCtrl.UpdateInventoryWithoutChestContainers();
+            };
+            if (slot.IsReadyForOpen())
+            {
+                PlayFabChestsCtrl.OpenChest(slot.Id, callBack);
+            }
+            else
+            {
+                PlayFabChestsCtrl.FastOpenChest(slot.Id, callBack);
+            }
         }
 
         private void UpdateChestsButton()

@@ -115,6 +115,7 @@ namespace UI.UGUI
             {
                 var card = UICardsCache.GetCard(cardsGrid);
                 card.FillCard(item, CardBackType.DefaultCard);
+                card.GetComponent<UnityEngine.UI.Button>()?.onClick.AddListener(card.OnClick);
                 cards.Add(card);
             }
 

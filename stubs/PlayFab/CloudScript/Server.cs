@@ -110,6 +110,14 @@ namespace PlayFab.CloudScript
             return true;
         }
 
+        /// <summary>The money price of skipping a wait of that many seconds, by the title's "skipEntitiesData" intervals (the last one past them).</summary>
+        internal static int SkipCost(int seconds)
+        {
+            JsonArray intervals = (JsonArray)Title<JsonObject>("skipEntitiesData")["skipTimesCosts"];
+            var interval = (JsonObject)(intervals.Cast<JsonObject>().FirstOrDefault(i => Convert.ToInt32(i["minTime"]) <= seconds && Convert.ToInt32(i["maxTime"]) >= seconds) ?? intervals.Last());
+            return (int)Math.Ceiling((seconds - Convert.ToInt32(interval["minTime"])) / Convert.ToSingle(interval["denominator"])) + Convert.ToInt32(interval["minCost"]);
+        }
+
         internal static long UnixMilliseconds(DateTime time)
         {
             return (long)(time - new DateTime(1970, 1, 1)).TotalMilliseconds;
