@@ -91,6 +91,11 @@ namespace Player
                 .Select(panel => new PanelTypeEntry { panelGameObject = NewObject(panel.Name, canvas.transform, false, typeof(RectTransform), panel) })
                 .ToList();
             others.Add(new PanelTypeEntry { panelGameObject = LobbyChests(matchPanel) });
+            // The miner's window waits open with its content hidden; the lobby's miner button opens it.
+            GameObject minerInfo = others.Find(e => e.panelGameObject.name == nameof(MinerInfoPanel)).panelGameObject;
+            BootScenes.Set(minerInfo.GetComponent<MinerInfoPanel>(), "minerPrefab", Prefab("Miner", typeof(Animator), typeof(MinerUIHandler)));
+            minerInfo.SetActive(true);
+            NewObject(nameof(MinerLobbyButton), matchPanel.transform, true, typeof(RectTransform), typeof(MinerLobbyButton));
 
             var windowManager = canvas.GetComponent<WindowManager>();
             BootScenes.Set(windowManager, "managedPanels", managed);
