@@ -1,11 +1,18 @@
 // Stand-in for the game's server code on PlayFab: the upgrades' functions (the player's upgrade
 // records kept in step with the title's upgrade settings).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using PlayFab.ClientModels;
 using PlayFab.Json;
 
 namespace PlayFab.CloudScript
 {
     internal static class Upgrades
     {
+        /// <summary>The read-only record of the player's upgrades: "upgrades" holds "Characteristic_Character": {Level, Time} (Time: when the running upgrade ends, unix ms; "" when none runs).</summary>
+        internal const string Record = "playerUnlockableUpgradeItems";
+
         internal static void Register()
         {
             // The player's upgrades are made from the title's settings: a new player has none yet.
@@ -25,6 +32,107 @@ namespace PlayFab.CloudScript
 
                 return new JsonObject { { "ResultInfo", "OK" } };
             });
+
+            Server.Add("StartCharacterUpgrade", call => Start(call, Server.Arg(call, "chipName"), false));
+            Server.Add("ImmediateFinishUpgradeByMoney", call => Start(call, Server.Arg(call, "upgradeId").Split('_')[0], true));
+
+            // A running upgrade ends at once for the skip price of the time it has left.
+            Server.Add("FinishMoneyUpgrade", call =>
+            {
+                PlayFabBackEnd.Player player = Server.Caller(call);
+                string id = Server.Arg(call, "upgradeId");
+                JsonObject record = Server.ReadOnly(player, Record);
+                var upgrades = record.TryGetValue("upgrades", out object u) ? (JsonObject)u : new JsonObject();
+                (int level, long end) = Current(upgrades, id);
+                long left = (end - Server.UnixMilliseconds(DateTime.UtcNow)) / 1000;
+                if (end == 0 || !Server.Pay(player, "MO", Server.SkipCost((int)left)))
+                {
+                    return new JsonObject { { "status", "ERROR" }, { "messageValue", "ErrorOnFinishUpgradeByMoneys" } };
+                }
+
+                upgrades[id] = new JsonObject { { "Level", level + 1 }, { "Time", "" } };
+                record["upgrades"] = upgrades;
+                Server.WriteReadOnly(player, Record, record);
+                return new JsonObject { { "status", "OK" }, { "messageValue", "" } };
+            });
+
+            // Chips of a hero for money, at the title's chip cost each.
+            Server.Add("buyChips", call =>
+            {
+                PlayFabBackEnd.Player player = Server.Caller(call);
+                int count = Convert.ToInt32(Server.Args(call)["chips_count"]);
+                int price = count * Convert.ToInt32(Server.Title<JsonObject>("chipsInfo")["chipCost"]);
+                CatalogItem chip = PlayFabBackEnd.FindCatalogItem(Server.DefaultCatalog, Server.Arg(call, "chip_name"));
+                if (chip == null || count <= 0 || !Server.Pay(player, "MO", price))
+                {
+                    return new JsonObject { { "status", "ERROR" } };
+                }
+
+                for (int i = 0; i < count; i++)
+                {
+                    PlayFabBackEnd.Grant(player, Server.DefaultCatalog, chip);
+                }
+
+                return new JsonObject { { "status", "OK" }, { "money", new JsonObject { { "BalanceChange", -price } } } };
+            });
+        }
+
+        /// <summary>The upgrade record of the characteristic, an upgrade whose time is up counted in: its level and when its running upgrade ends (0: none).</summary>
+        private static (int level, long end) Current(JsonObject upgrades, string id)
+        {
+            if (!upgrades.TryGetValue(id, out object value))
+            {
+                return (-1, 0);
+            }
+
+            var record = (JsonObject)value;
+            int level = Convert.ToInt32(record["Level"]);
+            long end = string.IsNullOrEmpty(record["Time"]?.ToString()) ? 0 : Convert.ToInt64(record["Time"]);
+            return end != 0 && end <= Server.UnixMilliseconds(DateTime.UtcNow) ? (level + 1, 0) : (level, end);
+        }
+
+        /// <summary>The title's common upgrade table of that name ("costsChips", "durations", "costsImmediateMoney"), by level.</summary>
+        private static List<int> Table(string name)
+        {
+            var common = (JsonObject)((JsonObject)Server.Title<JsonObject>("upgradableItems")["upgrades"])["common"];
+            return ((JsonArray)common[name]).Select(Convert.ToInt32).ToList();
+        }
+
+        /// <summary>The hero's chips not set into its characteristics (a running upgrade has paid for its level).</summary>
+        private static int FreeChips(PlayFabBackEnd.Player player, JsonObject upgrades, string character)
+        {
+            List<int> costs = Table("costsChips");
+            int set = upgrades.Keys.Where(k => k.EndsWith("_" + character))
+                .Select(k => Current(upgrades, k))
+                .Sum(c => costs.Take(Math.Min((c.end != 0 ? c.level + 1 : c.level) + 1, costs.Count)).Sum());
+            return (player.Inventory.FirstOrDefault(i => i.ItemId == "Chip-" + character)?.RemainingUses ?? 0) - set;
+        }
+
+        /// <summary>
+        /// Starts the next level of the hero's characteristic for its chips, to end after the level's duration, or at once for
+        /// the level's immediate money price.
+        /// </summary>
+        private static object Start(PlayFabBackEnd.CloudScriptCall call, string characteristic, bool immediately)
+        {
+            PlayFabBackEnd.Player player = Server.Caller(call);
+            string character = Server.Arg(call, "selectedCharacter");
+            string id = characteristic + "_" + character;
+            JsonObject record = Server.ReadOnly(player, Record);
+            var upgrades = record.TryGetValue("upgrades", out object u) ? (JsonObject)u : new JsonObject();
+            (int level, long end) = Current(upgrades, id);
+            int next = level + 1;
+            if (end != 0 || next >= Table("costsChips").Count || FreeChips(player, upgrades, character) < Table("costsChips")[next] ||
+                (immediately && !Server.Pay(player, "MO", Table("costsImmediateMoney")[next])))
+            {
+                return new JsonObject { { "status", "ERROR" }, { "messageValue", "ErrorOnUpgrade" } };
+            }
+
+            upgrades[id] = immediately
+                ? new JsonObject { { "Level", next }, { "Time", "" } }
+                : new JsonObject { { "Level", level }, { "Time", Server.UnixMilliseconds(DateTime.UtcNow.AddSeconds(Table("durations")[next])).ToString() } };
+            record["upgrades"] = upgrades;
+            Server.WriteReadOnly(player, Record, record);
+            return new JsonObject { { "status", "OK" }, { "messageValue", "" } };
         }
 
         /// <summary>The title's chips version: "upgradableItems".upgrades.version.</summary>
