@@ -44,6 +44,7 @@ namespace SolleTia.BackEnd
                             requiredLevel = int.Parse(record[1]),
                             unlockPrice = int.Parse(record[2]),
                             unlockDuration = int.Parse(record[3]),
+                            isUnlockable = true,
                             CustomData = record.Count > 4 ? record[4] : null
                         };
                     }
