@@ -116,6 +116,10 @@ namespace Player
             BootScenes.Set(cards.GetComponent<UICardsCache>(), "cardBacksPrefabs", new CardBackGraphicHandler[0]);
             BootScenes.Set(cards.GetComponent<UICardsCache>(), "cardPrefab", Prefab("Card", typeof(UnityEngine.UI.Button), typeof(CardUIHandler)).GetComponent<CardUIHandler>());
             GameObject factory = NewObject(nameof(UIFactory), null, true, typeof(UIFactory));
+            var buttonsConfig = ScriptableObject.CreateInstance<UI.Configs.UIButtonsFactoryConfig>();
+            buttonsConfig.ComponentsConfig = ScriptableObject.CreateInstance<UI.Configs.UIComponentsConfig>();
+            buttonsConfig.UnlockableItemsConfig = ScriptableObject.CreateInstance<UI.Configs.UnlockableItemsConfig>();
+            BootScenes.Set(factory.GetComponent<UIFactory>(), "buttonsFactoryConfig", buttonsConfig);
             BootScenes.Set(factory.GetComponent<UIFactory>(), "graphicSets", new[] { Graphics(UIFactory.GraphicType.SimpleSprite, "Chest_basic", "Chest_basic-gold") });
             GameObject[] roots = { eventSystem, lobbyControllers, buttonPrefabs, tutorials, factory, canvas };
             SceneFiller.Fill(roots);
