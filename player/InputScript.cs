@@ -78,19 +78,32 @@ namespace Player
             }
         }
 
-        /// <summary>A pointer click on the active object at the path, as the event system delivers it.</summary>
+        /// <summary>A pointer click on the active object at the path, as the event system delivers it: to the nearest object up from it that handles clicks.</summary>
         public static void Click(string path)
         {
             var pointer = new PointerEventData(UnityEngine.Object.FindObjectOfType<EventSystem>()) { button = PointerEventData.InputButton.Left };
-            foreach (IPointerClickHandler handler in Find(path).GetComponents<IPointerClickHandler>())
+            Transform target = Find(path).transform;
+            while (target.parent != null && target.GetComponents<IPointerClickHandler>().Length == 0)
+            {
+                target = target.parent;
+            }
+
+            foreach (IPointerClickHandler handler in target.GetComponents<IPointerClickHandler>())
             {
                 handler.OnPointerClick(pointer);
             }
         }
 
-        /// <summary>Text typed into the input field at the path.</summary>
+        /// <summary>Text typed into the input field at the path; at a slider, the value that it is dragged to.</summary>
         public static void Type(string path, string text)
         {
+            Slider slider = Find(path).GetComponent<Slider>();
+            if (slider != null)
+            {
+                slider.value = float.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
+                return;
+            }
+
             Find(path).GetComponent<InputField>().text = text;
         }
 

@@ -72,8 +72,9 @@ namespace Player
                 {
                     // The login panel only hides its canvas, so that it goes on running under the lobby.
                     entry.canvas = go.AddComponent<Canvas>();
-                    go.AddComponent<Animator>();
+                    go.AddComponent<Animator>().runtimeAnimatorController = UserPanelAnimator();
                     BootScenes.Set(go.GetComponent<UserPanel>(), "panelCanvas", entry.canvas);
+                    NewObject("recoveryEmailWindow", go.transform, false, typeof(RectTransform), typeof(RecoveryEmailWindow));
                 }
 
                 managed.Add(entry);
@@ -87,9 +88,14 @@ namespace Player
             BootScenes.Set(grantList, "panelState", CharactersPanelState.GrantNewCharacter);
             BootScenes.Set(selection.GetComponent<CharacterSelectionPanel>(), "charactersPanel", grantList);
 
+            SettingsTabs(managed.Find(e => e.type == PanelType.SettingsPanel).panelGameObject);
+
             var others = OtherPanels
                 .Select(panel => new PanelTypeEntry { panelGameObject = NewObject(panel.Name, canvas.transform, false, typeof(RectTransform), panel) })
                 .ToList();
+
+            // The selected hero's loadout is shown on the lobby, under the hero.
+            others.Find(e => e.panelGameObject.name == nameof(CharacterEquipmentPanel)).panelGameObject.SetActive(true);
 
             var windowManager = canvas.GetComponent<WindowManager>();
             BootScenes.Set(windowManager, "managedPanels", managed);
@@ -122,10 +128,57 @@ namespace Player
                 NotificationViewManager.DEFAULT_NOTIFICATION_VIEW_PREFAB_RESOURCE,
                 NotificationViewManager.OLD_NOTIFICATION_VIEW_PREFAB_RESOURCE,
                 NotificationViewManager.OLD_VERSION_VIEW_PREFAB_RESOURCE,
+                NotificationViewManager.GUEST_ONLY_LOGOUT_VIEW_PREFAB_RESOURCE,
             })
             {
                 Resources.Register(path, Prefab(path.Substring(path.LastIndexOf('/') + 1), typeof(NotificationViewHandler)));
             }
+        }
+
+        /// <summary>The login panel's controller: on its form layer, the sign-in and the sign-up forms open while their bools are set.</summary>
+        private static RuntimeAnimatorController UserPanelAnimator()
+        {
+            var controller = new RuntimeAnimatorController();
+            controller.AddBoolState(1, "login", "opened");
+            controller.AddBoolState(1, "creation", "opened");
+            return controller;
+        }
+
+        /// <summary>The settings' tabs: the volumes (sliders wired to their VolumeCtrl) and the region, the linked accounts, the name change.</summary>
+        private static void SettingsTabs(GameObject settings)
+        {
+            var settingsPanel = settings.GetComponent<SettingsPanel>();
+            GameObject tab = NewObject("settingsTabPanel", settings.transform, true, typeof(RectTransform));
+            var mixer = new UnityEngine.Audio.AudioMixer();
+            foreach (string volume in new[] { "musicVolume", VolumeCtrl.FX_VOLUME_NAME })
+            {
+                var control = NewObject(volume, tab.transform, true, typeof(RectTransform), typeof(UnityEngine.UI.Slider), typeof(VolumeCtrl)).GetComponent<VolumeCtrl>();
+                control.mixer = mixer;
+                control.paramName = volume;
+                control.GetComponent<UnityEngine.UI.Slider>().onValueChanged.AddListener(value => control.OnValueChanged());
+            }
+
+            NewObject(nameof(RegionNameDispalay), tab.transform, true, typeof(RectTransform), typeof(UnityEngine.UI.Text), typeof(RegionNameDispalay));
+
+            GameObject accounts = NewObject("accountTabPanel", settings.transform, true, typeof(RectTransform), typeof(LinkAccountPanel));
+            var linkPanel = accounts.GetComponent<LinkAccountPanel>();
+            linkPanel.createAccPanel = NewObject("createAccPanel", accounts.transform, true, typeof(RectTransform), typeof(CreateSolleTiaAccPanel)).GetComponent<CreateSolleTiaAccPanel>();
+            linkPanel.linkedAccountHandlers = new[]
+            {
+                LinkedAccountUIHandler.LinkedAccountType.AndroidDeviceAccount, LinkedAccountUIHandler.LinkedAccountType.GoogleAccount,
+                LinkedAccountUIHandler.LinkedAccountType.SolletiaAccount,
+            }.Select(type =>
+            {
+                var handler = NewObject(type.ToString(), accounts.transform, true, typeof(RectTransform), typeof(LinkedAccountUIHandler)).GetComponent<LinkedAccountUIHandler>();
+                handler.accountType = type;
+                BootScenes.Set(handler, "accountNameKey", type.ToString());
+                return handler;
+            }).ToArray();
+
+            GameObject changeName = NewObject("changeNameTabPanel", settings.transform, true, typeof(RectTransform), typeof(ChangeNameTabPanel));
+            settingsPanel.settingsTabPanel = tab;
+            settingsPanel.accountTabPanel = accounts;
+            settingsPanel.changeNameTabPanel = changeName;
         }
 
         /// <summary>A prefab asset of the scene: a template holding the given components, never awake, only copied.</summary>

@@ -167,12 +167,37 @@ namespace Player
                         continue;
                     }
 
-                    object[] arguments = method.GetParameters().Select(p => p.DefaultValue).ToArray();
-                    var go = new GameObject(method.Name);
+                    var go = new GameObject(method.Name, typeof(Button));
                     go.transform.SetParent(component.transform, false);
-                    go.AddComponent<Button>().onClick.AddListener(() => method.Invoke(component, arguments));
+                    go.AddComponent<HandlerCall>().Set(component, method.Name);
                 }
             }
+        }
+    }
+
+    /// <summary>
+    /// A button's persistent call of a handler method, as the scene file keeps it: the target and
+    /// the method's name are serialized, so that a copy of a prefab calls its own copy of the target.
+    /// </summary>
+    public sealed class HandlerCall : MonoBehaviour
+    {
+        [SerializeField] private Component target;
+        [SerializeField] private string method;
+
+        internal void Set(Component handler, string name)
+        {
+            target = handler;
+            method = name;
+        }
+
+        private void Awake()
+        {
+            GetComponent<Button>().onClick.AddListener(() =>
+            {
+                MethodInfo call = target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
+                    .First(m => m.Name == method && m.GetParameters().All(p => p.HasDefaultValue));
+                call.Invoke(target, call.GetParameters().Select(p => p.DefaultValue).ToArray());
+            });
         }
     }
 }

@@ -29,6 +29,31 @@ namespace UnityEngine
     public class RuntimeAnimatorController : Object
     {
         private AnimationClip[] m_AnimationClips = new AnimationClip[0];
+        private readonly List<(int layer, int parameter, int tag)> boolStates = new List<(int, int, int)>();
+
+        /// <summary>
+        /// A tagged state of the layer, as the controller asset holds it: its transitions enter it
+        /// while the bool parameter is set and leave it when it is cleared (the stand-in's own way
+        /// of writing the asset).
+        /// </summary>
+        public void AddBoolState(int layer, string parameter, string tag)
+        {
+            boolStates.Add((layer, Animator.StringToHash(parameter), Animator.StringToHash(tag)));
+        }
+
+        /// <summary>The tag of the bool state that the layer is in, or null.</summary>
+        internal int? BoolStateTag(int layer, Func<int, bool> isSet)
+        {
+            foreach ((int l, int parameter, int tag) in boolStates)
+            {
+                if (l == layer && isSet(parameter))
+                {
+                    return tag;
+                }
+            }
+
+            return null;
+        }
 
         public AnimationClip[] animationClips
         {
@@ -151,13 +176,13 @@ namespace UnityEngine
 
     public struct AnimatorStateInfo
     {
-        private static readonly int UntaggedHash = Animator.StringToHash("");
-
         private float m_NormalizedTime;
+        private int m_TagHash;
 
-        internal AnimatorStateInfo(float normalizedTime)
+        internal AnimatorStateInfo(float normalizedTime, int tagHash = 0)
         {
             m_NormalizedTime = normalizedTime;
+            m_TagHash = tagHash;
         }
 
         /// <summary>How far the state has played: 0 at its start, 1 at the end of its clip's first loop.</summary>
@@ -166,10 +191,10 @@ namespace UnityEngine
             get { return m_NormalizedTime; }
         }
 
-        /// <summary>Whether the state carries the tag; the states here carry none, so only the empty tag matches.</summary>
+        /// <summary>Whether the state carries the tag; a state without one carries the empty tag's hash (0).</summary>
         public bool IsTag(string tag)
         {
-            return Animator.StringToHash(tag) == UntaggedHash;
+            return Animator.StringToHash(tag) == m_TagHash;
         }
     }
 
@@ -193,6 +218,7 @@ namespace UnityEngine
         private RuntimeAnimatorController m_Controller;
         [NonSerialized] private float m_Speed = 1f;
         [NonSerialized] private Dictionary<int, bool> bools = new Dictionary<int, bool>();
+        [NonSerialized] private Dictionary<int, int> boolFrames = new Dictionary<int, int>();
         [NonSerialized] private Dictionary<int, float> floats = new Dictionary<int, float>();
         [NonSerialized] private Dictionary<int, int> ints = new Dictionary<int, int>();
         [NonSerialized] private Dictionary<int, float> layerWeights = new Dictionary<int, float>();
@@ -252,11 +278,17 @@ namespace UnityEngine
 
         public void SetBool(string name, bool value)
         {
-            bools[StringToHash(name)] = value;
+            SetBool(StringToHash(name), value);
         }
 
+        /// <summary>Sets the bool; a change is seen by the controller's transitions at the animator's next update, on a later frame.</summary>
         public void SetBool(int id, bool value)
         {
+            if (GetBool(id) != value)
+            {
+                boolFrames[id] = Time.frameCount;
+            }
+
             bools[id] = value;
         }
 
@@ -345,6 +377,12 @@ namespace UnityEngine
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
+            int? tag = m_Controller?.BoolStateTag(layerIndex, id => GetBool(id) && boolFrames[id] < Time.frameCount);
+            if (tag != null)
+            {
+                return new AnimatorStateInfo(0f, tag.Value);
+            }
+
             return states.TryGetValue(layerIndex, out State state) ? new AnimatorStateInfo(NormalizedTime(state)) : new AnimatorStateInfo();
         }
 

@@ -1,4 +1,4 @@
-// Stand-in for the game's server code on PlayFab: the account's functions (level, default conditions).
+// Stand-in for the game's server code on PlayFab: the account's functions (level, default conditions, the paid name change).
 using System.Collections.Generic;
 using PlayFab.Json;
 
@@ -43,6 +43,16 @@ namespace PlayFab.CloudScript
                 Server.SetCondition(player, "UpgradesRefresh", true);
                 Server.SetCondition(player, "ChipsUpgradesVersion", Upgrades.ChipsVersion());
                 return new JsonObject { { "result", "OK" } };
+            });
+
+            // A paid change of the display name: the title's price in MO.
+            Server.Add("payForChangeNameFeature", call =>
+            {
+                PlayFabBackEnd.Player player = Server.Caller(call);
+                int price = int.Parse(PlayFabBackEnd.TitleData["changeNamePrice"]);
+                return Server.Pay(player, "MO", price)
+                    ? new JsonObject { { "status", "OK" }, { "Balance", Server.Balance(player, "MO") } }
+                    : new JsonObject { { "status", "ERROR" }, { "message", "Not enough MO for the name change" } };
             });
         }
 

@@ -1,5 +1,6 @@
 // Stand-in for the game's server code on PlayFab: the heroes' functions (the first heroes, the heroes
-// that the level slots grant).
+// that the level slots grant, the week's free heroes).
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using PlayFab.ClientModels;
@@ -10,6 +11,7 @@ namespace PlayFab.CloudScript
     internal static class Characters
     {
         private const string GrantInfo = "CharacterGrantInfo";
+        private const string Rotation = "rotationInfo";
 
         internal static void Register()
         {
@@ -41,6 +43,30 @@ namespace PlayFab.CloudScript
                 grantInfo["grantedOnLevels"] = granted;
                 Server.WriteReadOnly(player, GrantInfo, grantInfo);
                 return new JsonObject { { "status", "OK" }, { "characterId", characterId } };
+            });
+
+            // The week's free heroes: the catalog's heroes that the player does not own and that are not premium, kept until the next rotation.
+            Server.Add("requireHeroRotation", call =>
+            {
+                PlayFabBackEnd.Player player = Server.Caller(call);
+                JsonObject kept = Server.ReadOnly(player, Rotation);
+                long now = Server.UnixMilliseconds(DateTime.UtcNow);
+                if (kept.TryGetValue("nextRotationTime", out object next) && Convert.ToInt64(next) > now)
+                {
+                    return new JsonObject { { "status", "alreadyHasRotation" }, { "nextRotationTime", next } };
+                }
+
+                List<string> heroes = Server.Catalog(Server.DefaultCatalog, "character")
+                    .Where(c => !Owns(player, c.ItemId) && !Server.CustomData(c).ContainsKey("premiumChar"))
+                    .Select(c => c.ItemId).ToList();
+                if (heroes.Count == 0)
+                {
+                    return new JsonObject { { "status", "doesntHaveHeroForRotation" } };
+                }
+
+                var info = new JsonObject { { "heroes", heroes }, { "nextRotationTime", now + (long)TimeSpan.FromDays(7).TotalMilliseconds } };
+                Server.WriteReadOnly(player, Rotation, info);
+                return new JsonObject { { "status", "grantNewRotation" }, { "info", JsonWrapper.SerializeObject(info) } };
             });
         }
 
