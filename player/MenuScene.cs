@@ -82,11 +82,15 @@ namespace Player
 
             // The hero lists: the lobby's, and the one that character selection grants new heroes from.
             GameObject matchPanel = managed.Find(e => e.type == PanelType.MatchGamePanel).panelGameObject;
-            NewObject(nameof(CharactersPanel), matchPanel.transform, true, typeof(RectTransform), typeof(CharactersPanel));
+            GameObject lobbyList = NewObject(nameof(CharactersPanel), matchPanel.transform, true, typeof(RectTransform), typeof(CharactersPanel));
+            // The block of a hero that is free this week, with the time until the rotation changes.
+            BootScenes.Set(lobbyList.GetComponent<CharactersPanel>(), "freeCharacterObject",
+                NewObject("freeCharacterObject", lobbyList.transform, false, typeof(RectTransform), typeof(FreeCharactersTimer)));
             GameObject selection = managed.Find(e => e.type == PanelType.CharacterSelectionPanel).panelGameObject;
             var grantList = NewObject(nameof(CharactersPanel), selection.transform, true, typeof(RectTransform), typeof(CharactersPanel)).GetComponent<CharactersPanel>();
             BootScenes.Set(grantList, "panelState", CharactersPanelState.GrantNewCharacter);
             BootScenes.Set(selection.GetComponent<CharacterSelectionPanel>(), "charactersPanel", grantList);
+            BootScenes.Set(selection.GetComponent<CharacterSelectionPanel>(), "infoPanelPrefab", Prefab(nameof(CharacterInfoPanel), typeof(CharacterInfoPanel)));
 
             SettingsTabs(managed.Find(e => e.type == PanelType.SettingsPanel).panelGameObject);
 

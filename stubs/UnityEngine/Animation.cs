@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Animator, its controllers and clips. The animator keeps its parameters and the state that each layer plays, whose time runs with the clip's length and the speed; no pose is computed.
+// Stand-in for the Unity engine: Animator, its controllers and clips. The animator keeps its parameters and the state that each layer plays, whose time runs with the clip's length and the speed, or the controller's tagged state that a set bool holds the layer in; no pose is computed.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -377,7 +377,7 @@ namespace UnityEngine
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
-            int? tag = m_Controller?.BoolStateTag(layerIndex, id => GetBool(id) && boolFrames[id] < Time.frameCount);
+            int? tag = m_Controller?.BoolStateTag(layerIndex, id => GetBool(id) && boolFrames.TryGetValue(id, out int frame) && frame < Time.frameCount);
             if (tag != null)
             {
                 return new AnimatorStateInfo(0f, tag.Value);

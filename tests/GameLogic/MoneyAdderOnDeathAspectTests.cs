@@ -22,7 +22,8 @@ namespace Game.Tests.GameLogic
         public void TheKillersListedGroupGetsItsMoneyAnyOtherTheDefault(ObjectGroup killerGroup, int money)
         {
             BootScenes.Load();
-            EngineLoop.RunFrames(120);
+            // Up to the menu, before the lobby's login reads the configs (and keeps their numbers).
+            Lobby.Lobby.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == BootScenes.Menu);
             SharedSingletons.Game.ModeData = new GameObject(nameof(DeathMatchMode)).AddComponent<DeathMatchMode>();
 
             var moneyConfig = ScriptableObject.CreateInstance<MoneyAdderOnDeathAspectConfig>();
