@@ -22,7 +22,8 @@ namespace Game.Tests.GameLogic
         public void TheKillersListedGroupGetsItsMoneyAnyOtherTheDefault(ObjectGroup killerGroup, int money)
         {
             BootScenes.Load();
-            EngineLoop.RunFrames(120);
+            // Up to the menu, before the lobby's login reads the configs (and keeps their numbers).
+            Lobby.Lobby.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == BootScenes.Menu);
             SharedSingletons.Game.ModeData = new GameObject(nameof(DeathMatchMode)).AddComponent<DeathMatchMode>();
 
             var moneyConfig = ScriptableObject.CreateInstance<MoneyAdderOnDeathAspectConfig>();
@@ -36,6 +37,8 @@ namespace Game.Tests.GameLogic
                 Config(killerGroup),
                 Config(ObjectGroup.Tower, ScriptableObject.CreateInstance<DeathAspectConfig>(), moneyConfig),
             };
+            // The container numbers its configs once: it numbers these as the battle's own.
+            Set(SharedSingletons.ConfigsContainer, "numbered", null);
             var killer = Spawn(netId: 1, configId: 0);
             var monster = Spawn(netId: 2, configId: 1);
 
