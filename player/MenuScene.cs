@@ -14,7 +14,7 @@ using UnityEngine.EventSystems;
 
 namespace Player
 {
-    public static class MenuScene
+    public static partial class MenuScene
     {
         /// <summary>The panels that WindowManager opens by type, and the class each panel's object holds.</summary>
         private static readonly (PanelType type, Type panel)[] ManagedPanels =
@@ -105,6 +105,8 @@ namespace Player
                 new CurrencyDisplay.CurrencyLabel { currencyCode = "MO", label = Label(currency, "MO") },
                 new CurrencyDisplay.CurrencyLabel { currencyCode = "GD", label = Label(currency, "GD") },
             });
+
+            LoadShop(canvas, managed);
 
             GameObject[] roots = { eventSystem, lobbyControllers, buttonPrefabs, tutorials, canvas };
             SceneFiller.Fill(roots);

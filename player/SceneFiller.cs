@@ -167,12 +167,33 @@ namespace Player
                         continue;
                     }
 
-                    object[] arguments = method.GetParameters().Select(p => p.DefaultValue).ToArray();
-                    var go = new GameObject(method.Name);
+                    var go = new GameObject(method.Name, typeof(Button));
+                    go.SetActive(false);
                     go.transform.SetParent(component.transform, false);
-                    go.AddComponent<Button>().onClick.AddListener(() => method.Invoke(component, arguments));
+                    HandlerButton wiring = go.AddComponent<HandlerButton>();
+                    wiring.target = component;
+                    wiring.method = method.Name;
+                    go.SetActive(true);
                 }
             }
+        }
+    }
+
+    /// <summary>
+    /// A button's wiring to a handler method of its component, kept as the scene keeps it: a copy
+    /// of a prefab calls the method on its own copy of the component.
+    /// </summary>
+    public sealed class HandlerButton : MonoBehaviour
+    {
+        public Component target;
+        public string method;
+
+        private void Awake()
+        {
+            MethodInfo handler = target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
+                .First(m => m.Name == method && m.GetParameters().All(p => p.HasDefaultValue));
+            object[] arguments = handler.GetParameters().Select(p => p.DefaultValue).ToArray();
+            GetComponent<Button>().onClick.AddListener(() => handler.Invoke(target, arguments));
         }
     }
 }

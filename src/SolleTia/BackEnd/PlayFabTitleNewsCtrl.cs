@@ -143,6 +143,7 @@ namespace SolleTia.BackEnd
 		/// </summary>
 		public static void SetNewsAsReaded()
 		{
+			UpdateReadedNews();
 			List<string> tempList = new List<string>();
 			for (int i = 0; i < titleNews.Count; i++)
 			{
@@ -164,8 +165,8 @@ namespace SolleTia.BackEnd
 
 		protected static void SaveReadedNews()
 		{
-			// Assumes readedNews has at least 20 entries, which holds after UpdateReadedNews or
-			// SetNewsAsReaded has run.
+			// Assumes readedNews has at least 20 entries, which holds after UpdateReadedNews has
+			// run.
 			for (int i = 0; i < 20; i++)
 			{
 				PlayerPrefs.SetString("RNews-" + i, readedNews[i]);

@@ -59,9 +59,9 @@ namespace Network.Purchases.PurchaseManagers
             while (true)
             {
                 yield return null;
-                // Tickets are handled only while the game state is Game; otherwise the loop just
-                // waits a frame.
-                if (GameState.ActiveState != GameState.State.InGame)
+                // Tickets are handled only while the game is in the menu, where they are bought;
+                // otherwise the loop just waits a frame.
+                if (GameState.ActiveState != GameState.State.InMenu)
                     continue;
 
                 if (!PurchaseTicketsContainer.HasTickets())
