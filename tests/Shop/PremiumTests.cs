@@ -1,7 +1,6 @@
 using System;
 using Player;
 using SolleTia.BackEnd;
-using UnityEngine;
 using UnityEngine.Advertisements;
 using Xunit;
 
