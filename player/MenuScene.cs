@@ -15,7 +15,7 @@ using UnityEngine.EventSystems;
 
 namespace Player
 {
-    public static class MenuScene
+    public static partial class MenuScene
     {
         /// <summary>The panels that WindowManager opens by type, and the class each panel's object holds.</summary>
         private static readonly (PanelType type, Type panel)[] ManagedPanels =
@@ -167,6 +167,8 @@ namespace Player
             buttonsConfig.UnlockableItemsConfig = ScriptableObject.CreateInstance<UI.Configs.UnlockableItemsConfig>();
             BootScenes.Set(factory.GetComponent<UIFactory>(), "buttonsFactoryConfig", buttonsConfig);
             BootScenes.Set(factory.GetComponent<UIFactory>(), "graphicSets", new[] { Graphics(UIFactory.GraphicType.SimpleSprite, "Chest_basic", "Chest_basic-gold") });
+            LoadShop(canvas, managed);
+
             GameObject[] roots = { eventSystem, lobbyControllers, buttonPrefabs, tutorials, factory, canvas };
             SceneFiller.Fill(roots);
             foreach (GameObject root in roots)

@@ -168,8 +168,10 @@ namespace Player
                     }
 
                     var go = new GameObject(method.Name, typeof(Button));
+                    go.SetActive(false);
                     go.transform.SetParent(component.transform, false);
                     go.AddComponent<HandlerCall>().Set(component, method.Name);
+                    go.SetActive(true);
                 }
             }
         }
