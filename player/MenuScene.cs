@@ -106,12 +106,60 @@ namespace Player
                 new CurrencyDisplay.CurrencyLabel { currencyCode = "GD", label = Label(currency, "GD") },
             });
 
+            Social(canvas, managed, others, windowManager);
+
             GameObject[] roots = { eventSystem, lobbyControllers, buttonPrefabs, tutorials, canvas };
             SceneFiller.Fill(roots);
             foreach (GameObject root in roots)
             {
                 BootScenes.Activate(root);
             }
+        }
+
+        /// <summary>
+        /// The lobby's social objects: the party's slots, the public and room chats in the friends
+        /// overlay, the player info window with its report window, the rows of the statistics'
+        /// and quests' lists, the matching panel's time bar and the season rewards' window.
+        /// </summary>
+        private static void Social(GameObject canvas, List<PanelTypeEntry> managed, List<PanelTypeEntry> others, WindowManager windowManager)
+        {
+            GameObject Panel(PanelType type) => managed.Find(e => e.type == type).panelGameObject;
+            NewObject(nameof(MatchSlotsHolder), Panel(PanelType.MatchGamePanel).transform, true, typeof(RectTransform), typeof(MatchSlotsHolder));
+            Transform overlay = canvas.transform.Find(nameof(FriendsOverlayPanel));
+            foreach (string chat in new[] { "PublicChatPanel", "RoomChatPanel" })
+            {
+                Type type = typeof(ChatPanelBase).Assembly.GetType("UI.UGUI." + chat);
+                GameObject panel = NewObject(chat, overlay, true, typeof(RectTransform), type);
+                NewObject("messageInput", panel.transform, true, typeof(RectTransform), typeof(UnityEngine.UI.InputField));
+                BootScenes.Set(panel.GetComponent(type), "messagePrefab", Prefab("Message", typeof(FrontendChatMessageUIHandler)));
+                BootScenes.Set(panel.GetComponent(type), "messageLocalPrefab", Prefab("LocalMessage", typeof(FrontendChatMessageUIHandler)));
+            }
+
+            GameObject userInfo = NewObject(nameof(UserInfoPanel), canvas.transform, true, typeof(RectTransform), typeof(UserInfoPanel));
+            GameObject report = NewObject("reportWindow", userInfo.transform, true, typeof(RectTransform), typeof(ReportPlayerWindow));
+            report.GetComponent<ReportPlayerWindow>().checkmarkOptionPrefab = Prefab(nameof(CheckMarkOption), typeof(CheckMarkOption));
+
+            var statistics = Panel(PanelType.StatisticsPanel).GetComponent<StatisticsPanel>();
+            statistics.rankRatingEntryPrefab = Prefab("RankRatingEntry", typeof(RankRatingEntryUIHandler));
+            statistics.seasonRewardWindow = NewObject("seasonRewardWindow", statistics.transform, true, typeof(RectTransform), typeof(SeasonRewardPanel));
+
+            GameObject quests = Panel(PanelType.QuestsPanel);
+            GameObject quest = Prefab("Quest", typeof(QuestsUIHandler));
+            quest.transform.Find("contentPos").gameObject.AddComponent<UnityEngine.UI.Image>();
+            BootScenes.Set(quests.GetComponent<QuestsPanel>(), "questPrefab", quest);
+            BootScenes.Set(quests.GetComponent<QuestsPanel>(), "positions", Enumerable.Range(0, 3).Select(i => NewObject("position" + i, quests.transform, true).transform).ToList());
+
+            GameObject bar = NewObject("progress", others.Find(e => e.panelGameObject.name == nameof(MatchingInfoPanel)).panelGameObject.transform, true, typeof(RectTransform), typeof(UnityEngine.UI.Image));
+            others.Find(e => e.panelGameObject.name == nameof(MatchingInfoPanel)).panelGameObject.GetComponent<MatchingInfoPanel>().progresSprites
+                .Add(new ProgresSprites { sprites = { bar.GetComponent<UnityEngine.UI.Image>() } });
+
+            GameObject seasonRewards = NewObject(nameof(ClaimSeasonRewardsPanel), canvas.transform, false, typeof(RectTransform), typeof(Animator), typeof(ClaimSeasonRewardsPanel));
+            var claim = seasonRewards.GetComponent<ClaimSeasonRewardsPanel>();
+            BootScenes.Set(claim, "windowId", "SeasonRewards");
+            BootScenes.Set(claim, "showMoment", WindowShowMoment.ShowAtViewMatchPanel);
+            BootScenes.Set(claim, "maxWindowsStackSizeToShow", 10);
+            BootScenes.Set(claim, "seasonRewardCardPrefab", Prefab("SeasonRewardCard", typeof(Assets.Scripts.Common.InventoryItem.SeasonRewardPlaceholderHandler)));
+            BootScenes.Set(windowManager, "managedWindows", new List<GameObject> { seasonRewards });
         }
 
         /// <summary>The windows that the lobby loads by path, as the build's Resources folder holds them.</summary>

@@ -79,7 +79,14 @@ namespace ExitGames.Client.Photon.Chat
         /// <summary>Delivers to the listener everything that has arrived for this client since the last call.</summary>
         public void Service()
         {
-            if (connecting)
+            if (connecting && !ChatService.Authenticates(AuthValues))
+            {
+                // The custom authentication (the back end's token for this user) is refused.
+                connecting = false;
+                ChangeState(ChatState.Disconnected);
+                Enqueue(() => listener.OnDisconnected());
+            }
+            else if (connecting)
             {
                 connecting = false;
                 Status = ChatUserStatus.Online;

@@ -1,4 +1,4 @@
-// Stand-in for Photon Chat (ExitGames.Client.Photon.Chat): the chat service itself, in this process: connected clients, channels with their history, friends' statuses.
+// Stand-in for Photon Chat (ExitGames.Client.Photon.Chat): the chat service itself, in this process: connected clients, channels with their history, friends' statuses; custom authentication checks the back end's token.
 using System.Collections.Generic;
 
 namespace ExitGames.Client.Photon.Chat
@@ -14,6 +14,14 @@ namespace ExitGames.Client.Photon.Chat
 
         private static readonly List<ChatClient> connected = new List<ChatClient>();
         private static readonly Dictionary<string, Channel> channels = new Dictionary<string, Channel>();
+
+        /// <summary>Custom authentication asks the back end whether it gave this token to this user.</summary>
+        public static bool Authenticates(AuthenticationValues values)
+        {
+            return values.AuthType != CustomAuthenticationType.Custom ||
+                   values.Parameters.TryGetValue("token", out string token) && PlayFab.PlayFabBackEnd.PhotonTokens.TryGetValue(token, out string user) &&
+                   values.Parameters.TryGetValue("username", out string name) && user == name;
+        }
 
         public static void Join(ChatClient client)
         {

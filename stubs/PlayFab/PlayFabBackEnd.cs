@@ -102,6 +102,8 @@ namespace PlayFab
         /// <summary>Cloud script functions by name; what a function returns is the call's FunctionResult, what it throws its Error.</summary>
         public static readonly Dictionary<string, Func<CloudScriptCall, object>> CloudScripts = new Dictionary<string, Func<CloudScriptCall, object>>();
         public static readonly List<GameLobby> Lobbies = new List<GameLobby>();
+        /// <summary>The Photon tokens given out, with the PlayFabId of the player each was given to.</summary>
+        public static readonly Dictionary<string, string> PhotonTokens = new Dictionary<string, string>();
         /// <summary>Addresses that a recovery e-mail was sent to.</summary>
         public static readonly List<string> RecoveryEmailsSent = new List<string>();
         /// <summary>The item id that a store receipt pays for. Null (the default) or a null answer: the receipt is not paid.</summary>
@@ -125,6 +127,7 @@ namespace PlayFab
             SharedGroups.Clear();
             CloudScripts.Clear();
             Lobbies.Clear();
+            PhotonTokens.Clear();
             RecoveryEmailsSent.Clear();
             ReceiptItem = null;
             LoggedIn = null;
@@ -141,6 +144,14 @@ namespace PlayFab
             }
             Players.Add(player.PlayFabId, player);
             return player;
+        }
+
+        /// <summary>A Photon token for the player, as GetPhotonAuthenticationToken gives it.</summary>
+        public static string PhotonToken(Player player)
+        {
+            string token = Guid.NewGuid().ToString("N");
+            PhotonTokens[token] = player.PlayFabId;
+            return token;
         }
 
         public static Player FindPlayer(string playFabId)

@@ -197,12 +197,12 @@ namespace PlayFab
         {
             Answer(() =>
             {
-                Me();
+                Player me = Me();
                 if (string.IsNullOrEmpty(request.PhotonApplicationId))
                 {
                     throw Fail(PlayFabErrorCode.InvalidParams, "A Photon application id is required", "PhotonApplicationId");
                 }
-                return new GetPhotonAuthenticationTokenResult { PhotonCustomAuthenticationToken = Guid.NewGuid().ToString("N") };
+                return new GetPhotonAuthenticationTokenResult { PhotonCustomAuthenticationToken = PhotonToken(me) };
             }, resultCallback, errorCallback);
         }
 

@@ -254,6 +254,7 @@ namespace UI.UGUI
             }
 
             ValidateVersion();
+            CheckReportStatuses();
 
             // The loaded event and the tutorial flag fire 0.3 seconds later. The coroutine runs on
             // this behaviour, so disabling the panel first means they never fire.

@@ -168,13 +168,11 @@ namespace UI.UGUI
                 // Listeners are cleared first because pooled or reused cards get SetQuest called
                 // many times and would otherwise stack handlers.
                 claimRewardButton.onClick.RemoveAllListeners();
-                claimRewardButton.onClick.AddListener(ClaimReward);
 
                 swapButton.GetComponent<Button>().onClick.RemoveAllListeners();
                 swapButton.GetComponent<Button>().onClick.AddListener(ReplaceQuest);
 
-                // With no custom behaviour, ClaimReward ends up registered twice, so one click
-                // sends the claim twice.
+                // A custom behaviour takes the place of the claim.
                 if (claimBehaviour != null)
                 {
                     claimRewardButton.onClick.AddListener(claimBehaviour.Invoke);
