@@ -13,7 +13,7 @@ namespace Player
 {
     public static class BackEndData
     {
-        /// <summary>What backend.json holds: the title's data, currencies, catalogs, containers, news and coupons.</summary>
+        /// <summary>What backend.json holds: the title's data, currencies, catalogs, containers, news, coupons and the read-only data that a new player starts with.</summary>
         private sealed class Seed
         {
             public Dictionary<string, object> TitleData = new Dictionary<string, object>();
@@ -22,6 +22,7 @@ namespace Player
             public Dictionary<string, CatalogItemBundleInfo> Containers = new Dictionary<string, CatalogItemBundleInfo>();
             public List<TitleNewsItem> News = new List<TitleNewsItem>();
             public Dictionary<string, string> Coupons = new Dictionary<string, string>();
+            public Dictionary<string, object> StartingReadOnlyData = new Dictionary<string, object>();
         }
 
         public static string DefaultPath
@@ -48,6 +49,11 @@ namespace Player
             }
 
             Copy(seed.StartingCurrency, PlayFabBackEnd.StartingCurrency);
+            foreach (KeyValuePair<string, object> pair in seed.StartingReadOnlyData)
+            {
+                PlayFabBackEnd.StartingReadOnlyData[pair.Key] = JsonConvert.SerializeObject(pair.Value);
+            }
+
             Copy(seed.Catalogs, PlayFabBackEnd.Catalogs);
             Copy(seed.Containers, PlayFabBackEnd.Containers);
             Copy(seed.Coupons, PlayFabBackEnd.Coupons);

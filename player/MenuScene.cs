@@ -110,6 +110,10 @@ namespace Player
 
             GameObject[] roots = { eventSystem, lobbyControllers, buttonPrefabs, tutorials, canvas };
             SceneFiller.Fill(roots);
+            // The match types' tile: its buttons call it, its animator has a controller (with no clips here).
+            GameObject tile = Prefab(nameof(MatchTypeUIHandler), typeof(MatchTypeUIHandler));
+            tile.GetComponentInChildren<Animator>(true).runtimeAnimatorController = new RuntimeAnimatorController();
+            BootScenes.Set(matchPanel.GetComponent<MatchGamePanel>().matchButtonController.GetComponentInChildren<MapSelectorPanel>(true), "handlerPrefab", tile.GetComponent<MatchTypeUIHandler>());
             foreach (GameObject root in roots)
             {
                 BootScenes.Activate(root);
@@ -119,7 +123,7 @@ namespace Player
         /// <summary>
         /// The lobby's social objects: the party's slots, the public and room chats in the friends
         /// overlay, the player info window with its report window, the rows of the statistics'
-        /// and quests' lists, the matching panel's time bar and the season rewards' window.
+        /// and quests' lists, the matching panel's time bar, the season rewards' window and the cards it shows.
         /// </summary>
         private static void Social(GameObject canvas, List<PanelTypeEntry> managed, List<PanelTypeEntry> others, WindowManager windowManager)
         {
@@ -135,9 +139,19 @@ namespace Player
                 BootScenes.Set(panel.GetComponent(type), "messageLocalPrefab", Prefab("LocalMessage", typeof(FrontendChatMessageUIHandler)));
             }
 
+            // The rank badge shown by the player info window and the statistics: one layout of no star places.
+            var badge = Prefab("RankBadge", typeof(ScaleTweenerReplace), typeof(Assets.Scripts.UI.ResultScreen.UIRankHandler)).GetComponent<Assets.Scripts.UI.ResultScreen.UIRankHandler>();
+            badge.starPositions = badge.rankTierProgressPositions = new[] { new Assets.Scripts.UI.ResultScreen.UIRankHandler.StarPositions { positions = new Transform[0] } };
             GameObject userInfo = NewObject(nameof(UserInfoPanel), canvas.transform, true, typeof(RectTransform), typeof(UserInfoPanel));
             GameObject report = NewObject("reportWindow", userInfo.transform, true, typeof(RectTransform), typeof(ReportPlayerWindow));
             report.GetComponent<ReportPlayerWindow>().checkmarkOptionPrefab = Prefab(nameof(CheckMarkOption), typeof(CheckMarkOption));
+
+            foreach (GameObject owner in new[] { userInfo, Panel(PanelType.StatisticsPanel) })
+            {
+                GameObject getter = NewObject("rankGetter", owner.transform, true, typeof(RectTransform), typeof(RankGetter));
+                BootScenes.Set(getter.GetComponent<RankGetter>(), "prefab", badge);
+                BootScenes.Set(owner.GetComponent(owner == userInfo ? typeof(UserInfoPanel) : typeof(StatisticsPanel)), "rankGetter", getter.GetComponent<RankGetter>());
+            }
 
             var statistics = Panel(PanelType.StatisticsPanel).GetComponent<StatisticsPanel>();
             statistics.rankRatingEntryPrefab = Prefab("RankRatingEntry", typeof(RankRatingEntryUIHandler));
@@ -146,13 +160,18 @@ namespace Player
             GameObject quests = Panel(PanelType.QuestsPanel);
             GameObject quest = Prefab("Quest", typeof(QuestsUIHandler));
             quest.transform.Find("contentPos").gameObject.AddComponent<UnityEngine.UI.Image>();
+            quest.transform.Find("swapButton").gameObject.AddComponent<UnityEngine.UI.Button>();
+            quest.transform.Find("adsButton").gameObject.AddComponent<UnityEngine.UI.Button>();
             BootScenes.Set(quests.GetComponent<QuestsPanel>(), "questPrefab", quest);
             BootScenes.Set(quests.GetComponent<QuestsPanel>(), "positions", Enumerable.Range(0, 3).Select(i => NewObject("position" + i, quests.transform, true).transform).ToList());
 
-            GameObject bar = NewObject("progress", others.Find(e => e.panelGameObject.name == nameof(MatchingInfoPanel)).panelGameObject.transform, true, typeof(RectTransform), typeof(UnityEngine.UI.Image));
-            others.Find(e => e.panelGameObject.name == nameof(MatchingInfoPanel)).panelGameObject.GetComponent<MatchingInfoPanel>().progresSprites
-                .Add(new ProgresSprites { sprites = { bar.GetComponent<UnityEngine.UI.Image>() } });
+            var matchingInfo = others.Find(e => e.panelGameObject.name == nameof(MatchingInfoPanel)).panelGameObject.GetComponent<MatchingInfoPanel>();
+            GameObject bar = NewObject("progress", matchingInfo.transform, true, typeof(RectTransform), typeof(UnityEngine.UI.Image));
+            matchingInfo.progresSprites.Add(new ProgresSprites { sprites = { bar.GetComponent<UnityEngine.UI.Image>() } });
+            BootScenes.Set(matchingInfo, "matchTypeImages", ((Core.Matchmaking.MatchType[])Enum.GetValues(typeof(Core.Matchmaking.MatchType)))
+                .Select(type => new MatchTypeImageInfo { MatchType = type, PrefabName = "LoadingScreen" + type }).ToArray());
 
+            NewObject(nameof(UICardsCache), canvas.transform, true, typeof(RectTransform), typeof(UICardsCache));
             GameObject seasonRewards = NewObject(nameof(ClaimSeasonRewardsPanel), canvas.transform, false, typeof(RectTransform), typeof(Animator), typeof(ClaimSeasonRewardsPanel));
             var claim = seasonRewards.GetComponent<ClaimSeasonRewardsPanel>();
             BootScenes.Set(claim, "windowId", "SeasonRewards");

@@ -3,7 +3,8 @@ using System.Collections.Generic;
 
 namespace ExitGames.Client.Photon.Chat
 {
-    internal static class ChatService
+    /// <summary>The stand-in's own, not Photon's API: the service that the start or a test empties with Reset().</summary>
+    public static class ChatService
     {
         private class Channel
         {
@@ -15,21 +16,28 @@ namespace ExitGames.Client.Photon.Chat
         private static readonly List<ChatClient> connected = new List<ChatClient>();
         private static readonly Dictionary<string, Channel> channels = new Dictionary<string, Channel>();
 
+        /// <summary>A new service: no client connected, no channel.</summary>
+        public static void Reset()
+        {
+            connected.Clear();
+            channels.Clear();
+        }
+
         /// <summary>Custom authentication asks the back end whether it gave this token to this user.</summary>
-        public static bool Authenticates(AuthenticationValues values)
+        internal static bool Authenticates(AuthenticationValues values)
         {
             return values.AuthType != CustomAuthenticationType.Custom ||
                    values.Parameters.TryGetValue("token", out string token) && PlayFab.PlayFabBackEnd.PhotonTokens.TryGetValue(token, out string user) &&
                    values.Parameters.TryGetValue("username", out string name) && user == name;
         }
 
-        public static void Join(ChatClient client)
+        internal static void Join(ChatClient client)
         {
             connected.Add(client);
             NotifyFriendsOf(client);
         }
 
-        public static void Leave(ChatClient client)
+        internal static void Leave(ChatClient client)
         {
             connected.Remove(client);
             foreach (Channel channel in channels.Values)
@@ -40,7 +48,7 @@ namespace ExitGames.Client.Photon.Chat
         }
 
         /// <summary>Subscribes the client and returns, per channel, the last <paramref name="historyLength"/> messages sent there.</summary>
-        public static void Subscribe(ChatClient client, string channelName, int historyLength, out string[] senders, out object[] messages)
+        internal static void Subscribe(ChatClient client, string channelName, int historyLength, out string[] senders, out object[] messages)
         {
             if (!channels.TryGetValue(channelName, out Channel channel))
             {
@@ -57,7 +65,7 @@ namespace ExitGames.Client.Photon.Chat
             messages = channel.Messages.GetRange(start, count).ToArray();
         }
 
-        public static void Unsubscribe(ChatClient client, string channelName)
+        internal static void Unsubscribe(ChatClient client, string channelName)
         {
             if (channels.TryGetValue(channelName, out Channel channel))
             {
@@ -65,12 +73,12 @@ namespace ExitGames.Client.Photon.Chat
             }
         }
 
-        public static bool IsSubscribed(ChatClient client, string channelName)
+        internal static bool IsSubscribed(ChatClient client, string channelName)
         {
             return channels.TryGetValue(channelName, out Channel channel) && channel.Subscribers.Contains(client);
         }
 
-        public static void Publish(ChatClient sender, string channelName, object message)
+        internal static void Publish(ChatClient sender, string channelName, object message)
         {
             Channel channel = channels[channelName];
             channel.Senders.Add(sender.UserId);
@@ -81,7 +89,7 @@ namespace ExitGames.Client.Photon.Chat
             }
         }
 
-        public static void SendPrivate(ChatClient sender, string target, object message)
+        internal static void SendPrivate(ChatClient sender, string target, object message)
         {
             string channelName = sender.UserId + ":" + target;
             foreach (ChatClient client in connected.ToArray())
@@ -95,7 +103,7 @@ namespace ExitGames.Client.Photon.Chat
         }
 
         /// <summary>Tells every connected client that has <paramref name="user"/> among its friends the user's current status.</summary>
-        public static void NotifyFriendsOf(ChatClient user)
+        internal static void NotifyFriendsOf(ChatClient user)
         {
             foreach (ChatClient client in connected.ToArray())
             {
@@ -107,7 +115,7 @@ namespace ExitGames.Client.Photon.Chat
         }
 
         /// <summary>The status of a connected user, or Offline when nobody is connected under that id.</summary>
-        public static int StatusOf(string userId)
+        internal static int StatusOf(string userId)
         {
             foreach (ChatClient client in connected)
             {

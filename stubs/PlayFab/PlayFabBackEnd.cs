@@ -89,6 +89,8 @@ namespace PlayFab
         public static readonly Dictionary<string, string> TitleData = new Dictionary<string, string>();
         /// <summary>The title's virtual currencies, by code, with the balance that a new player starts with.</summary>
         public static readonly Dictionary<string, int> StartingCurrency = new Dictionary<string, int>();
+        /// <summary>The read-only records that the server writes for a new player (its first quests).</summary>
+        public static readonly Dictionary<string, string> StartingReadOnlyData = new Dictionary<string, string>();
         /// <summary>Oldest first.</summary>
         public static readonly List<TitleNewsItem> News = new List<TitleNewsItem>();
         /// <summary>Catalog items by catalog version.</summary>
@@ -119,6 +121,7 @@ namespace PlayFab
             Players.Clear();
             TitleData.Clear();
             StartingCurrency.Clear();
+            StartingReadOnlyData.Clear();
             News.Clear();
             Catalogs.Clear();
             Containers.Clear();
@@ -141,6 +144,10 @@ namespace PlayFab
             foreach (KeyValuePair<string, int> currency in StartingCurrency)
             {
                 player.Currency[currency.Key] = currency.Value;
+            }
+            foreach (KeyValuePair<string, string> record in StartingReadOnlyData)
+            {
+                player.ReadOnlyData[record.Key] = record.Value;
             }
             Players.Add(player.PlayFabId, player);
             return player;

@@ -1,0 +1,104 @@
+using System.Collections.Generic;
+using System.Linq;
+using Core;
+using MatchGameGroup;
+using MatchGameGroup.GroupEvents;
+using Player;
+using PlayFab;
+using PlayFab.Json;
+using SolleTia.BackEnd;
+using UI.UGUI;
+using Xunit;
+
+namespace Game.Tests.Social
+{
+    public class GroupTests
+    {
+        private static MatchGroupController Groups => Client.MatchGroupController;
+
+        private static List<string> Shared(string key)
+        {
+            return PlayFabBackEnd.SharedGroups.TryGetValue("G_" + PlayFabCtrl.PlayFabId, out Dictionary<string, string> group)
+                ? JsonWrapper.DeserializeObject<List<object>>(group[key]).Select(v => v.ToString()).ToList()
+                : new List<string>();
+        }
+
+        /// <summary>The player's friend, online in the lobby's chat.</summary>
+        private static OtherPlayer OnlineFriend()
+        {
+            var bob = new OtherPlayer("Bob");
+            bob.Call("sendFriendRequest", new { friendPlayFabId = PlayFabCtrl.PlayFabId });
+            PlayFabFriendsCtrl.InviteByPlayFabId(null, bob.Id);
+            bob.Connect(PhotonChatCtrl.publicChatChanel.chanelName);
+            Assert.True(bob.RunUntil(() => PlayFabFriendsCtrl.ContainsFriendWithName("Bob") && PhotonChatCtrl.GetFriendStatus(bob.Id) == 2));
+            return bob;
+        }
+
+        private static void Invite(OtherPlayer bob)
+        {
+            InputScript.Click("Canvas/MatchGamePanel/MatchSlotsHolder/OnInviteFriend");
+            WindowManager.GetWindow<ChooseFriendPanel>().OnChooseFriend(bob.Player.DisplayName, Team.Team0);
+        }
+
+        /// <summary>What the friend's game does on accepting: it enters the group and sends its equipment to the owner.</summary>
+        private static void Enter(OtherPlayer bob)
+        {
+            bob.Call("enterGroup", new { groupId = "G_" + PlayFabCtrl.PlayFabId, teamToJoin = 0 });
+            bob.Tell(PlayFabCtrl.PlayFabId, new NewPlayerEquipmentEvent { Equipment = new Equipment(), PlayFabId = bob.Id, Name = "Bob", Team = Team.Team0 }.Serialize());
+            Assert.True(bob.RunUntil(() => Groups.GetPlayer(bob.Id)?.IsFullyLoaded == true));
+        }
+
+        [Fact]
+        public void AFriendInvitedEntersTheGroupGetsReadyIsKickedAndLeavesAsTheSharedGroupDataSays()
+        {
+            Lobby.Lobby.Open();
+            Assert.Equal(new[] { PlayFabCtrl.PlayFabId }, Shared("members"));
+            OtherPlayer bob = OnlineFriend();
+
+            Invite(bob);
+            Assert.True(bob.RunUntil(() => bob.Received.Any(m => m.uncensoredMessage.Contains("\"code\":\"I\""))));
+            Assert.True(Groups.Group.HasExpectedPlayer(bob.Id));
+
+            Enter(bob);
+            Assert.Equal(new[] { PlayFabCtrl.PlayFabId, bob.Id }, Shared("members"));
+            Assert.False(Groups.Group.HasAnyExpectedPlayer());
+
+            bob.Tell(PlayFabCtrl.PlayFabId, new ChangeMemberStatusRequestEvent { MemberId = bob.Id, StatusId = 1 }.Serialize());
+            Assert.True(bob.RunUntil(() => Groups.GetPlayer(bob.Id).MemberStatus == MatchGroupPlayer.MembersStatus.ready));
+            Assert.Equal(new[] { "0", "1" }, Shared("membersStatus"));
+
+            Groups.KickPlayer(bob.Id);
+            Assert.True(bob.RunUntil(() => Groups.Group.Players.Count == 1));
+            Assert.Equal(new[] { PlayFabCtrl.PlayFabId }, Shared("members"));
+            Assert.Contains(bob.Received, m => m.uncensoredMessage.Contains("\"code\":\"CK\""));
+
+            Invite(bob);
+            Enter(bob);
+            bob.Call("leaveGroup");
+            bob.Tell(PlayFabCtrl.PlayFabId, new EmptyGroupChatEvent(MatchGroupChatController.CODE_LEAVE).Serialize());
+            Assert.True(bob.RunUntil(() => Groups.Group.Players.Count == 1));
+            Assert.Equal(new[] { PlayFabCtrl.PlayFabId }, Shared("members"));
+        }
+    
+
+        [Fact]
+        public void InvitesGoOnlyToFriendsOnlineInTheLobby()
+        {
+            Lobby.Lobby.Open();
+            var stranger = new OtherPlayer("Stranger");
+            stranger.Connect(PhotonChatCtrl.publicChatChanel.chanelName);
+            var bob = new OtherPlayer("Bob");
+            bob.Call("sendFriendRequest", new { friendPlayFabId = PlayFabCtrl.PlayFabId });
+            PlayFabFriendsCtrl.InviteByPlayFabId(null, bob.Id);
+            Assert.True(bob.RunUntil(() => PlayFabFriendsCtrl.ContainsFriendWithName("Bob")));
+
+            Invite(stranger);
+            Invite(bob);
+            stranger.RunUntil(() => false, 10);
+
+            Assert.Empty(stranger.Received);
+            Assert.False(Groups.Group.HasAnyExpectedPlayer());
+            Assert.Equal(new[] { PlayFabCtrl.PlayFabId }, Shared("members"));
+        }
+    }
+}
