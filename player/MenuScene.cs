@@ -121,14 +121,18 @@ namespace Player
         }
 
         /// <summary>
-        /// The lobby's social objects: the party's slots, the public and room chats in the friends
-        /// overlay, the player info window with its report window, the rows of the statistics'
-        /// and quests' lists, the matching panel's time bar, the season rewards' window and the cards it shows.
+        /// The lobby's social objects: the party's slots and invitations, the quests' button, the
+        /// public and room chats in the friends overlay, the player info window with its report
+        /// window, the rows of the statistics' and quests' lists, the matching panel's time bar and
+        /// loading screens, the season rewards' window and the cards it shows.
         /// </summary>
         private static void Social(GameObject canvas, List<PanelTypeEntry> managed, List<PanelTypeEntry> others, WindowManager windowManager)
         {
             GameObject Panel(PanelType type) => managed.Find(e => e.type == type).panelGameObject;
             NewObject(nameof(MatchSlotsHolder), Panel(PanelType.MatchGamePanel).transform, true, typeof(RectTransform), typeof(MatchSlotsHolder));
+            NewObject(nameof(QuestsBlockButton), Panel(PanelType.MatchGamePanel).transform, true, typeof(RectTransform), typeof(QuestsBlockButton));
+            GameObject invitations = NewObject(nameof(InvitationsPanel), canvas.transform, true, typeof(RectTransform), typeof(InvitationsPanel));
+            invitations.GetComponent<InvitationsPanel>().badge = Prefab("InviteBadge", typeof(InviteHandler));
             Transform overlay = canvas.transform.Find(nameof(FriendsOverlayPanel));
             foreach (string chat in new[] { "PublicChatPanel", "RoomChatPanel" })
             {

@@ -16,9 +16,9 @@ namespace Game.Tests.Social
     {
         private static MatchGroupController Groups => Client.MatchGroupController;
 
-        private static List<string> Shared(string key)
+        private static List<string> Shared(string key, string owner = null)
         {
-            return PlayFabBackEnd.SharedGroups.TryGetValue("G_" + PlayFabCtrl.PlayFabId, out Dictionary<string, string> group)
+            return PlayFabBackEnd.SharedGroups.TryGetValue("G_" + (owner ?? PlayFabCtrl.PlayFabId), out Dictionary<string, string> group)
                 ? JsonWrapper.DeserializeObject<List<object>>(group[key]).Select(v => v.ToString()).ToList()
                 : new List<string>();
         }
@@ -99,6 +99,33 @@ namespace Game.Tests.Social
             Assert.Empty(stranger.Received);
             Assert.False(Groups.Group.HasAnyExpectedPlayer());
             Assert.Equal(new[] { PlayFabCtrl.PlayFabId }, Shared("members"));
+        }
+    
+
+        [Fact]
+        public void AnAcceptedInvitationPutsThePlayerInTheOwnersGroupUntilItLeaves()
+        {
+            Lobby.Lobby.Open();
+            OtherPlayer bob = OnlineFriend();
+            bob.Call("createGroup");
+            bob.Tell(PlayFabCtrl.PlayFabId, new InviteToGroupEvent { FromName = "Bob", FromPlayFabId = bob.Id, ExpectedTeam = Team.Team0 }.Serialize());
+            Assert.True(bob.RunUntil(() => InputScript.Show("Canvas/InvitationsPanel").Contains("text \"Bob\"")));
+
+            UnityEngine.Object.FindObjectOfType<InviteHandler>().OnAccept();
+            Assert.True(bob.RunUntil(() => Shared("members", bob.Id).Contains(PlayFabCtrl.PlayFabId)));
+            // The owner's game asks its members for their equipment.
+            bob.Tell(PlayFabCtrl.PlayFabId, new EmptyGroupChatEvent(MatchGroupChatController.CODE_GROUP_REQUIRE_EQUIPMENT).Serialize());
+            Assert.True(bob.RunUntil(() => bob.Received.Any(m => m.uncensoredMessage.Contains("\"code\":\"PE\""))));
+            // The owner, pushed as of no team on accepting, has the team that the shared group data gives.
+            Assert.True(bob.RunUntil(() => Groups.GetPlayer(bob.Id).TeamId == Team.Team0));
+            Assert.Equal(bob.Id, Groups.Group.OwnerPlayFabId);
+            Assert.Equal(2, Groups.Group.Players.Count);
+            Assert.False(Groups.IsMasterOfGroup);
+
+            InputScript.Click("Canvas/MatchGamePanel/MatchSlotsHolder/OnLeaveGroup");
+            Assert.True(bob.RunUntil(() => Groups.IsMasterOfGroup && Groups.Group.Players.Count == 1));
+            Assert.Equal(new[] { bob.Id }, Shared("members", bob.Id));
+            Assert.Contains(bob.Received, m => m.uncensoredMessage.Contains("\"code\":\"LV\""));
         }
     }
 }

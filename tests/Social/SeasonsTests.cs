@@ -38,7 +38,7 @@ namespace Game.Tests.Social
             Assert.Contains("seasonMaxRankLabel: text \"7\"", InputScript.Show(Claim));
 
             InputScript.Click(Claim + "/OnClaimSeasonRewardsPressed");
-            Lobby.Lobby.RunUntil(() => false, 30);
+            Assert.True(Lobby.Lobby.RunUntil(() => GameObject.Find(Claim + "/chestSlotObject") != null));
             for (int i = 0; i < 3; i++)
             {
                 InputScript.Click(Claim + "/TapOnSeasonRewardChest");
@@ -52,7 +52,7 @@ namespace Game.Tests.Social
             InputScript.Click("Canvas/MatchGamePanel/OnStatistics");
             InputScript.Click("Canvas/StatisticsPanel/OnPressSeasonReward");
             string shown = InputScript.Show("Canvas/StatisticsPanel");
-            Assert.Contains("seasonPeriodLabel: text \"Jan 01 - Jan 01\"", shown);
+            Assert.Contains("seasonPeriodLabel: text \"Jan 01 - Dec 31\"", shown);
             Assert.Contains("remainingTimeLabel: text \"statistics_screen_season_remaining_time_label\"", shown);
         }
 
