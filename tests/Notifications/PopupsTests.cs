@@ -37,7 +37,8 @@ namespace Game.Tests.Notifications
 
             InputScript.Click("Canvas/ChangeNameWindow/OnPressCloseButton");
             Assert.Null(GameObject.Find("Canvas/ChangeNameWindow"));
-            Assert.False(WindowManager.PopupWindowsInProcessing);
+            // The season's window, queued behind it, waits for the season's data (a new player has none) and is given up.
+            Assert.True(Lobby.Lobby.RunUntil(() => !WindowManager.PopupWindowsInProcessing, 300));
 
             InputScript.Click("Canvas/MatchGamePanel/Activate");
             Assert.Null(GameObject.Find("Canvas/ChangeNameWindow"));
