@@ -84,9 +84,12 @@ namespace Player
             GameObject matchPanel = managed.Find(e => e.type == PanelType.MatchGamePanel).panelGameObject;
             NewObject(nameof(CharactersPanel), matchPanel.transform, true, typeof(RectTransform), typeof(CharactersPanel));
             // The clothes shop button's badge: new clothes of the catalog.
-            GameObject badges = NewObject("clothesNotifications", matchPanel.transform, true, typeof(RectTransform), typeof(GetablePanelNotificationBlock), typeof(PanelsNotificationsHandler));
+            GameObject badges = NewObject("clothesNotifications", matchPanel.transform, true, typeof(RectTransform), typeof(GetablePanelNotificationBlock), typeof(CraftablePanelNotificationBlock), typeof(PanelsNotificationsHandler));
             BootScenes.Set(badges.GetComponent<GetablePanelNotificationBlock>(), "elementTypes", new[] { new ElementTypes { name = "clothes", typesNames = new[] { "Clothes-Hat" } } });
-            BootScenes.Set(badges.GetComponent<PanelsNotificationsHandler>(), "notificationsBlocks", new List<PanelNotificationBlock> { badges.GetComponent<GetablePanelNotificationBlock>() });
+            // ... and clothes whose parts are all collected, ready to craft.
+            Label(badges, "craftIcon").text = "craft";
+            BootScenes.Set(badges.GetComponent<CraftablePanelNotificationBlock>(), "elementTypes", new[] { new ElementTypes { name = "clothes", typesNames = new[] { "Clothes-Cloak" }, notificationIconObject = badges.transform.Find("craftIcon").gameObject } });
+            BootScenes.Set(badges.GetComponent<PanelsNotificationsHandler>(), "notificationsBlocks", new List<PanelNotificationBlock> { badges.GetComponent<GetablePanelNotificationBlock>(), badges.GetComponent<CraftablePanelNotificationBlock>() });
             Label(badges, "notificationIcon").text = "new";
             BootScenes.Set(badges.GetComponent<PanelsNotificationsHandler>(), "notificationIcon", badges.transform.Find("notificationIcon").gameObject);
             GameObject selection = managed.Find(e => e.type == PanelType.CharacterSelectionPanel).panelGameObject;
