@@ -124,6 +124,27 @@ namespace Player
             }
 
             BootScenes.Set(changeName.GetComponent<ChangeNameWindow>(), "levelToCheck", 1);
+            // The hero upgrade window's rank badge, with no markers of the rank's tier progress.
+            GameObject upgradeBlock = others.Find(e => e.panelGameObject.name == nameof(CharacterUpgradeBlock)).panelGameObject;
+            var rank = Prefab("Rank", typeof(Animator), typeof(Assets.Scripts.UI.ResultScreen.UIRankHandler)).GetComponent<Assets.Scripts.UI.ResultScreen.UIRankHandler>();
+            rank.rankTierProgressPositions = new[] { new Assets.Scripts.UI.ResultScreen.UIRankHandler.StarPositions { positions = new Transform[0] } };
+            GameObject rankGetter = NewObject("rankGetter", upgradeBlock.transform, true, typeof(RectTransform), typeof(RankGetter));
+            BootScenes.Set(rankGetter.GetComponent<RankGetter>(), "prefab", rank);
+            BootScenes.Set(upgradeBlock.GetComponent<CharacterUpgradeBlock>(), "rankGetter", rankGetter.GetComponent<RankGetter>());
+            // The match panel's recommendations: a hero's upgrade to start or to speed up, shown on the hero upgrade window.
+            var recommendations = NewObject(nameof(UI.UGUI.Recommendations.RecommendationsController), matchPanel.transform, true, typeof(RectTransform), typeof(UI.UGUI.Recommendations.RecommendationsController)).GetComponent<UI.UGUI.Recommendations.RecommendationsController>();
+            BootScenes.Set(recommendations, "changeTimeInterval", 5f);
+            GameObject recommendationPanel = NewObject("recommendationUiPanel", recommendations.transform, true, typeof(RectTransform), typeof(Animator), typeof(UI.UGUI.Recommendations.RecommendationUIPanel));
+            BootScenes.Set(recommendationPanel.GetComponent<UI.UGUI.Recommendations.RecommendationUIPanel>(), "adsButton", NewObject("adsButton", recommendationPanel.transform, true, typeof(RectTransform), typeof(UnityEngine.UI.Button), typeof(AdsButton)).GetComponent<AdsButton>());
+            BootScenes.Set(recommendations, "recommendationUiPanel", recommendationPanel.GetComponent<UI.UGUI.Recommendations.RecommendationUIPanel>());
+            BootScenes.Set(recommendations, "recommendationPanels", new[]
+            {
+                new UI.UGUI.Recommendations.RecommendationPanelInfo
+                {
+                    RecomendationPanel = upgradeBlock,
+                    RecomendationConfigs = new ScriptableObject[] { ScriptableObject.CreateInstance<UI.UGUI.Recommendations.UpgradeHeroSpeedUpRecommendation>(), ScriptableObject.CreateInstance<UI.UGUI.Recommendations.UpgradeHeroRecommendation>() },
+                },
+            });
             DynamicTutorials(tutorials.GetComponent<DynamicTutorialsController>(), canvas);
 
             var windowManager = canvas.GetComponent<WindowManager>();
