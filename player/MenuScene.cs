@@ -43,7 +43,7 @@ namespace Player
             typeof(GrantRewardChestPanel), typeof(PremiumPopupWindow), typeof(ChangeNameWindow),
             typeof(CharacterEquipmentPanel), typeof(ConsumableItemsPanel), typeof(MatchingInfoPanel),
             typeof(StartDeathMatchForestTutorialWindow), typeof(StartCapturePointTutorialWindow),
-            typeof(StartWaterDefenceTutorialWindow),
+            typeof(StartWaterDefenceTutorialWindow), typeof(MinerPopupWindow),
         };
 
         public static void Load()
@@ -103,17 +103,25 @@ namespace Player
             others.Add(new PanelTypeEntry { panelGameObject = LobbyChests(matchPanel) });
             // The miner's window waits open with its content hidden; the lobby's miner button opens it.
             GameObject minerInfo = others.Find(e => e.panelGameObject.name == nameof(MinerInfoPanel)).panelGameObject;
-            BootScenes.Set(minerInfo.GetComponent<MinerInfoPanel>(), "minerPrefab", Prefab("Miner", typeof(Animator), typeof(MinerUIHandler)));
+            GameObject minerPrefab = Prefab("Miner", typeof(Animator), typeof(MinerUIHandler));
+            BootScenes.Set(minerInfo.GetComponent<MinerInfoPanel>(), "minerPrefab", minerPrefab);
+            GameObject minerPopup = others.Find(e => e.panelGameObject.name == nameof(MinerPopupWindow)).panelGameObject;
+            BootScenes.Set(minerPopup.GetComponent<MinerPopupWindow>(), "minerPrefab", minerPrefab);
             minerInfo.SetActive(true);
             NewObject(nameof(MinerLobbyButton), matchPanel.transform, true, typeof(RectTransform), typeof(MinerLobbyButton));
 
-            // The pop-ups that WindowManager queues: the change-name prompt at login, the water defence tutorial's offer.
+            // The pop-ups that WindowManager queues: the change-name prompt at login, the water defence tutorial's offer,
+            // a won match's chest, the miner for sale and the active miner's part.
             GameObject changeName = others.Find(e => e.panelGameObject.name == nameof(ChangeNameWindow)).panelGameObject;
             GameObject waterDefence = others.Find(e => e.panelGameObject.name == nameof(StartWaterDefenceTutorialWindow)).panelGameObject;
+            GameObject grantChest = others.Find(e => e.panelGameObject.name == nameof(GrantRewardChestPanel)).panelGameObject;
             foreach ((GameObject window, string id, WindowShowMoment moment, int priority) in new[]
             {
                 (changeName, "ChangeNameWindow", WindowShowMoment.ShowAtLogin, 1),
                 (waterDefence, "StartWaterDefenceTutorialWindow", WindowShowMoment.ShowAtEnterMatchPanel, 2),
+                (grantChest, "GrantRewardChestPanel", WindowShowMoment.ShowAtViewMatchPanel, 0),
+                (minerPopup, "MinerPopupWindow", WindowShowMoment.ShowAtLogin, 0),
+                (minerInfo, "MinerInfoPanel", WindowShowMoment.ShowAtLogin, 0),
             })
             {
                 Component component = window.GetComponent<IManageableWindow>() as Component;
@@ -124,6 +132,7 @@ namespace Player
             }
 
             BootScenes.Set(changeName.GetComponent<ChangeNameWindow>(), "levelToCheck", 1);
+            BootScenes.Set(grantChest.GetComponent<GrantRewardChestPanel>(), "fade", NewObject("fade", grantChest.transform, true, typeof(RectTransform), typeof(UnityEngine.UI.Image)).GetComponent<UnityEngine.UI.Image>());
             // The hero upgrade window's rank badge, with no markers of the rank's tier progress.
             GameObject upgradeBlock = others.Find(e => e.panelGameObject.name == nameof(CharacterUpgradeBlock)).panelGameObject;
             var rank = Prefab("Rank", typeof(Animator), typeof(Assets.Scripts.UI.ResultScreen.UIRankHandler)).GetComponent<Assets.Scripts.UI.ResultScreen.UIRankHandler>();
@@ -148,7 +157,7 @@ namespace Player
             DynamicTutorials(tutorials.GetComponent<DynamicTutorialsController>(), canvas);
 
             var windowManager = canvas.GetComponent<WindowManager>();
-            BootScenes.Set(windowManager, "managedWindows", new List<GameObject> { changeName, waterDefence });
+            BootScenes.Set(windowManager, "managedWindows", new List<GameObject> { changeName, waterDefence, grantChest, minerPopup, minerInfo });
             BootScenes.Set(windowManager, "managedPanels", managed);
             BootScenes.Set(windowManager, "otherPanels", others);
             BootScenes.Set(windowManager, "eventSystem", eventSystem.GetComponent<EventSystem>());

@@ -1,3 +1,6 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
 using Core.Matchmaking;
 using Player;
 using PlayFab;
@@ -69,6 +72,109 @@ namespace Game.Tests.Notifications
             Assert.Contains("\"showsCountMapDM\":1", player.ReadOnlyData["ConditionsKingdom"]);
             Assert.True(PlayFabInGamePopupsCtrl.CanShowTutorialPopupsByLimits(MatchType.Captured));
             Assert.False(PlayFabInGamePopupsCtrl.CanShowTutorialPopupsByLimits(MatchType.WaterDefence));
+        }
+
+        [Fact]
+        public void FromLevelElevenTheWaterDefenceTutorialIsOfferedFirstAndOnceDeclinedStaysPassed()
+        {
+            OpenAfterTutorial();
+            PlayFabBackEnd.Player player = PlayFabBackEnd.FindPlayer(PlayFabCtrl.PlayFabId);
+            // The server has raised the player to level 11; the game reloads the player's data.
+            player.ReadOnlyData["level"] = "11";
+            PlayFabUserInfoCtrl.UpdateUserInfo();
+            Assert.True(Lobby.Lobby.RunUntil(() => PlayFabUserInfoCtrl.currentLevel == 11, 30));
+
+            InputScript.Click("Canvas/MatchGamePanel/Activate");
+            Assert.Equal("start_water_defence_tutorial_label", GameObject.Find("Canvas/StartWaterDefenceTutorialWindow/warningLabel").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.Null(GameObject.Find("Canvas/ChangeNameWindow"));
+
+            InputScript.Click("Canvas/StartWaterDefenceTutorialWindow/OnShowWaterDefenceTutorialDecline");
+            Assert.Null(GameObject.Find("Canvas/StartWaterDefenceTutorialWindow"));
+            Assert.NotNull(GameObject.Find("Canvas/ChangeNameWindow"));
+            EngineLoop.RunFrames(5);
+            Assert.Equal(((int)TutorialState.TutorialPassed).ToString(), player.Data["tutorial_" + (int)TutorialType.TutorialGameModeWaterDefenseSchematic]);
+
+            InputScript.Click("Canvas/ChangeNameWindow/OnPressCloseButton");
+            InputScript.Click("Canvas/MatchGamePanel/Activate");
+            Assert.Null(GameObject.Find("Canvas/StartWaterDefenceTutorialWindow"));
+        }
+
+        [Fact]
+        public void AWonMatchsChestPopsUpInTheLobbyAndItsChanceIsUsedUpInTheBackEnd()
+        {
+            OpenAfterTutorial();
+            InputScript.Click("Canvas/MatchGamePanel/Activate");
+            InputScript.Click("Canvas/ChangeNameWindow/OnPressCloseButton");
+            PlayFabBackEnd.Player player = PlayFabBackEnd.FindPlayer(PlayFabCtrl.PlayFabId);
+            // The server has counted a won match's chest; the game reloads the player's data on the way back to the lobby.
+            player.ReadOnlyData["ChestDrop"] = "{\"winMatch\":1}";
+            PlayFabUserInfoCtrl.UpdateUserInfo();
+            EngineLoop.RunFrames(5);
+
+            InputScript.Click("Canvas/MatchGamePanel/Activate");
+            Assert.NotNull(GameObject.Find("Canvas/GrantRewardChestPanel"));
+            Assert.True(Lobby.Lobby.RunUntil(() => GameObject.Find("Canvas/OpenChestPanel/cardsGrid/Card(Clone)") != null, 200));
+            Assert.Equal("{\"winMatch\":0}", player.ReadOnlyData["ChestDrop"]);
+            Assert.Contains(player.Inventory, i => i.ItemId == "Consum-Medkit");
+
+            foreach (Transform card in GameObject.Find("Canvas/OpenChestPanel/cardsGrid").transform)
+            {
+                card.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            }
+
+            EngineLoop.RunFrame();
+            InputScript.Click("Canvas/OpenChestPanel/OnCloseButton");
+            Assert.Null(GameObject.Find("Canvas/GrantRewardChestPanel"));
+            InputScript.Click("Canvas/MatchGamePanel/Activate");
+            Assert.Null(GameObject.Find("Canvas/GrantRewardChestPanel"));
+        }
+
+        /// <summary>The miner pop-ups show once in a session of the app: this one starts anew.</summary>
+        private static void NewSession()
+        {
+            typeof(PlayFabMinerCtrl).GetProperty(nameof(PlayFabMinerCtrl.PopupShowed)).SetValue(null, false);
+        }
+
+        [Fact]
+        public void TheActiveMinersReadyPartPopsUpAfterTheLoginPopupAndIsGivenOutByTheBackEnd()
+        {
+            OpenAfterTutorial();
+            PlayFabBackEnd.Player player = PlayFabBackEnd.FindPlayer(PlayFabCtrl.PlayFabId);
+            // The store has been paid for the miner, which gives out its first part; a day later the next part is due.
+            PlayFabBackEnd.Grant(player, "5", PlayFabBackEnd.FindCatalogItem("5", "MinerBundle11"));
+            PlayFabInventoryCtrl.UpdateInventory();
+            Assert.True(Lobby.Lobby.RunUntil(() => PlayFabMinerCtrl.GetActiveMinerInfo()?.IsMinerActivated == true, 60));
+            player.Inventory.Single(i => i.ItemClass == "Miner").CustomData["DateOfReceiptOfPart"] = DateTimeOffset.UtcNow.AddHours(-1).ToUnixTimeMilliseconds().ToString();
+            PlayFabInventoryCtrl.UpdateInventory();
+            Assert.True(Lobby.Lobby.RunUntil(() => PlayFabMinerCtrl.GetActiveMinerInfo()?.IsNextPartReady() == true, 30));
+            NewSession();
+
+            InputScript.Click("Canvas/MatchGamePanel/Activate");
+            InputScript.Click("Canvas/ChangeNameWindow/OnPressCloseButton");
+            Assert.NotNull(GameObject.Find("Canvas/MinerInfoPanel/content"));
+            InputScript.Click("Canvas/MinerInfoPanel/minerInfoContainer/Miner(Clone)/OnClickClaimButton");
+            Assert.True(Lobby.Lobby.RunUntil(() => GameObject.Find("Canvas/MinerInfoPanel/content") == null, 60));
+            Assert.Equal(50 + 20 + 20, player.Currency["GD"]);
+            Assert.True(PlayFabMinerCtrl.PopupShowed);
+        }
+
+        [Fact]
+        public void TheMinerForSalePopsUpFromLevelThreeOnceASession()
+        {
+            OpenAfterTutorial();
+            PlayFabBackEnd.FindPlayer(PlayFabCtrl.PlayFabId).ReadOnlyData["level"] = "2";
+            PlayFabUserInfoCtrl.UpdateUserInfo();
+            Assert.True(Lobby.Lobby.RunUntil(() => PlayFabUserInfoCtrl.currentLevel == 2 && PlayFabMinerCtrl.HasMinersInfo, 60));
+            NewSession();
+
+            InputScript.Click("Canvas/MatchGamePanel/Activate");
+            InputScript.Click("Canvas/ChangeNameWindow/OnPressCloseButton");
+            Assert.NotNull(GameObject.Find("Canvas/MinerPopupWindow/minerInfoContainer/Miner(Clone)"));
+            InputScript.Click("Canvas/MinerPopupWindow/HideWindow");
+            Assert.Null(GameObject.Find("Canvas/MinerPopupWindow"));
+
+            InputScript.Click("Canvas/MatchGamePanel/Activate");
+            Assert.Null(GameObject.Find("Canvas/MinerPopupWindow"));
         }
     }
 }

@@ -51,7 +51,7 @@ namespace UI.UGUI
                 // Removed again in OnOpenChestPanelClose so handlers do not pile up across shows.
                 chestPanel.OnPanelClose += OnOpenChestPanelClose;
 
-                SolleTia.BackEnd.PlayFabUserInfoCtrl.UpdateUserInfo(null, true, false, false, false, false, false, false);
+                SolleTia.BackEnd.PlayFabUserInfoCtrl.UpdateUserInfo(null, true, true, false, false, false, false, false);
                 SolleTia.BackEnd.PlayFabInventoryCtrl.UpdateInventory();
                 
                 // Taps the chest automatically after 1.5 seconds so it opens without input.
