@@ -15,7 +15,7 @@ using UnityEngine.EventSystems;
 
 namespace Player
 {
-    public static class MenuScene
+    public static partial class MenuScene
     {
         /// <summary>The panels that WindowManager opens by type, and the class each panel's object holds.</summary>
         private static readonly (PanelType type, Type panel)[] ManagedPanels =
@@ -73,8 +73,9 @@ namespace Player
                 {
                     // The login panel only hides its canvas, so that it goes on running under the lobby.
                     entry.canvas = go.AddComponent<Canvas>();
-                    go.AddComponent<Animator>();
+                    go.AddComponent<Animator>().runtimeAnimatorController = UserPanelAnimator();
                     BootScenes.Set(go.GetComponent<UserPanel>(), "panelCanvas", entry.canvas);
+                    NewObject("recoveryEmailWindow", go.transform, false, typeof(RectTransform), typeof(RecoveryEmailWindow));
                 }
 
                 managed.Add(entry);
@@ -82,7 +83,10 @@ namespace Player
 
             // The hero lists: the lobby's, and the one that character selection grants new heroes from.
             GameObject matchPanel = managed.Find(e => e.type == PanelType.MatchGamePanel).panelGameObject;
-            NewObject(nameof(CharactersPanel), matchPanel.transform, true, typeof(RectTransform), typeof(CharactersPanel));
+            GameObject lobbyList = NewObject(nameof(CharactersPanel), matchPanel.transform, true, typeof(RectTransform), typeof(CharactersPanel));
+            // The block of a hero that is free this week, with the time until the rotation changes.
+            BootScenes.Set(lobbyList.GetComponent<CharactersPanel>(), "freeCharacterObject",
+                NewObject("freeCharacterObject", lobbyList.transform, false, typeof(RectTransform), typeof(FreeCharactersTimer)));
             // The clothes shop button's badge: new clothes of the catalog.
             GameObject badges = NewObject("clothesNotifications", matchPanel.transform, true, typeof(RectTransform), typeof(GetablePanelNotificationBlock), typeof(CraftablePanelNotificationBlock), typeof(PanelsNotificationsHandler));
             BootScenes.Set(badges.GetComponent<GetablePanelNotificationBlock>(), "elementTypes", new[] { new ElementTypes { name = "clothes", typesNames = new[] { "Clothes-Hat" } } });
@@ -96,6 +100,9 @@ namespace Player
             var grantList = NewObject(nameof(CharactersPanel), selection.transform, true, typeof(RectTransform), typeof(CharactersPanel)).GetComponent<CharactersPanel>();
             BootScenes.Set(grantList, "panelState", CharactersPanelState.GrantNewCharacter);
             BootScenes.Set(selection.GetComponent<CharacterSelectionPanel>(), "charactersPanel", grantList);
+            BootScenes.Set(selection.GetComponent<CharacterSelectionPanel>(), "infoPanelPrefab", Prefab(nameof(CharacterInfoPanel), typeof(CharacterInfoPanel)));
+
+            SettingsTabs(managed.Find(e => e.type == PanelType.SettingsPanel).panelGameObject);
 
             var others = OtherPanels
                 .Select(panel => new PanelTypeEntry { panelGameObject = NewObject(panel.Name, canvas.transform, false, typeof(RectTransform), panel) })
@@ -156,6 +163,9 @@ namespace Player
             });
             DynamicTutorials(tutorials.GetComponent<DynamicTutorialsController>(), canvas);
 
+            // The selected hero's loadout is shown on the lobby, under the hero.
+            others.Find(e => e.panelGameObject.name == nameof(CharacterEquipmentPanel)).panelGameObject.SetActive(true);
+
             var windowManager = canvas.GetComponent<WindowManager>();
             BootScenes.Set(windowManager, "managedWindows", new List<GameObject> { changeName, waterDefence, grantChest, minerPopup, minerInfo });
             BootScenes.Set(windowManager, "managedPanels", managed);
@@ -190,6 +200,8 @@ namespace Player
             buttonsConfig.UnlockableItemsConfig = ScriptableObject.CreateInstance<UI.Configs.UnlockableItemsConfig>();
             BootScenes.Set(factory.GetComponent<UIFactory>(), "buttonsFactoryConfig", buttonsConfig);
             BootScenes.Set(factory.GetComponent<UIFactory>(), "graphicSets", new[] { Graphics(UIFactory.GraphicType.SimpleSprite, "Chest_basic", "Chest_basic-gold") });
+            LoadShop(canvas, managed);
+
             GameObject[] roots = { eventSystem, lobbyControllers, buttonPrefabs, tutorials, factory, canvas };
             SceneFiller.Fill(roots);
             foreach (GameObject root in roots)
@@ -251,6 +263,7 @@ namespace Player
                 NotificationViewManager.DEFAULT_NOTIFICATION_VIEW_PREFAB_RESOURCE,
                 NotificationViewManager.OLD_NOTIFICATION_VIEW_PREFAB_RESOURCE,
                 NotificationViewManager.OLD_VERSION_VIEW_PREFAB_RESOURCE,
+                NotificationViewManager.GUEST_ONLY_LOGOUT_VIEW_PREFAB_RESOURCE,
             })
             {
                 Resources.Register(path, Prefab(path.Substring(path.LastIndexOf('/') + 1), typeof(NotificationViewHandler)));
@@ -299,6 +312,52 @@ namespace Player
             }
 
             return go;
+        }
+
+        /// <summary>The login panel's controller: on its form layer, the sign-in and the sign-up forms open while their bools are set.</summary>
+        private static RuntimeAnimatorController UserPanelAnimator()
+        {
+            var controller = new RuntimeAnimatorController();
+            controller.AddBoolState(1, "login", "opened");
+            controller.AddBoolState(1, "creation", "opened");
+            return controller;
+        }
+
+        /// <summary>The settings' tabs: the volumes (sliders wired to their VolumeCtrl) and the region, the linked accounts, the name change.</summary>
+        private static void SettingsTabs(GameObject settings)
+        {
+            var settingsPanel = settings.GetComponent<SettingsPanel>();
+            GameObject tab = NewObject("settingsTabPanel", settings.transform, true, typeof(RectTransform));
+            var mixer = new UnityEngine.Audio.AudioMixer();
+            foreach (string volume in new[] { "musicVolume", VolumeCtrl.FX_VOLUME_NAME })
+            {
+                var control = NewObject(volume, tab.transform, true, typeof(RectTransform), typeof(UnityEngine.UI.Slider), typeof(VolumeCtrl)).GetComponent<VolumeCtrl>();
+                control.mixer = mixer;
+                control.paramName = volume;
+                control.GetComponent<UnityEngine.UI.Slider>().onValueChanged.AddListener(value => control.OnValueChanged());
+            }
+
+            NewObject(nameof(RegionNameDispalay), tab.transform, true, typeof(RectTransform), typeof(UnityEngine.UI.Text), typeof(RegionNameDispalay));
+
+            GameObject accounts = NewObject("accountTabPanel", settings.transform, true, typeof(RectTransform), typeof(LinkAccountPanel));
+            var linkPanel = accounts.GetComponent<LinkAccountPanel>();
+            linkPanel.createAccPanel = NewObject("createAccPanel", accounts.transform, true, typeof(RectTransform), typeof(CreateSolleTiaAccPanel)).GetComponent<CreateSolleTiaAccPanel>();
+            linkPanel.linkedAccountHandlers = new[]
+            {
+                LinkedAccountUIHandler.LinkedAccountType.AndroidDeviceAccount, LinkedAccountUIHandler.LinkedAccountType.GoogleAccount,
+                LinkedAccountUIHandler.LinkedAccountType.SolletiaAccount,
+            }.Select(type =>
+            {
+                var handler = NewObject(type.ToString(), accounts.transform, true, typeof(RectTransform), typeof(LinkedAccountUIHandler)).GetComponent<LinkedAccountUIHandler>();
+                handler.accountType = type;
+                BootScenes.Set(handler, "accountNameKey", type.ToString());
+                return handler;
+            }).ToArray();
+
+            GameObject changeName = NewObject("changeNameTabPanel", settings.transform, true, typeof(RectTransform), typeof(ChangeNameTabPanel));
+            settingsPanel.settingsTabPanel = tab;
+            settingsPanel.accountTabPanel = accounts;
+            settingsPanel.changeNameTabPanel = changeName;
         }
 
         /// <summary>A prefab asset of the scene: a template holding the given components, never awake, only copied.</summary>

@@ -167,25 +167,30 @@ namespace Player
                         continue;
                     }
 
-                    var go = new GameObject(method.Name);
+                    var go = new GameObject(method.Name, typeof(Button));
+                    go.SetActive(false);
                     go.transform.SetParent(component.transform, false);
-                    go.AddComponent<Button>();
-                    var handler = go.AddComponent<HandlerButton>();
-                    handler.target = component;
-                    handler.method = method.Name;
+                    go.AddComponent<HandlerCall>().Set(component, method.Name);
+                    go.SetActive(true);
                 }
             }
         }
     }
 
     /// <summary>
-    /// The scene's wiring of a handler button: its click calls the method on the target component,
-    /// a reference that a copy of the object (Instantiate) points at the copy's own component.
+    /// A button's persistent call of a handler method, as the scene file keeps it: the target and
+    /// the method's name are serialized, so that a copy of a prefab calls its own copy of the target.
     /// </summary>
-    public sealed class HandlerButton : MonoBehaviour
+    public sealed class HandlerCall : MonoBehaviour
     {
-        [SerializeField] internal Component target;
-        [SerializeField] internal string method;
+        [SerializeField] private Component target;
+        [SerializeField] private string method;
+
+        internal void Set(Component handler, string name)
+        {
+            target = handler;
+            method = name;
+        }
 
         private void Awake()
         {
