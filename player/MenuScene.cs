@@ -43,7 +43,7 @@ namespace Player
             typeof(GrantRewardChestPanel), typeof(PremiumPopupWindow), typeof(ChangeNameWindow),
             typeof(CharacterEquipmentPanel), typeof(ConsumableItemsPanel), typeof(MatchingInfoPanel),
             typeof(StartDeathMatchForestTutorialWindow), typeof(StartCapturePointTutorialWindow),
-            typeof(StartWaterDefenceTutorialWindow),
+            typeof(StartWaterDefenceTutorialWindow), typeof(MinerPopupWindow),
         };
 
         public static void Load()
@@ -88,9 +88,12 @@ namespace Player
             BootScenes.Set(lobbyList.GetComponent<CharactersPanel>(), "freeCharacterObject",
                 NewObject("freeCharacterObject", lobbyList.transform, false, typeof(RectTransform), typeof(FreeCharactersTimer)));
             // The clothes shop button's badge: new clothes of the catalog.
-            GameObject badges = NewObject("clothesNotifications", matchPanel.transform, true, typeof(RectTransform), typeof(GetablePanelNotificationBlock), typeof(PanelsNotificationsHandler));
+            GameObject badges = NewObject("clothesNotifications", matchPanel.transform, true, typeof(RectTransform), typeof(GetablePanelNotificationBlock), typeof(CraftablePanelNotificationBlock), typeof(PanelsNotificationsHandler));
             BootScenes.Set(badges.GetComponent<GetablePanelNotificationBlock>(), "elementTypes", new[] { new ElementTypes { name = "clothes", typesNames = new[] { "Clothes-Hat" } } });
-            BootScenes.Set(badges.GetComponent<PanelsNotificationsHandler>(), "notificationsBlocks", new List<PanelNotificationBlock> { badges.GetComponent<GetablePanelNotificationBlock>() });
+            // ... and clothes whose parts are all collected, ready to craft.
+            Label(badges, "craftIcon").text = "craft";
+            BootScenes.Set(badges.GetComponent<CraftablePanelNotificationBlock>(), "elementTypes", new[] { new ElementTypes { name = "clothes", typesNames = new[] { "Clothes-Cloak" }, notificationIconObject = badges.transform.Find("craftIcon").gameObject } });
+            BootScenes.Set(badges.GetComponent<PanelsNotificationsHandler>(), "notificationsBlocks", new List<PanelNotificationBlock> { badges.GetComponent<GetablePanelNotificationBlock>(), badges.GetComponent<CraftablePanelNotificationBlock>() });
             Label(badges, "notificationIcon").text = "new";
             BootScenes.Set(badges.GetComponent<PanelsNotificationsHandler>(), "notificationIcon", badges.transform.Find("notificationIcon").gameObject);
             GameObject selection = managed.Find(e => e.type == PanelType.CharacterSelectionPanel).panelGameObject;
@@ -107,17 +110,25 @@ namespace Player
             others.Add(new PanelTypeEntry { panelGameObject = LobbyChests(matchPanel) });
             // The miner's window waits open with its content hidden; the lobby's miner button opens it.
             GameObject minerInfo = others.Find(e => e.panelGameObject.name == nameof(MinerInfoPanel)).panelGameObject;
-            BootScenes.Set(minerInfo.GetComponent<MinerInfoPanel>(), "minerPrefab", Prefab("Miner", typeof(Animator), typeof(MinerUIHandler)));
+            GameObject minerPrefab = Prefab("Miner", typeof(Animator), typeof(MinerUIHandler));
+            BootScenes.Set(minerInfo.GetComponent<MinerInfoPanel>(), "minerPrefab", minerPrefab);
+            GameObject minerPopup = others.Find(e => e.panelGameObject.name == nameof(MinerPopupWindow)).panelGameObject;
+            BootScenes.Set(minerPopup.GetComponent<MinerPopupWindow>(), "minerPrefab", minerPrefab);
             minerInfo.SetActive(true);
             NewObject(nameof(MinerLobbyButton), matchPanel.transform, true, typeof(RectTransform), typeof(MinerLobbyButton));
 
-            // The pop-ups that WindowManager queues: the change-name prompt at login, the water defence tutorial's offer.
+            // The pop-ups that WindowManager queues: the change-name prompt at login, the water defence tutorial's offer,
+            // a won match's chest, the miner for sale and the active miner's part.
             GameObject changeName = others.Find(e => e.panelGameObject.name == nameof(ChangeNameWindow)).panelGameObject;
             GameObject waterDefence = others.Find(e => e.panelGameObject.name == nameof(StartWaterDefenceTutorialWindow)).panelGameObject;
+            GameObject grantChest = others.Find(e => e.panelGameObject.name == nameof(GrantRewardChestPanel)).panelGameObject;
             foreach ((GameObject window, string id, WindowShowMoment moment, int priority) in new[]
             {
                 (changeName, "ChangeNameWindow", WindowShowMoment.ShowAtLogin, 1),
                 (waterDefence, "StartWaterDefenceTutorialWindow", WindowShowMoment.ShowAtEnterMatchPanel, 2),
+                (grantChest, "GrantRewardChestPanel", WindowShowMoment.ShowAtViewMatchPanel, 0),
+                (minerPopup, "MinerPopupWindow", WindowShowMoment.ShowAtLogin, 0),
+                (minerInfo, "MinerInfoPanel", WindowShowMoment.ShowAtLogin, 0),
             })
             {
                 Component component = window.GetComponent<IManageableWindow>() as Component;
@@ -128,13 +139,35 @@ namespace Player
             }
 
             BootScenes.Set(changeName.GetComponent<ChangeNameWindow>(), "levelToCheck", 1);
+            BootScenes.Set(grantChest.GetComponent<GrantRewardChestPanel>(), "fade", NewObject("fade", grantChest.transform, true, typeof(RectTransform), typeof(UnityEngine.UI.Image)).GetComponent<UnityEngine.UI.Image>());
+            // The hero upgrade window's rank badge, with no markers of the rank's tier progress.
+            GameObject upgradeBlock = others.Find(e => e.panelGameObject.name == nameof(CharacterUpgradeBlock)).panelGameObject;
+            var rank = Prefab("Rank", typeof(Animator), typeof(Assets.Scripts.UI.ResultScreen.UIRankHandler)).GetComponent<Assets.Scripts.UI.ResultScreen.UIRankHandler>();
+            rank.rankTierProgressPositions = new[] { new Assets.Scripts.UI.ResultScreen.UIRankHandler.StarPositions { positions = new Transform[0] } };
+            GameObject rankGetter = NewObject("rankGetter", upgradeBlock.transform, true, typeof(RectTransform), typeof(RankGetter));
+            BootScenes.Set(rankGetter.GetComponent<RankGetter>(), "prefab", rank);
+            BootScenes.Set(upgradeBlock.GetComponent<CharacterUpgradeBlock>(), "rankGetter", rankGetter.GetComponent<RankGetter>());
+            // The match panel's recommendations: a hero's upgrade to start or to speed up, shown on the hero upgrade window.
+            var recommendations = NewObject(nameof(UI.UGUI.Recommendations.RecommendationsController), matchPanel.transform, true, typeof(RectTransform), typeof(UI.UGUI.Recommendations.RecommendationsController)).GetComponent<UI.UGUI.Recommendations.RecommendationsController>();
+            BootScenes.Set(recommendations, "changeTimeInterval", 5f);
+            GameObject recommendationPanel = NewObject("recommendationUiPanel", recommendations.transform, true, typeof(RectTransform), typeof(Animator), typeof(UI.UGUI.Recommendations.RecommendationUIPanel));
+            BootScenes.Set(recommendationPanel.GetComponent<UI.UGUI.Recommendations.RecommendationUIPanel>(), "adsButton", NewObject("adsButton", recommendationPanel.transform, true, typeof(RectTransform), typeof(UnityEngine.UI.Button), typeof(AdsButton)).GetComponent<AdsButton>());
+            BootScenes.Set(recommendations, "recommendationUiPanel", recommendationPanel.GetComponent<UI.UGUI.Recommendations.RecommendationUIPanel>());
+            BootScenes.Set(recommendations, "recommendationPanels", new[]
+            {
+                new UI.UGUI.Recommendations.RecommendationPanelInfo
+                {
+                    RecomendationPanel = upgradeBlock,
+                    RecomendationConfigs = new ScriptableObject[] { ScriptableObject.CreateInstance<UI.UGUI.Recommendations.UpgradeHeroSpeedUpRecommendation>(), ScriptableObject.CreateInstance<UI.UGUI.Recommendations.UpgradeHeroRecommendation>() },
+                },
+            });
             DynamicTutorials(tutorials.GetComponent<DynamicTutorialsController>(), canvas);
 
             // The selected hero's loadout is shown on the lobby, under the hero.
             others.Find(e => e.panelGameObject.name == nameof(CharacterEquipmentPanel)).panelGameObject.SetActive(true);
 
             var windowManager = canvas.GetComponent<WindowManager>();
-            BootScenes.Set(windowManager, "managedWindows", new List<GameObject> { changeName, waterDefence });
+            BootScenes.Set(windowManager, "managedWindows", new List<GameObject> { changeName, waterDefence, grantChest, minerPopup, minerInfo });
             BootScenes.Set(windowManager, "managedPanels", managed);
             BootScenes.Set(windowManager, "otherPanels", others);
             BootScenes.Set(windowManager, "eventSystem", eventSystem.GetComponent<EventSystem>());
