@@ -156,7 +156,9 @@ namespace MatchServer
             User user = Find(data.PlayFabId);
             if (user == null)
             {
+                // The hero the player selected, else the first the player owns.
                 player.Data.TryGetValue("SelectedCharacter", out string character);
+                character = character ?? player.Inventory.FirstOrDefault(i => i.ItemClass == "character")?.ItemId;
                 player.Statistics.TryGetValue("rank", out int rank);
                 user = new User
                 {
@@ -166,11 +168,11 @@ namespace MatchServer
                     Name = player.DisplayName,
                     Rank = rank,
                     NewRank = rank,
-                    Character = ConfigsContainer.GetConfig<GameObjectConfig>(character ?? "") ?? Configs().First(c => c.GameObjectType == GameObjectType.Unit),
-                    Abilities = Loadout(player, character, "abilities"),
+                    Character = ConfigsContainer.GetConfig<GameObjectConfig>(character),
                     CustomGame = data.ExpectedMatchData.IsCustomGame,
                     Connection = message.conn,
                 };
+                user.Abilities = Abilities(player, user.Character);
                 Users.Add(user);
                 if (Status == ServerStatusOnClient.Matching)
                 {
@@ -192,12 +194,17 @@ namespace MatchServer
             NetworkServer.SendToAll(GameServerMsgTypes.TO_CLIENT_INGAME_USERS, new RosterMessage { Users = Users });
         }
 
-        /// <summary>The config numbers of a list of the player's saved equipment for the character.</summary>
-        private static short[] Loadout(PlayFabBackEnd.Player player, string character, string list)
+        /// <summary>
+        /// The config numbers of the abilities of the player's saved equipment for the character; with none saved, the
+        /// hero's own abilities, as its config lists them.
+        /// </summary>
+        private static short[] Abilities(PlayFabBackEnd.Player player, GameObjectConfig character)
         {
-            player.Data.TryGetValue(character + "-equip", out string equipment);
-            JToken ids = equipment == null ? null : JObject.Parse(equipment)[list];
-            return ids == null ? new short[0] : ids.Select(id => ConfigsContainer.GetConfigNumber((string)id)).Where(n => n >= 0).ToArray();
+            player.Data.TryGetValue(character.PlayFabId + "-equip", out string equipment);
+            IEnumerable<string> ids = equipment == null
+                ? character.GetAspectConfigsByType<UserEquipmentAspectConfig>().SelectMany(c => c.AvaileableSkillsConfigs).Select(s => s.PlayFabId)
+                : JObject.Parse(equipment)["abilities"]?.Select(id => (string)id) ?? new string[0];
+            return ids.Select(id => ConfigsContainer.GetConfigNumber(id)).Where(n => n >= 0).ToArray();
         }
 
         /// <summary>The match is under way: its lobby is a running game for the match's players, no longer an empty server.</summary>

@@ -6,10 +6,10 @@ using UnityEngine.Networking;
 
 namespace Game.Tests.Battle
 {
-    /// <summary>The start as a player starts it, from the lobby's match button into a match of the match server's stand-in.</summary>
+    /// <summary>The start as a player starts it, from the lobby's match type button (the match search) into a match of the match server's stand-in.</summary>
     public static class Battle
     {
-        public const string MatchButton = "Canvas/MatchGamePanel/matchButtonController/matchButton/button";
+        public const string MatchButton = "Canvas/MatchGamePanel/matchButtonController/mapSelectorPanel/handlersContainer/MatchTypeUIHandler(Clone)/OnClick";
 
         /// <summary>
         /// Opens the lobby as a new process would: the title data that an earlier test's world left in the game's
@@ -22,7 +22,7 @@ namespace Game.Tests.Battle
             Lobby.Lobby.Open();
         }
 
-        /// <summary>Opens the lobby, presses the match button and runs frames until the player's user object is in the battle.</summary>
+        /// <summary>Opens the lobby, presses the death match's button and runs frames until the player's user object is in the battle.</summary>
         public static void Join()
         {
             OpenLobby();
