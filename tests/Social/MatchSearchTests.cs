@@ -22,6 +22,7 @@ namespace Game.Tests.Social
         public void AChosenMatchTypeIsSearchedForWithTheTimeShownUntilTheSearchIsCancelled()
         {
             Lobby.Lobby.Open();
+            PlayFab.PlayFabBackEnd.Lobbies.Clear(); // no game server is up: the match server's stand-in closes its lobby
 
             Choose(MatchType.Captured);
             Assert.True(Lobby.Lobby.RunUntil(() => SharedSingletons.NetworkController.MatchmakingController.IsActive));
