@@ -40,8 +40,7 @@ namespace Game.Tests.Notifications
 
             InputScript.Click("Canvas/ChangeNameWindow/OnPressCloseButton");
             Assert.Null(GameObject.Find("Canvas/ChangeNameWindow"));
-            // The season's window, queued behind it, waits for the season's data (a new player has none) and is given up.
-            Assert.True(Lobby.Lobby.RunUntil(() => !WindowManager.PopupWindowsInProcessing, 300));
+            Assert.False(WindowManager.PopupWindowsInProcessing);
 
             InputScript.Click("Canvas/MatchGamePanel/Activate");
             Assert.Null(GameObject.Find("Canvas/ChangeNameWindow"));
