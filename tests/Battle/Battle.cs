@@ -11,21 +11,10 @@ namespace Game.Tests.Battle
     {
         public const string MatchButton = "Canvas/MatchGamePanel/matchButtonController/mapSelectorPanel/handlersContainer/MatchTypeUIHandler(Clone)/OnClick";
 
-        /// <summary>
-        /// Opens the lobby as a new process would: the title data that an earlier test's world left in the game's
-        /// static cache is dropped, so that the new world reads every key (the server regions among them) anew.
-        /// </summary>
-        public static void OpenLobby()
-        {
-            var cache = (Dictionary<string, string>)typeof(PlayFabTitleDataCtrl).GetField("titleData", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
-            cache.Clear();
-            Lobby.Lobby.Open();
-        }
-
         /// <summary>Opens the lobby, presses the death match's button and runs frames until the player's user object is in the battle.</summary>
         public static void Join()
         {
-            OpenLobby();
+            Lobby.Lobby.Open();
             Player.InputScript.Click(MatchButton);
             Lobby.Lobby.RunUntil(() => ClientScene.ready && SharedSingletons.Game.InGameUsers.LocalUser?.UserObject != null);
         }

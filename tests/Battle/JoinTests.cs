@@ -41,7 +41,7 @@ namespace Game.Tests.Battle
         [Fact]
         public void OnlyACustomGameIsPausedAndAConnectionLostAfterTheMatchIsNotRetried()
         {
-            Battle.OpenLobby();
+            Lobby.Lobby.Open();
             SharedSingletons.Game.PauseController.RequestPause(true); // no match, no custom game: nothing is sent
             // A custom game, as the tutorial starts one.
             SharedSingletons.NetworkController.MatchmakingController.ExpectedMatchData.IsCustomGame = true;

@@ -10,7 +10,7 @@ namespace Game.Tests.Battle
         [Fact]
         public void TheLoadingScreenCoversTheBattleWhileItLoadsWithItsProgressAndATipThenHides()
         {
-            Battle.OpenLobby();
+            Lobby.Lobby.Open();
             var canvas = GameObject.Find("LoadingCanvas").GetComponent<Canvas>();
             Assert.False(canvas.enabled); // not over the first menu
 

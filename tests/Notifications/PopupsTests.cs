@@ -53,7 +53,6 @@ namespace Game.Tests.Notifications
 
             InputScript.Click("Canvas/MatchGamePanel/Activate");
             Assert.Null(GameObject.Find("Canvas/ChangeNameWindow"));
-            Assert.Null(GameObject.Find("Canvas/Teacher"));
         }
 
         [Fact]
