@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Linq;
 using SolleTia.BackEnd;
 using SolleTia.CharacterUpgrades.UI;
+using ClientMigration.PunishSystem;
 using ClientSideTutorials.Scripts.GameStateChecker;
 using MiniGame;
 using Tutorial.DynamicTutorial;
@@ -209,6 +210,10 @@ namespace Player
             GameObject tile = Prefab(nameof(MatchTypeUIHandler), typeof(MatchTypeUIHandler));
             tile.GetComponentInChildren<Animator>(true).runtimeAnimatorController = new RuntimeAnimatorController();
             BootScenes.Set(matchPanel.GetComponent<MatchGamePanel>().matchButtonController.GetComponentInChildren<MapSelectorPanel>(true), "handlerPrefab", tile.GetComponent<MatchTypeUIHandler>());
+            // The lobby's match button calls OnMatchGame.
+            MatchButtonController matchButtons = matchPanel.GetComponent<MatchGamePanel>().matchButtonController;
+            var matchButton = (InteractiveButtonHandler)BootScenes.FindField(typeof(MatchButtonController), "matchButton").GetValue(matchButtons);
+            SceneListener.Wire(((Component)BootScenes.FindField(typeof(InteractiveButtonHandler), "button").GetValue(matchButton)).gameObject, matchButtons, nameof(MatchButtonController.OnMatchGame));
             foreach (GameObject root in roots)
             {
                 BootScenes.Activate(root);

@@ -26,6 +26,8 @@ namespace Core
         [SerializeField, UsedImplicitly] public bool JoinToStartedGames;
         [SerializeField] public bool WriteLogFile;
         [SerializeField] public bool IsLoadTestBot;
+        /// <summary>The machine of the load-test bots' orchestrator, which listens for their UDP messages.</summary>
+        [SerializeField] public string LoadTestOrchestratorHost;
         
         [Header("Region Options")]
         [SerializeField] public string DefaultCountryCode;

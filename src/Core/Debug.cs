@@ -76,7 +76,7 @@ namespace Core
                 // same name that updatedFileName builds in relative form.
                 newFileName = newFileName + "Lobby_" + lobbyId + ".txt";
 
-                string updatedFileName = string.Format("ServersLogs\\{0}__Lobby_{1}.txt", dateName, lobbyId).Replace(" ", "").Replace(":", ".");
+                string updatedFileName = Path.Combine("ServersLogs", string.Format("{0}__Lobby_{1}.txt", dateName, lobbyId).Replace(" ", "").Replace(":", ".").Replace("/", "."));
 
                 // The stream must be released before File.Move, or the move fails on the
                 // still-open file. The next WriteInFile reopens it from the new fileName.
@@ -125,14 +125,14 @@ namespace Core
             if (!WriteLogFile())
                 return;
             
-            // The name is built on first use. Spaces are removed and colons become dots so the
-            // culture-formatted date and time are valid in a file name. The suffix is 6 hex
-            // characters of a new Guid.
+            // The name is built on first use, in the ServersLogs folder. Spaces are removed and
+            // colons and slashes become dots so the culture-formatted date and time are valid in a
+            // file name. The suffix is 6 hex characters of a new Guid.
             if (string.IsNullOrEmpty(fileName))
             {
                 dateName = string.Format("Log{0}", DateTime.Now);
-                fileName =
-                    string.Format("ServersLogs\\{0}__Id.{1}.txt", dateName, Guid.NewGuid().ToString().Substring(0,6)).Replace(" ", "").Replace(":", ".");
+                fileName = Path.Combine("ServersLogs",
+                    string.Format("{0}__Id.{1}.txt", dateName, Guid.NewGuid().ToString().Substring(0,6)).Replace(" ", "").Replace(":", ".").Replace("/", "."));
             }
 
             if (writeStream == null)

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Diagnostics;
 using System.IO;
-using System.Net;
 using System.Net.Sockets;
 using Core.Helpers;
 using SolleTia.BackEnd;
@@ -11,9 +10,10 @@ using UnityEngine;
 namespace Core.LoadTestBots
 {
     /// <summary>
-    /// Sends bot status, device id and match-search requests as UDP datagrams to a process on
-    /// localhost port 8999, and quits the app if the bot never selects a character. Every public
-    /// writer returns at once unless this client runs as a load-test bot.
+    /// Sends bot status, device id and match-search requests as UDP datagrams to the orchestrator
+    /// on port 8999 of the host that the client settings name, and quits the app if the bot never
+    /// selects a character. Every public writer returns at once unless this client runs as a
+    /// load-test bot.
     /// </summary>
     public static class LoadTestBotsHandler
     {
@@ -58,8 +58,6 @@ namespace Core.LoadTestBots
 
             Debug.Log($"Write status = {status}");
 
-            var remoteEndPoint = new IPEndPoint(IPAddress.Parse("127.0.0.1"), TargetPort); // Host:127.0.0.1  Port:8999
-
             byte[] buffer;
 
             using (var ms = new MemoryStream())
@@ -75,7 +73,7 @@ namespace Core.LoadTestBots
                 }
             }
 
-            udpServer.Send(buffer, buffer.Length, remoteEndPoint);
+            udpServer.Send(buffer, buffer.Length, Client.Settings.LoadTestOrchestratorHost, TargetPort);
         }
 
         /// <summary>
@@ -112,8 +110,6 @@ namespace Core.LoadTestBots
 
             Debug.Log("Write user id = " + deviceId);
 
-            var remoteEndPoint = new IPEndPoint(IPAddress.Parse("127.0.0.1"), TargetPort);
-
             byte[] buffer;
 
             using (var ms = new MemoryStream())
@@ -131,7 +127,7 @@ namespace Core.LoadTestBots
             }
 
             // Send the request to Orchestrator port
-            udpServer.Send(buffer, buffer.Length, remoteEndPoint);
+            udpServer.Send(buffer, buffer.Length, Client.Settings.LoadTestOrchestratorHost, TargetPort);
         }
 
         public static void WriteGameSearchRequest()
@@ -139,8 +135,6 @@ namespace Core.LoadTestBots
             if (!IsLoadTestBot) return;
 
             Debug.Log("Write request");
-
-            var remoteEndPoint = new IPEndPoint(IPAddress.Parse("127.0.0.1"), TargetPort);
 
             byte[] buffer;
 
@@ -157,7 +151,7 @@ namespace Core.LoadTestBots
             }
 
             // Send the request to Orchestrator port
-            udpServer.Send(buffer, buffer.Length, remoteEndPoint);
+            udpServer.Send(buffer, buffer.Length, Client.Settings.LoadTestOrchestratorHost, TargetPort);
         }
 
         public static void DisableSounds()
