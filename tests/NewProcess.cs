@@ -11,7 +11,7 @@ namespace Game.Tests
     /// <summary>
     /// Each test starts the game as a new process would, as far as its world does not: the game's
     /// static caches that outlive a world (the title data it read, a request that the old world
-    /// left waiting, what was shown once a session, the signed-in id) start empty.
+    /// left waiting, what was shown once a session, the signed-in id and the selected hero) start empty.
     /// </summary>
     public sealed class NewProcessAttribute : BeforeAfterTestAttribute
     {
@@ -24,6 +24,7 @@ namespace Game.Tests
             Set(typeof(PlayFabOffersCtrl), "lastOffersDataString", null);
             typeof(PlayFabMinerCtrl).GetProperty(nameof(PlayFabMinerCtrl.PopupShowed), Statics).SetValue(null, false);
             typeof(PlayFabLoginCtrl).GetProperty(nameof(PlayFabLoginCtrl.PlayFabId), Statics).SetValue(null, null);
+            Set(typeof(PlayFabEquipmentCtrl), "selectedCharacter", null);
         }
 
         private static void Clear(System.Type type, params string[] fields)
