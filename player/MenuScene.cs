@@ -214,6 +214,7 @@ namespace Player
             MatchButtonController matchButtons = matchPanel.GetComponent<MatchGamePanel>().matchButtonController;
             var matchButton = (InteractiveButtonHandler)BootScenes.FindField(typeof(MatchButtonController), "matchButton").GetValue(matchButtons);
             SceneListener.Wire(((Component)BootScenes.FindField(typeof(InteractiveButtonHandler), "button").GetValue(matchButton)).gameObject, matchButtons, nameof(MatchButtonController.OnMatchGame));
+            LobbyTutorial(canvas, tutorials);
             foreach (GameObject root in roots)
             {
                 BootScenes.Activate(root);

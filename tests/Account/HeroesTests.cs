@@ -64,7 +64,7 @@ namespace Game.Tests.Account
 
             // The rotation was asked for at the login, before the slots were filled.
             Assert.Equal(new[] { "Character-Scout", "Character-Tank", "Character-Skunk", "Character-Cat" }, PlayFabHeroRotationCtrl.Instance.RotationCharacters);
-            Assert.Equal(new[] { "Character-Armorer", "Character-Scout", "Character-Tank" }, Me().Inventory.Select(i => i.ItemId));
+            Assert.Equal(new[] { "Character-Armorer", "Character-Scout", "Character-Tank" }, Me().Inventory.Where(i => i.ItemClass == "character").Select(i => i.ItemId));
 
             Screen.Click("Character-Cat(Clone)");
             UnityEngine.EngineLoop.RunFrame();
