@@ -37,7 +37,7 @@ using UnityEngine.Networking;
 
 namespace Player
 {
-    public static class BattleScene
+    public static partial class BattleScene
     {
         /// <summary>The scene ids of the battle's time controller and messages controller, as the scene file gives them to the scene's network objects.</summary>
         public const int TimeControllerSceneId = 1;
@@ -145,6 +145,7 @@ namespace Player
             // The panels that the battle UI copies when it first shows them are inactive templates in its prefab.
             Inactive(battleUi.GetComponent<UIBattleManager>().Panels, "finishResultsMainPanel", "waitingPanel", "fastFinishPanel", "linkNotificationWindow", "reportPlayerWindow");
             Options(battleUi);
+            Assistants(battleUi);
             PrefabData(battleUi, new HashSet<GameObject>());
             BootScenes.Set(ui.GetComponent<UIController>(), "uiBattleManager", battleUi.GetComponent<UIBattleManager>());
 

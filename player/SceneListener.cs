@@ -12,20 +12,24 @@ namespace Player
     {
         public Component Target;
         public string Method;
+        /// <summary>The object that the call passes, for a method that takes one.</summary>
+        public GameObject Argument;
 
         private void Awake()
         {
-            MethodInfo method = Target.GetType().GetMethod(Method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
-            GetComponent<Button>()?.onClick.AddListener(() => method.Invoke(Target, null));
-            GetComponent<Slider>()?.onValueChanged.AddListener(value => method.Invoke(Target, null));
+            MethodInfo method = Target.GetType().GetMethod(Method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Argument == null ? Type.EmptyTypes : new[] { typeof(GameObject) }, null);
+            object[] arguments = Argument == null ? null : new object[] { Argument };
+            GetComponent<Button>()?.onClick.AddListener(() => method.Invoke(Target, arguments));
+            GetComponent<Slider>()?.onValueChanged.AddListener(value => method.Invoke(Target, arguments));
         }
 
         /// <summary>Wires the UI component on <paramref name="source"/> to <paramref name="target"/>'s method.</summary>
-        public static void Wire(GameObject source, Component target, string method)
+        public static void Wire(GameObject source, Component target, string method, GameObject argument = null)
         {
             var listener = source.AddComponent<SceneListener>();
             listener.Target = target;
             listener.Method = method;
+            listener.Argument = argument;
         }
     }
 }

@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Reflection;
+using Assets.Scripts.UI.Common;
 using SolleTia.BackEnd;
 using UI.UGUI.Offers;
 using Xunit.Sdk;
@@ -11,7 +12,7 @@ namespace Game.Tests
     /// <summary>
     /// Each test starts the game as a new process would, as far as its world does not: the game's
     /// static caches that outlive a world (the title data it read, a request that the old world
-    /// left waiting, what was shown once a session, the signed-in id and the selected hero) start empty.
+    /// left waiting, what was shown once a session, the signed-in id and the selected hero, a battle's pop-ups on screen) start empty.
     /// </summary>
     public sealed class NewProcessAttribute : BeforeAfterTestAttribute
     {
@@ -25,6 +26,7 @@ namespace Game.Tests
             typeof(PlayFabMinerCtrl).GetProperty(nameof(PlayFabMinerCtrl.PopupShowed), Statics).SetValue(null, false);
             typeof(PlayFabLoginCtrl).GetProperty(nameof(PlayFabLoginCtrl.PlayFabId), Statics).SetValue(null, null);
             Set(typeof(PlayFabEquipmentCtrl), "selectedCharacter", null);
+            typeof(UIGamePopupsController).GetProperty(nameof(UIGamePopupsController.CurrentShowedState), Statics).SetValue(null, false);
         }
 
         private static void Clear(System.Type type, params string[] fields)
