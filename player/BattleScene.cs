@@ -362,7 +362,7 @@ namespace Player
             return config;
         }
 
-        private static GameObject NewObject(string name, Transform parent, params Type[] components)
+        internal static GameObject NewObject(string name, Transform parent, params Type[] components)
         {
             var go = new GameObject(name);
             go.SetActive(false);

@@ -15,19 +15,19 @@ namespace Player
     {
         public static void Load()
         {
-            GameObject eventSystem = NewObject("EventSystem", null, typeof(EventSystem));
-            GameObject canvas = NewObject("TutorialCanvas", null, typeof(RectTransform), typeof(Canvas), typeof(CanvasGroup), typeof(TutorialSchematicCtrl));
+            GameObject eventSystem = BattleScene.NewObject("EventSystem", null, typeof(EventSystem));
+            GameObject canvas = BattleScene.NewObject("TutorialCanvas", null, typeof(RectTransform), typeof(Canvas), typeof(CanvasGroup), typeof(TutorialSchematicCtrl));
             var schematic = canvas.GetComponent<TutorialSchematicCtrl>();
-            GameObject pages = NewObject("pages", canvas.transform, typeof(RectTransform), typeof(ScrollRect), typeof(DragSnapper));
-            GameObject content = NewObject("content", pages.transform, typeof(RectTransform));
+            GameObject pages = BattleScene.NewObject("pages", canvas.transform, typeof(RectTransform), typeof(ScrollRect), typeof(DragSnapper));
+            GameObject content = BattleScene.NewObject("content", pages.transform, typeof(RectTransform));
             pages.GetComponent<ScrollRect>().content = (RectTransform)content.transform;
-            // The pages, each an animation whose end tells the schematic that it was played.
+            // The pages: animations whose end (an animation event for TutorialSchematicPart) tells the schematic that the page was played.
             schematic.parts = Enumerable.Range(1, 3)
-                .Select(i => NewObject("page" + i, content.transform, typeof(RectTransform), typeof(Animator), typeof(TutorialSchematicPart)).GetComponent<Animator>())
+                .Select(i => BattleScene.NewObject("page" + i, content.transform, typeof(RectTransform), typeof(Animator), typeof(TutorialSchematicPart)).GetComponent<Animator>())
                 .ToList();
             schematic.dragSnapper = pages.GetComponent<DragSnapper>();
             // The matching overlay, as the lobby has it, which the schematic's start of a match shows, with the mode's picture.
-            GameObject matching = NewObject(nameof(MatchingUIController), canvas.transform, typeof(RectTransform), typeof(Canvas), typeof(FadeController), typeof(MatchingUIController));
+            GameObject matching = BattleScene.NewObject(nameof(MatchingUIController), canvas.transform, typeof(RectTransform), typeof(Canvas), typeof(FadeController), typeof(MatchingUIController));
             BootScenes.Set(matching.GetComponent<MatchingUIController>(), "parentCanvas", matching.GetComponent<Canvas>());
             BootScenes.Set(matching.GetComponent<FadeController>(), "rootCanvas", matching.GetComponent<Canvas>());
             matching.GetComponent<Canvas>().enabled = false;
@@ -40,24 +40,6 @@ namespace Player
             {
                 BootScenes.Activate(root);
             }
-        }
-
-        private static GameObject NewObject(string name, Transform parent, params System.Type[] components)
-        {
-            var go = new GameObject(name);
-            go.SetActive(false);
-            if (parent != null)
-            {
-                go.transform.SetParent(parent, false);
-                go.SetActive(true);
-            }
-
-            foreach (System.Type component in components)
-            {
-                go.AddComponent(component);
-            }
-
-            return go;
         }
     }
 }

@@ -12,7 +12,8 @@ namespace Game.Tests
     /// <summary>
     /// Each test starts the game as a new process would, as far as its world does not: the game's
     /// static caches that outlive a world (the title data it read, a request that the old world
-    /// left waiting, what was shown once a session, the signed-in id and the selected hero, a battle's pop-ups on screen) start empty.
+    /// left waiting, what was shown once a session, the signed-in id, the selected hero, a battle's
+    /// pop-ups on screen) start empty.
     /// </summary>
     public sealed class NewProcessAttribute : BeforeAfterTestAttribute
     {
