@@ -15,7 +15,7 @@ using UnityEngine.EventSystems;
 
 namespace Player
 {
-    public static class MenuScene
+    public static partial class MenuScene
     {
         /// <summary>The panels that WindowManager opens by type, and the class each panel's object holds.</summary>
         private static readonly (PanelType type, Type panel)[] ManagedPanels =
@@ -122,6 +122,7 @@ namespace Player
 
             BootScenes.Set(changeName.GetComponent<ChangeNameWindow>(), "levelToCheck", 1);
             DynamicTutorials(tutorials.GetComponent<DynamicTutorialsController>(), canvas);
+            InventoryWindows(canvas, matchPanel);
 
             var windowManager = canvas.GetComponent<WindowManager>();
             BootScenes.Set(windowManager, "managedWindows", new List<GameObject> { changeName, waterDefence });

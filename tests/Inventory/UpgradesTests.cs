@@ -1,9 +1,12 @@
 using System.Linq;
+using Player;
 using PlayFab;
 using SolleTia.BackEnd;
 using SolleTia.CharacterUpgrades;
 using SolleTia.CharacterUpgrades.UI;
+using UI.UGUI;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 using LobbyStart = Game.Tests.Lobby.Lobby;
 
@@ -12,12 +15,49 @@ namespace Game.Tests.Inventory
     public class UpgradesTests
     {
         private const string Hero = "Character-Armorer";
+        private const string Window = "Canvas/CharacterUpgradeBlock/";
 
         private static PlayFabBackEnd.Player Me => PlayFabBackEnd.FindPlayer(PlayFabCtrl.PlayFabId);
 
         private static CharacteristicsValue Characteristic(string name)
         {
             return PlayFabUpgradeCharacteristicsCtrl.Instance.GetCharacterUpgradeCharacteristics(Hero).characteristics[name];
+        }
+
+        private static string Shown(string path)
+        {
+            return GameObject.Find(Window + path).GetComponent<Text>().text;
+        }
+
+        /// <summary>Clicks and runs frames until the condition holds.</summary>
+        private static void Click(string path, System.Func<bool> until, int frames = 600)
+        {
+            InputScript.Click(Window + path);
+            Assert.True(LobbyStart.RunUntil(until, frames));
+        }
+
+        [Fact]
+        public void AnUpgradeStartsForItsChipsEndsWhenItsTimeIsUpOrAtOnceForMoneyAndTheLineShowsTheLevel()
+        {
+            LobbyStart.Open();
+            InputScript.Click("Canvas/MatchGamePanel/ShowUpgradesPanel");
+            InputScript.Click(Window + "Life/IncreaseCharacteristics");
+            Assert.NotNull(GameObject.Find(Window + "buyChipsWindow"));
+            Click("buyChipsWindow/BuyAdditionalChips", () => Characteristic("Life").IsUnderUpgradeButNotUpgradedYet);
+            Assert.Equal(1000 - 10, Me.Currency["MO"]);
+            Assert.True(LobbyStart.RunUntil(() => Characteristic("Life").GetCurrentLevel() == 0, 100000));
+            Assert.True(LobbyStart.RunUntil(() => GameObject.Find(Window + "Life/line/currentLine").GetComponent<Image>().fillAmount == 1f / 3));
+            Assert.Equal("2", Shown("Life/increase/upgradeChipsCostText"));
+
+            InputScript.Click(Window + "Life/IncreaseCharacteristics");
+            Click("buyChipsWindow/pack5", () => Shown("freeCharacterChipsCountText") == "5");
+            Click("Life/IncreaseCharacteristics", () => Characteristic("Life").IsUnderUpgradeButNotUpgradedYet);
+            InputScript.Click(Window + "Life/IncreaseCharacteristics");
+            Assert.Equal("2", Shown("speedUpHeroUpgradeWindow/upgradeNowCostText"));
+            Click("speedUpHeroUpgradeWindow/SpeedUpCharacteristics", () => Characteristic("Life").GetCurrentLevel() == 1);
+            Assert.Equal(1000 - 10 - 50 - 2, Me.Currency["MO"]);
+            Assert.Equal("3", Shown("insertedCharacterChipsCountText"));
+            Assert.True(LobbyStart.RunUntil(() => GameObject.Find(Window + "Life/line/currentLine").GetComponent<Image>().fillAmount == 2f / 3));
         }
 
         /// <summary>Runs one request of the helper to its end.</summary>
@@ -29,54 +69,37 @@ namespace Game.Tests.Inventory
         }
 
         [Fact]
-        public void BoughtChipsStartAnUpgradeThatEndsWhenItsTimeIsUpOrAtOnceForMoney()
-        {
-            LobbyStart.Open();
-            var helper = new UpgradesRequestHelper();
-            helper.Initialize(new GameObject("error"), new GameObject("text", typeof(UnityEngine.UI.Text)).GetComponent<UnityEngine.UI.Text>());
-
-            Run(done => helper.BuyChips("Chip-" + Hero, 3, false, done));
-            Assert.Equal(1000 - 30, Me.Currency["MO"]);
-            Assert.Equal(3, PlayFabUpgradeCharacteristicsCtrl.Instance.GetCharacterUpgradeCharacteristics(Hero).GetFreeChipsCount());
-
-            Run(done => helper.BeginLearnCharacteristics("Life", Hero, done));
-            Assert.True(Characteristic("Life").IsUnderUpgradeButNotUpgradedYet);
-            Assert.True(LobbyStart.RunUntil(() => Characteristic("Life").GetCurrentLevel() == 0, 100000));
-
-            Run(done => helper.ImmediatelyUpgradeCharacteristics("Damage", Hero, done));
-            Assert.Equal(0, Characteristic("Damage").GetCurrentLevel());
-            Assert.False(Characteristic("Damage").IsUnderUpgrade);
-            Assert.Equal(1000 - 30 - 5, Me.Currency["MO"]);
-            Assert.Equal(1, PlayFabUpgradeCharacteristicsCtrl.Instance.GetCharacterUpgradeCharacteristics(Hero).GetFreeChipsCount());
-        }
-
-        [Fact]
-        public void AnUpgradeNeedsItsChipsAndARunningOneEndsAtOnceForTheSkipPrice()
+        public void AnUpgradeNeedsItsChipsOneRunsAtATimeAndTooLittleMoneyShowsTheBillsWindow()
         {
             LobbyStart.Open();
             var helper = new UpgradesRequestHelper();
             var error = new GameObject("error");
             error.SetActive(false);
-            helper.Initialize(error, new GameObject("text", typeof(UnityEngine.UI.Text)).GetComponent<UnityEngine.UI.Text>());
+            helper.Initialize(error, new GameObject("text", typeof(Text)).GetComponent<Text>());
 
             Run(done => helper.BeginLearnCharacteristics("Life", Hero, done));
             Assert.True(error.activeSelf);
             Assert.Equal(-1, Characteristic("Life").GetCurrentLevel());
 
-            error.SetActive(false);
-            Run(done => helper.BuyChips("Chip-" + Hero, 3, false, done));
-            Run(done => helper.BeginLearnCharacteristics("Life", Hero, done));
-            Run(done => helper.BeginLearnCharacteristics("Life", Hero, done));
-            Assert.True(error.activeSelf); // one upgrade at a time
-            Run(done => helper.BeginLearnCharacteristics("Speed", Hero, done));
-            Run(done => helper.FinishCharacteristicsLearningByMoney("Speed", Hero, done));
-            Assert.Equal(0, Characteristic("Speed").GetCurrentLevel());
-            Assert.Equal(1000 - 30 - 1, Me.Currency["MO"]);
+            // Too little money: the window checks the balance it knows before it asks the server.
+            Me.Currency["MO"] = 0;
+            Run(done => PlayFabUserInfoCtrl.UpdateUserInfo(result => done()));
+            InputScript.Click("Canvas/MatchGamePanel/ShowUpgradesPanel");
+            InputScript.Click(Window + "Life/IncreaseCharacteristics");
+            InputScript.Click(Window + "buyChipsWindow/pack5");
+            Assert.NotNull(GameObject.Find(Window + "buyBillsWindow"));
+            Run(done => helper.BuyChips("Chip-" + Hero, 1, false, done));
+            Assert.DoesNotContain(Me.Inventory, i => i.ItemId == "Chip-" + Hero);
 
             error.SetActive(false);
-            Me.Currency["MO"] = 0;
-            Run(done => helper.BuyChips("Chip-" + Hero, 1, false, done));
-            Assert.True(error.activeSelf);
+            Me.Currency["MO"] = 1000;
+            Run(done => helper.BuyChips("Chip-" + Hero, 3, false, done));
+            Run(done => helper.BeginLearnCharacteristics("Life", Hero, done));
+            Assert.False(error.activeSelf);
+            Run(done => helper.BeginLearnCharacteristics("Life", Hero, done));
+            Assert.True(error.activeSelf); // one upgrade at a time
+            InputScript.Click(Window + "Speed/IncreaseCharacteristics");
+            Assert.NotNull(GameObject.Find(Window + "upgradeConflictWindow"));
             Assert.Equal(3, Me.Inventory.Single(i => i.ItemId == "Chip-" + Hero).RemainingUses);
         }
     }
