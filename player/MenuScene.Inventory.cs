@@ -16,13 +16,18 @@ namespace Player
     {
         private static readonly string[] Characteristics = { "Damage", "Speed", "Life", "Ultimate", "Rage" };
 
-        private static void InventoryWindows(GameObject canvas, GameObject matchPanel)
+        private static void InventoryWindows(GameObject canvas, GameObject matchPanel, UIFactory factory)
         {
             // The match panel's upgrades button opens the hero upgrades window with its fade.
             Button(matchPanel, nameof(MatchGamePanel.ShowUpgradesPanel), () => matchPanel.GetComponent<MatchGamePanel>().ShowUpgradesPanel(false));
             UpgradesWindow(canvas.transform.Find(nameof(CharacterUpgradeBlock)).gameObject);
             // The heroes' upgrade values read the lobby's info container.
             NewObject(nameof(UIInfoContainer), canvas.transform, true, typeof(UIInfoContainer));
+            Resources.Register(NotificationViewManager.INSUFFICIENT_FUNDS_VIEW_PREFAB_RESOURCE, Prefab("InsufficientFunds", typeof(InsufficientFundsWindow)));
+            Resources.Register(NotificationViewManager.PREMIUM_UNLOCK_WORKSHOP_SLOTS_WARNING_PREFAB_RESOURCE, Prefab("WorkshopSlotsWarning", typeof(PremiumWorkshopSlotsWarningWindow)));
+            Workshop(canvas.transform.Find(nameof(WorkshopPanel)).gameObject, matchPanel);
+            var graphics = (UIFactory.GraphicSet[])BootScenes.FindField(typeof(UIFactory), "graphicSets").GetValue(factory);
+            BootScenes.Set(factory, "graphicSets", graphics.Append(Graphics(UIFactory.GraphicType.Workshop, "Consum-Medkit")).ToArray());
         }
 
         /// <summary>
@@ -94,6 +99,58 @@ namespace Player
 
             BootScenes.Set(block.transform.Find("speedUpHeroUpgradeWindow").GetComponent<SpeedUpHeroUpgradeWindow>(), "adsButton",
                 NewObject("adsButton", block.transform.Find("speedUpHeroUpgradeWindow"), true, typeof(RectTransform), typeof(Button), typeof(AdsButton)).GetComponent<AdsButton>());
+        }
+
+        /// <summary>
+        /// The workshop waits open with its content hidden: the tabs, the queue's slots and a template of an item or slot
+        /// with a button for each of its states; the speed-up window and the rewards panel beside it; the lobby's workshop button.
+        /// </summary>
+        private static void Workshop(GameObject workshop, GameObject matchPanel)
+        {
+            var panel = workshop.GetComponent<WorkshopPanel>();
+            GameObject main = NewObject("mainPanel", workshop.transform, false, typeof(RectTransform));
+            BootScenes.Set(panel, "mainPanel", main);
+            foreach (string field in new[] { "chipsTab", "resourcesTab", "slotsHolder" })
+            {
+                BootScenes.Set(panel, field, NewObject(field, main.transform, true, typeof(RectTransform)));
+            }
+
+            Button(main, "ShowChips", () => panel.ShowMainPanel(WorkshopShowOption.Chips));
+            Button(main, "ShowResources", () => panel.ShowMainPanel(WorkshopShowOption.Resources));
+            GameObject item = Prefab("WorkshopItem", typeof(WorkshopItemUIHandler));
+            BootScenes.Set(item.GetComponent<WorkshopItemUIHandler>(), "buttonsInfo", new[]
+            {
+                (WorkshopHandlerState.ReadyForProduction, nameof(WorkshopItemUIHandler.OnAddButtonClick)),
+                (WorkshopHandlerState.InProduction, nameof(WorkshopItemUIHandler.OnInstantProdecuButtonClick)),
+                (WorkshopHandlerState.InProductionReady, nameof(WorkshopItemUIHandler.OnInstantProdecuButtonClick)),
+                (WorkshopHandlerState.Produced, nameof(WorkshopItemUIHandler.OnGetButtonClick)),
+            }.Select(state =>
+            {
+                var info = new WorkShopButtonsInfo();
+                GameObject button = item.transform.Find(state.Item2).gameObject;
+                BootScenes.Set(info, "handlerState", state.Item1);
+                BootScenes.Set(info, "button", button);
+                BootScenes.Set(info, "priceText", button.transform.Find("price")?.GetComponent<Text>() ?? Label(button, "price"));
+                return info;
+            }).ToArray());
+            BootScenes.Set(panel, "itemPrefab", item.GetComponent<WorkshopItemUIHandler>());
+            BootScenes.Set(panel, "workshopRewardPrefab", Prefab("WorkshopReward", typeof(WorkshopCurrencyPreview)));
+
+            var speedUp = NewObject(nameof(WorkshopSpeedUpProductionWindow), workshop.transform, true, typeof(RectTransform), typeof(WorkshopSpeedUpProductionWindow));
+            BootScenes.Set(speedUp.GetComponent<WorkshopSpeedUpProductionWindow>(), "panel", NewObject("panel", speedUp.transform, false, typeof(RectTransform)));
+            BootScenes.Set(speedUp.GetComponent<WorkshopSpeedUpProductionWindow>(), "adsButton", NewObject("adsButton", speedUp.transform, true, typeof(RectTransform), typeof(Button), typeof(AdsButton)).GetComponent<AdsButton>());
+            var rewards = NewObject(nameof(WorkshopRewardsPanel), workshop.transform, true, typeof(RectTransform), typeof(WorkshopRewardsPanel));
+            foreach ((string field, string container) in new[] { ("producedItemsPanel", "producedItemsContainer"), ("rewardedItemsPanel", "rewardedItemsContainer") })
+            {
+                GameObject shown = NewObject(field, rewards.transform, false, typeof(RectTransform));
+                BootScenes.Set(rewards.GetComponent<WorkshopRewardsPanel>(), field, shown);
+                BootScenes.Set(rewards.GetComponent<WorkshopRewardsPanel>(), container, NewObject(container, shown.transform, true, typeof(RectTransform)));
+            }
+
+            workshop.SetActive(true);
+            var lobbyButton = NewObject(nameof(WorkshopLobbyButton), matchPanel.transform, true, typeof(RectTransform), typeof(WorkshopLobbyButton));
+            Button(lobbyButton, nameof(WorkshopLobbyButton.OnClick), () => lobbyButton.GetComponent<WorkshopLobbyButton>().OnClick());
+            BootScenes.Set(lobbyButton.GetComponent<WorkshopLobbyButton>(), "mainButton", lobbyButton.transform.Find(nameof(WorkshopLobbyButton.OnClick)).GetComponent<Button>());
         }
 
         /// <summary>The rank badge: one back, and the tier marks' places for one to five tiers.</summary>

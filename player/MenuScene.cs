@@ -122,7 +122,6 @@ namespace Player
 
             BootScenes.Set(changeName.GetComponent<ChangeNameWindow>(), "levelToCheck", 1);
             DynamicTutorials(tutorials.GetComponent<DynamicTutorialsController>(), canvas);
-            InventoryWindows(canvas, matchPanel);
 
             var windowManager = canvas.GetComponent<WindowManager>();
             BootScenes.Set(windowManager, "managedWindows", new List<GameObject> { changeName, waterDefence });
@@ -158,6 +157,7 @@ namespace Player
             buttonsConfig.UnlockableItemsConfig = ScriptableObject.CreateInstance<UI.Configs.UnlockableItemsConfig>();
             BootScenes.Set(factory.GetComponent<UIFactory>(), "buttonsFactoryConfig", buttonsConfig);
             BootScenes.Set(factory.GetComponent<UIFactory>(), "graphicSets", new[] { Graphics(UIFactory.GraphicType.SimpleSprite, "Chest_basic", "Chest_basic-gold") });
+            InventoryWindows(canvas, matchPanel, factory.GetComponent<UIFactory>());
             GameObject[] roots = { eventSystem, lobbyControllers, buttonPrefabs, tutorials, factory, canvas };
             SceneFiller.Fill(roots);
             foreach (GameObject root in roots)

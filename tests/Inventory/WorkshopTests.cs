@@ -1,7 +1,10 @@
 using System.Linq;
+using Player;
 using PlayFab;
 using SolleTia.BackEnd;
 using UI.UGUI;
+using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 using LobbyStart = Game.Tests.Lobby.Lobby;
 
@@ -9,43 +12,68 @@ namespace Game.Tests.Inventory
 {
     public class WorkshopTests
     {
+        private const string Main = "Canvas/WorkshopPanel/mainPanel/";
+        private const string Medkit = Main + "resourcesTab/WorkshopItem(Clone)/";
+        private const string Slot = Main + "slotsHolder/WorkshopItem(Clone)/";
+
         private static PlayFabBackEnd.Player Me => PlayFabBackEnd.FindPlayer(PlayFabCtrl.PlayFabId);
 
-        private static void Run(System.Action<System.Action> request)
+        /// <summary>Opens the workshop's resources from the lobby's workshop button.</summary>
+        private static void OpenResources()
         {
-            bool done = false;
-            request(() => done = true);
-            Assert.True(LobbyStart.RunUntil(() => done));
+            LobbyStart.Open();
+            InputScript.Click("Canvas/MatchGamePanel/WorkshopLobbyButton/OnClick");
+            InputScript.Click(Main + "ShowResources");
+        }
+
+        private static void Queue()
+        {
+            InputScript.Click(Medkit + "OnAddButtonClick");
+            Assert.True(LobbyStart.RunUntil(() => GameObject.Find(Slot + "OnInstantProdecuButtonClick") != null));
         }
 
         [Fact]
-        public void AQueuedItemShowsItsTimeLeftIsProducedAtOnceForItsPriceAndItsRewardIsCollected()
+        public void AQueuedItemShowsItsTimeLeftIsProducedAtOnceForItsPriceAndItsRewardIsShown()
         {
-            LobbyStart.Open();
-            WorkshopRewards rewards = null;
-            PlayFabWorkshopCtrl.OnNewRewardsGranted += r => rewards = r;
-            Assert.Equal(5, PlayFabWorkshopCtrl.AllWorkshopItemsInfo["Consum-Medkit"].InstantPrice);
-
-            Run(done => PlayFabWorkshopCtrl.AddItemToWorkShop("Consum-Medkit", "chests", 0, "ресурс", "GD", 10, done));
+            OpenResources();
+            Assert.Equal("10", GameObject.Find(Medkit + "OnAddButtonClick/price").GetComponent<Text>().text);
+            Queue();
             Assert.Equal(40, Me.Currency["GD"]);
-            Assert.Equal(1, PlayFabWorkshopCtrl.UsedSlots);
-            Assert.False(PlayFabWorkshopCtrl.HasFreeSlots());
-            Assert.NotNull(WorkshopPanel.GetInProductionItemInfoFromSlot(0).InProductionItemInfo.ReadyTime);
+            Assert.StartsWith("2", GameObject.Find(Slot + "timerText").GetComponent<Text>().text);
 
-            Run(done => PlayFabWorkshopCtrl.InstantProduceItem(0, 1, done));
-            Assert.True(LobbyStart.RunUntil(() => rewards != null));
-            Assert.Equal("Consum-Medkit", rewards.ProducedItems.Single().ItemId);
-            Assert.Equal(999, Me.Currency["MO"]);
+            InputScript.Click(Slot + "OnInstantProdecuButtonClick");
+            Assert.NotNull(GameObject.Find("Canvas/WorkshopPanel/WorkshopSpeedUpProductionWindow/panel"));
+            InputScript.Click("Canvas/WorkshopPanel/WorkshopSpeedUpProductionWindow/OnClickInstantProduceButton");
+            Assert.True(LobbyStart.RunUntil(() => GameObject.Find("Canvas/WorkshopPanel/WorkshopRewardsPanel/producedItemsPanel/producedItemsContainer/WorkshopReward(Clone)") != null));
+            Assert.Equal(1000 - 2, Me.Currency["MO"]);
             Assert.Equal(2, Me.Inventory.Single(i => i.ItemId == "Consum-Medkit").RemainingUses);
-            Assert.Equal(0, PlayFabWorkshopCtrl.UsedSlots);
-            Assert.Equal(1, PlayFabWorkshopCtrl.PlayerData.Level);
+            InputScript.Click("Canvas/WorkshopPanel/WorkshopRewardsPanel/OnButtonOkClick");
+            Assert.Null(GameObject.Find("Canvas/WorkshopPanel/WorkshopRewardsPanel/producedItemsPanel"));
+            Assert.Equal("1", GameObject.Find(Slot + "emptySlotText").GetComponent<Text>().text);
+        }
 
-            rewards = null;
-            Run(done => PlayFabWorkshopCtrl.AddItemToWorkShop("Consum-Medkit", "chests", 0, "ресурс", "GD", 10, done));
-            Assert.True(LobbyStart.RunUntil(() => PlayFabWorkshopCtrl.HasReadyItems(), 100000));
-            Run(done => PlayFabWorkshopCtrl.RefreshWorkshopInfo(done));
-            Assert.True(LobbyStart.RunUntil(() => rewards != null));
-            Assert.Equal(4, Me.Inventory.Single(i => i.ItemId == "Consum-Medkit").RemainingUses);
+        [Fact]
+        public void AnItemIsCollectedWhenItsTimeIsUpAndNeedsAFreeSlotAndItsPrice()
+        {
+            OpenResources();
+            Queue();
+            InputScript.Click(Medkit + "OnAddButtonClick");
+            Assert.NotNull(GameObject.Find("Canvas/Notifications/WorkshopSlotsWarning(Clone)"));
+            Assert.Single(PlayFabWorkshopCtrl.PlayerData.Progress);
+
+            Assert.True(LobbyStart.RunUntil(() => GameObject.Find(Slot + "OnGetButtonClick") != null, 100000));
+            InputScript.Click(Slot + "OnGetButtonClick");
+            Assert.True(LobbyStart.RunUntil(() => GameObject.Find("Canvas/WorkshopPanel/WorkshopRewardsPanel/producedItemsPanel") != null));
+            Assert.Equal(2, Me.Inventory.Single(i => i.ItemId == "Consum-Medkit").RemainingUses);
+            Assert.Equal(1000, Me.Currency["MO"]);
+
+            Me.Currency["GD"] = 5;
+            bool updated = false;
+            PlayFabUserInfoCtrl.UpdateUserInfo(result => updated = true);
+            Assert.True(LobbyStart.RunUntil(() => updated));
+            InputScript.Click(Medkit + "OnAddButtonClick");
+            Assert.NotNull(GameObject.Find("Canvas/Notifications/InsufficientFunds(Clone)"));
+            Assert.Empty(PlayFabWorkshopCtrl.PlayerData.Progress);
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Network.Purchases.PurchaseManagers;
 using SolleTia.BackEnd;
 using UnityEngine;
@@ -7,8 +8,8 @@ namespace UI.UGUI
 {
     /// <summary>
     /// The workshop: tabs of producible chips and resources, and the production queue of the
-    /// player's slots. The panel is recorded in the window stack with a fake push. The static
-    /// actions let the item handlers reach the open panel.
+    /// player's slots, each a copy of the item template. The panel is recorded in the window stack
+    /// with a fake push. The static actions let the item handlers reach the open panel.
     /// </summary>
     public class WorkshopPanel : MonoBehaviour
     {
@@ -21,6 +22,11 @@ namespace UI.UGUI
         [SerializeField] private GameObject chipsTab;
         [SerializeField] private GameObject resourcesTab;
         [SerializeField] private GameObject requestBlocker;
+        [SerializeField] private GameObject slotsHolder;
+        [SerializeField] private WorkshopItemUIHandler itemPrefab;
+        [SerializeField] private GameObject workshopRewardPrefab;
+
+        private readonly List<WorkshopInProductionItemInfo> inProduction = new List<WorkshopInProductionItemInfo>();
 
         public WorkshopShowOption ShownOption { get; private set; }
 
@@ -89,6 +95,7 @@ namespace UI.UGUI
                 MainPanel.SetActive(true);
                 WindowManager.FakePushPanel(PanelType.WorkshopPanel);
             }
+            Refresh();
         }
 
         public void CloseMainPanel()
@@ -105,6 +112,8 @@ namespace UI.UGUI
 
         private void Awake()
         {
+            WorkshopRewardsCreator.Initialize(workshopRewardPrefab);
+            PlayFabWorkshopCtrl.OnWorkshopPlayerDataUpdated += OnWorkshopPlayerDataUpdated;
             ShowNotEnoughSlotsWarning = OnNotEnoughSlots;
             AddItemInQueue = OnAddItemInQueue;
             OnPlayFabRequest = () => SetBlocked(true);
@@ -113,10 +122,88 @@ namespace UI.UGUI
 
         private void OnDestroy()
         {
+            PlayFabWorkshopCtrl.OnWorkshopPlayerDataUpdated -= OnWorkshopPlayerDataUpdated;
             ShowNotEnoughSlotsWarning = null;
             AddItemInQueue = null;
             OnPlayFabRequest = null;
             OnPlayFabResponse = null;
+        }
+
+        /// <summary>
+        /// The slots' times left; a slot whose item is ready is shown again as produced.
+        /// </summary>
+        private void Update()
+        {
+            for (int i = 0; i < inProduction.Count; i++)
+            {
+                if (inProduction[i].ItemUIInfo.HandlerState.InProduction() && inProduction[i].ItemHandler.RefreshInProductionHandlerInfo(inProduction[i]))
+                {
+                    Refresh();
+                    return;
+                }
+            }
+        }
+
+        private void OnWorkshopPlayerDataUpdated()
+        {
+            if (MainPanel.activeSelf)
+            {
+                Refresh();
+            }
+        }
+
+        private void Refresh()
+        {
+            FillItems(ShownOption.IsChipsOption() ? chipsTab : resourcesTab, ShownOption.IsChipsOption());
+            FillSlots();
+        }
+
+        /// <summary>
+        /// The producible items of the tab, those that can be produced first.
+        /// </summary>
+        private void FillItems(GameObject tab, bool chips)
+        {
+            if (tab == null)
+            {
+                return;
+            }
+            tab.DestroyAllChilds();
+            foreach (var itemId in PlayFabWorkshopCtrl.AllWorkshopItemsInfo.Keys)
+            {
+                var info = new WorkshopItemUIInfo(PlayFabCatalogsCtrl.GetCatalogItem("chests", itemId));
+                if (info.IsChipItem == chips)
+                {
+                    Instantiate(itemPrefab, tab.transform).ConfigureWorkshopItemUI(info);
+                }
+            }
+            tab.SortWorkshopUIHandlers();
+        }
+
+        /// <summary>
+        /// A slot for each of the player's slots: its item in production, or empty, or locked until
+        /// the workshop's level opens it.
+        /// </summary>
+        private void FillSlots()
+        {
+            slotsHolder.DestroyAllChilds();
+            inProduction.Clear();
+            foreach (var slot in PlayFabWorkshopCtrl.SlotsForLevels)
+            {
+                var item = GetInProductionItemInfoFromSlot(slot.SlotIndex);
+                var info = item?.ItemUIInfo ?? new WorkshopItemUIInfo(slot.RequiredLevel > PlayFabWorkshopCtrl.PlayerData.Level
+                    ? WorkshopHandlerState.SlotLocked : WorkshopHandlerState.Empty, slot.SlotIndex, slot.RequiredLevel);
+                if (item != null && WorkshopHelper.GetProducedItemState(item.InProductionItemInfo).Produced())
+                {
+                    info.SetProducedItemState();
+                }
+                var handler = Instantiate(itemPrefab, slotsHolder.transform);
+                handler.ConfigureWorkshopItemUI(info);
+                if (item != null)
+                {
+                    item.ItemHandler = handler;
+                    inProduction.Add(item);
+                }
+            }
         }
 
         private static void OnNotEnoughSlots()
