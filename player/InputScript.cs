@@ -82,7 +82,19 @@ namespace Player
         public static void Click(string path)
         {
             var pointer = new PointerEventData(UnityEngine.Object.FindObjectOfType<EventSystem>()) { button = PointerEventData.InputButton.Left };
-            foreach (IPointerClickHandler handler in Find(path).GetComponents<IPointerClickHandler>())
+            GameObject target = Find(path);
+            // A tap: the pointer goes down and up on the object, which then takes the click.
+            foreach (IPointerDownHandler handler in target.GetComponents<IPointerDownHandler>())
+            {
+                handler.OnPointerDown(pointer);
+            }
+
+            foreach (IPointerUpHandler handler in target.GetComponents<IPointerUpHandler>())
+            {
+                handler.OnPointerUp(pointer);
+            }
+
+            foreach (IPointerClickHandler handler in target.GetComponents<IPointerClickHandler>())
             {
                 handler.OnPointerClick(pointer);
             }

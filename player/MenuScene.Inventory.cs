@@ -6,6 +6,7 @@ using Assets.Scripts.UI.ResultScreen;
 using Assets.Scripts.UI.UGUI;
 using SolleTia.CharacterUpgrades;
 using SolleTia.CharacterUpgrades.UI;
+using Tutorial.DynamicTutorial;
 using UI.UGUI;
 using UnityEngine;
 using UnityEngine.UI;
@@ -16,8 +17,17 @@ namespace Player
     {
         private static readonly string[] Characteristics = { "Damage", "Speed", "Life", "Ultimate", "Rage" };
 
-        private static void InventoryWindows(GameObject canvas, GameObject matchPanel, UIFactory factory)
+        private static void InventoryWindows(GameObject canvas, GameObject matchPanel, UIFactory factory, DynamicTutorialsController tutorials)
         {
+            // The item upgrades' tutorials, whose steps the equipment's windows ask after.
+            var steps = (System.Collections.Generic.List<DynamicTutorial>)BootScenes.FindField(typeof(DynamicTutorialsController), "tutorials").GetValue(tutorials);
+            foreach (DynamicTutorialType type in new[] { DynamicTutorialType.UpgradeWeaponTutorial, DynamicTutorialType.UpgradeSkillTutorial })
+            {
+                GameObject tutorial = NewObject(type.ToString(), tutorials.transform, true, typeof(DynamicTutorial));
+                BootScenes.Set(tutorial.GetComponent<DynamicTutorial>(), "tutorialType", type);
+                steps.Add(tutorial.GetComponent<DynamicTutorial>());
+            }
+
             // The match panel's upgrades button opens the hero upgrades window with its fade.
             Button(matchPanel, nameof(MatchGamePanel.ShowUpgradesPanel), () => matchPanel.GetComponent<MatchGamePanel>().ShowUpgradesPanel(false));
             UpgradesWindow(canvas.transform.Find(nameof(CharacterUpgradeBlock)).gameObject);
@@ -26,8 +36,15 @@ namespace Player
             Resources.Register(NotificationViewManager.INSUFFICIENT_FUNDS_VIEW_PREFAB_RESOURCE, Prefab("InsufficientFunds", typeof(InsufficientFundsWindow)));
             Resources.Register(NotificationViewManager.PREMIUM_UNLOCK_WORKSHOP_SLOTS_WARNING_PREFAB_RESOURCE, Prefab("WorkshopSlotsWarning", typeof(PremiumWorkshopSlotsWarningWindow)));
             Workshop(canvas.transform.Find(nameof(WorkshopPanel)).gameObject, matchPanel);
+            Equipment(canvas, matchPanel, factory);
+            // On entering the lobby obsolete items are sold, old guns converted and excess parts sold, in a window with its progress.
+            var saling = NewObject(nameof(ObsoleteSalingPanel), matchPanel.transform, true, typeof(RectTransform), typeof(ObsoleteSalingPanel)).GetComponent<ObsoleteSalingPanel>();
+            saling.contentObject = NewObject("contentObject", saling.transform, false, typeof(RectTransform));
+            Label(saling.contentObject, "completeLabel").text = "obsolete_items_sold";
+            saling.completeLabel = saling.contentObject.transform.Find("completeLabel").gameObject;
+            Buttons(saling, saling, saling.contentObject.transform, ("completeBtn", nameof(ObsoleteSalingPanel.OnClose)));
             var graphics = (UIFactory.GraphicSet[])BootScenes.FindField(typeof(UIFactory), "graphicSets").GetValue(factory);
-            BootScenes.Set(factory, "graphicSets", graphics.Append(Graphics(UIFactory.GraphicType.Workshop, "Consum-Medkit")).ToArray());
+            BootScenes.Set(factory, "graphicSets", graphics.Append(Graphics(UIFactory.GraphicType.Workshop, "Consum-Medkit", "Chip-Character-Scout")).ToArray());
         }
 
         /// <summary>
@@ -41,9 +58,7 @@ namespace Player
             var rank = NewObject("rankGetter", window.transform, true, typeof(RectTransform), typeof(RankGetter));
             BootScenes.Set(rank.GetComponent<RankGetter>(), "prefab", RankPrefab().GetComponent<UIRankHandler>());
             BootScenes.Set(block, "rankGetter", rank.GetComponent<RankGetter>());
-            // The counter's clip repeats while a line grows, the finish clip ends it.
-            BootScenes.Set(block, "upgradeCounterAudioClip", new AudioClip { name = "upgradeCounter", length = 0.1f });
-            BootScenes.Set(block, "upgradeFinishAudioClip", new AudioClip { name = "upgradeFinish", length = 0.5f });
+            Clips(block);
             BootScenes.Set(block, "loadingObject", NewObject("loadingObject", window.transform, false, typeof(RectTransform), typeof(Animator)));
             BootScenes.Set(block, "upgradeCharacteristicsElements", Characteristics.Select(name =>
             {
@@ -51,13 +66,7 @@ namespace Player
                 BootScenes.Set(element.GetComponent<UpgradeCharacteristicsElement>(), "characteristicsName", name);
                 BootScenes.Set(element.GetComponent<UpgradeCharacteristicsElement>(), "increaseCharacteristicsButton",
                     NewObject("increase", element.transform, true, typeof(RectTransform), typeof(Image), typeof(Button), typeof(IncreaseCharacteristicsButton)).GetComponent<IncreaseCharacteristicsButton>());
-                var line = NewObject("line", element.transform, true, typeof(RectTransform), typeof(UpgradeStatsLineController)).GetComponent<UpgradeStatsLineController>();
-                foreach (string field in new[] { "currentLine", "predictionLine" })
-                {
-                    ((UpgradeStatsLine)BootScenes.FindField(line.GetType(), field).GetValue(line)).ProgressImage = NewObject(field, line.transform, true, typeof(RectTransform), typeof(Image)).GetComponent<Image>();
-                }
-
-                BootScenes.Set(line, "nextValueTextRectTransform", Label(line.gameObject, "nextValue").rectTransform);
+                var line = StatsLine(element, "line");
                 BootScenes.Set(element.GetComponent<UpgradeCharacteristicsElement>(), "upgradeStatsLineController", line);
                 return element.GetComponent<UpgradeCharacteristicsElement>();
             }).ToArray());
@@ -97,8 +106,7 @@ namespace Player
                 BootScenes.Set(block, field, go.GetComponent(type));
             }
 
-            BootScenes.Set(block.transform.Find("speedUpHeroUpgradeWindow").GetComponent<SpeedUpHeroUpgradeWindow>(), "adsButton",
-                NewObject("adsButton", block.transform.Find("speedUpHeroUpgradeWindow"), true, typeof(RectTransform), typeof(Button), typeof(AdsButton)).GetComponent<AdsButton>());
+            Ads(block.transform.Find("speedUpHeroUpgradeWindow").GetComponent<SpeedUpHeroUpgradeWindow>());
         }
 
         /// <summary>
@@ -138,7 +146,7 @@ namespace Player
 
             var speedUp = NewObject(nameof(WorkshopSpeedUpProductionWindow), workshop.transform, true, typeof(RectTransform), typeof(WorkshopSpeedUpProductionWindow));
             BootScenes.Set(speedUp.GetComponent<WorkshopSpeedUpProductionWindow>(), "panel", NewObject("panel", speedUp.transform, false, typeof(RectTransform)));
-            BootScenes.Set(speedUp.GetComponent<WorkshopSpeedUpProductionWindow>(), "adsButton", NewObject("adsButton", speedUp.transform, true, typeof(RectTransform), typeof(Button), typeof(AdsButton)).GetComponent<AdsButton>());
+            Ads(speedUp.GetComponent<WorkshopSpeedUpProductionWindow>());
             var rewards = NewObject(nameof(WorkshopRewardsPanel), workshop.transform, true, typeof(RectTransform), typeof(WorkshopRewardsPanel));
             foreach ((string field, string container) in new[] { ("producedItemsPanel", "producedItemsContainer"), ("rewardedItemsPanel", "rewardedItemsContainer") })
             {
@@ -151,6 +159,97 @@ namespace Player
             var lobbyButton = NewObject(nameof(WorkshopLobbyButton), matchPanel.transform, true, typeof(RectTransform), typeof(WorkshopLobbyButton));
             Button(lobbyButton, nameof(WorkshopLobbyButton.OnClick), () => lobbyButton.GetComponent<WorkshopLobbyButton>().OnClick());
             BootScenes.Set(lobbyButton.GetComponent<WorkshopLobbyButton>(), "mainButton", lobbyButton.transform.Find(nameof(WorkshopLobbyButton.OnClick)).GetComponent<Button>());
+        }
+
+        /// <summary>
+        /// The equipment panel waits open with its list hidden: the list's selectors (abilities; guns, towers and reinforcements), each a
+        /// grid with its selection's buttons, the item upgrades panel, and the slots; the factory makes the buttons of the title's items.
+        /// </summary>
+        private static void Equipment(GameObject canvas, GameObject matchPanel, UIFactory factory)
+        {
+            GameObject panel = canvas.transform.Find(nameof(CharacterEquipmentPanel)).gameObject;
+            var equipment = panel.GetComponent<CharacterEquipmentPanel>();
+            BootScenes.Set(matchPanel.GetComponent<MatchGamePanel>(), "equipment", panel);
+            panel.AddComponent<SelectEquipment>();
+            GameObject list = NewObject("equipmentListPanel", panel.transform, false, typeof(RectTransform));
+            equipment.equipmentListPanel = list;
+            var upgrades = NewObject(nameof(UpgradesDescriptionPanel), list.transform, true, typeof(RectTransform), typeof(CanvasGroup), typeof(UpgradesDescriptionPanel)).GetComponent<UpgradesDescriptionPanel>();
+            BootScenes.Set(upgrades, "upgradeItemElementPrefab", Prefab("UpgradeLevel", typeof(SolleTia.DataProviders.UpgradeItemLevelElement)));
+            BootScenes.Set(upgrades, "weaponsStatsLineController", StatsLine(upgrades.gameObject, "weaponsStatsLineController"));
+            Ads(upgrades);
+            Clips(upgrades);
+            GameObject levels = NewObject("upgradeItemsContainer", upgrades.transform, true, typeof(RectTransform));
+            BootScenes.Set(upgrades, "upgradeItemsContainer", levels);
+            BootScenes.Set(upgrades, "upgradeItemsScrollRect", NewObject("upgradeItemsScrollRect", upgrades.transform, true, typeof(RectTransform), typeof(ScrollRect)).GetComponent<ScrollRect>());
+            upgrades.transform.Find("upgradeItemsScrollRect").GetComponent<ScrollRect>().content = levels.GetComponent<RectTransform>();
+            Buttons(upgrades, upgrades, upgrades.transform, ("upgradeButton", nameof(UpgradesDescriptionPanel.OnUpgradeButton)));
+            GameObject upgradeNow = NewObject("upgradeNowPanel", upgrades.transform, false, typeof(RectTransform));
+            BootScenes.Set(upgrades, "upgradeNowPanel", upgradeNow);
+            Buttons(upgrades, upgrades, upgradeNow.transform, ("upgradeNowBlock", nameof(UpgradesDescriptionPanel.OnUpgradeNowButton)), ("freeUpgradeNowBlock", nameof(UpgradesDescriptionPanel.OnUpgradeNowButton)));
+            foreach (string field in new[] { nameof(SelectEquipment.abilitiesSelector), nameof(SelectEquipment.weaponsSelector) })
+            {
+                var grid = NewObject(field, list.transform, true, typeof(RectTransform), typeof(EquipmentSelectorGrid), typeof(EquipmentSelectorGridSelection), typeof(EquipmentDescriptionCtrl))
+                    .GetComponent<EquipmentSelectorGrid>();
+                grid.SelectionCtrl = grid.GetComponent<EquipmentSelectorGridSelection>();
+                Buttons(grid.SelectionCtrl, grid, grid.transform,
+                    ("acceptBtn", nameof(EquipmentSelectorGrid.OnClickAccept)), ("startUnlockBtn", nameof(EquipmentSelectorGrid.OnClickStartUnlock)),
+                    ("buyUnlockBtn", nameof(EquipmentSelectorGrid.OnClickBuyUnlock)), ("upgradeButton", nameof(EquipmentSelectorGrid.OnClickUpgrade)),
+                    ("upgradeNowButton", nameof(EquipmentSelectorGrid.OnClickUpgradeNow)), ("aboutButton", nameof(EquipmentSelectorGrid.OnClickAboutButton)),
+                    ("buyItemButton", nameof(EquipmentSelectorGrid.OnClickBuyItemButton)));
+                BootScenes.Set(panel.GetComponent<SelectEquipment>(), field, grid);
+            }
+
+            var slots = NewObject("equipmentSlots", panel.transform, true, typeof(RectTransform), typeof(EquipmentSlotsController)).GetComponent<EquipmentSlotsController>();
+            equipment.equipmentSlots = slots;
+            slots.abilitySlots = Slots(slots, "ability", 1);
+            slots.commonSlots = Slots(slots, "common", 2);
+            panel.SetActive(true);
+
+            var config = (UI.Configs.UIButtonsFactoryConfig)BootScenes.FindField(typeof(UIFactory), "buttonsFactoryConfig").GetValue(factory);
+            config.UnlockableItemsConfig.Categories = new[]
+            {
+                (GameplayItemType.Weapon, new[] { "Gun-Sword", "Gun-Shotgun" }), (GameplayItemType.Tower, new[] { "Tower-Cannon", "Tower-Laser" }),
+            }.Select(category => new UI.Configs.UnlockableItemsCategory
+            {
+                Name = category.Item1.ToString(), Type = category.Item1,
+                ItemsData = category.Item2.Select(id => new UI.Configs.UnlockableItemData { Id = id }).ToArray(),
+                categoryIcons = category.Item2.Select(Icon).ToArray(),
+            }).ToArray();
+            GameObject button = Prefab("ItemButton", typeof(UI.UGUI.UIHandler), typeof(UI.Buttons.UILayersSetter), typeof(UI.Buttons.UIButtonVisualStateCtrl));
+            BootScenes.Set(button.GetComponent<UI.Buttons.UILayersSetter>(), "layers", Enum.GetValues(typeof(UI.Buttons.UIGraphicLayer)).Cast<UI.Buttons.UIGraphicLayer>()
+                .Select(layer => new UI.Buttons.LayerConfiguration { LayerType = layer, Layer = button.transform }).ToArray());
+            config.ComponentsConfig.ButtonBase = button.GetComponent<UI.UGUI.UIHandler>();
+            // An item's button shows the time its upgrade has left.
+            config.ComponentsConfig.DefaultSet = new UI.Configs.ComponentsSet
+            {
+                GameplayType = GameplayItemType.Any, Components = new UI.Buttons.UIComponentBase[] { Prefab("Timer", typeof(UI.Buttons.UITimerComponent)).GetComponent<UI.Buttons.UITimerComponent>() },
+            };
+            config.ComponentsConfig.OverrideSets = new UI.Configs.ComponentsSet[0];
+        }
+
+        /// <summary>An item's icon: a blank picture with its name.</summary>
+        private static GameObject Icon(string itemId)
+        {
+            GameObject icon = Prefab(itemId, typeof(Image));
+            Label(icon, "name").text = itemId;
+            return icon;
+        }
+
+        private static System.Collections.Generic.List<EquipmentSlot> Slots(EquipmentSlotsController slots, string name, int count)
+        {
+            return Enumerable.Range(0, count).Select(i => new EquipmentSlot { slot = NewObject(name + i, slots.transform, true, typeof(RectTransform)) }).ToList();
+        }
+
+        /// <summary>The scene's buttons that one component shows and hides (its fields), each wired to a handler method of another and labelled.</summary>
+        private static void Buttons(Component shows, Component calls, Transform parent, params (string field, string method)[] buttons)
+        {
+            foreach ((string field, string method) in buttons)
+            {
+                GameObject button = NewObject(field, parent, true, typeof(RectTransform), typeof(Button));
+                Label(button, "label").text = field;
+                button.GetComponent<Button>().onClick.AddListener(() => calls.GetType().GetMethod(method, Type.EmptyTypes).Invoke(calls, null));
+                BootScenes.Set(shows, field, button);
+            }
         }
 
         /// <summary>The rank badge: one back, and the tier marks' places for one to five tiers.</summary>
@@ -166,6 +265,32 @@ namespace Player
             }).ToArray();
             SceneFiller.Fill(prefab);
             return prefab;
+        }
+
+        /// <summary>A characteristic's line: its level's fill, the next level's, the value and the next level's gain.</summary>
+        private static UpgradeStatsLineController StatsLine(GameObject parent, string name)
+        {
+            var line = NewObject(name, parent.transform, true, typeof(RectTransform), typeof(UpgradeStatsLineController)).GetComponent<UpgradeStatsLineController>();
+            foreach (string field in new[] { "currentLine", "predictionLine" })
+            {
+                ((UpgradeStatsLine)BootScenes.FindField(line.GetType(), field).GetValue(line)).ProgressImage = NewObject(field, line.transform, true, typeof(RectTransform), typeof(Image)).GetComponent<Image>();
+            }
+
+            BootScenes.Set(line, "nextValueTextRectTransform", Label(line.gameObject, "nextValue").rectTransform);
+            return line;
+        }
+
+        /// <summary>The window's ad button: the button it drives.</summary>
+        private static void Ads(Component window)
+        {
+            BootScenes.Set(window, "adsButton", NewObject("adsButton", window.transform, true, typeof(RectTransform), typeof(Button), typeof(AdsButton)).GetComponent<AdsButton>());
+        }
+
+        /// <summary>The counter's clip repeats while a line grows, the finish clip ends it.</summary>
+        private static void Clips(Component window)
+        {
+            BootScenes.Set(window, "upgradeCounterAudioClip", new AudioClip { name = "upgradeCounter", length = 0.1f });
+            BootScenes.Set(window, "upgradeFinishAudioClip", new AudioClip { name = "upgradeFinish", length = 0.5f });
         }
 
         private static void Button(GameObject parent, string name, Action click)

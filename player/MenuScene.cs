@@ -157,7 +157,7 @@ namespace Player
             buttonsConfig.UnlockableItemsConfig = ScriptableObject.CreateInstance<UI.Configs.UnlockableItemsConfig>();
             BootScenes.Set(factory.GetComponent<UIFactory>(), "buttonsFactoryConfig", buttonsConfig);
             BootScenes.Set(factory.GetComponent<UIFactory>(), "graphicSets", new[] { Graphics(UIFactory.GraphicType.SimpleSprite, "Chest_basic", "Chest_basic-gold") });
-            InventoryWindows(canvas, matchPanel, factory.GetComponent<UIFactory>());
+            InventoryWindows(canvas, matchPanel, factory.GetComponent<UIFactory>(), tutorials.GetComponent<DynamicTutorialsController>());
             GameObject[] roots = { eventSystem, lobbyControllers, buttonPrefabs, tutorials, factory, canvas };
             SceneFiller.Fill(roots);
             foreach (GameObject root in roots)

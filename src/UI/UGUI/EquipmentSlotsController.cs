@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using SolleTia.BackEnd.Inventory;
 using UnityEngine;
 
 namespace UI.UGUI
@@ -166,11 +167,12 @@ namespace UI.UGUI
         }
 
         /// <summary>
-        /// The unique weapons first, then those chosen in the common slots.
+        /// The player's guns (their instance ids) in the slots: the unique weapons first, then those
+        /// chosen in the common slots.
         /// </summary>
         public string[] GetSelectedWeapons()
         {
-            return IdsOfType(uniqueSlots.Concat(commonSlots), GameplayItemType.Weapon);
+            return IdsOfType(uniqueSlots.Concat(commonSlots), GameplayItemType.Weapon).Select(PlayFabInventoryGuns.GetGunInstanceId).ToArray();
         }
 
         /// <summary>

@@ -1,3 +1,7 @@
+using System;
+using System.Linq;
+using SolleTia.BackEnd;
+using SolleTia.BackEnd.Inventory;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -6,7 +10,8 @@ namespace UI.UGUI
     /// <summary>
     /// The equipment list beside the slots: the abilities selector and the common (weapons,
     /// towers, reinforcements) selector in one scroll view. In equipment mode the list is used to
-    /// fill the slots.
+    /// fill the slots; each time it turns on, the selectors show the game's items: the abilities, and
+    /// the player's guns with the towers and reinforcements. An accepted item goes to its slots.
     /// </summary>
     public class SelectEquipment : MonoBehaviour
     {
@@ -31,6 +36,11 @@ namespace UI.UGUI
             set
             {
                 equipmentMode = value;
+                if (value)
+                {
+                    Fill(abilitiesSelector, type => type.IsAbility());
+                    Fill(weaponsSelector, type => type.IsCommon());
+                }
                 foreach (var modeObject in equipmentModeObjects)
                 {
                     if (modeObject != null)
@@ -96,6 +106,14 @@ namespace UI.UGUI
         private void Awake()
         {
             instance = this;
+        }
+
+        private static void Fill(EquipmentSelector selector, Func<GameplayItemType, bool> types)
+        {
+            selector.FillGrid(UnlockableItemsManager.GameplayItems.GetAllGameplayItemWithType(GameplayItemType.Any).Values
+                .Where(item => types(item.itemType) && (!item.itemType.IsWeapon() || PlayFabInventoryGuns.ContainsPrototype(item.itemId)))
+                .Select(item => item.itemId).ToList());
+            selector.OnAcceptSelection = button => EquipmentSlotsController.instance.AddToSlots(button.Id);
         }
 
         private void OnDestroy()

@@ -1,5 +1,5 @@
 // Stand-in for the game's server code on PlayFab: the upgrades' functions (the player's upgrade
-// records kept in step with the title's upgrade settings).
+// records of heroes and items kept in step with the title's upgrade settings).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -10,7 +10,10 @@ namespace PlayFab.CloudScript
 {
     internal static class Upgrades
     {
-        /// <summary>The read-only record of the player's upgrades: "upgrades" holds "Characteristic_Character": {Level, Time} (Time: when the running upgrade ends, unix ms; "" when none runs).</summary>
+        /// <summary>
+        /// The read-only record of the player's upgrades: "upgrades" holds "Characteristic_Character": {Level, Time} (Time: when the
+        /// running upgrade ends, unix ms; "" when none runs), an item class ("guns", "abilities", ...) holds its items' by id.
+        /// </summary>
         internal const string Record = "playerUnlockableUpgradeItems";
 
         internal static void Register()
@@ -36,22 +39,52 @@ namespace PlayFab.CloudScript
             Server.Add("StartCharacterUpgrade", call => Start(call, Server.Arg(call, "chipName"), false));
             Server.Add("ImmediateFinishUpgradeByMoney", call => Start(call, Server.Arg(call, "upgradeId").Split('_')[0], true));
 
-            // A running upgrade ends at once for the skip price of the time it has left.
+            // A running upgrade (a hero's, or an item's of its class) ends at once for the skip price of the time it has left; the
+            // first item skip of the abilities, and the first of the other items, is free (its condition marks it used).
             Server.Add("FinishMoneyUpgrade", call =>
             {
                 PlayFabBackEnd.Player player = Server.Caller(call);
-                string id = Server.Arg(call, "upgradeId");
+                string group = Server.Arg(call, "ItemClass") ?? "upgrades", id = Server.Arg(call, "ItemId") ?? Server.Arg(call, "upgradeId");
+                string freeSkip = group == "abilities" ? "abilities_free_skip" : "etc_free_skip";
                 JsonObject record = Server.ReadOnly(player, Record);
-                var upgrades = record.TryGetValue("upgrades", out object u) ? (JsonObject)u : new JsonObject();
+                JsonObject upgrades = Group(record, group);
                 (int level, long end) = Current(upgrades, id);
                 long left = (end - Server.UnixMilliseconds(DateTime.UtcNow)) / 1000;
-                if (end == 0 || !Server.Pay(player, "MO", Server.SkipCost((int)left)))
+                bool free = group != "upgrades" && !Server.ReadOnly(player, Server.Conditions).ContainsKey(freeSkip);
+                if (end == 0 || !free && !Server.Pay(player, "MO", Server.SkipCost((int)left)))
                 {
                     return new JsonObject { { "status", "ERROR" }, { "messageValue", "ErrorOnFinishUpgradeByMoneys" } };
                 }
 
+                if (free)
+                {
+                    Server.SetCondition(player, freeSkip, true);
+                }
+
                 upgrades[id] = new JsonObject { { "Level", level + 1 }, { "Time", "" } };
-                record["upgrades"] = upgrades;
+                Server.WriteReadOnly(player, Record, record);
+                return new JsonObject { { "status", "OK" }, { "messageValue", "" } };
+            });
+
+            // An item's next level starts for its details price (the missing details bought with money when asked), to end after
+            // the level's duration, by the title's table of the item or of its class.
+            Server.Add("StartUpgrade", call =>
+            {
+                PlayFabBackEnd.Player player = Server.Caller(call);
+                string group = Server.Arg(call, "ItemClass"), id = Server.Arg(call, "ItemId");
+                JsonObject record = Server.ReadOnly(player, Record);
+                JsonObject items = Group(record, group);
+                (int level, long end) = Current(items, id);
+                List<int> costs = Table(group, id, "costsScrap");
+                int next = level + 1, missing = next < costs.Count ? costs[next] - Server.Balance(player, "GD") : 0;
+                if (end != 0 || next >= costs.Count ||
+                    (missing > 0 && !(Server.Args(call).TryGetValue("BuyMissingScrap", out object buy) && buy is bool b && b && Server.Pay(player, "MO", HardPrice(missing)))) ||
+                    !Server.Pay(player, "GD", costs[next] - Math.Max(missing, 0)))
+                {
+                    return new JsonObject { { "status", "ERROR" }, { "messageValue", "ErrorOnUpgrade" } };
+                }
+
+                items[id] = new JsonObject { { "Level", level }, { "Time", Server.UnixMilliseconds(DateTime.UtcNow.AddSeconds(Table(group, id, "durations")[next])).ToString() } };
                 Server.WriteReadOnly(player, Record, record);
                 return new JsonObject { { "status", "OK" }, { "messageValue", "" } };
             });
@@ -91,17 +124,37 @@ namespace PlayFab.CloudScript
             return end != 0 && end <= Server.UnixMilliseconds(DateTime.UtcNow) ? (level + 1, 0) : (level, end);
         }
 
-        /// <summary>The title's common upgrade table of that name ("costsChips", "durations", "costsImmediateMoney"), by level.</summary>
-        private static List<int> Table(string name)
+        /// <summary>The record's upgrades of one group (heroes' "upgrades", or an item class), kept in the record.</summary>
+        private static JsonObject Group(JsonObject record, string group)
         {
-            var common = (JsonObject)((JsonObject)Server.Title<JsonObject>("upgradableItems")["upgrades"])["common"];
-            return ((JsonArray)common[name]).Select(Convert.ToInt32).ToList();
+            if (!record.TryGetValue(group, out object upgrades))
+            {
+                record[group] = upgrades = new JsonObject();
+            }
+
+            return (JsonObject)upgrades;
+        }
+
+        /// <summary>The title's upgrade table of that name ("costsChips", "costsScrap", "durations", "costsImmediateMoney"), by level: the item's own, else its group's common one.</summary>
+        private static List<int> Table(string group, string id, string name)
+        {
+            var tables = (JsonObject)Server.Title<JsonObject>("upgradableItems")[group];
+            var table = (JsonObject)(tables.TryGetValue(id, out object own) ? own : tables["common"]);
+            return ((JsonArray)table[name]).Select(Convert.ToInt32).ToList();
+        }
+
+        /// <summary>The money price of that many details, by the title's "skipEntitiesData" soft-to-hard intervals (the last one past them).</summary>
+        private static int HardPrice(int soft)
+        {
+            JsonArray intervals = (JsonArray)Server.Title<JsonObject>("skipEntitiesData")["softToHardCosts"];
+            var interval = intervals.Cast<JsonObject>().FirstOrDefault(i => Convert.ToInt32(i["minSoft"]) <= soft && Convert.ToInt32(i["maxSoft"]) >= soft) ?? (JsonObject)intervals.Last();
+            return (int)Math.Ceiling((soft - Convert.ToInt32(interval["minSoft"])) / Convert.ToSingle(interval["denominator"])) + Convert.ToInt32(interval["minHard"]);
         }
 
         /// <summary>The hero's chips not set into its characteristics (a running upgrade has paid for its level).</summary>
         private static int FreeChips(PlayFabBackEnd.Player player, JsonObject upgrades, string character)
         {
-            List<int> costs = Table("costsChips");
+            List<int> costs = Table("upgrades", "common", "costsChips");
             int set = upgrades.Keys.Where(k => k.EndsWith("_" + character))
                 .Select(k => Current(upgrades, k))
                 .Sum(c => costs.Take(Math.Min((c.end != 0 ? c.level + 1 : c.level) + 1, costs.Count)).Sum());
@@ -118,19 +171,18 @@ namespace PlayFab.CloudScript
             string character = Server.Arg(call, "selectedCharacter");
             string id = characteristic + "_" + character;
             JsonObject record = Server.ReadOnly(player, Record);
-            var upgrades = record.TryGetValue("upgrades", out object u) ? (JsonObject)u : new JsonObject();
+            JsonObject upgrades = Group(record, "upgrades");
             (int level, long end) = Current(upgrades, id);
             int next = level + 1;
-            if (end != 0 || next >= Table("costsChips").Count || FreeChips(player, upgrades, character) < Table("costsChips")[next] ||
-                (immediately && !Server.Pay(player, "MO", Table("costsImmediateMoney")[next])))
+            if (end != 0 || next >= Table("upgrades", "common", "costsChips").Count || FreeChips(player, upgrades, character) < Table("upgrades", "common", "costsChips")[next] ||
+                (immediately && !Server.Pay(player, "MO", Table("upgrades", "common", "costsImmediateMoney")[next])))
             {
                 return new JsonObject { { "status", "ERROR" }, { "messageValue", "ErrorOnUpgrade" } };
             }
 
             upgrades[id] = immediately
                 ? new JsonObject { { "Level", next }, { "Time", "" } }
-                : new JsonObject { { "Level", level }, { "Time", Server.UnixMilliseconds(DateTime.UtcNow.AddSeconds(Table("durations")[next])).ToString() } };
-            record["upgrades"] = upgrades;
+                : new JsonObject { { "Level", level }, { "Time", Server.UnixMilliseconds(DateTime.UtcNow.AddSeconds(Table("upgrades", "common", "durations")[next])).ToString() } };
             Server.WriteReadOnly(player, Record, record);
             return new JsonObject { { "status", "OK" }, { "messageValue", "" } };
         }

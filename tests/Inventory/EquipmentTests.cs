@@ -1,0 +1,133 @@
+using System.Linq;
+using Player;
+using PlayFab;
+using SolleTia.BackEnd;
+using SolleTia.BackEnd.Inventory;
+using UI.UGUI;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using LobbyStart = Game.Tests.Lobby.Lobby;
+
+namespace Game.Tests.Inventory
+{
+    public class EquipmentTests
+    {
+        private const string Grid = "Canvas/CharacterEquipmentPanel/equipmentListPanel/weaponsSelector/";
+        private const string Upgrades = "Canvas/CharacterEquipmentPanel/equipmentListPanel/UpgradesDescriptionPanel/";
+
+        private static PlayFabBackEnd.Player Me => PlayFabBackEnd.FindPlayer(PlayFabCtrl.PlayFabId);
+
+        /// <summary>Opens the lobby and its equipment list of guns, towers and reinforcements.</summary>
+        private static void OpenEquipment()
+        {
+            LobbyStart.Open();
+            InputScript.Click("Canvas/MatchGamePanel/OnEquipmentToCommonSlots");
+        }
+
+        private static void Click(string path, System.Func<bool> until, int frames = 600)
+        {
+            InputScript.Click(path);
+            Assert.True(LobbyStart.RunUntil(until, frames));
+        }
+
+        private static bool Shown(string path)
+        {
+            return GameObject.Find(path) != null;
+        }
+
+        [Fact]
+        public void ThePlayersGunsAreListedAndAGunEquippedIntoASlotIsKept()
+        {
+            OpenEquipment();
+            Assert.Equal(new[] { "Gun-Shotgun", "Gun-Sword", "Tower-Cannon", "Tower-Laser" },
+                GameObject.Find(Grid + "grid").transform.Cast<Transform>().Select(button => button.GetComponentInChildren<Text>().text));
+
+            InputScript.Click(Grid + "acceptBtn");
+            string shotgun = Me.Inventory.Single(i => i.ItemId == "Gun-Shotgun").ItemInstanceId;
+            Assert.Equal(new[] { shotgun }, EquipmentSlotsController.instance.GetSelectedWeapons());
+            Click("Canvas/CharacterEquipmentPanel/ClickBack", () => Me.Data.TryGetValue("Character-Armorer-equip", out string saved) && saved.Contains(shotgun));
+
+            PlayFabEquipmentCtrl.CharactersEquipments.Clear();
+            bool loaded = false;
+            PlayFabClientAPI.GetUserData(new PlayFab.ClientModels.GetUserDataRequest(), result => { EquipmentManager.UpdateEquip(result.Data); loaded = true; }, null);
+            Assert.True(LobbyStart.RunUntil(() => loaded));
+            Assert.Equal(new[] { "Gun-Shotgun" }, EquipmentManager.GunClasses);
+        }
+
+        [Fact]
+        public void ATimedUnlockStartsEndsWhenItsTimeIsUpOrIsPaidToFinish()
+        {
+            OpenEquipment();
+            InputScript.Click(Grid + "grid/0000Tower-Cannon");
+            Click(Grid + "startUnlockBtn", () => Me.ReadOnlyData.TryGetValue("unlockItems", out string unlocks) && unlocks.Contains("Tower-Cannon"));
+            Assert.True(LobbyStart.RunUntil(() => Shown(Grid + "acceptBtn"), 100000));
+            InputScript.Click(Grid + "acceptBtn");
+            Assert.Contains("Tower-Cannon", EquipmentSlotsController.instance.GetSelectedTowers());
+
+            InputScript.Click(Grid + "grid/0000Tower-Laser");
+            Assert.Equal("1common_hour_small ", GameObject.Find(Grid + "unlockDurationLabel").GetComponent<Text>().text);
+            Click(Grid + "startUnlockBtn", () => Shown(Grid + "buyUnlockBtn"), 100000);
+            Click(Grid + "buyUnlockBtn", () => Shown(Grid + "acceptBtn"), 100000);
+            Assert.Equal(1000 - 25, Me.Currency["MO"]);
+            Assert.Equal(UnlockableItemFrontendState.ItemUnlocked, UnlockableItemsManager.FrontendStateForUnlockableItemWithId("Tower-Laser"));
+        }
+
+        [Fact]
+        public void AGunIsUpgradedForItsDetailsTheFirstSpeedUpIsFreeAndTheNextCostsMoney()
+        {
+            OpenEquipment();
+            InputScript.Click(Grid + "grid/0000Gun-Sword");
+            InputScript.Click(Grid + "upgradeButton");
+            Click(Upgrades + "upgradeButton", () => Shown(Upgrades + "upgradeNowPanel/freeUpgradeNowBlock"));
+            Assert.Equal(50 - 10, Me.Currency["GD"]);
+            Click(Upgrades + "upgradeNowPanel/freeUpgradeNowBlock", () => PlayFabUpgradeCharacteristicsCtrl.GetUpgradeItem("Gun-Sword").GetCurrentLevel() == 0);
+            Assert.Equal(1000, Me.Currency["MO"]);
+            Assert.Equal("20", GameObject.Find(Upgrades + "currencyUpgradeAmount").GetComponent<Text>().text);
+
+            Click(Upgrades + "upgradeButton", () => Shown(Upgrades + "upgradeNowPanel/upgradeNowBlock"));
+            Click(Upgrades + "upgradeNowPanel/upgradeNowBlock", () => PlayFabUpgradeCharacteristicsCtrl.GetUpgradeItem("Gun-Sword").GetCurrentLevel() == 1);
+            Assert.Equal(50 - 10 - 20, Me.Currency["GD"]);
+            Assert.Equal(1000 - 2, Me.Currency["MO"]);
+        }
+
+        [Fact]
+        public void TooFewDetailsShowTheFundsWindowWhoseTransferBuysTheMissingDetailsWithMoney()
+        {
+            OpenEquipment();
+            Me.Currency["GD"] = 4;
+            bool updated = false;
+            PlayFabUserInfoCtrl.UpdateUserInfo(result => updated = true);
+            Assert.True(LobbyStart.RunUntil(() => updated));
+            InputScript.Click(Grid + "grid/0000Gun-Sword");
+            InputScript.Click(Grid + "upgradeButton");
+            InputScript.Click(Upgrades + "upgradeButton");
+            Assert.False(Me.ReadOnlyData.ContainsKey("playerUnlockableUpgradeItems"));
+
+            Click("Canvas/Notifications/InsufficientFunds(Clone)/OnTransferButton", () => Shown(Upgrades + "upgradeNowPanel"));
+            Assert.Equal(0, Me.Currency["GD"]);
+            Assert.Equal(1000 - 2, Me.Currency["MO"]);
+        }
+
+        [Fact]
+        public void ExcessPartsAreSoldAtOnceAndOnReturningToTheLobbyObsoleteItemsAreSoldAndOldGunsConverted()
+        {
+            const string chests = "Canvas/MatchGamePanel/MatchPanelChestsUIHandler/";
+            LobbyStart.Open();
+            InputScript.Click(chests + "ChestsPreviewPanelUIHandler/ChestBasic");
+            Assert.True(LobbyStart.RunUntil(() => PlayFabChestsCtrl.GetAllContainersInfoList().Count == 1));
+            InputScript.Click(chests + "OnChestButtonClick");
+            Click(chests + "chestsPanel/" + PlayFabChestsCtrl.GetAllContainersInfoList()[0].containerId,
+                () => Me.Inventory.FirstOrDefault(i => i.ItemId == "Chip-Character-Scout")?.RemainingUses == 3);
+            Assert.Equal(1000 - 61 + 10, Me.Currency["MO"]);
+
+            InputScript.Click("Canvas/MatchGamePanel/OnSettings");
+            Click("Canvas/SettingsPanel/OnTapBackButton", () => Shown("Canvas/MatchGamePanel/ObsoleteSalingPanel/contentObject/completeLabel"));
+            Assert.DoesNotContain(Me.Inventory, i => i.ItemId == "Hat-Old" || i.ItemId == "Shotgun-Old");
+            Assert.Single(Me.Inventory, i => i.ItemId == "Gun-Shotgun");
+            Assert.Equal(1000 - 61 + 10 + 40, Me.Currency["MO"]);
+            InputScript.Click("Canvas/MatchGamePanel/ObsoleteSalingPanel/contentObject/completeBtn");
+            Assert.False(Shown("Canvas/MatchGamePanel/ObsoleteSalingPanel/contentObject"));
+        }
+    }
+}
