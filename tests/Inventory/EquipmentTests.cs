@@ -68,6 +68,21 @@ namespace Game.Tests.Inventory
             InputScript.Click(Grid + "grid/0000Tower-Laser");
             Assert.Equal("1common_hour_small ", GameObject.Find(Grid + "unlockDurationLabel").GetComponent<Text>().text);
             Click(Grid + "startUnlockBtn", () => Shown(Grid + "buyUnlockBtn"), 100000);
+            Me.Currency["MO"] = 20;
+            bool updated = false;
+            PlayFabUserInfoCtrl.UpdateUserInfo(result => updated = true);
+            Assert.True(LobbyStart.RunUntil(() => updated));
+            InputScript.Click(Grid + "buyUnlockBtn");
+            Assert.Equal(PanelType.ShopPanel, WindowManager.GetLastPanelType()); // too little money: the shop's money
+            Assert.Equal(20, Me.Currency["MO"]);
+            WindowManager.PopCurrentPanel();
+
+            Me.Currency["MO"] = 1000;
+            updated = false;
+            PlayFabUserInfoCtrl.UpdateUserInfo(result => updated = true);
+            Assert.True(LobbyStart.RunUntil(() => updated));
+            InputScript.Click("Canvas/MatchGamePanel/OnEquipmentToCommonSlots");
+            InputScript.Click(Grid + "grid/0000Tower-Laser");
             Click(Grid + "buyUnlockBtn", () => Shown(Grid + "acceptBtn"), 100000);
             Assert.Equal(1000 - 25, Me.Currency["MO"]);
             Assert.Equal(UnlockableItemFrontendState.ItemUnlocked, UnlockableItemsManager.FrontendStateForUnlockableItemWithId("Tower-Laser"));
@@ -118,7 +133,7 @@ namespace Game.Tests.Inventory
             Assert.True(LobbyStart.RunUntil(() => PlayFabChestsCtrl.GetAllContainersInfoList().Count == 1));
             InputScript.Click(chests + "OnChestButtonClick");
             Click(chests + "chestsPanel/" + PlayFabChestsCtrl.GetAllContainersInfoList()[0].containerId,
-                () => Me.Inventory.FirstOrDefault(i => i.ItemId == "Chip-Character-Scout")?.RemainingUses == 3);
+                () => Me.Inventory.FirstOrDefault(i => i.ItemId == "Chip-Character-Scout")?.RemainingUses == 10);
             Assert.Equal(1000 - 61 + 10, Me.Currency["MO"]);
 
             InputScript.Click("Canvas/MatchGamePanel/OnSettings");

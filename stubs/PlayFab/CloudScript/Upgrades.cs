@@ -89,13 +89,13 @@ namespace PlayFab.CloudScript
                 return new JsonObject { { "status", "OK" }, { "messageValue", "" } };
             });
 
-            // Chips of a hero for money, at the title's chip cost each.
+            // Chips of a hero for money, at the title's chip cost each (from the catalog that holds them).
             Server.Add("buyChips", call =>
             {
                 PlayFabBackEnd.Player player = Server.Caller(call);
                 int count = Convert.ToInt32(Server.Args(call)["chips_count"]);
                 int price = count * Convert.ToInt32(Server.Title<JsonObject>("chipsInfo")["chipCost"]);
-                CatalogItem chip = PlayFabBackEnd.FindCatalogItem(Server.DefaultCatalog, Server.Arg(call, "chip_name"));
+                CatalogItem chip = PlayFabBackEnd.FindCatalogItem(null, Server.Arg(call, "chip_name"));
                 if (chip == null || count <= 0 || !Server.Pay(player, "MO", price))
                 {
                     return new JsonObject { { "status", "ERROR" } };
@@ -103,7 +103,7 @@ namespace PlayFab.CloudScript
 
                 for (int i = 0; i < count; i++)
                 {
-                    PlayFabBackEnd.Grant(player, Server.DefaultCatalog, chip);
+                    PlayFabBackEnd.Grant(player, null, chip);
                 }
 
                 return new JsonObject { { "status", "OK" }, { "money", new JsonObject { { "BalanceChange", -price } } } };
