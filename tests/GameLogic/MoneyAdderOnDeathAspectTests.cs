@@ -36,6 +36,8 @@ namespace Game.Tests.GameLogic
                 Config(killerGroup),
                 Config(ObjectGroup.Tower, ScriptableObject.CreateInstance<DeathAspectConfig>(), moneyConfig),
             };
+            // The container numbered its configs when the login first asked for one (the guns); it numbers these anew.
+            Set(SharedSingletons.ConfigsContainer, "numbered", null);
             var killer = Spawn(netId: 1, configId: 0);
             var monster = Spawn(netId: 2, configId: 1);
 
