@@ -78,11 +78,16 @@ namespace Player
             }
         }
 
-        /// <summary>A pointer click on the active object at the path, as the event system delivers it.</summary>
+        /// <summary>A pointer click on the active object at the path, as the event system delivers it: to the nearest object up from it that handles clicks.</summary>
         public static void Click(string path)
         {
             var pointer = new PointerEventData(UnityEngine.Object.FindObjectOfType<EventSystem>()) { button = PointerEventData.InputButton.Left };
-            GameObject target = Find(path);
+            Transform target = Find(path).transform;
+            while (target.parent != null && target.GetComponents<IPointerClickHandler>().Length == 0)
+            {
+                target = target.parent;
+            }
+
             // A tap: the pointer goes down and up on the object, which then takes the click.
             foreach (IPointerDownHandler handler in target.GetComponents<IPointerDownHandler>())
             {
@@ -100,9 +105,16 @@ namespace Player
             }
         }
 
-        /// <summary>Text typed into the input field at the path.</summary>
+        /// <summary>Text typed into the input field at the path; at a slider, the value that it is dragged to.</summary>
         public static void Type(string path, string text)
         {
+            Slider slider = Find(path).GetComponent<Slider>();
+            if (slider != null)
+            {
+                slider.value = float.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
+                return;
+            }
+
             Find(path).GetComponent<InputField>().text = text;
         }
 

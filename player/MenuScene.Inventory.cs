@@ -201,8 +201,11 @@ namespace Player
 
             var slots = NewObject("equipmentSlots", panel.transform, true, typeof(RectTransform), typeof(EquipmentSlotsController)).GetComponent<EquipmentSlotsController>();
             equipment.equipmentSlots = slots;
-            slots.abilitySlots = Slots(slots, "ability", 1);
+            // The hero's own gun's slot, and two common slots, the second for premium players.
+            slots.uniqueSlots = Slots(slots, "unique", 1);
+            BootScenes.Set(slots.uniqueSlots[0], "unique", true);
             slots.commonSlots = Slots(slots, "common", 2);
+            BootScenes.Set(slots.commonSlots[1], "isDependOnPremium", true);
             panel.SetActive(true);
 
             var config = (UI.Configs.UIButtonsFactoryConfig)BootScenes.FindField(typeof(UIFactory), "buttonsFactoryConfig").GetValue(factory);

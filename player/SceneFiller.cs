@@ -70,6 +70,13 @@ namespace Player
                     }
 
                     object current = field.GetValue(component);
+                    if (field.FieldType.IsArray)
+                    {
+                        // The engine reads an array that the scene leaves empty as an empty array.
+                        field.SetValue(component, current ?? Array.CreateInstance(field.FieldType.GetElementType(), 0));
+                        continue;
+                    }
+
                     if (current is UnityEngine.Object o && o != null)
                     {
                         continue;
@@ -141,7 +148,8 @@ namespace Player
 
         private static GameObject NewObject(string name, Transform parent, bool prefab)
         {
-            var go = new GameObject(name);
+            // Under a UI object, a UI object (with a rect transform), as the scene's UI is made.
+            var go = !prefab && parent is RectTransform ? new GameObject(name, typeof(RectTransform)) : new GameObject(name);
             if (prefab)
             {
                 EngineLoop.MarkAsPrefab(go);
@@ -167,25 +175,30 @@ namespace Player
                         continue;
                     }
 
-                    var go = new GameObject(method.Name);
+                    var go = new GameObject(method.Name, typeof(Button));
+                    go.SetActive(false);
                     go.transform.SetParent(component.transform, false);
-                    go.AddComponent<Button>();
-                    var handler = go.AddComponent<HandlerButton>();
-                    handler.target = component;
-                    handler.method = method.Name;
+                    go.AddComponent<HandlerCall>().Set(component, method.Name);
+                    go.SetActive(true);
                 }
             }
         }
     }
 
     /// <summary>
-    /// The scene's wiring of a handler button: its click calls the method on the target component,
-    /// a reference that a copy of the object (Instantiate) points at the copy's own component.
+    /// A button's persistent call of a handler method, as the scene file keeps it: the target and
+    /// the method's name are serialized, so that a copy of a prefab calls its own copy of the target.
     /// </summary>
-    public sealed class HandlerButton : MonoBehaviour
+    public sealed class HandlerCall : MonoBehaviour
     {
-        [SerializeField] internal Component target;
-        [SerializeField] internal string method;
+        [SerializeField] private Component target;
+        [SerializeField] private string method;
+
+        internal void Set(Component handler, string name)
+        {
+            target = handler;
+            method = name;
+        }
 
         private void Awake()
         {

@@ -89,6 +89,8 @@ namespace PlayFab
         public static readonly Dictionary<string, string> TitleData = new Dictionary<string, string>();
         /// <summary>The title's virtual currencies, by code, with the balance that a new player starts with.</summary>
         public static readonly Dictionary<string, int> StartingCurrency = new Dictionary<string, int>();
+        /// <summary>The read-only records that the server writes for a new player (its first quests).</summary>
+        public static readonly Dictionary<string, string> StartingReadOnlyData = new Dictionary<string, string>();
         /// <summary>Oldest first.</summary>
         public static readonly List<TitleNewsItem> News = new List<TitleNewsItem>();
         /// <summary>Catalog items by catalog version.</summary>
@@ -102,6 +104,8 @@ namespace PlayFab
         /// <summary>Cloud script functions by name; what a function returns is the call's FunctionResult, what it throws its Error.</summary>
         public static readonly Dictionary<string, Func<CloudScriptCall, object>> CloudScripts = new Dictionary<string, Func<CloudScriptCall, object>>();
         public static readonly List<GameLobby> Lobbies = new List<GameLobby>();
+        /// <summary>The Photon tokens given out, with the PlayFabId of the player each was given to.</summary>
+        public static readonly Dictionary<string, string> PhotonTokens = new Dictionary<string, string>();
         /// <summary>Addresses that a recovery e-mail was sent to.</summary>
         public static readonly List<string> RecoveryEmailsSent = new List<string>();
         /// <summary>The item id that a store receipt pays for. Null (the default) or a null answer: the receipt is not paid.</summary>
@@ -117,6 +121,7 @@ namespace PlayFab
             Players.Clear();
             TitleData.Clear();
             StartingCurrency.Clear();
+            StartingReadOnlyData.Clear();
             News.Clear();
             Catalogs.Clear();
             Containers.Clear();
@@ -125,6 +130,7 @@ namespace PlayFab
             SharedGroups.Clear();
             CloudScripts.Clear();
             Lobbies.Clear();
+            PhotonTokens.Clear();
             RecoveryEmailsSent.Clear();
             ReceiptItem = null;
             LoggedIn = null;
@@ -139,8 +145,20 @@ namespace PlayFab
             {
                 player.Currency[currency.Key] = currency.Value;
             }
+            foreach (KeyValuePair<string, string> record in StartingReadOnlyData)
+            {
+                player.ReadOnlyData[record.Key] = record.Value;
+            }
             Players.Add(player.PlayFabId, player);
             return player;
+        }
+
+        /// <summary>A Photon token for the player, as GetPhotonAuthenticationToken gives it.</summary>
+        public static string PhotonToken(Player player)
+        {
+            string token = Guid.NewGuid().ToString("N");
+            PhotonTokens[token] = player.PlayFabId;
+            return token;
         }
 
         public static Player FindPlayer(string playFabId)

@@ -18,10 +18,18 @@ namespace Game.Tests.Inventory
 
         private static PlayFabBackEnd.Player Me => PlayFabBackEnd.FindPlayer(PlayFabCtrl.PlayFabId);
 
+        /// <summary>Opens a new player's lobby, whose login windows come and go, as the start's input waits for them.</summary>
+        private static void Open()
+        {
+            EquipmentManager.OnLogOut();
+            LobbyStart.Open();
+            LobbyStart.RunUntil(() => false, 300);
+        }
+
         /// <summary>Opens the lobby and its equipment list of guns, towers and reinforcements.</summary>
         private static void OpenEquipment()
         {
-            LobbyStart.Open();
+            Open();
             InputScript.Click("Canvas/MatchGamePanel/OnEquipmentToCommonSlots");
         }
 
@@ -40,19 +48,20 @@ namespace Game.Tests.Inventory
         public void ThePlayersGunsAreListedAndAGunEquippedIntoASlotIsKept()
         {
             OpenEquipment();
-            Assert.Equal(new[] { "Gun-Shotgun", "Gun-Sword", "Tower-Cannon", "Tower-Laser" },
+            Assert.Equal(new[] { "Gun-Shotgun", "Tower-Cannon", "Tower-Laser" },
                 GameObject.Find(Grid + "grid").transform.Cast<Transform>().Select(button => button.GetComponentInChildren<Text>().text));
+            Assert.True(Shown(Grid + "uniqueGrid/0000Gun-Sword")); // the hero's own gun
 
             InputScript.Click(Grid + "acceptBtn");
             string shotgun = Me.Inventory.Single(i => i.ItemId == "Gun-Shotgun").ItemInstanceId;
-            Assert.Equal(new[] { shotgun }, EquipmentSlotsController.instance.GetSelectedWeapons());
+            Assert.Contains(shotgun, EquipmentSlotsController.instance.GetSelectedWeapons());
             Click("Canvas/CharacterEquipmentPanel/ClickBack", () => Me.Data.TryGetValue("Character-Armorer-equip", out string saved) && saved.Contains(shotgun));
 
             PlayFabEquipmentCtrl.CharactersEquipments.Clear();
             bool loaded = false;
             PlayFabClientAPI.GetUserData(new PlayFab.ClientModels.GetUserDataRequest(), result => { EquipmentManager.UpdateEquip(result.Data); loaded = true; }, null);
             Assert.True(LobbyStart.RunUntil(() => loaded));
-            Assert.Equal(new[] { "Gun-Shotgun" }, EquipmentManager.GunClasses);
+            Assert.Contains("Gun-Shotgun", EquipmentManager.GunClasses);
         }
 
         [Fact]
@@ -61,9 +70,10 @@ namespace Game.Tests.Inventory
             OpenEquipment();
             InputScript.Click(Grid + "grid/0000Tower-Cannon");
             Click(Grid + "startUnlockBtn", () => Me.ReadOnlyData.TryGetValue("unlockItems", out string unlocks) && unlocks.Contains("Tower-Cannon"));
-            Assert.True(LobbyStart.RunUntil(() => Shown(Grid + "acceptBtn"), 100000));
+            Assert.True(LobbyStart.RunUntil(() => UnlockableItemsManager.FrontendStateForUnlockableItemWithId("Tower-Cannon") == UnlockableItemFrontendState.ItemUnlocked, 100000));
+            InputScript.Click(Grid + "grid/0000Tower-Cannon");
             InputScript.Click(Grid + "acceptBtn");
-            Assert.Contains("Tower-Cannon", EquipmentSlotsController.instance.GetSelectedTowers());
+            Assert.Equal(new[] { "Tower-Cannon" }, EquipmentSlotsController.instance.GetSelectedTowers());
 
             InputScript.Click(Grid + "grid/0000Tower-Laser");
             Assert.Equal("1common_hour_small ", GameObject.Find(Grid + "unlockDurationLabel").GetComponent<Text>().text);
@@ -92,16 +102,16 @@ namespace Game.Tests.Inventory
         public void AGunIsUpgradedForItsDetailsTheFirstSpeedUpIsFreeAndTheNextCostsMoney()
         {
             OpenEquipment();
-            InputScript.Click(Grid + "grid/0000Gun-Sword");
+            InputScript.Click(Grid + "grid/0000Gun-Shotgun");
             InputScript.Click(Grid + "upgradeButton");
             Click(Upgrades + "upgradeButton", () => Shown(Upgrades + "upgradeNowPanel/freeUpgradeNowBlock"));
             Assert.Equal(50 - 10, Me.Currency["GD"]);
-            Click(Upgrades + "upgradeNowPanel/freeUpgradeNowBlock", () => PlayFabUpgradeCharacteristicsCtrl.GetUpgradeItem("Gun-Sword").GetCurrentLevel() == 0);
+            Click(Upgrades + "upgradeNowPanel/freeUpgradeNowBlock", () => PlayFabUpgradeCharacteristicsCtrl.GetUpgradeItem("Gun-Shotgun").GetCurrentLevel() == 0);
             Assert.Equal(1000, Me.Currency["MO"]);
             Assert.Equal("20", GameObject.Find(Upgrades + "currencyUpgradeAmount").GetComponent<Text>().text);
 
             Click(Upgrades + "upgradeButton", () => Shown(Upgrades + "upgradeNowPanel/upgradeNowBlock"));
-            Click(Upgrades + "upgradeNowPanel/upgradeNowBlock", () => PlayFabUpgradeCharacteristicsCtrl.GetUpgradeItem("Gun-Sword").GetCurrentLevel() == 1);
+            Click(Upgrades + "upgradeNowPanel/upgradeNowBlock", () => PlayFabUpgradeCharacteristicsCtrl.GetUpgradeItem("Gun-Shotgun").GetCurrentLevel() == 1);
             Assert.Equal(50 - 10 - 20, Me.Currency["GD"]);
             Assert.Equal(1000 - 2, Me.Currency["MO"]);
         }
@@ -114,7 +124,7 @@ namespace Game.Tests.Inventory
             bool updated = false;
             PlayFabUserInfoCtrl.UpdateUserInfo(result => updated = true);
             Assert.True(LobbyStart.RunUntil(() => updated));
-            InputScript.Click(Grid + "grid/0000Gun-Sword");
+            InputScript.Click(Grid + "grid/0000Gun-Shotgun");
             InputScript.Click(Grid + "upgradeButton");
             InputScript.Click(Upgrades + "upgradeButton");
             Assert.False(Me.ReadOnlyData.ContainsKey("playerUnlockableUpgradeItems"));
@@ -128,7 +138,7 @@ namespace Game.Tests.Inventory
         public void ExcessPartsAreSoldAtOnceAndOnReturningToTheLobbyObsoleteItemsAreSoldAndOldGunsConverted()
         {
             const string chests = "Canvas/MatchGamePanel/MatchPanelChestsUIHandler/";
-            LobbyStart.Open();
+            Open();
             InputScript.Click(chests + "ChestsPreviewPanelUIHandler/ChestBasic");
             Assert.True(LobbyStart.RunUntil(() => PlayFabChestsCtrl.GetAllContainersInfoList().Count == 1));
             InputScript.Click(chests + "OnChestButtonClick");

@@ -36,10 +36,17 @@ namespace Game.Tests.Inventory
             Assert.True(LobbyStart.RunUntil(until, frames));
         }
 
+        /// <summary>Opens the lobby, whose login windows come and go, as the start's input waits for them.</summary>
+        private static void Open()
+        {
+            LobbyStart.Open();
+            LobbyStart.RunUntil(() => false, 300);
+        }
+
         [Fact]
         public void AnUpgradeStartsForItsChipsEndsWhenItsTimeIsUpOrAtOnceForMoneyAndTheLineShowsTheLevel()
         {
-            LobbyStart.Open();
+            Open();
             InputScript.Click("Canvas/MatchGamePanel/ShowUpgradesPanel");
             InputScript.Click(Window + "Life/IncreaseCharacteristics");
             Assert.NotNull(GameObject.Find(Window + "buyChipsWindow"));
@@ -71,7 +78,7 @@ namespace Game.Tests.Inventory
         [Fact]
         public void AnUpgradeNeedsItsChipsOneRunsAtATimeAndTooLittleMoneyShowsTheBillsWindow()
         {
-            LobbyStart.Open();
+            Open();
             var helper = new UpgradesRequestHelper();
             var error = new GameObject("error");
             error.SetActive(false);

@@ -22,6 +22,7 @@ namespace Game.Tests.Inventory
         private static void OpenResources()
         {
             LobbyStart.Open();
+            LobbyStart.RunUntil(() => false, 300); // the lobby's login windows come and go
             InputScript.Click("Canvas/MatchGamePanel/WorkshopLobbyButton/OnClick");
             InputScript.Click(Main + "ShowResources");
         }

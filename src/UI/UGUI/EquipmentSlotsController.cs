@@ -215,6 +215,10 @@ namespace UI.UGUI
 
         private List<EquipmentSlot> GroupOf(string itemId)
         {
+            if (UniqueItemsManager.IsUniqueItem(itemId))
+            {
+                return uniqueSlots;
+            }
             var type = TypeOf(itemId);
             if (type.IsAbility())
             {

@@ -1,0 +1,382 @@
+// The start's copy of the "battle" scene and of the battle's assets, which are not written as files: the scene's root
+// objects and the values that the scene sets on them (SceneFiller fills the rest), and the network prefabs and the
+// configs of the objects that the match server spawns, in their plainest form.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Assets.Scripts.UI.Chat;
+using Assets.Scripts.UI.Common;
+using Assets.Scripts.UI.Abilities;
+using Assets.Scripts.UI.Healthbars;
+using Assets.Scripts.UI.MiniMap;
+using Assets.Scripts.UI.LoadingScreen;
+using Assets.Scripts.UI.Options;
+using Assets.Scripts.UI.ResultScreen;
+using Core.GameLogic;
+using Core.GameLogic.Aspects;
+using Core.GameLogic.Aspects.Configs;
+using Core.GameLogic.Aspects.HealthAspects;
+using Core.GameLogic.Aspects.ControlAspects;
+using Core.GameLogic.Configs;
+using Core.GameLogic.GameModes;
+using Core.GameLogic.GameObjects;
+using Core.GameLogic.InGameMessages;
+using Core.GameLogic.ObjectModel;
+using Core.GameLogic.UI;
+using Core.UI.SlotsElements;
+using Core.GameLogic.Guns;
+using Core.Groups;
+using PlayFab;
+using Scripts.Core.GameLogic.Aspects;
+using Tutorial.UGUI;
+using UI.Configs;
+using UI.UGUI;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.Networking;
+
+namespace Player
+{
+    public static class BattleScene
+    {
+        /// <summary>The scene ids of the battle's time controller and messages controller, as the scene file gives them to the scene's network objects.</summary>
+        public const int TimeControllerSceneId = 1;
+        public const int MessagesSceneId = 2;
+
+        /// <summary>The network prefabs: one per kind of object that the server spawns, as the prefabs' config lists them.</summary>
+        public static NetworkObjectPrefabsConfig Prefabs { get; private set; }
+
+        /// <summary>The objects' configs: the user object, and a unit for each hero of the catalog.</summary>
+        public static GameObjectConfig[] Configs { get; private set; }
+
+        /// <summary>The guns: the sword that every hero carries.</summary>
+        public static GunConfig[] Guns { get; private set; }
+
+        /// <summary>The heroes' abilities, three each.</summary>
+        public static SkillConfig[] Skills { get; private set; }
+
+        /// <summary>Makes the battle's assets, which the client and the match server share.</summary>
+        public static void CreateAssets()
+        {
+            Prefabs = ScriptableObject.CreateInstance<NetworkObjectPrefabsConfig>();
+            Prefabs.NetworkObjectsPrefabs = new[] { NetworkPrefab("UserObject", GameObjectType.UserObject), NetworkPrefab("NetworkUnit", GameObjectType.Unit) };
+
+            var configs = new List<GameObjectConfig>
+            {
+                Config("User", GameObjectType.UserObject, ObjectGroup.UserObject, new AspectConfig[] { Aspect<UserUIAspectConfig>() },
+                    Aspect<UserDataAspectConfig>(), Aspect<UserUnitRespawnControlConfig>(), Aspect<PlayerControlAspectConfig>()),
+            };
+            var sword = ScriptableObject.CreateInstance<GunConfig>();
+            sword.name = "Gun-Sword";
+            BootScenes.Set(sword, "playFabId", sword.name);
+            var skills = new List<SkillConfig>();
+            foreach (string hero in PlayFabBackEnd.Catalogs.Values.SelectMany(c => c).Where(i => i.ItemClass == "character").Select(i => i.ItemId).Distinct())
+            {
+                var equipment = Aspect<UserEquipmentAspectConfig>();
+                equipment.AvaileableGunsConfigs = new[] { sword };
+                equipment.AvaileableSkillsConfigs = Enumerable.Range(1, 3).Select(i => Skill($"{hero}-Ability{i}")).ToArray();
+                skills.AddRange(equipment.AvaileableSkillsConfigs);
+                GameObjectConfig unit = Config(hero, GameObjectType.Unit, ObjectGroup.Player, new AspectConfig[] { Aspect<HealthVisualAspectConfig>() },
+                    Aspect<HealthAspectConfig>(), Aspect<TeamAspectConfig>(), equipment);
+                BootScenes.Set(unit, "playFabId", hero);
+                configs.Add(unit);
+            }
+
+            // The battle UI's singletons, which it loads by path, as the build's Resources folder holds them.
+            foreach (Type singleton in new[] { typeof(UIButtonFactory), typeof(UISpriteManager) })
+            {
+                GameObject prefab = Prefab(singleton.Name, singleton);
+                SceneFiller.Fill(prefab);
+                Resources.Register("Singletones/" + singleton.Name, prefab.GetComponent(singleton));
+            }
+
+            Configs = configs.ToArray();
+            Guns = new[] { sword };
+            Skills = skills.ToArray();
+        }
+
+        /// <summary>The loading overlay of the "init" scene, which outlives the scenes it covers while they load.</summary>
+        public static GameObject LoadingCanvas()
+        {
+            var go = new GameObject("LoadingCanvas", typeof(RectTransform), typeof(Canvas), typeof(UILoadingBase));
+            go.SetActive(false);
+            go.GetComponent<Canvas>().enabled = false;
+            BootScenes.Set(go.GetComponent<UILoadingBase>(), "canvas", go.GetComponent<Canvas>());
+            return go;
+        }
+
+        /// <summary>The loading screen that the overlay shows for every scene: a title, a description and a tip.</summary>
+        public static LoadingScreenSettings LoadingScreen()
+        {
+            var tips = Prefab("TipsCtrl", typeof(TipsCtrl));
+            tips.GetComponent<TipsCtrl>().tips = new[]
+            {
+                new TipsCtrl.Tip { text = "loading_tip_joystick", conditions = new[] { new TipsCtrl.Tip.TipConditions { minPlayerLevel = 0, maxPlayerLevel = 100 } } },
+            };
+            GameObject screen = Prefab("LoadingScreen", typeof(RectTransform), typeof(LoadingScreenHandler), typeof(TipsShower));
+            SceneFiller.Fill(screen);
+            screen.GetComponent<TipsShower>().tipsCtrlPrefab = tips;
+            return new LoadingScreenSettings { LoadingScreen = screen, TitleLocalizationKey = "loading_screen_title", DescriptionLocalizatonKey = "loading_screen_description" };
+        }
+
+        public static void Load()
+        {
+            GameObject mode = NewObject("DeathMatchMode", null, typeof(DeathMatchMode));
+            GameObject time = NewObject(nameof(TimeController), mode.transform, typeof(NetworkIdentity), typeof(TimeController));
+            time.GetComponent<NetworkIdentity>().ForceSceneId(TimeControllerSceneId);
+            BootScenes.Set(mode.GetComponent<DeathMatchMode>(), "timeController", time.GetComponent<TimeController>());
+
+            GameObject messages = NewObject(nameof(InGameMessagesController), null, typeof(NetworkIdentity), typeof(InGameMessagesController));
+            messages.GetComponent<NetworkIdentity>().ForceSceneId(MessagesSceneId);
+            GameObject camera = NewObject("Main Camera", null, typeof(Camera));
+            camera.tag = "MainCamera";
+            GameObject eventSystem = NewObject("EventSystem", null, typeof(EventSystem));
+
+            GameObject ui = NewObject(nameof(UIController), null, typeof(UIController));
+            GameObject battleUi = Prefab(nameof(UIBattleManager), typeof(RectTransform), typeof(Canvas), typeof(UIBattleManager), typeof(UGUIEquipHandler), typeof(UiManager));
+            NewObject("battleChat", battleUi.transform, typeof(RectTransform), typeof(UIBattleChat));
+            NewObject("miniMap", battleUi.transform, typeof(RectTransform), typeof(UIMiniMapController));
+            NewObject("dynamicParts", battleUi.transform, typeof(RectTransform), typeof(UIDynamicPartController));
+            SceneFiller.Fill(battleUi);
+            Hud(battleUi);
+            // The status bars' templates, which the bars' pools copy, are inactive in the scene.
+            Inactive(battleUi.GetComponent<UIBattleManager>().StatusBarManager,
+                "playerStatusBar", "capturablePointStatusBar", "capturableBridgeStatusBar", "capturableWaterBottleStatusBar");
+            // The panels that the battle UI copies when it first shows them are inactive templates in its prefab.
+            Inactive(battleUi.GetComponent<UIBattleManager>().Panels, "finishResultsMainPanel", "waitingPanel", "fastFinishPanel", "linkNotificationWindow", "reportPlayerWindow");
+            Options(battleUi);
+            PrefabData(battleUi, new HashSet<GameObject>());
+            BootScenes.Set(ui.GetComponent<UIController>(), "uiBattleManager", battleUi.GetComponent<UIBattleManager>());
+
+            GameObject[] roots = { mode, messages, camera, eventSystem, ui };
+            SceneFiller.Fill(roots);
+            foreach (GameObject root in roots)
+            {
+                BootScenes.Activate(root);
+            }
+        }
+
+        /// <summary>
+        /// The HUD's prefab data: the three ability slots, the joysticks' slots (movement and attack), the kill feed's
+        /// line template inactive.
+        /// </summary>
+        private static void Hud(GameObject battleUi)
+        {
+            var equip = battleUi.GetComponent<UGUIEquipHandler>();
+            BootScenes.Set(equip.UIAbilityController, "abilitiesHolder", Enumerable.Range(1, 3)
+                .Select(i => (RectTransform)NewObject("ability" + i, equip.UIAbilityController.transform, typeof(RectTransform), typeof(SlotButtonElement)).transform).ToArray());
+            var manager = battleUi.GetComponent<UIBattleManager>();
+            foreach ((string joystick, JoysticksType type) in new[] { ("movementJoystick", JoysticksType.MovementJoystick), ("attackJoystick", JoysticksType.AttackJoystick) })
+            {
+                var slot = ((Component)BootScenes.FindField(typeof(UIBattleManager), joystick).GetValue(manager)).gameObject.AddComponent<SlotJoystickElement>();
+                BootScenes.Set(slot, "joystickType", type);
+            }
+
+            Inactive(battleUi.GetComponentInChildren<UIBattleChat>(true), "killMessageTemplate", "notificationTemplate");
+        }
+
+        /// <summary>
+        /// The battle UI's options: the HUD's settings button, and in the settings panel the exit confirmation, the
+        /// effects volume and the players' stats table, wired as the prefab wires them.
+        /// </summary>
+        private static void Options(GameObject battleUi)
+        {
+            UIPanelsController panels = battleUi.GetComponent<UIBattleManager>().Panels;
+            UIBattleSettingsPanel settings = panels.SettingsPanel;
+            var content = (GameObject)BootScenes.FindField(typeof(UIBattleSettingsPanel), "content").GetValue(settings);
+            var volume = NewObject("volume", content.transform, typeof(RectTransform), typeof(UIVolumeCtrl)).GetComponent<UIVolumeCtrl>();
+            volume.paramName = UIVolumeCtrl.FX_VOLUME_NAME;
+            volume.mixer = new UnityEngine.Audio.AudioMixer();
+            NewObject("statsTable", content.transform, typeof(RectTransform), typeof(UIStatsTable));
+            GameObject settingsButton = NewObject("settingsButton", battleUi.transform, typeof(RectTransform), typeof(UnityEngine.UI.Button));
+            SceneFiller.Fill(battleUi);
+
+            SceneListener.Wire(settingsButton, settings, nameof(UIBattleSettingsPanel.Show));
+            var exit = (UIGameExitPanel)BootScenes.FindField(typeof(UIBattleSettingsPanel), "gameExitPanel").GetValue(settings);
+            SceneListener.Wire(NewObject("confirmButton", exit.transform, typeof(RectTransform), typeof(UnityEngine.UI.Button)), exit, nameof(UIGameExitPanel.ConfirmQuit));
+            var slider = (Component)BootScenes.FindField(typeof(UIVolumeCtrl), "slider").GetValue(volume);
+            SceneListener.Wire(slider.gameObject, volume, nameof(UIVolumeCtrl.OnValueChanged));
+
+            Results((FinishResultsMainPanel)BootScenes.FindField(typeof(UIPanelsController), "finishResultsMainPanel").GetValue(panels));
+        }
+
+        /// <summary>
+        /// The results' prefab data: the death match's result panel (victory, defeat or draw, and the match's time),
+        /// the players' stats rows, and the button back to the lobby.
+        /// </summary>
+        private static void Results(FinishResultsMainPanel results)
+        {
+            SceneListener.Wire(NewObject("toLobbyButton", results.transform, typeof(RectTransform), typeof(UnityEngine.UI.Button)), results, nameof(FinishResultsMainPanel.ExitToLobby));
+            GameObject panel = Prefab("DeathMatchResults", typeof(RectTransform), typeof(Animator), typeof(GameResultsBase));
+            var result = NewObject("result", panel.transform, typeof(RectTransform), typeof(GameResultsResultHandler)).GetComponent<GameResultsResultHandler>();
+            foreach (string shown in new[] { "victory", "wasted", "draw" })
+            {
+                GameObject sprite = Prefab(shown, typeof(RectTransform), typeof(UnityEngine.UI.Text));
+                sprite.GetComponent<UnityEngine.UI.Text>().text = shown;
+                BootScenes.Set(result, shown + "Prefab", sprite);
+            }
+
+            NewObject("time", panel.transform, typeof(RectTransform), typeof(UnityEngine.UI.Text), typeof(GameResultsTimeHandler));
+            SceneFiller.Fill(panel);
+            var gameResults = (GameResultsPanel)BootScenes.FindField(typeof(FinishResultsMainPanel), "gameResultsPanel").GetValue(results);
+            BootScenes.Set(gameResults, "prefabsParent", NewObject("prefabsParent", gameResults.transform, typeof(RectTransform)).transform);
+            BootScenes.Set(gameResults, "prefabs", new[] { new GameResultsPanel.PrefabForGameMode { matchType = Core.Matchmaking.MatchType.DeathMatch, panelPrefab = panel } });
+
+            var stats = (GameStatsPanel)BootScenes.FindField(typeof(FinishResultsMainPanel), "gameStatsPanel").GetValue(results);
+            foreach (string row in new[] { "playerStatsPrefab_Blue", "playerStatsPrefab_Orange" })
+            {
+                GameObject statsRow = Prefab(row, typeof(RectTransform), typeof(Animator), typeof(UIPlayerStatsHandler));
+                SceneFiller.Fill(statsRow);
+                BootScenes.Set(stats, row, statsRow);
+            }
+        }
+
+        /// <summary>
+        /// What the prefabs of the battle UI and of the templates it copies give their parts: a rank badge five places
+        /// for the rank's stars, a star, no tier marks, a hero icon and the colours of the rank's text; a players' stats
+        /// row its animator; a health bar one sprite; a HUD button an icon for each ability and gun; the parts that a
+        /// component's serializable groups name (a bar's unit root and sprites), children of it.
+        /// </summary>
+        private static void PrefabData(GameObject root, HashSet<GameObject> seen)
+        {
+            if (!seen.Add(root))
+            {
+                return;
+            }
+
+            foreach (Component component in root.GetComponentsInChildren<Component>(true))
+            {
+                if (component is UIPlayerStatsHandler && component.GetComponent<Animator>() == null)
+                {
+                    component.gameObject.AddComponent<Animator>();
+                }
+
+                if (component is UIHealthBar bar)
+                {
+                    var sprite = new TiledSpriteSettings();
+                    BootScenes.Set(sprite, "sprite", new Sprite { name = "health" });
+                    BootScenes.Set(sprite, "width", 100f);
+                    BootScenes.Set(bar, "sprites", new[] { sprite });
+                }
+
+                if (component is UIUnlockableButton button)
+                {
+                    BootScenes.Set(button, "iconPrefabs", Skills.Select(skill => skill.playFabId).Concat(Guns.Select(gun => gun.PlayFabId))
+                        .Select(id => Prefab(id, typeof(RectTransform), typeof(UnityEngine.UI.Image)).GetComponent<UnityEngine.UI.Image>()).ToArray());
+                }
+
+                if (component is UIRankHandler badge && badge.starPositions.Length == 0)
+                {
+                    var places = Enumerable.Range(1, 5).Select(i => NewObject("star" + i, badge.transform, typeof(RectTransform)).transform).ToArray();
+                    badge.starPositions = new[] { new UIRankHandler.StarPositions { positions = places } };
+                    badge.rankTierProgressPositions = new[] { new UIRankHandler.StarPositions { positions = new Transform[0] } };
+                    badge.starPrefab = Prefab("star", typeof(RectTransform), typeof(Animator), typeof(UIRankStarHandler));
+                    badge.charactersIcons = new[] { NewObject("heroIcon", badge.transform, typeof(RectTransform), typeof(UnityEngine.UI.Image)).GetComponent<UnityEngine.UI.Image>() };
+                    BootScenes.Set(badge, "colorsForRankText", new[] { Color.white, Color.gray });
+                }
+
+                for (Type type = component.GetType(); type != null && type.Assembly == typeof(UIRankHandler).Assembly; type = type.BaseType)
+                {
+                    foreach (var field in type.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
+                    {
+                        object group = field.GetValue(component);
+                        if (group != null && !(group is UnityEngine.Object) && group.GetType().Assembly == type.Assembly && group.GetType().IsClass && group.GetType().IsDefined(typeof(SerializableAttribute), false))
+                        {
+                            foreach (var part in group.GetType().GetFields().Where(f => f.GetValue(group) == null))
+                            {
+                                if (part.FieldType == typeof(GameObject))
+                                {
+                                    part.SetValue(group, NewObject(part.Name, component.transform, typeof(RectTransform)));
+                                }
+                                else if (typeof(Component).IsAssignableFrom(part.FieldType) && !part.FieldType.IsAbstract)
+                                {
+                                    part.SetValue(group, NewObject(part.Name, component.transform, typeof(RectTransform), part.FieldType).GetComponent(part.FieldType));
+                                }
+                            }
+                        }
+
+                        GameObject template = (field.GetValue(component) as GameObject) ?? (field.GetValue(component) as Component)?.gameObject;
+                        if (template != null && template.transform.root != root.transform)
+                        {
+                            PrefabData(template.transform.root.gameObject, seen);
+                        }
+                    }
+                }
+            }
+        }
+
+        /// <summary>A prefab asset: a template holding the given components, never awake, only copied.</summary>
+        private static GameObject Prefab(string name, params Type[] components)
+        {
+            var prefab = EngineLoop.MarkAsPrefab(new GameObject(name));
+            foreach (Type component in components)
+            {
+                prefab.AddComponent(component);
+            }
+
+            return prefab;
+        }
+
+        private static void Inactive(Component owner, params string[] templates)
+        {
+            foreach (string template in templates)
+            {
+                ((Component)BootScenes.FindField(owner.GetType(), template).GetValue(owner)).gameObject.SetActive(false);
+            }
+        }
+
+        private static GameObject NetworkPrefab(string name, GameObjectType type)
+        {
+            GameObject prefab = Prefab(name, typeof(NetworkIdentity), typeof(NetworkObject));
+            prefab.GetComponent<NetworkObject>().GameObjectType = type;
+            return prefab;
+        }
+
+        private static GameObjectConfig Config(string name, GameObjectType type, ObjectGroup group, AspectConfig[] clientAspects, params AspectConfig[] aspects)
+        {
+            var config = ScriptableObject.CreateInstance<GameObjectConfig>();
+            config.name = name;
+            config.GameObjectType = type;
+            var groups = ScriptableObject.CreateInstance<ObjectGroupsConfig>();
+            groups.Groups = new[] { group };
+            config.SetGroupConfig = groups;
+            BootScenes.Set(config, "AspectsConfigs", aspects.Select(a => new AspectsConfigContainer { IsStarted = true, AspectConfig = a }).ToArray());
+            BootScenes.Set(config, "ClientAspectsConfigs", clientAspects.Select(a => new AspectsConfigContainer { IsStarted = true, AspectConfig = a }).ToArray());
+            BootScenes.Set(config, "ServerAspectsConfigs", new AspectsConfigContainer[0]);
+            return config;
+        }
+
+        private static SkillConfig Skill(string id)
+        {
+            var skill = ScriptableObject.CreateInstance<SkillConfig>();
+            skill.name = id;
+            skill.playFabId = id;
+            return skill;
+        }
+
+        private static TConfig Aspect<TConfig>() where TConfig : AspectConfig
+        {
+            var config = ScriptableObject.CreateInstance<TConfig>();
+            config.name = typeof(TConfig).Name;
+            return config;
+        }
+
+        private static GameObject NewObject(string name, Transform parent, params Type[] components)
+        {
+            var go = new GameObject(name);
+            go.SetActive(false);
+            if (parent != null)
+            {
+                go.transform.SetParent(parent, false);
+                go.SetActive(true);
+            }
+
+            foreach (Type component in components)
+            {
+                go.AddComponent(component);
+            }
+
+            return go;
+        }
+    }
+}
