@@ -178,6 +178,7 @@ namespace Player
             BootScenes.Set(upgrades, "weaponsStatsLineController", StatsLine(upgrades.gameObject, "weaponsStatsLineController"));
             Ads(upgrades);
             Clips(upgrades);
+            BootScenes.Set(upgrades, "itemUpgradedAudio", new AudioClip { name = "itemUpgraded", length = 0.5f });
             GameObject levels = NewObject("upgradeItemsContainer", upgrades.transform, true, typeof(RectTransform));
             BootScenes.Set(upgrades, "upgradeItemsContainer", levels);
             BootScenes.Set(upgrades, "upgradeItemsScrollRect", NewObject("upgradeItemsScrollRect", upgrades.transform, true, typeof(RectTransform), typeof(ScrollRect)).GetComponent<ScrollRect>());
