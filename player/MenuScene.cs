@@ -209,7 +209,19 @@ namespace Player
             // The match types' tile: its buttons call it, its animator has a controller (with no clips here).
             GameObject tile = Prefab(nameof(MatchTypeUIHandler), typeof(MatchTypeUIHandler));
             tile.GetComponentInChildren<Animator>(true).runtimeAnimatorController = new RuntimeAnimatorController();
-            BootScenes.Set(matchPanel.GetComponent<MatchGamePanel>().matchButtonController.GetComponentInChildren<MapSelectorPanel>(true), "handlerPrefab", tile.GetComponent<MatchTypeUIHandler>());
+            MatchButtonController matchButtons = matchPanel.GetComponent<MatchGamePanel>().matchButtonController;
+            BootScenes.Set(matchButtons.GetComponentInChildren<MapSelectorPanel>(true), "handlerPrefab", tile.GetComponent<MatchTypeUIHandler>());
+            // The match panel's buttons, each wired to its handler.
+            foreach ((string button, Action press) in new (string, Action)[]
+            {
+                ("matchButton", matchButtons.OnMatchGame), ("startButton", matchButtons.OnStartBtn),
+                ("readyButton", matchButtons.OnReadyBtn), ("notReadyButton", matchButtons.OnNotReadyBtn),
+            })
+            {
+                var handler = (ClientMigration.PunishSystem.InteractiveButtonHandler)BootScenes.FindField(typeof(MatchButtonController), button).GetValue(matchButtons);
+                ((UnityEngine.UI.Button)BootScenes.FindField(handler.GetType(), "button").GetValue(handler)).onClick.AddListener(() => press());
+            }
+
             foreach (GameObject root in roots)
             {
                 BootScenes.Activate(root);

@@ -6,12 +6,12 @@ using UnityEngine.Networking;
 
 namespace Game.Tests.Battle
 {
-    /// <summary>The start as a player starts it, from the lobby's match type button (the match search) into a match of the match server's stand-in.</summary>
+    /// <summary>The start as a player starts it, from the lobby's match button (the match search) into a match of the match server's stand-in.</summary>
     public static class Battle
     {
-        public const string MatchButton = "Canvas/MatchGamePanel/matchButtonController/mapSelectorPanel/handlersContainer/MatchTypeUIHandler(Clone)/OnClick";
+        public const string MatchButton = "Canvas/MatchGamePanel/matchButtonController/matchButton/button";
 
-        /// <summary>Opens the lobby, presses the death match's button and runs frames until the player's user object is in the battle.</summary>
+        /// <summary>Opens the lobby, presses the match button and runs frames until the player's user object is in the battle.</summary>
         public static void Join()
         {
             Lobby.Lobby.Open();
