@@ -88,6 +88,17 @@ namespace Player
                 target = target.parent;
             }
 
+            // A tap: the pointer goes down and up on the object, which then takes the click.
+            foreach (IPointerDownHandler handler in target.GetComponents<IPointerDownHandler>())
+            {
+                handler.OnPointerDown(pointer);
+            }
+
+            foreach (IPointerUpHandler handler in target.GetComponents<IPointerUpHandler>())
+            {
+                handler.OnPointerUp(pointer);
+            }
+
             foreach (IPointerClickHandler handler in target.GetComponents<IPointerClickHandler>())
             {
                 handler.OnPointerClick(pointer);

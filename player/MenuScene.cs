@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Linq;
 using SolleTia.BackEnd;
 using SolleTia.CharacterUpgrades.UI;
-using ClientMigration.PunishSystem;
 using ClientSideTutorials.Scripts.GameStateChecker;
 using MiniGame;
 using Tutorial.DynamicTutorial;
@@ -203,17 +202,25 @@ namespace Player
             BootScenes.Set(factory.GetComponent<UIFactory>(), "graphicSets", new[] { Graphics(UIFactory.GraphicType.SimpleSprite, "Chest_basic", "Chest_basic-gold") });
             LoadShop(canvas, managed);
             Social(canvas, managed, others, windowManager);
+            InventoryWindows(canvas, matchPanel, factory.GetComponent<UIFactory>(), tutorials.GetComponent<DynamicTutorialsController>());
 
             GameObject[] roots = { eventSystem, lobbyControllers, buttonPrefabs, tutorials, factory, canvas };
             SceneFiller.Fill(roots);
             // The match types' tile: its buttons call it, its animator has a controller (with no clips here).
             GameObject tile = Prefab(nameof(MatchTypeUIHandler), typeof(MatchTypeUIHandler));
             tile.GetComponentInChildren<Animator>(true).runtimeAnimatorController = new RuntimeAnimatorController();
-            BootScenes.Set(matchPanel.GetComponent<MatchGamePanel>().matchButtonController.GetComponentInChildren<MapSelectorPanel>(true), "handlerPrefab", tile.GetComponent<MatchTypeUIHandler>());
-            // The lobby's match button calls OnMatchGame.
             MatchButtonController matchButtons = matchPanel.GetComponent<MatchGamePanel>().matchButtonController;
-            var matchButton = (InteractiveButtonHandler)BootScenes.FindField(typeof(MatchButtonController), "matchButton").GetValue(matchButtons);
-            SceneListener.Wire(((Component)BootScenes.FindField(typeof(InteractiveButtonHandler), "button").GetValue(matchButton)).gameObject, matchButtons, nameof(MatchButtonController.OnMatchGame));
+            BootScenes.Set(matchButtons.GetComponentInChildren<MapSelectorPanel>(true), "handlerPrefab", tile.GetComponent<MatchTypeUIHandler>());
+            // The match panel's buttons, each wired to its handler.
+            foreach ((string button, Action press) in new (string, Action)[]
+            {
+                ("matchButton", matchButtons.OnMatchGame), ("startButton", matchButtons.OnStartBtn),
+                ("readyButton", matchButtons.OnReadyBtn), ("notReadyButton", matchButtons.OnNotReadyBtn),
+            })
+            {
+                var handler = (ClientMigration.PunishSystem.InteractiveButtonHandler)BootScenes.FindField(typeof(MatchButtonController), button).GetValue(matchButtons);
+                ((UnityEngine.UI.Button)BootScenes.FindField(handler.GetType(), "button").GetValue(handler)).onClick.AddListener(() => press());
+            }
             LobbyTutorial(canvas, tutorials);
             foreach (GameObject root in roots)
             {

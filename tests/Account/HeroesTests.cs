@@ -27,6 +27,8 @@ namespace Game.Tests.Account
             Assert.Contains(Me().Inventory, i => i.ItemId == "Character-Skunk");
             Assert.Equal("500", Screen.Text("Canvas/CurrencyDisplay/MO"));
 
+            // The lobby's hero changes while the loadout is complete: a gun in the common slot.
+            EquipmentSlotsController.instance.AddToSlots("Gun-Shotgun");
             Screen.Click("Character-Armorer(Clone)");
             Assert.Equal("Character-Armorer", EquipmentManager.SelectedCharacterId);
             Screen.Click("Character-Skunk(Clone)");
