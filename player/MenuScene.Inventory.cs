@@ -37,6 +37,7 @@ namespace Player
             Resources.Register(NotificationViewManager.PREMIUM_UNLOCK_WORKSHOP_SLOTS_WARNING_PREFAB_RESOURCE, Prefab("WorkshopSlotsWarning", typeof(PremiumWorkshopSlotsWarningWindow)));
             Workshop(canvas.transform.Find(nameof(WorkshopPanel)).gameObject, matchPanel);
             Equipment(canvas, matchPanel, factory);
+            ClothesShop(canvas.transform.Find(nameof(PanelType.ShopClothesPanel)).gameObject);
             // On entering the lobby obsolete items are sold, old guns converted and excess parts sold, in a window with its progress.
             var saling = NewObject(nameof(ObsoleteSalingPanel), matchPanel.transform, true, typeof(RectTransform), typeof(ObsoleteSalingPanel)).GetComponent<ObsoleteSalingPanel>();
             saling.contentObject = NewObject("contentObject", saling.transform, false, typeof(RectTransform));

@@ -27,13 +27,7 @@ namespace Player
             var panel = shop.GetComponent<ShopPanel>();
             OffersPanel offers = shop.AddComponent<OffersPanel>();
 
-            var scroll = NewObject("scroll", shop.transform, true, typeof(RectTransform), typeof(ScrollRectHorizontalWithScrollOnTapContent))
-                .GetComponent<ScrollRectHorizontalWithScrollOnTapContent>();
-            panel.grid = NewObject("grid", scroll.transform, true, typeof(RectTransform));
-            scroll.content = panel.grid.GetComponent<RectTransform>();
-            panel.scroll = scroll;
-            // The buy button is the one wired to OnBuy.
-            panel.btnBuy = Handler(panel, nameof(ShopPanel.OnBuy));
+            Carousel(panel);
             panel.freeSoftAdsButton = AdsButton(shop, "freeSoftAdsButton");
             panel.freeSoftAdsButtonObject = panel.freeSoftAdsButton.gameObject;
             panel.freeHardAdsButton = AdsButton(shop, "freeHardAdsButton");
@@ -95,6 +89,17 @@ namespace Player
             GameObject lobby = managed.Find(e => e.type == PanelType.MatchGamePanel).panelGameObject;
             NewObject("YoutubeLink", lobby.transform, true, typeof(RectTransform), typeof(SocialBoardLinkButton))
                 .GetComponent<SocialBoardLinkButton>().redirectUrl = "https://www.youtube.com/@example.shooter";
+        }
+
+        /// <summary>The shop's carousel: a scroll view whose content is the products' grid; the buy button is the one wired to OnBuy.</summary>
+        private static void Carousel(ShopPanel panel)
+        {
+            var scroll = NewObject("scroll", panel.transform, true, typeof(RectTransform), typeof(ScrollRectHorizontalWithScrollOnTapContent))
+                .GetComponent<ScrollRectHorizontalWithScrollOnTapContent>();
+            panel.grid = NewObject("grid", scroll.transform, true, typeof(RectTransform));
+            scroll.content = panel.grid.GetComponent<RectTransform>();
+            panel.scroll = scroll;
+            panel.btnBuy = Handler(panel, nameof(ShopPanel.OnBuy));
         }
 
         /// <summary>A button child named after a handler method of the component, wired to it as SceneFiller wires one.</summary>

@@ -1,3 +1,4 @@
+using SolleTia.BackEnd;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -36,6 +37,8 @@ namespace UI.UGUI
 
         protected override void OnEnable()
         {
+            // The wardrobe starts from the clothes of the hero's loadout, which OnBack saves.
+            PlayFabClothesCtrl.UpdateClothes();
             base.OnEnable();
             // Hides the other lobby objects while this panel is open; OnDisable turns them back
             // on.

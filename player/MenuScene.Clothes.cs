@@ -1,0 +1,42 @@
+// The start's copy of the "menu" scene: the clothes shop's objects and values.
+using System.Collections.Generic;
+using UI.UGUI;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Player
+{
+    public static partial class MenuScene
+    {
+        /// <summary>
+        /// The clothes shop opens on its wardrobe, its one category, which lists the catalog's clothes in its own
+        /// carousel as cloth tiles, and shows the hero in the chosen one; its buy, put-on and take-off buttons are the
+        /// ones wired to its handlers.
+        /// </summary>
+        private static void ClothesShop(GameObject shop)
+        {
+            var panel = shop.GetComponent<ShopClothesPanel>();
+            Carousel(panel);
+            panel.btnTakeOn = Handler(panel, nameof(ShopPanel.OnTakeOn));
+            panel.btnTakeOff = Handler(panel, nameof(ShopPanel.OnTakeOff));
+            foreach ((GameObject button, string label) in new[] { (panel.btnBuy, "buy"), (panel.btnTakeOn, "take on"), (panel.btnTakeOff, "take off") })
+            {
+                Label(button, "label").text = label;
+            }
+
+            panel.defaultCategoryName = "Wardrobe";
+            // The hero's preview in the chosen cloth, shot by the camera of its prefab.
+            var preview = NewObject(nameof(LobbyPlayerModelController), shop.transform, true, typeof(RectTransform), typeof(LobbyPlayerModelController));
+            BootScenes.Set(preview.GetComponent<LobbyPlayerModelController>(), "characterCameraPrefab", Prefab("CharacterCamera", typeof(Camera), typeof(MenuCharacterAnimCtrl)));
+            BootScenes.Set(panel, "lobbyPlayerModelController", preview.GetComponent<LobbyPlayerModelController>());
+            var container = NewObject(nameof(ShopInfoContainer), shop.transform, true, typeof(ShopInfoContainer)).GetComponent<ShopInfoContainer>();
+            container.categories.Add(new ShopCategory
+            {
+                Name = "Wardrobe", ClothesCategory = true, DisplayItemsWithTags = new List<string> { "clothes" },
+                Button = NewObject("Wardrobe", shop.transform, true, typeof(RectTransform), typeof(Button), typeof(ButtonSelector)),
+            });
+            panel.shopInfoContainer = container;
+            panel.tagedPrefabs = new List<TypedPrefab> { new TypedPrefab { handlerType = "clothes", prefab = ProductPrefab("ClothesProduct", typeof(ShopClothesUIHandler)) } };
+        }
+    }
+}
