@@ -4,6 +4,7 @@ using System.Linq;
 using Assets.Scripts.UI.CharacterUpgrade;
 using Assets.Scripts.UI.ResultScreen;
 using Assets.Scripts.UI.UGUI;
+using SolleTia.BackEnd.Inventory;
 using SolleTia.CharacterUpgrades;
 using SolleTia.CharacterUpgrades.UI;
 using Tutorial.DynamicTutorial;
@@ -38,6 +39,7 @@ namespace Player
             Workshop(canvas.transform.Find(nameof(WorkshopPanel)).gameObject, matchPanel);
             Equipment(canvas, matchPanel, factory);
             ClothesShop(canvas.transform.Find(nameof(PanelType.ShopClothesPanel)).gameObject);
+            Consumables(canvas.transform.Find(nameof(ConsumableItemsPanel)).gameObject);
             // On entering the lobby obsolete items are sold, old guns converted and excess parts sold, in a window with its progress.
             var saling = NewObject(nameof(ObsoleteSalingPanel), matchPanel.transform, true, typeof(RectTransform), typeof(ObsoleteSalingPanel)).GetComponent<ObsoleteSalingPanel>();
             saling.contentObject = NewObject("contentObject", saling.transform, false, typeof(RectTransform));
@@ -204,9 +206,9 @@ namespace Player
             var slots = NewObject("equipmentSlots", panel.transform, true, typeof(RectTransform), typeof(EquipmentSlotsController)).GetComponent<EquipmentSlotsController>();
             equipment.equipmentSlots = slots;
             // The hero's own gun's slot, and two common slots, the second for premium players.
-            slots.uniqueSlots = Slots(slots, "unique", 1);
+            slots.uniqueSlots = Slots(slots.transform, "unique", 1);
             BootScenes.Set(slots.uniqueSlots[0], "unique", true);
-            slots.commonSlots = Slots(slots, "common", 2);
+            slots.commonSlots = Slots(slots.transform, "common", 2);
             BootScenes.Set(slots.commonSlots[1], "isDependOnPremium", true);
             panel.SetActive(true);
 
@@ -214,6 +216,7 @@ namespace Player
             config.UnlockableItemsConfig.Categories = new[]
             {
                 (GameplayItemType.Weapon, new[] { "Gun-Sword", "Gun-Shotgun" }), (GameplayItemType.Tower, new[] { "Tower-Cannon", "Tower-Laser" }),
+                (GameplayItemType.Consumable, new[] { PlayFabInventoryConsumableItems.DEFAULT_CONSUMABLE, "Consum-Medkit" }),
             }.Select(category => new UI.Configs.UnlockableItemsCategory
             {
                 Name = category.Item1.ToString(), Type = category.Item1,
@@ -240,9 +243,9 @@ namespace Player
             return icon;
         }
 
-        private static System.Collections.Generic.List<EquipmentSlot> Slots(EquipmentSlotsController slots, string name, int count)
+        private static System.Collections.Generic.List<EquipmentSlot> Slots(Transform parent, string name, int count)
         {
-            return Enumerable.Range(0, count).Select(i => new EquipmentSlot { slot = NewObject(name + i, slots.transform, true, typeof(RectTransform)) }).ToList();
+            return Enumerable.Range(0, count).Select(i => new EquipmentSlot { slot = NewObject(name + i, parent, true, typeof(RectTransform)) }).ToList();
         }
 
         /// <summary>The scene's buttons that one component shows and hides (its fields), each wired to a handler method of another and labelled.</summary>

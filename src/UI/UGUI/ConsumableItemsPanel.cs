@@ -1,16 +1,18 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using JetBrains.Annotations;
 using SolleTia.BackEnd;
+using SolleTia.BackEnd.Inventory;
 using UI.Buttons;
 using UnityEngine;
 
 namespace UI.UGUI
 {
     /// <summary>
-    /// The consumable slots of the selected hero's loadout. An item dropped on a slot takes it (an
-    /// item already in another slot swaps places), a tap on a slot empties it, and every change is
-    /// saved with the loadout.
+    /// The consumable slots of the selected hero's loadout, beside the player's consumables. An item
+    /// dropped on a slot takes it (an item already in another slot swaps places), a tap on a slot
+    /// empties it, and every change is saved with the loadout.
     /// </summary>
     public class ConsumableItemsPanel : MonoBehaviour, EquipmentSlot.IEquipmentSlotObserver
     {
@@ -32,8 +34,13 @@ namespace UI.UGUI
         [SerializeField]
         private List<EquipmentSlot> slots = new List<EquipmentSlot>();
 
+        /// <summary>The player's consumables, whose buttons are dragged onto the slots.</summary>
+        [SerializeField]
+        private EquipmentSelector selector;
+
         public void Refresh()
         {
+            selector.FillGrid(PlayFabInventoryConsumableItems.Items.Select(item => item.ItemId));
             for (var i = 0; i < slots.Count; i++)
             {
                 if (EquipmentManager.ConsumableItems.Length <= i)

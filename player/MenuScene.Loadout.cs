@@ -1,5 +1,6 @@
-// The start's copy of the "menu" scene: the clothes shop's objects and values.
+// The start's copy of the "menu" scene: the objects and values of the hero's clothes shop and consumables.
 using System.Collections.Generic;
+using System.Linq;
 using UI.UGUI;
 using UnityEngine;
 using UnityEngine.UI;
@@ -37,6 +38,18 @@ namespace Player
             });
             panel.shopInfoContainer = container;
             panel.tagedPrefabs = new List<TypedPrefab> { new TypedPrefab { handlerType = "clothes", prefab = ProductPrefab("ClothesProduct", typeof(ShopClothesUIHandler)) } };
+        }
+
+        /// <summary>The lobby shows the consumables' two slots, and the grid of the player's consumables in the area that their buttons are dragged in.</summary>
+        private static void Consumables(GameObject panel)
+        {
+            BootScenes.Set(panel.GetComponent<ConsumableItemsPanel>(), "slots", Slots(panel.transform, "slot", 2));
+            GameObject area = NewObject(nameof(DragAndDropArea), panel.transform, true, typeof(RectTransform), typeof(DragAndDropArea));
+            var grid = NewObject("selector", area.transform, true, typeof(RectTransform), typeof(EquipmentSelectorGrid), typeof(EquipmentSelectorGridSelection), typeof(EquipmentDescriptionCtrl))
+                .GetComponent<EquipmentSelectorGrid>();
+            grid.SelectionCtrl = grid.GetComponent<EquipmentSelectorGridSelection>();
+            BootScenes.Set(panel.GetComponent<ConsumableItemsPanel>(), "selector", grid);
+            panel.SetActive(true);
         }
     }
 }

@@ -1,0 +1,103 @@
+using Player;
+using PlayFab;
+using SolleTia.BackEnd;
+using UI.UGUI;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+using LobbyStart = Game.Tests.Lobby.Lobby;
+
+namespace Game.Tests.Inventory
+{
+    public class ConsumablesTests
+    {
+        private const string Panel = "Canvas/ConsumableItemsPanel/";
+        private const string Medkit = Panel + "DragAndDropArea/selector/grid/0000Consum-Medkit";
+
+        private static PlayFabBackEnd.Player Me => PlayFabBackEnd.FindPlayer(PlayFabCtrl.PlayFabId);
+
+        /// <summary>
+        /// Opens a new player's lobby with a medkit in the inventory and the loadout that the match button saves for a
+        /// new player (the default consumable in the first slot).
+        /// </summary>
+        private static void Open()
+        {
+            EquipmentManager.OnLogOut();
+            LobbyStart.Open();
+            LobbyStart.RunUntil(() => false, 300);
+            PlayFabBackEnd.Grant(Me, "chests", PlayFabBackEnd.FindCatalogItem("chests", "Consum-Medkit"));
+            bool updated = false;
+            PlayFabInventoryCtrl.UpdateInventory(result => updated = true);
+            Assert.True(LobbyStart.RunUntil(() => updated));
+            AutoEquipmentSetter.SaveEquipmentFullPart(null, null);
+            Assert.True(LobbyStart.RunUntil(() => GameObject.Find(Panel + "slot0/0000CI-Heal") != null && GameObject.Find(Medkit) != null));
+        }
+
+        /// <summary>
+        /// A drag from one object onto another as the event system delivers it (the start's input has no drag): the
+        /// dragged object begins and moves, the nearest object up from the target that takes drops takes it, the drag ends.
+        /// </summary>
+        private static void Drag(string from, string to)
+        {
+            GameObject dragged = GameObject.Find(from);
+            var pointer = new PointerEventData(Object.FindObjectOfType<EventSystem>()) { pointerDrag = dragged };
+            foreach (IBeginDragHandler handler in dragged.GetComponents<IBeginDragHandler>())
+            {
+                handler.OnBeginDrag(pointer);
+            }
+
+            foreach (IDragHandler handler in dragged.GetComponents<IDragHandler>())
+            {
+                handler.OnDrag(pointer);
+            }
+
+            Transform target = GameObject.Find(to).transform;
+            while (target.parent != null && target.GetComponents<IDropHandler>().Length == 0)
+            {
+                target = target.parent;
+            }
+
+            foreach (IDropHandler handler in target.GetComponents<IDropHandler>())
+            {
+                handler.OnDrop(pointer);
+            }
+
+            foreach (IEndDragHandler handler in dragged.GetComponents<IEndDragHandler>())
+            {
+                handler.OnEndDrag(pointer);
+            }
+        }
+
+        private static bool Saved(string consumables)
+        {
+            return Me.Data.TryGetValue("Character-Armorer-equip", out string saved) && saved.Contains("\"consumableItems\":" + consumables);
+        }
+
+        [Fact]
+        public void AConsumableOfTheInventoryDraggedOntoASlotTakesItAndIsKeptInTheLoadout()
+        {
+            Open();
+            Drag(Medkit, Panel + "slot0/0000CI-Heal");
+            Assert.NotNull(GameObject.Find(Panel + "slot0/0000Consum-Medkit"));
+            Assert.True(LobbyStart.RunUntil(() => Saved("[\"Consum-Medkit\"]")));
+
+            PlayFabEquipmentCtrl.CharactersEquipments.Clear();
+            EquipmentManager.Load();
+            Assert.True(LobbyStart.RunUntil(() => EquipmentManager.ConsumableItems.Length == 1));
+            Assert.Equal("Consum-Medkit", EquipmentManager.ConsumableItems[0]);
+        }
+
+        [Fact]
+        public void AGunDroppedOnAConsumableSlotIsRefusedAndATapOnASlotEmptiesIt()
+        {
+            Open();
+            InputScript.Click("Canvas/MatchGamePanel/OnEquipmentToCommonSlots");
+            Drag("Canvas/CharacterEquipmentPanel/equipmentListPanel/weaponsSelector/grid/0000Gun-Shotgun", Panel + "slot0/0000CI-Heal");
+            Assert.NotNull(GameObject.Find(Panel + "slot0/0000CI-Heal"));
+
+            InputScript.Click(Panel + "slot0/0000CI-Heal");
+            Assert.True(LobbyStart.RunUntil(() => Saved("[]")));
+            Assert.Null(GameObject.Find(Panel + "slot0/0000CI-Heal"));
+        }
+    }
+}
