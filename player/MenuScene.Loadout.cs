@@ -1,6 +1,5 @@
 // The start's copy of the "menu" scene: the objects and values of the hero's clothes shop and consumables.
 using System.Collections.Generic;
-using System.Linq;
 using UI.UGUI;
 using UnityEngine;
 using UnityEngine.UI;
