@@ -77,7 +77,8 @@ namespace Player
                 equipment.AvaileableSkillsConfigs = Enumerable.Range(1, 3).Select(i => Skill($"{hero}-Ability{i}")).ToArray();
                 skills.AddRange(equipment.AvaileableSkillsConfigs);
                 GameObjectConfig unit = Config(hero, GameObjectType.Unit, ObjectGroup.Player, new AspectConfig[] { Aspect<HealthVisualAspectConfig>() },
-                    Aspect<HealthAspectConfig>(), Aspect<TeamAspectConfig>(), equipment);
+                    Aspect<HealthAspectConfig>(), Aspect<TeamAspectConfig>(), equipment, Aspect<UserUnitControlAspectConfig>(), Aspect<ClassicMovableAspectConfig>(),
+                    Aspect<FaceDirectionAspectConfig>());
                 BootScenes.Set(unit, "playFabId", hero);
                 configs.Add(unit);
             }

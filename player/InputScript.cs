@@ -69,6 +69,9 @@ namespace Player
                 case "type":
                     Type(path, text);
                     break;
+                case "touch":
+                    Touch(path, text);
+                    break;
                 case "show":
                     Screen.Write(Show(path));
                     break;
@@ -92,6 +95,39 @@ namespace Player
             {
                 handler.OnPointerClick(pointer);
             }
+        }
+
+        private static readonly HashSet<GameObject> touched = new HashSet<GameObject>();
+
+        /// <summary>
+        /// A finger on the active object at the path, as the event system delivers it to the nearest object up from it
+        /// that takes presses: "x y" presses it (unless the finger is on it already) and drags it to that offset from
+        /// where it was pressed; "up" lifts the finger.
+        /// </summary>
+        public static void Touch(string path, string text)
+        {
+            Transform target = Find(path).transform;
+            while (target.parent != null && target.GetComponents<IPointerDownHandler>().Length == 0)
+            {
+                target = target.parent;
+            }
+
+            var pointer = new PointerEventData(UnityEngine.Object.FindObjectOfType<EventSystem>()) { button = PointerEventData.InputButton.Left };
+            if (text == "up")
+            {
+                touched.Remove(target.gameObject);
+                Array.ForEach(target.GetComponents<IPointerUpHandler>(), handler => handler.OnPointerUp(pointer));
+                return;
+            }
+
+            if (touched.Add(target.gameObject))
+            {
+                Array.ForEach(target.GetComponents<IPointerDownHandler>(), handler => handler.OnPointerDown(pointer));
+            }
+
+            string[] offset = text.Split(' ');
+            pointer.position = new Vector2(float.Parse(offset[0], System.Globalization.CultureInfo.InvariantCulture), float.Parse(offset[1], System.Globalization.CultureInfo.InvariantCulture));
+            Array.ForEach(target.GetComponents<IDragHandler>(), handler => handler.OnDrag(pointer));
         }
 
         /// <summary>Text typed into the input field at the path; at a slider, the value that it is dragged to.</summary>

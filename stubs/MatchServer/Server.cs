@@ -59,6 +59,8 @@ namespace MatchServer
             public bool CustomGame;
             public NetworkConnection Connection;
             public readonly List<GameObject> Objects = new List<GameObject>();
+            /// <summary>The server's copy of the player's unit.</summary>
+            public GameObject Unit;
             public UserDataState Data;
             public bool Won;
             public int NewRank;
@@ -235,15 +237,18 @@ namespace MatchServer
             messages.SendToAll(message.Serialize());
         }
 
-        /// <summary>The player's unit of its character, then its user object, owned by its client, that controls the unit.</summary>
+        /// <summary>
+        /// The player's user object, owned by its client, then the unit of its character, which the user object is told
+        /// it controls.
+        /// </summary>
         private static void SpawnPlayer(User user, NetworkConnection connection)
         {
-            GameObject unit = Spawn(user.Character, user, connection, false);
-            user.Objects.Add(unit);
             GameObject userObject = Spawn(Configs().First(c => c.GameObjectType == GameObjectType.UserObject), user, connection, true);
-            userObject.GetComponent<RespawnState>().Unit = unit.GetComponent<NetworkIdentity>().netId.Value;
             user.Objects.Add(userObject);
             user.Data = userObject.GetComponent<UserDataState>();
+            user.Unit = Spawn(user.Character, user, connection, false);
+            user.Objects.Add(user.Unit);
+            userObject.GetComponent<RespawnState>().SetUnit(user.Unit.GetComponent<NetworkIdentity>().netId.Value);
         }
 
         /// <summary>
@@ -283,6 +288,11 @@ namespace MatchServer
                 respawn.Character = ConfigsContainer.GetConfigNumber(user.Character);
             }
 
+            if (go.GetComponent<MovableState>() is MovableState movable)
+            {
+                movable.Speed = config.GetAspectConfigsByType<ClassicMovableAspectConfig>().First().MovementSpeed.BaseValue;
+            }
+
             NetworkHash128 assetId = prefab.GetComponent<NetworkIdentity>().assetId;
             if (owned)
             {
@@ -302,6 +312,8 @@ namespace MatchServer
             if (clientType == typeof(Core.GameLogic.Aspects.UserUnitRespawnControlAspect)) return typeof(RespawnState);
             if (clientType == typeof(Core.GameLogic.Aspects.UserDataAspect)) return typeof(UserDataState);
             if (clientType == typeof(Scripts.Core.GameLogic.Aspects.TeamAspect)) return typeof(TeamState);
+            if (clientType == typeof(Core.GameLogic.Aspects.ClassicMovableAspect)) return typeof(MovableState);
+            if (clientType == typeof(Core.GameLogic.Aspects.ControlAspects.PlayerControlAspect)) return typeof(ControlState);
             return typeof(NoState);
         }
 
@@ -354,13 +366,35 @@ namespace MatchServer
             message.conn.Send(GameServerMsgTypes.OnTimeSynch, new OnTimeSynchMessage { ClientTime = ping.ClientTime, ServerTime = Time.unscaledTime });
         }
 
-        /// <summary>A client's command: the game's rules that answer it are not here; the server keeps what it was asked.</summary>
+        /// <summary>
+        /// A client's command: the server keeps what it was asked and answers plainly (a unit moves as it is told); the
+        /// game's rules that answer it otherwise are not here.
+        /// </summary>
         private static void OnCommand(NetworkMessage message)
         {
             var command = new Command { Hash = (int)message.reader.ReadPackedUInt32(), NetId = message.reader.ReadNetworkId().Value };
             Commands.Add(command);
-            Debug.Log($"Match server: command {command.Hash} for netId {command.NetId}");
+            User user = Users.FirstOrDefault(u => u.Connection == message.conn);
+            string told = user?.Unit == null ? null : Answer(command.Hash, message.reader, user);
+            Debug.Log($"Match server: command {told ?? command.Hash.ToString()} for netId {command.NetId}");
         }
+
+        /// <summary>The plain answer to the player's command, and what the command told.</summary>
+        private static string Answer(int hash, NetworkReader reader, User user)
+        {
+            switch (hash)
+            {
+                case CmdSetMovementDirection:
+                    Vector3 direction = reader.ReadVector3();
+                    user.Unit.GetComponent<MovableState>().Move(direction);
+                    return $"CmdSetMovementDirection {direction}";
+                default:
+                    return null;
+            }
+        }
+
+        /// <summary>The hashes that the game's control aspect sends its commands under.</summary>
+        private const int CmdSetMovementDirection = 116374408;
 
         public struct Command
         {

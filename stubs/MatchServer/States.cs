@@ -1,9 +1,11 @@
 // Stand-in for the game's match server, which is not here: the server's side of the network objects, which writes
 // the state that the clients' NetworkObject, aspects and time controller read in OnDeserialize, and sends their RPCs.
+using System;
 using System.Collections.Generic;
 using Core;
 using UnityEngine;
 using UnityEngine.Networking;
+using UnityHelpers.NetworkExtension;
 
 namespace MatchServer
 {
@@ -35,11 +37,35 @@ namespace MatchServer
         }
     }
 
+    /// <summary>The server's side of a network object that sends the RPCs of the client's behaviour, as the game's weaver code writes them.</summary>
+    public abstract class ServerState : NetworkBehaviour
+    {
+        /// <summary>The header (a zero length, message type 2), the RPC's hash, the net id, then the arguments; to one client when a target is given.</summary>
+        protected void SendRpc(int hash, string name, Action<NetworkWriter> arguments, NetworkConnection target = null)
+        {
+            var writer = new NetworkWriter();
+            writer.Write((short)0);
+            writer.Write(MsgType.Rpc);
+            writer.WritePackedUInt32((uint)hash);
+            writer.Write(netId);
+            arguments(writer);
+            if (target == null)
+            {
+                SendRPCInternal(writer, Channels.DefaultReliable, name);
+            }
+            else
+            {
+                SendTargetRPCInternal(target, writer, Channels.DefaultReliable, name);
+            }
+        }
+    }
+
     /// <summary>
     /// UserUnitRespawnControlAspect's initial state: the respawn prices (none here), the selected character, no
-    /// penalties, the living unit it controls, and the character selection hidden.
+    /// penalties, the living unit it controls (or none yet, no respawn under way), and the character selection hidden;
+    /// its RPCs.
     /// </summary>
-    public sealed class RespawnState : NetworkBehaviour
+    public sealed class RespawnState : ServerState
     {
         public short Character;
         public uint Unit;
@@ -60,9 +86,107 @@ namespace MatchServer
             writer.Write(0f);
             writer.Write(Character);
             writer.Write(0);
-            writer.Write(true);
-            writer.Write(Unit);
+            writer.Write(Unit != 0);
+            if (Unit != 0)
+            {
+                writer.Write(Unit);
+            }
+            else
+            {
+                writer.Write(false);
+                writer.Write(0f);
+                writer.Write(0f);
+            }
+
             writer.Write(false);
+            return true;
+        }
+
+        /// <summary>RpcSetUnitNetworkId: the unit the user object controls.</summary>
+        public void SetUnit(uint unit)
+        {
+            Unit = unit;
+            SendRpc(901957992, "RpcSetUnitNetworkId", w => w.Write(unit));
+        }
+    }
+
+    /// <summary>
+    /// ClassicMovableAspect's state (its serializable values in the aspect's order: the modifiers, then the server's
+    /// position, the direction, the speed and the mode of movement), sent when the unit is told to move; the server
+    /// copy walks as it is told.
+    /// </summary>
+    public sealed class MovableState : NetworkBehaviour
+    {
+        /// <summary>The mask bits of the position, direction, speed and mode of movement.</summary>
+        private const ushort Movement = 0x780;
+
+        public float Speed;
+        public Vector3 Direction { get; private set; }
+
+        public void Move(Vector3 direction)
+        {
+            Direction = direction.normalized;
+            SetDirtyBit(1);
+        }
+
+        private void Update()
+        {
+            transform.position += Direction * Speed * Time.deltaTime;
+        }
+
+        public override bool OnSerialize(NetworkWriter writer, bool initialState)
+        {
+            if (initialState)
+            {
+                writer.Write(1f);
+                writer.Write(1f);
+                for (int i = 0; i < 5; i++)
+                {
+                    writer.Write(false);
+                }
+            }
+            else
+            {
+                writer.Write(Movement);
+            }
+
+            new SerializableCompressedVector3(transform.position).Serialize(writer);
+            new SerializableCompressedVector3(Direction).Serialize(writer);
+            writer.Write(Speed);
+            writer.Write((byte)0);
+            if (initialState)
+            {
+                writer.Write(false);
+            }
+
+            return true;
+        }
+    }
+
+    /// <summary>The control aspect's state: whether the player's input is stunned.</summary>
+    public sealed class ControlState : NetworkBehaviour
+    {
+        private bool stunned;
+
+        public bool Stunned
+        {
+            get { return stunned; }
+            set { stunned = value; SetDirtyBit(1); }
+        }
+
+        public override bool OnSerialize(NetworkWriter writer, bool initialState)
+        {
+            if (!initialState)
+            {
+                writer.Write((byte)1);
+            }
+
+            writer.Write(stunned);
+            if (initialState)
+            {
+                writer.Write(false);
+            }
+
             return true;
         }
     }

@@ -14,7 +14,7 @@ using Core.GameLogic.Aspects.Respawn;
 namespace Core.GameLogic.Aspects
 {
 	[NetworkAspectProcessor(GameObjectType.UserObject)]
-	public class UserUnitRespawnControlAspect :
+	public partial class UserUnitRespawnControlAspect :
 		BaseNetworkAspect, IUnitRespawnControlAspect
 	{
 		private int respawnPeriod;
@@ -205,7 +205,7 @@ namespace Core.GameLogic.Aspects
 
 		public void RespawnByMoney(GameObjectConfig characterConfig)
 		{
-            CmdRespawnUserByMoney(SharedSingletons.ConfigsContainer.GetConfigNumber(characterConfig));
+            CallCmdRespawnUserByMoney(SharedSingletons.ConfigsContainer.GetConfigNumber(characterConfig));
             OnRespawnByMoney?.Invoke(characterConfig);
 		}
 
@@ -263,7 +263,7 @@ namespace Core.GameLogic.Aspects
 
 		public void SwitchCharacter(GameObjectConfig charConfig)
 		{
-			CmdChangeCharacter(SharedSingletons.ConfigsContainer.GetConfigNumber(charConfig));
+			CallCmdChangeCharacter(SharedSingletons.ConfigsContainer.GetConfigNumber(charConfig));
 		}
 
 		/// <summary>

@@ -1,3 +1,4 @@
+using System;
 using Core.GameLogic.ObjectModel;
 
 namespace Core.UI.SlotsElements
@@ -13,6 +14,11 @@ namespace Core.UI.SlotsElements
         void SetButtonSlotByType(SlotButtonElement slotElement, SlotsButtonsType type, string elementId);
 
         void SetUltimateButton(SlotButtonElement slotElement);
+
+        /// <summary>
+        /// A slot button is pressed: its type and the PlayFab id of what it stands for.
+        /// </summary>
+        event Action<SlotsButtonsType, string> OnButtonDown;
 
         /// <summary>
         /// The joystick of that type in the scene, or null when there is none.

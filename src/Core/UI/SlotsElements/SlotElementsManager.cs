@@ -5,7 +5,7 @@ using UnityEngine;
 namespace Core.UI.SlotsElements
 {
     /// <summary>
-    /// Keeps the slot buttons by their type and element id; joysticks are looked up in the scene
+    /// Keeps the slot buttons by their type and element id, and tells of a press on one; joysticks are looked up in the scene
     /// on first use and kept while they live.
     /// </summary>
     public class SlotElementsManager : ISlotElementsManager
@@ -16,6 +16,8 @@ namespace Core.UI.SlotsElements
         private readonly Dictionary<JoysticksType, SlotJoystickElement> joysticks = new Dictionary<JoysticksType, SlotJoystickElement>();
 
         private SlotButtonElement ultimateButton;
+
+        public event System.Action<SlotsButtonsType, string> OnButtonDown;
 
         /// <summary>
         /// A later button for the same id replaces the earlier one.
@@ -36,6 +38,19 @@ namespace Core.UI.SlotsElements
 
             slotElement.SetElementName(elementId);
             buttons[elementId] = slotElement;
+            slotElement.OnDown -= OnSlotDown;
+            slotElement.OnDown += OnSlotDown;
+        }
+
+        private void OnSlotDown(string elementId)
+        {
+            foreach (var buttons in buttonsByType)
+            {
+                if (buttons.Value.ContainsKey(elementId))
+                {
+                    OnButtonDown?.Invoke(buttons.Key, elementId);
+                }
+            }
         }
 
         public void SetUltimateButton(SlotButtonElement slotElement)

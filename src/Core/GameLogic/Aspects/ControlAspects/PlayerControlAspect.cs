@@ -7,13 +7,18 @@ namespace Core.GameLogic.Aspects.ControlAspects
 {
 	/// <summary>
 	/// The local player's control: the movement and attack joysticks of the battle UI drive the
-	/// input state and its events; selling and buying reinforcements go to the server as commands.
+	/// input state and its events; the input (movement, firing, the ability buttons), selling and
+	/// buying reinforcements go to the server as commands.
 	/// </summary>
 	[NetworkAspectProcessor(GameObjectType.UserObject)]
 	public class PlayerControlAspect : BaseControlAspect
 	{
 		private const int kCmdCmdSellObject = 1392341857;
 		private const int kCmdCmdBuyReinforcement = 628447261;
+		private const int kCmdCmdSetMovementDirection = 116374408;
+		private const int kCmdCmdSetFireInput = 776903468;
+		private const int kCmdCmdSetFireDirection = 1123994081;
+		private const int kCmdCmdCastSkill = 233587288;
 
 		private readonly JoysticReference movementJoystick = new JoysticReference();
 		private readonly JoysticReference attackJoystick = new JoysticReference();
@@ -27,6 +32,10 @@ namespace Core.GameLogic.Aspects.ControlAspects
 			if (Owner.BelongsToUser)
 			{
 				SubscribeEvents();
+				// What the input events tell (a resubmit too) is sent to the server.
+				OnChangeMovementDirection += CallCmdSetMovementDirection;
+				OnChangeFireInput += CallCmdSetFireInput;
+				OnCahngeFireDirection += CallCmdSetFireDirection;
 			}
 		}
 
@@ -37,12 +46,25 @@ namespace Core.GameLogic.Aspects.ControlAspects
 
 			movementJoystick.Subscribe(JoysticksType.MovementJoystick, OnMovementDown, OnMovementUp, OnMovementMove);
 			attackJoystick.Subscribe(JoysticksType.AttackJoystick, OnAttackDown, OnAttackUp, OnAttackMove, true);
+			Client.UiManager.SlotsElementsManager.OnButtonDown += OnSlotButtonDown;
 		}
 
 		protected override void UnsubscribeEvents()
 		{
 			movementJoystick.Unsubscribe();
 			attackJoystick.Unsubscribe();
+			Client.UiManager.SlotsElementsManager.OnButtonDown -= OnSlotButtonDown;
+		}
+
+		/// <summary>
+		/// An ability button casts its skill.
+		/// </summary>
+		private void OnSlotButtonDown(SlotsButtonsType type, string elementId)
+		{
+			if (type == SlotsButtonsType.Abilities)
+			{
+				CallCmdCastSkill(elementId);
+			}
 		}
 
 		public override void SellObject(IGameObject objectToSell)
@@ -122,6 +144,35 @@ namespace Core.GameLogic.Aspects.ControlAspects
 			writer.Write(skillId);
 			writer.Write(wayId);
 			SendCommandInternal(writer, 0, "CmdBuyReinforcement");
+		}
+
+		private void CallCmdSetMovementDirection(Vector3 direction, float time)
+		{
+			var writer = StartCommand(kCmdCmdSetMovementDirection);
+			writer.Write(direction);
+			writer.Write(time);
+			SendCommandInternal(writer, 0, "CmdSetMovementDirection");
+		}
+
+		private void CallCmdSetFireInput(bool fire)
+		{
+			var writer = StartCommand(kCmdCmdSetFireInput);
+			writer.Write(fire);
+			SendCommandInternal(writer, 0, "CmdSetFireInput");
+		}
+
+		private void CallCmdSetFireDirection(Vector3 direction)
+		{
+			var writer = StartCommand(kCmdCmdSetFireDirection);
+			writer.Write(direction);
+			SendCommandInternal(writer, 0, "CmdSetFireDirection");
+		}
+
+		private void CallCmdCastSkill(string skillId)
+		{
+			var writer = StartCommand(kCmdCmdCastSkill);
+			writer.Write(skillId);
+			SendCommandInternal(writer, 0, "CmdCastSkill");
 		}
 
 		/// <summary>
