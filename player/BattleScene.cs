@@ -25,6 +25,7 @@ using Core.GameLogic.ObjectModel;
 using Core.GameLogic.UI;
 using Core.UI.SlotsElements;
 using Core.GameLogic.Guns;
+using Core.MinimapPing;
 using Core.Groups;
 using PlayFab;
 using Scripts.Core.GameLogic.Aspects;
@@ -64,7 +65,7 @@ namespace Player
             var configs = new List<GameObjectConfig>
             {
                 Config("User", GameObjectType.UserObject, ObjectGroup.UserObject, new AspectConfig[] { Aspect<UserUIAspectConfig>() },
-                    Aspect<UserDataAspectConfig>(), Aspect<UserUnitRespawnControlConfig>(), Aspect<PlayerControlAspectConfig>()),
+                    Aspect<UserDataAspectConfig>(), Aspect<UserUnitRespawnControlConfig>(), Aspect<PlayerControlAspectConfig>(), Aspect<InGameMessagesControlAspectConfig>()),
             };
             var sword = ScriptableObject.CreateInstance<GunConfig>();
             sword.name = "Gun-Sword";
@@ -136,7 +137,7 @@ namespace Player
             GameObject ui = NewObject(nameof(UIController), null, typeof(UIController));
             GameObject battleUi = Prefab(nameof(UIBattleManager), typeof(RectTransform), typeof(Canvas), typeof(UIBattleManager), typeof(UGUIEquipHandler), typeof(UiManager));
             NewObject("battleChat", battleUi.transform, typeof(RectTransform), typeof(UIBattleChat));
-            NewObject("miniMap", battleUi.transform, typeof(RectTransform), typeof(UIMiniMapController));
+            Pings(NewObject("miniMap", battleUi.transform, typeof(RectTransform), typeof(UIMiniMapController)));
             NewObject("dynamicParts", battleUi.transform, typeof(RectTransform), typeof(UIDynamicPartController));
             SceneFiller.Fill(battleUi);
             Hud(battleUi);
@@ -174,6 +175,25 @@ namespace Player
             }
 
             Inactive(battleUi.GetComponentInChildren<UIBattleChat>(true), "killMessageTemplate", "notificationTemplate");
+        }
+
+        /// <summary>
+        /// The minimap's pings: its ping button opens the pings of the two teams' bases, each a button that sends it.
+        /// </summary>
+        private static void Pings(GameObject miniMap)
+        {
+            GameObject pings = NewObject("pings", miniMap.transform, typeof(RectTransform), typeof(UnityEngine.UI.Image), typeof(UnityEngine.UI.Button), typeof(MinimapPingController));
+            SceneListener.Wire(pings, pings.GetComponent<MinimapPingController>(), nameof(MinimapPingController.ChangeState));
+            var elements = new List<UIPingElement>();
+            foreach (Core.Team team in new[] { Core.Team.Team0, Core.Team.Team1 })
+            {
+                var element = NewObject(team + "Base", pings.transform, typeof(RectTransform), typeof(UnityEngine.UI.Button), typeof(UIPingBaseElement)).GetComponent<UIPingBaseElement>();
+                BootScenes.Set(element, "currentTeam", team);
+                SceneListener.Wire(element.gameObject, element, nameof(UIPingElement.OnElementClick));
+                elements.Add(element);
+            }
+
+            BootScenes.Set(pings.GetComponent<MinimapPingController>(), "pingElements", elements);
         }
 
         /// <summary>

@@ -387,7 +387,17 @@ namespace MatchServer
                 case CmdSetMovementDirection:
                     Vector3 direction = reader.ReadVector3();
                     user.Unit.GetComponent<MovableState>().Move(direction);
-                    return $"CmdSetMovementDirection {direction}";
+                    return $"CmdSetMovementDirection {direction}, unit at {user.Unit.transform.position}";
+                case CmdSendMessageToServer:
+                    // A player's message (a minimap ping) goes to the players of its team.
+                    byte[] bytes = reader.ReadBytesAndSize();
+                    User[] team = Users.Where(u => u.Team == user.Team).ToArray();
+                    foreach (User member in team)
+                    {
+                        messages.SendTo(member.Connection, bytes);
+                    }
+
+                    return $"CmdSendMessageToServer {(InGameMessage.MessageType)bytes[0]} to {team.Length} player(s) of {user.Team}";
                 default:
                     return null;
             }
@@ -395,6 +405,7 @@ namespace MatchServer
 
         /// <summary>The hashes that the game's control aspect sends its commands under.</summary>
         private const int CmdSetMovementDirection = 116374408;
+        private const int CmdSendMessageToServer = 412506787;
 
         public struct Command
         {

@@ -301,21 +301,20 @@ namespace MatchServer
         }
     }
 
-    /// <summary>The battle scene's InGameMessagesController: RpcSendMessage, a message's bytes to every player.</summary>
-    public sealed class MessagesState : NetworkBehaviour
+    /// <summary>
+    /// The battle scene's InGameMessagesController: RpcSendMessage, a message's bytes to every player, and
+    /// TargetSendMessage, to one player.
+    /// </summary>
+    public sealed class MessagesState : ServerState
     {
-        /// <summary>The hash that InGameMessagesController registers its RpcSendMessage under.</summary>
-        private const int RpcSendMessage = 2045718731;
-
         public void SendToAll(byte[] message)
         {
-            var writer = new NetworkWriter();
-            writer.Write((short)0);
-            writer.Write(MsgType.Rpc);
-            writer.WritePackedUInt32((uint)RpcSendMessage);
-            writer.Write(netId);
-            writer.WriteBytesFull(message);
-            SendRPCInternal(writer, Channels.DefaultUnreliable, "RpcSendMessage");
+            SendRpc(2045718731, "RpcSendMessage", w => w.WriteBytesFull(message));
+        }
+
+        public void SendTo(NetworkConnection target, byte[] message)
+        {
+            SendRpc(1873521096, "TargetSendMessage", w => w.WriteBytesFull(message), target);
         }
     }
 

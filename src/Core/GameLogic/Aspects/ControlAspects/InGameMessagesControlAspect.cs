@@ -15,7 +15,7 @@ namespace Core.GameLogic.Aspects.ControlAspects
 	/// <summary>
 	/// Carries in-game messages from a client to the server as bytes.
 	/// </summary>
-	public class InGameMessagesControlAspect : BaseNetworkAspect, IInGameMessagesControlAspect
+	public partial class InGameMessagesControlAspect : BaseNetworkAspect, IInGameMessagesControlAspect
 	{
 		/// <summary>
 		/// The message is serialized on the caller's side, and the server rebuilds it from the
@@ -24,7 +24,7 @@ namespace Core.GameLogic.Aspects.ControlAspects
 		public void TransferMessageToServer(InGameMessage message)
 		{
 			var bytes = message.Serialize();
-			CmdSendMessageToServer(bytes);
+			CallCmdSendMessageToServer(bytes);
 		}
 
 		/// <summary>
