@@ -11,7 +11,10 @@ using Assets.Scripts.UI.Healthbars;
 using Assets.Scripts.UI.MiniMap;
 using Assets.Scripts.UI.LoadingScreen;
 using Assets.Scripts.UI.Options;
+using Assets.Scripts.UI.ProductEntitlementByCharacter;
+using Assets.Scripts.UI.Progress;
 using Assets.Scripts.UI.ResultScreen;
+using Assets.Scripts.UI.UGUI.HUD;
 using Core.GameLogic;
 using Core.GameLogic.Aspects;
 using Core.GameLogic.Aspects.Configs;
@@ -65,7 +68,7 @@ namespace Player
             var configs = new List<GameObjectConfig>
             {
                 Config("User", GameObjectType.UserObject, ObjectGroup.UserObject, new AspectConfig[] { Aspect<UserUIAspectConfig>() },
-                    Aspect<UserDataAspectConfig>(), Aspect<UserUnitRespawnControlConfig>(), Aspect<PlayerControlAspectConfig>(), Aspect<InGameMessagesControlAspectConfig>()),
+                    Aspect<UserDataAspectConfig>(), Aspect<UserUnitRespawnControlConfig>(), Aspect<PlayerControlAspectConfig>(), Aspect<InGameMessagesControlAspectConfig>(), Aspect<TeamAspectConfig>()),
             };
             var sword = ScriptableObject.CreateInstance<GunConfig>();
             sword.name = "Gun-Sword";
@@ -139,6 +142,7 @@ namespace Player
             NewObject("battleChat", battleUi.transform, typeof(RectTransform), typeof(UIBattleChat));
             Pings(NewObject("miniMap", battleUi.transform, typeof(RectTransform), typeof(UIMiniMapController)));
             NewObject("dynamicParts", battleUi.transform, typeof(RectTransform), typeof(UIDynamicPartController));
+            Respawn(battleUi);
             SceneFiller.Fill(battleUi);
             Hud(battleUi);
             // The status bars' templates, which the bars' pools copy, are inactive in the scene.
@@ -175,6 +179,31 @@ namespace Player
             }
 
             Inactive(battleUi.GetComponentInChildren<UIBattleChat>(true), "killMessageTemplate", "notificationTemplate");
+        }
+
+        /// <summary>
+        /// The HUD's respawn: the player's respawn timer, the players' states (who is dead, for how long), and the hero
+        /// switch, shown while the player's unit respawns: a button for each hero the player brought (its picture, its
+        /// respawn timer, select and revive), the other heroes greyed, and the revive by money.
+        /// </summary>
+        private static void Respawn(GameObject battleUi)
+        {
+            NewObject("respawnTime", battleUi.transform, typeof(RectTransform), typeof(RespawnTimeVisualControl));
+            NewObject("playerStates", battleUi.transform, typeof(RectTransform), typeof(UIPlayerStateInformations));
+            var control = NewObject("switchCharacter", battleUi.transform, typeof(RectTransform), typeof(SwitchCharacterVisualControl)).GetComponent<SwitchCharacterVisualControl>();
+            GameObject hero = Prefab("heroButton", typeof(RectTransform), typeof(SelectedCharacterElementButton));
+            SceneFiller.Fill(hero);
+            BootScenes.Set(control, "buttonsPrefab", hero);
+            GameObject other = Prefab("otherHero", typeof(RectTransform), typeof(UnselectedCharacterElement));
+            SceneFiller.Fill(other);
+            BootScenes.Set(control, "unselectedButtonsPrefab", other);
+            BootScenes.Set(control, "SelectedCharactersInfo", Configs.Where(c => c.GameObjectType == GameObjectType.Unit)
+                .Select(c => new SelectedCharacterInfo { CharacterId = c.PlayFabId, CharacterSprite = new Sprite { name = c.PlayFabId } }).ToArray());
+            SceneFiller.Fill(control.gameObject);
+            var revive = (ReviweByMoneyBlock)BootScenes.FindField(typeof(SwitchCharacterVisualControl), "reviewByMoneyBlock").GetValue(control);
+            var reviveButton = (UnityEngine.UI.Button)BootScenes.FindField(typeof(ReviweByMoneyBlock), "reviweByMoneyButton").GetValue(revive);
+            reviveButton.targetGraphic = reviveButton.gameObject.AddComponent<UnityEngine.UI.Image>();
+            SceneListener.Wire(reviveButton.gameObject, revive, nameof(ReviweByMoneyBlock.BuyCharacter));
         }
 
         /// <summary>

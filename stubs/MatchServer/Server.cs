@@ -54,13 +54,15 @@ namespace MatchServer
             public string Name;
             public int Rank;
             public GameObjectConfig Character;
-            /// <summary>The abilities of the player's loadout for the character, as its saved equipment lists them.</summary>
-            public short[] Abilities;
+            /// <summary>The characters the player brings (those it owns), each with the abilities of its loadout, as its saved equipment lists them.</summary>
+            public Dictionary<GameObjectConfig, short[]> Characters;
             public bool CustomGame;
             public NetworkConnection Connection;
             public readonly List<GameObject> Objects = new List<GameObject>();
-            /// <summary>The server's copy of the player's unit.</summary>
+            /// <summary>The server's copy of the player's unit; none while it respawns.</summary>
             public GameObject Unit;
+            /// <summary>The match time that a dead unit respawns at.</summary>
+            public float RespawnAt;
             public UserDataState Data;
             public bool Won;
             public int NewRank;
@@ -174,7 +176,8 @@ namespace MatchServer
                     CustomGame = data.ExpectedMatchData.IsCustomGame,
                     Connection = message.conn,
                 };
-                user.Abilities = Abilities(player, user.Character);
+                user.Characters = player.Inventory.Where(i => i.ItemClass == "character").Select(i => ConfigsContainer.GetConfig<GameObjectConfig>(i.ItemId))
+                    .Append(user.Character).Distinct().ToDictionary(c => c, c => Abilities(player, c));
                 Users.Add(user);
                 if (Status == ServerStatusOnClient.Matching)
                 {
@@ -246,9 +249,34 @@ namespace MatchServer
             GameObject userObject = Spawn(Configs().First(c => c.GameObjectType == GameObjectType.UserObject), user, connection, true);
             user.Objects.Add(userObject);
             user.Data = userObject.GetComponent<UserDataState>();
-            user.Unit = Spawn(user.Character, user, connection, false);
+            SpawnUnit(user);
+        }
+
+        /// <summary>The unit of the player's character, which the user object is told it controls.</summary>
+        private static void SpawnUnit(User user)
+        {
+            user.Unit = Spawn(user.Character, user, user.Connection, false);
             user.Objects.Add(user.Unit);
-            userObject.GetComponent<RespawnState>().SetUnit(user.Unit.GetComponent<NetworkIdentity>().netId.Value);
+            user.Data.GetComponent<RespawnState>().SetUnit(user.Unit.GetComponent<NetworkIdentity>().netId.Value);
+        }
+
+        /// <summary>
+        /// The player's unit dies, as the game's rules (played by a test) decide: it is gone, and the player respawns
+        /// after the given time, choosing its character meanwhile.
+        /// </summary>
+        public static void Kill(User user, float respawnSeconds)
+        {
+            user.Unit.GetComponent<ObjectState>().ReleaseCache();
+            user.Unit = null;
+            user.RespawnAt = MatchTime + respawnSeconds;
+            user.Data.GetComponent<RespawnState>().StartRespawn(MatchTime, respawnSeconds, 0);
+        }
+
+        /// <summary>A dead player's unit comes back, of the character it chose, and the choice is hidden.</summary>
+        private static void Respawn(User user)
+        {
+            SpawnUnit(user);
+            user.Data.GetComponent<RespawnState>().ShowSelectCharacter(false);
         }
 
         /// <summary>
@@ -375,7 +403,7 @@ namespace MatchServer
             var command = new Command { Hash = (int)message.reader.ReadPackedUInt32(), NetId = message.reader.ReadNetworkId().Value };
             Commands.Add(command);
             User user = Users.FirstOrDefault(u => u.Connection == message.conn);
-            string told = user?.Unit == null ? null : Answer(command.Hash, message.reader, user);
+            string told = user == null ? null : Answer(command.Hash, message.reader, user);
             Debug.Log($"Match server: command {told ?? command.Hash.ToString()} for netId {command.NetId}");
         }
 
@@ -384,10 +412,20 @@ namespace MatchServer
         {
             switch (hash)
             {
-                case CmdSetMovementDirection:
+                case CmdSetMovementDirection when user.Unit != null:
                     Vector3 direction = reader.ReadVector3();
                     user.Unit.GetComponent<MovableState>().Move(direction);
                     return $"CmdSetMovementDirection {direction}, unit at {user.Unit.transform.position}";
+                case CmdChangeCharacter:
+                    short character = reader.ReadInt16();
+                    user.Character = ConfigsContainer.GetConfig<GameObjectConfig>(character);
+                    user.Data.GetComponent<RespawnState>().ChangeCharacter(character);
+                    return $"CmdChangeCharacter {user.Character.PlayFabId}";
+                case CmdRespawnUserByMoney when user.Unit == null:
+                    // The price is the game's rule (the client checks it); the server respawns the player as asked.
+                    user.Character = ConfigsContainer.GetConfig<GameObjectConfig>(reader.ReadInt16());
+                    Respawn(user);
+                    return $"CmdRespawnUserByMoney {user.Character.PlayFabId}";
                 case CmdSendMessageToServer:
                     // A player's message (a minimap ping) goes to the players of its team.
                     byte[] bytes = reader.ReadBytesAndSize();
@@ -406,6 +444,8 @@ namespace MatchServer
         /// <summary>The hashes that the game's control aspect sends its commands under.</summary>
         private const int CmdSetMovementDirection = 116374408;
         private const int CmdSendMessageToServer = 412506787;
+        private const int CmdChangeCharacter = 2041119967;
+        private const int CmdRespawnUserByMoney = 1468213456;
 
         public struct Command
         {
@@ -433,6 +473,11 @@ namespace MatchServer
             }
 
             MatchTime += Time.unscaledDeltaTime;
+            foreach (User user in Users.Where(u => u.Unit == null && MatchTime >= u.RespawnAt))
+            {
+                Respawn(user);
+            }
+
             if (MatchTime >= settings.MatchSeconds)
             {
                 Finish();

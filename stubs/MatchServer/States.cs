@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using Core;
+using Core.GameLogic.Aspects.Configs;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityHelpers.NetworkExtension;
@@ -14,11 +15,19 @@ namespace MatchServer
     {
     }
 
-    /// <summary>NetworkObject's initial state: not in the pool, net id, config number, user id, position, rotation.</summary>
-    public sealed class ObjectState : NetworkBehaviour
+    /// <summary>NetworkObject's initial state: whether it is in the pool, net id, config number, user id, position, rotation; RpcReleaseCache.</summary>
+    public sealed class ObjectState : ServerState
     {
         public short Config;
         public short UserId;
+        public bool Pooled { get; private set; }
+
+        /// <summary>The object goes back to the pool (a dead unit), as the server keeps its objects for reuse.</summary>
+        public void ReleaseCache()
+        {
+            Pooled = true;
+            SendRpc(1762564640, "RpcReleaseCache", w => { });
+        }
 
         public override bool OnSerialize(NetworkWriter writer, bool initialState)
         {
@@ -27,7 +36,7 @@ namespace MatchServer
                 return false;
             }
 
-            writer.Write(false);
+            writer.Write(Pooled);
             writer.Write(netId.Value);
             writer.Write(Config);
             writer.Write(UserId);
@@ -61,12 +70,16 @@ namespace MatchServer
     }
 
     /// <summary>
-    /// UserUnitRespawnControlAspect's initial state: the respawn prices (none here), the selected character, no
-    /// penalties, the living unit it controls (or none yet, no respawn under way), and the character selection hidden;
+    /// UserUnitRespawnControlAspect's initial state: when the player may next revive by money (at once), the revive's
+    /// price (a period of the remaining wait costs its price, a tenth more for each minute of the match), the selected
+    /// character, no penalties, the living unit it controls (or none yet, no respawn under way), and the character selection hidden;
     /// its RPCs.
     /// </summary>
     public sealed class RespawnState : ServerState
     {
+        public const int RespawnPeriod = 10;
+        public const int PeriodCost = 20;
+
         public short Character;
         public uint Unit;
 
@@ -79,10 +92,10 @@ namespace MatchServer
 
             writer.Write(true);
             writer.Write(0f);
-            writer.Write(0);
-            writer.Write(0);
-            writer.Write(0f);
-            writer.Write(0f);
+            writer.Write(RespawnPeriod);
+            writer.Write(PeriodCost);
+            writer.Write(60f);
+            writer.Write(0.1f);
             writer.Write(0f);
             writer.Write(Character);
             writer.Write(0);
@@ -107,6 +120,27 @@ namespace MatchServer
         {
             Unit = unit;
             SendRpc(901957992, "RpcSetUnitNetworkId", w => w.Write(unit));
+        }
+
+        /// <summary>RpcStartRespawn (the match time it starts at, its length, the character's penalties), and the character selection shown.</summary>
+        public void StartRespawn(float start, float length, byte penalties)
+        {
+            Unit = 0;
+            SendRpc(422339787, "RpcStartRespawn", w => { w.Write(start); w.Write(length); w.Write(penalties); });
+            ShowSelectCharacter(true);
+        }
+
+        /// <summary>RpcShowSelectCharacterBlock.</summary>
+        public void ShowSelectCharacter(bool show)
+        {
+            SendRpc(444635266, "RpcShowSelectCharacterBlock", w => w.Write(show));
+        }
+
+        /// <summary>RpcChangeCharacter: the character the player plays from its next respawn.</summary>
+        public void ChangeCharacter(short character)
+        {
+            Character = character;
+            SendRpc(245432532, "RpcChangeCharacter", w => w.Write(character));
         }
     }
 
@@ -320,7 +354,7 @@ namespace MatchServer
 
     /// <summary>
     /// The roster (InGameUsersMessage's layout): the count, then each user: id, PlayFab id, a player, team, name, rank,
-    /// the selected character and it as the one character brought, with its abilities and no other equipment, and no upgrades.
+    /// the selected character and the characters brought, each with its abilities and no other equipment, and no upgrades.
     /// </summary>
     public sealed class RosterMessage : MessageBase
     {
@@ -331,26 +365,28 @@ namespace MatchServer
             writer.Write(Users.Count);
             foreach (Server.User user in Users)
             {
-                short character = SharedSingletons.ConfigsContainer.GetConfigNumber(user.Character);
                 writer.Write(user.UniqueId);
                 writer.Write(user.PlayFabId);
                 writer.Write((byte)0);
                 writer.Write((byte)user.Team);
                 writer.Write(user.Name ?? string.Empty);
                 writer.Write(user.Rank);
-                writer.Write(character);
-                writer.Write((byte)1);
-                writer.Write(character);
-                writer.Write((byte)0);
-                writer.Write((byte)user.Abilities.Length);
-                foreach (short ability in user.Abilities)
+                writer.Write(SharedSingletons.ConfigsContainer.GetConfigNumber(user.Character));
+                writer.Write((byte)user.Characters.Count);
+                foreach (KeyValuePair<GameObjectConfig, short[]> brought in user.Characters)
                 {
-                    writer.Write(ability);
-                }
-
-                for (int list = 0; list < 4; list++)
-                {
+                    writer.Write(SharedSingletons.ConfigsContainer.GetConfigNumber(brought.Key));
                     writer.Write((byte)0);
+                    writer.Write((byte)brought.Value.Length);
+                    foreach (short ability in brought.Value)
+                    {
+                        writer.Write(ability);
+                    }
+
+                    for (int list = 0; list < 4; list++)
+                    {
+                        writer.Write((byte)0);
+                    }
                 }
 
                 writer.Write((byte)0);

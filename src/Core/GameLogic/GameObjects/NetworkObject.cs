@@ -18,7 +18,7 @@ using static UnityHelpers.NetworkExtension.NetworkCompressionExtensions;
 
 namespace Core.GameLogic.GameObjects
 {
-    public class NetworkObject : NetworkBehaviour,
+    public partial class NetworkObject : NetworkBehaviour,
         IProxyTarget<INetworkGameObject>, INetworkGameObject, IGameObject, IMonoBehaviour, IHasTransform,
         IEquatable<IGameObject>, IHasMorphing, IUseCache, IHasInstanceID, IOverridersContainer, IGroupHolder,
         IConditionMonitorHolder, IEquatable<INetworkGameObject>
