@@ -136,6 +136,12 @@ namespace MatchServer
             SendRpc(444635266, "RpcShowSelectCharacterBlock", w => w.Write(show));
         }
 
+        /// <summary>TargetSyncNextRespawnByMoneyTime: the match time from which the player may revive by money again.</summary>
+        public void SyncNextRespawnByMoneyTime(NetworkConnection target, float time)
+        {
+            SendRpc(1729695277, "TargetSyncNextRespawnByMoneyTime", w => w.Write(time), target);
+        }
+
         /// <summary>RpcChangeCharacter: the character the player plays from its next respawn.</summary>
         public void ChangeCharacter(short character)
         {
