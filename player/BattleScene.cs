@@ -28,6 +28,7 @@ using Core.GameLogic.ObjectModel;
 using Core.GameLogic.UI;
 using Core.UI.SlotsElements;
 using Core.GameLogic.Guns;
+using Core.GameLogic.Modifiers.Configs;
 using Core.MinimapPing;
 using Core.Groups;
 using PlayFab;
@@ -59,6 +60,9 @@ namespace Player
         /// <summary>The heroes' abilities, three each.</summary>
         public static SkillConfig[] Skills { get; private set; }
 
+        /// <summary>The affectors that the game's rules put on units: a stun, with its icon over the unit.</summary>
+        public static AffectorConfig[] Affectors { get; private set; }
+
         /// <summary>Makes the battle's assets, which the client and the match server share.</summary>
         public static void CreateAssets()
         {
@@ -80,9 +84,11 @@ namespace Player
                 equipment.AvaileableGunsConfigs = new[] { sword };
                 equipment.AvaileableSkillsConfigs = Enumerable.Range(1, 3).Select(i => Skill($"{hero}-Ability{i}")).ToArray();
                 skills.AddRange(equipment.AvaileableSkillsConfigs);
+                var health = Aspect<HealthAspectConfig>();
+                health.MaxHealth.BaseValue = 100;
                 GameObjectConfig unit = Config(hero, GameObjectType.Unit, ObjectGroup.Player, new AspectConfig[] { Aspect<HealthVisualAspectConfig>() },
-                    Aspect<HealthAspectConfig>(), Aspect<TeamAspectConfig>(), equipment, Aspect<UserUnitControlAspectConfig>(), Aspect<ClassicMovableAspectConfig>(),
-                    Aspect<FaceDirectionAspectConfig>());
+                    health, Aspect<TeamAspectConfig>(), equipment, Aspect<UserUnitControlAspectConfig>(), Aspect<ClassicMovableAspectConfig>(),
+                    Aspect<FaceDirectionAspectConfig>(), Aspect<ReceiveAffectorAspectConfig>());
                 BootScenes.Set(unit, "playFabId", hero);
                 configs.Add(unit);
             }
@@ -94,6 +100,13 @@ namespace Player
                 SceneFiller.Fill(prefab);
                 Resources.Register("Singletones/" + singleton.Name, prefab.GetComponent(singleton));
             }
+
+            var stun = ScriptableObject.CreateInstance<StunAffectorConfig>();
+            stun.name = "Affector-Stun";
+            stun.AffectorTags = new[] { AffectorTag.Negative };
+            stun.IconAffector = ScriptableObject.CreateInstance<IconAffectorConfig>();
+            stun.IconAffector.IconAffector = new Sprite { name = "stun" };
+            Affectors = new AffectorConfig[] { stun };
 
             Configs = configs.ToArray();
             Guns = new[] { sword };
@@ -284,7 +297,7 @@ namespace Player
         /// <summary>
         /// What the prefabs of the battle UI and of the templates it copies give their parts: a rank badge five places
         /// for the rank's stars, a star, no tier marks, a hero icon and the colours of the rank's text; a players' stats
-        /// row its animator; a health bar one sprite; a HUD button an icon for each ability and gun; the parts that a
+        /// row its animator; a health bar 100 wide, of tiles of 10 health each; a HUD button an icon for each ability and gun; the parts that a
         /// component's serializable groups name (a bar's unit root and sprites), children of it.
         /// </summary>
         private static void PrefabData(GameObject root, HashSet<GameObject> seen)
@@ -305,8 +318,10 @@ namespace Player
                 {
                     var sprite = new TiledSpriteSettings();
                     BootScenes.Set(sprite, "sprite", new Sprite { name = "health" });
-                    BootScenes.Set(sprite, "width", 100f);
+                    BootScenes.Set(sprite, "width", 10f);
+                    BootScenes.Set(sprite, "value", 10f);
                     BootScenes.Set(bar, "sprites", new[] { sprite });
+                    BootScenes.Set(bar, "progressWidth", 100f);
                 }
 
                 if (component is UIUnlockableButton button)

@@ -257,7 +257,9 @@ namespace MatchServer
         {
             user.Unit = Spawn(user.Character, user, user.Connection, false);
             user.Objects.Add(user.Unit);
-            user.Data.GetComponent<RespawnState>().SetUnit(user.Unit.GetComponent<NetworkIdentity>().netId.Value);
+            uint unit = user.Unit.GetComponent<NetworkIdentity>().netId.Value;
+            user.Data.GetComponent<RespawnState>().SetUnit(unit);
+            Debug.Log($"Match server: unit {user.Character.PlayFabId} (netId {unit}) of user {user.UniqueId}, health {user.Unit.GetComponent<HealthState>().Health}");
         }
 
         /// <summary>
@@ -316,6 +318,12 @@ namespace MatchServer
                 respawn.Character = ConfigsContainer.GetConfigNumber(user.Character);
             }
 
+            if (go.GetComponent<HealthState>() is HealthState health)
+            {
+                health.MaxHealth = config.GetAspectConfigsByType<HealthAspectConfig>().First().MaxHealth.BaseValue;
+                health.Health = (ushort)health.MaxHealth;
+            }
+
             if (go.GetComponent<MovableState>() is MovableState movable)
             {
                 movable.Speed = config.GetAspectConfigsByType<ClassicMovableAspectConfig>().First().MovementSpeed.BaseValue;
@@ -341,6 +349,8 @@ namespace MatchServer
             if (clientType == typeof(Core.GameLogic.Aspects.UserDataAspect)) return typeof(UserDataState);
             if (clientType == typeof(Scripts.Core.GameLogic.Aspects.TeamAspect)) return typeof(TeamState);
             if (clientType == typeof(Core.GameLogic.Aspects.ClassicMovableAspect)) return typeof(MovableState);
+            if (clientType == typeof(Core.GameLogic.Aspects.HealthAspect)) return typeof(HealthState);
+            if (clientType == typeof(Core.GameLogic.Aspects.ReceiveAffectorAspect)) return typeof(AffectorsState);
             if (clientType == typeof(Core.GameLogic.Aspects.ControlAspects.PlayerControlAspect)) return typeof(ControlState);
             return typeof(NoState);
         }

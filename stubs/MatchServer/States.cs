@@ -203,6 +203,75 @@ namespace MatchServer
         }
     }
 
+    /// <summary>
+    /// HealthAspect's state (its serializable values: the max health, the extra health and the health), sent when the
+    /// game's rules change the health; RpcCurrentHealth.
+    /// </summary>
+    public sealed class HealthState : ServerState
+    {
+        public float MaxHealth;
+        private ushort health;
+
+        public ushort Health
+        {
+            get { return health; }
+            set { health = value; SetDirtyBit(1); }
+        }
+
+        public override bool OnSerialize(NetworkWriter writer, bool initialState)
+        {
+            if (initialState)
+            {
+                writer.Write(MaxHealth);
+                writer.Write(0f);
+            }
+            else
+            {
+                writer.Write((byte)4);
+            }
+
+            writer.Write(health);
+            if (initialState)
+            {
+                writer.Write(false);
+            }
+
+            return true;
+        }
+
+        /// <summary>RpcCurrentHealth: the health at once, as a full float.</summary>
+        public void SetCurrentHealth(float value)
+        {
+            SendRpc(146656843, "RpcCurrentHealth", w => w.Write(value));
+        }
+    }
+
+    /// <summary>ReceiveAffectorAspect's initial state (no affectors) and its RPCs: an affector the game's rules impose, and its end.</summary>
+    public sealed class AffectorsState : ServerState
+    {
+        public override bool OnSerialize(NetworkWriter writer, bool initialState)
+        {
+            if (initialState)
+            {
+                writer.Write(true);
+                writer.Write((byte)0);
+            }
+
+            return initialState;
+        }
+
+        /// <summary>RpcImposeAffector: the affector's config number, its hash, the caster's net id (0: none), its stacks and its life time.</summary>
+        public void Impose(short config, int hash, uint caster, int stacks, float lifeTime)
+        {
+            SendRpc(212883378, "RpcImposeAffector", w => { w.Write(config); w.Write(hash); w.Write(caster); w.Write(stacks); w.Write(lifeTime); });
+        }
+
+        public void Dispose(short config, int hash)
+        {
+            SendRpc(1948516978, "RpcDisposeAffector", w => { w.Write(config); w.Write(hash); });
+        }
+    }
+
     /// <summary>The control aspect's state: whether the player's input is stunned.</summary>
     public sealed class ControlState : NetworkBehaviour
     {

@@ -12,7 +12,7 @@ namespace Core.GameLogic.Aspects
     /// identified inside a group by AffectorHash.
     /// </summary>
     [NetworkAspectProcessor(GameObjectType.Unit, GameObjectType.Tower, GameObjectType.Projectile)]
-    public class ReceiveAffectorAspect : BaseNetworkAspect, IReceiveAffectorAspect
+    public partial class ReceiveAffectorAspect : BaseNetworkAspect, IReceiveAffectorAspect
     {
         public Action<IAffector> OnAddAffector { get; set; }
         public Action<IAffector> OnRemoveAffector { get; set; }
