@@ -28,6 +28,7 @@ using Core.GameLogic.ObjectModel;
 using Core.GameLogic.UI;
 using Core.UI.SlotsElements;
 using Core.GameLogic.Guns;
+using Core.Configs.FireConfigs;
 using Core.GameLogic.Modifiers.Configs;
 using Core.MinimapPing;
 using Core.Groups;
@@ -76,6 +77,8 @@ namespace Player
             };
             var sword = ScriptableObject.CreateInstance<GunConfig>();
             sword.name = "Gun-Sword";
+            // The sword's strikes spend its energy, which comes back as it reloads.
+            sword.AmmoModuleConfig = ScriptableObject.CreateInstance<GunEnergyAmmoModuleConfig>();
             BootScenes.Set(sword, "playFabId", sword.name);
             var skills = new List<SkillConfig>();
             foreach (string hero in PlayFabBackEnd.Catalogs.Values.SelectMany(c => c).Where(i => i.ItemClass == "character").Select(i => i.ItemId).Distinct())
@@ -88,7 +91,7 @@ namespace Player
                 health.MaxHealth.BaseValue = 100;
                 GameObjectConfig unit = Config(hero, GameObjectType.Unit, ObjectGroup.Player, new AspectConfig[] { Aspect<HealthVisualAspectConfig>() },
                     health, Aspect<TeamAspectConfig>(), equipment, Aspect<UserUnitControlAspectConfig>(), Aspect<ClassicMovableAspectConfig>(),
-                    Aspect<FaceDirectionAspectConfig>(), Aspect<ReceiveAffectorAspectConfig>());
+                    Aspect<FaceDirectionAspectConfig>(), Aspect<ReceiveAffectorAspectConfig>(), Aspect<FireControlAspectConfig>(), Aspect<CastSkillsAspectConfig>());
                 BootScenes.Set(unit, "playFabId", hero);
                 configs.Add(unit);
             }
@@ -298,7 +301,8 @@ namespace Player
         /// What the prefabs of the battle UI and of the templates it copies give their parts: a rank badge five places
         /// for the rank's stars, a star, no tier marks, a hero icon and the colours of the rank's text; a players' stats
         /// row its animator; a health bar 100 wide, of tiles of 10 health each; a HUD button an icon for each ability and gun; the parts that a
-        /// component's serializable groups name (a bar's unit root and sprites), children of it.
+        /// component's serializable groups name (a bar's unit root and sprites), children of it, the group's components
+        /// under its first object (a unit's sprites under its root).
         /// </summary>
         private static void PrefabData(GameObject root, HashSet<GameObject> seen)
         {
@@ -347,15 +351,18 @@ namespace Player
                         object group = field.GetValue(component);
                         if (group != null && !(group is UnityEngine.Object) && group.GetType().Assembly == type.Assembly && group.GetType().IsClass && group.GetType().IsDefined(typeof(SerializableAttribute), false))
                         {
-                            foreach (var part in group.GetType().GetFields().Where(f => f.GetValue(group) == null))
+                            Transform parent = component.transform;
+                            foreach (var part in group.GetType().GetFields().Where(f => f.GetValue(group) == null).OrderBy(f => f.FieldType != typeof(GameObject)))
                             {
                                 if (part.FieldType == typeof(GameObject))
                                 {
-                                    part.SetValue(group, NewObject(part.Name, component.transform, typeof(RectTransform)));
+                                    var partRoot = NewObject(part.Name, component.transform, typeof(RectTransform));
+                                    part.SetValue(group, partRoot);
+                                    parent = parent == component.transform ? partRoot.transform : parent;
                                 }
                                 else if (typeof(Component).IsAssignableFrom(part.FieldType) && !part.FieldType.IsAbstract)
                                 {
-                                    part.SetValue(group, NewObject(part.Name, component.transform, typeof(RectTransform), part.FieldType).GetComponent(part.FieldType));
+                                    part.SetValue(group, NewObject(part.Name, parent, typeof(RectTransform), part.FieldType).GetComponent(part.FieldType));
                                 }
                             }
                         }
@@ -416,6 +423,7 @@ namespace Player
             var skill = ScriptableObject.CreateInstance<SkillConfig>();
             skill.name = id;
             skill.playFabId = id;
+            skill.CoolDownTime = 10;
             return skill;
         }
 

@@ -324,6 +324,14 @@ namespace MatchServer
                 health.Health = (ushort)health.MaxHealth;
             }
 
+            if (go.GetComponent<SkillsState>() is SkillsState skills)
+            {
+                foreach (short skill in user.Characters[config])
+                {
+                    skills.CooldownEnds[skill] = 0;
+                }
+            }
+
             if (go.GetComponent<MovableState>() is MovableState movable)
             {
                 movable.Speed = config.GetAspectConfigsByType<ClassicMovableAspectConfig>().First().MovementSpeed.BaseValue;
@@ -350,6 +358,8 @@ namespace MatchServer
             if (clientType == typeof(Scripts.Core.GameLogic.Aspects.TeamAspect)) return typeof(TeamState);
             if (clientType == typeof(Core.GameLogic.Aspects.ClassicMovableAspect)) return typeof(MovableState);
             if (clientType == typeof(Core.GameLogic.Aspects.HealthAspect)) return typeof(HealthState);
+            if (clientType == typeof(Core.GameLogic.Aspects.FireAspects.FireControlAspect)) return typeof(FireState);
+            if (clientType == typeof(Core.GameLogic.Aspects.CastSkillsAspect)) return typeof(SkillsState);
             if (clientType == typeof(Core.GameLogic.Aspects.ReceiveAffectorAspect)) return typeof(AffectorsState);
             if (clientType == typeof(Core.GameLogic.Aspects.ControlAspects.PlayerControlAspect)) return typeof(ControlState);
             return typeof(NoState);
@@ -426,6 +436,15 @@ namespace MatchServer
                     Vector3 direction = reader.ReadVector3();
                     user.Unit.GetComponent<MovableState>().Move(direction);
                     return $"CmdSetMovementDirection {direction}, unit at {user.Unit.transform.position}";
+                case CmdSetFireInput when user.Unit != null:
+                    // The gun fires as the player asks; its shots and reloads are the game's rules.
+                    bool fire = reader.ReadBoolean();
+                    user.Unit.GetComponent<FireState>().SetFiring(fire);
+                    return $"CmdSetFireInput {fire}";
+                case CmdSetFireDirection:
+                    return $"CmdSetFireDirection {reader.ReadVector3()}";
+                case CmdCastSkill:
+                    return $"CmdCastSkill {reader.ReadString()}";
                 case CmdChangeCharacter:
                     short character = reader.ReadInt16();
                     user.Character = ConfigsContainer.GetConfig<GameObjectConfig>(character);
@@ -453,6 +472,9 @@ namespace MatchServer
 
         /// <summary>The hashes that the game's control aspect sends its commands under.</summary>
         private const int CmdSetMovementDirection = 116374408;
+        private const int CmdSetFireInput = 776903468;
+        private const int CmdSetFireDirection = 1123994081;
+        private const int CmdCastSkill = 233587288;
         private const int CmdSendMessageToServer = 412506787;
         private const int CmdChangeCharacter = 2041119967;
         private const int CmdRespawnUserByMoney = 1468213456;

@@ -2,11 +2,15 @@
 // the state that the clients' NetworkObject, aspects and time controller read in OnDeserialize, and sends their RPCs.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Core;
+using Core.GameLogic.Aspects.FireAspects;
+using Core.GameLogic.Configures;
 using Core.GameLogic.Aspects.Configs;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityHelpers.NetworkExtension;
+using static UnityHelpers.NetworkExtension.NetworkCompressionExtensions;
 
 namespace MatchServer
 {
@@ -272,6 +276,99 @@ namespace MatchServer
         }
     }
 
+    /// <summary>
+    /// FireControlAspect's state (firing and rotating allowed; the first gun, not firing, no targets) and its RPCs: the
+    /// firing the player asks for, and what the game's rules send (a gun's fire phases, its ammo, the target).
+    /// </summary>
+    public sealed class FireState : ServerState
+    {
+        public override bool OnSerialize(NetworkWriter writer, bool initialState)
+        {
+            if (initialState)
+            {
+                writer.Write(true);
+                writer.Write(true);
+                writer.Write(true);
+                writer.Write((byte)0);
+                writer.Write(false);
+                writer.Write(0);
+            }
+
+            return initialState;
+        }
+
+        public void SetFiring(bool firing)
+        {
+            SendRpc(1657084253, "RpcSyncIsFiring", w => w.Write(firing));
+        }
+
+        public void Phase(byte gun, FirePhase phase)
+        {
+            SendRpc(415208981, "RpcSychFirePhase", w => { w.Write(gun); w.Write((byte)phase); });
+        }
+
+        public void Ammo(byte gun, short bullets)
+        {
+            SendRpc(85765465, "RpcSynchAmmoCount", w => { w.Write(gun); w.Write(bullets); });
+        }
+
+        /// <summary>The target the gun aims at (0: none).</summary>
+        public void Target(uint target)
+        {
+            SendRpc(1789985592, "RpcSyncTargetNetworkId", w => w.Write(target));
+        }
+    }
+
+    /// <summary>
+    /// CastSkillsAspect's state (the reload and global cooldown modifiers at 1, then each skill of the unit: ready, no
+    /// direction, when its cooldown ends, no target), a skill's cooldown when the game's rules set it, and RpcOnSkillStateChange.
+    /// </summary>
+    public sealed class SkillsState : ServerState
+    {
+        public readonly Dictionary<short, float> CooldownEnds = new Dictionary<short, float>();
+        private short changed = -1;
+
+        public override bool OnSerialize(NetworkWriter writer, bool initialState)
+        {
+            if (initialState)
+            {
+                writer.Write(1f);
+                writer.Write(1f);
+                writer.Write(true);
+            }
+            else
+            {
+                writer.Write((byte)0);
+            }
+
+            var skills = initialState ? CooldownEnds.Keys.ToArray() : new[] { changed };
+            writer.Write((byte)skills.Length);
+            foreach (short skill in skills)
+            {
+                writer.Write(skill);
+                if (initialState)
+                {
+                    writer.Write((byte)SkillState.Ready);
+                }
+
+                Vector3.zero.ToCompressedVectorDirectionXYZ().Serialize(writer);
+                writer.Write(CooldownEnds[skill]);
+                writer.Write(false);
+            }
+
+            return true;
+        }
+
+        /// <summary>The skill's state, and the match time its cooldown ends at.</summary>
+        public void SetState(short skill, SkillState state, float cooldownEnd)
+        {
+            CooldownEnds[skill] = cooldownEnd;
+            changed = skill;
+            SetDirtyBit(1);
+            SendRpc(2086137652, "RpcOnSkillStateChange", w => { w.Write(skill); w.Write((byte)state); });
+        }
+    }
+
     /// <summary>The control aspect's state: whether the player's input is stunned.</summary>
     public sealed class ControlState : NetworkBehaviour
     {
@@ -429,7 +526,8 @@ namespace MatchServer
 
     /// <summary>
     /// The roster (InGameUsersMessage's layout): the count, then each user: id, PlayFab id, a player, team, name, rank,
-    /// the selected character and the characters brought, each with its abilities and no other equipment, and no upgrades.
+    /// the selected character and the characters brought, each with its first gun, its abilities and no other equipment,
+    /// and no upgrades.
     /// </summary>
     public sealed class RosterMessage : MessageBase
     {
@@ -451,6 +549,8 @@ namespace MatchServer
                 foreach (KeyValuePair<GameObjectConfig, short[]> brought in user.Characters)
                 {
                     writer.Write(SharedSingletons.ConfigsContainer.GetConfigNumber(brought.Key));
+                    writer.Write((byte)1);
+                    writer.Write(SharedSingletons.ConfigsContainer.GetConfigNumber(brought.Key.GetAspectConfigsByType<UserEquipmentAspectConfig>().First().AvaileableGunsConfigs.First()));
                     writer.Write((byte)0);
                     writer.Write((byte)brought.Value.Length);
                     foreach (short ability in brought.Value)

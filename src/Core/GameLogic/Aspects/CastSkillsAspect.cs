@@ -13,7 +13,7 @@ namespace Core.GameLogic.Aspects
 {
     
     [NetworkAspectProcessor(GameObjectType.Unit, GameObjectType.UserObject, GameObjectType.Projectile)]
-    public class CastSkillsAspect : BaseNetworkAspect, ICastSkillsAspect
+    public partial class CastSkillsAspect : BaseNetworkAspect, ICastSkillsAspect
     {
         #region ICastSkillsAspect        
 

@@ -15,7 +15,7 @@ using UnityHelpers.Collections;
 namespace Core.GameLogic.Aspects.FireAspects
 {
     [NetworkAspectProcessor(GameObjectType.Unit, GameObjectType.Tower)]
-    public class FireControlAspect : BaseNetworkAspect, IFireControlAspect
+    public partial class FireControlAspect : BaseNetworkAspect, IFireControlAspect
     {
         private const float TARGET_SMOTH_ANGLE = 10f;
         private const string CONTEXT_LAST_ACTIVE_GUN = "FireControlLastActiveGun";
