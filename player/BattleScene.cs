@@ -22,6 +22,7 @@ using Core.GameLogic.Aspects.HealthAspects;
 using Core.GameLogic.Aspects.ControlAspects;
 using Core.GameLogic.Configs;
 using Core.GameLogic.GameModes;
+using Core.GameLogic.GameModes.DeathMatch;
 using Core.GameLogic.GameObjects;
 using Core.GameLogic.InGameMessages;
 using Core.GameLogic.ObjectModel;
@@ -48,6 +49,8 @@ namespace Player
         /// <summary>The scene ids of the battle's time controller and messages controller, as the scene file gives them to the scene's network objects.</summary>
         public const int TimeControllerSceneId = 1;
         public const int MessagesSceneId = 2;
+        /// <summary>The scene id of the death match's water controller.</summary>
+        public const int WaterSceneId = 3;
 
         /// <summary>The network prefabs: one per kind of object that the server spawns, as the prefabs' config lists them.</summary>
         public static NetworkObjectPrefabsConfig Prefabs { get; private set; }
@@ -146,6 +149,9 @@ namespace Player
             GameObject time = NewObject(nameof(TimeController), mode.transform, typeof(NetworkIdentity), typeof(TimeController));
             time.GetComponent<NetworkIdentity>().ForceSceneId(TimeControllerSceneId);
             BootScenes.Set(mode.GetComponent<DeathMatchMode>(), "timeController", time.GetComponent<TimeController>());
+            GameObject water = NewObject(nameof(CollectedWaterController), mode.transform, typeof(NetworkIdentity), typeof(CollectedWaterController));
+            water.GetComponent<NetworkIdentity>().ForceSceneId(WaterSceneId);
+            mode.GetComponent<DeathMatchMode>().WaterController = water.GetComponent<CollectedWaterController>();
 
             GameObject messages = NewObject(nameof(InGameMessagesController), null, typeof(NetworkIdentity), typeof(InGameMessagesController));
             messages.GetComponent<NetworkIdentity>().ForceSceneId(MessagesSceneId);
@@ -158,6 +164,7 @@ namespace Player
             NewObject("battleChat", battleUi.transform, typeof(RectTransform), typeof(UIBattleChat));
             Pings(NewObject("miniMap", battleUi.transform, typeof(RectTransform), typeof(UIMiniMapController)));
             NewObject("dynamicParts", battleUi.transform, typeof(RectTransform), typeof(UIDynamicPartController));
+            NewObject("waterProgress", battleUi.transform, typeof(RectTransform), typeof(UIWaterDMProgress));
             Respawn(battleUi);
             SceneFiller.Fill(battleUi);
             Hud(battleUi);

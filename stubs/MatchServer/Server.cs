@@ -41,6 +41,8 @@ namespace MatchServer
         /// <summary>The scene ids of the battle scene's time controller and in-game messages controller, as the scene's data gives them.</summary>
         public int TimeControllerSceneId;
         public int MessagesSceneId;
+        /// <summary>The scene id of the death match's water controller.</summary>
+        public int WaterSceneId;
     }
 
     public static class Server
@@ -73,6 +75,7 @@ namespace MatchServer
         private static GameObject root;
         private static TimeState time;
         private static MessagesState messages;
+        private static WaterState water;
         private static short nextUserId;
 
         public static readonly List<User> Users = new List<User>();
@@ -110,6 +113,7 @@ namespace MatchServer
             {
                 NetworkServer.Destroy(time.gameObject);
                 NetworkServer.Destroy(messages.gameObject);
+                NetworkServer.Destroy(water.gameObject);
                 time = null;
             }
 
@@ -223,6 +227,8 @@ namespace MatchServer
             NetworkServer.Spawn(time.gameObject);
             messages = SceneObject<MessagesState>(settings.MessagesSceneId);
             NetworkServer.Spawn(messages.gameObject);
+            water = SceneObject<WaterState>(settings.WaterSceneId);
+            NetworkServer.Spawn(water.gameObject);
         }
 
         /// <summary>The server's copy of a network object that the battle scene holds.</summary>
@@ -233,6 +239,9 @@ namespace MatchServer
             scene.GetComponent<NetworkIdentity>().ForceSceneId(sceneId);
             return scene.AddComponent<TState>();
         }
+
+        /// <summary>The death match's water, which the teams collect as the game's rules (played by a test) say.</summary>
+        public static WaterState Water => water;
 
         /// <summary>An in-game message (a kill, a chat line) to every player, as the game's rules send them.</summary>
         public static void SendMessageToAll(InGameMessage message)
@@ -513,6 +522,11 @@ namespace MatchServer
             if (MatchTime >= settings.MatchSeconds)
             {
                 Finish();
+            }
+            else if (water.Winner != Team.NotSetted)
+            {
+                // A team has the water to win.
+                Finish(water.Winner);
             }
         }
 

@@ -525,6 +525,49 @@ namespace MatchServer
     }
 
     /// <summary>
+    /// The death match's CollectedWaterController: the water a team needs to win, the water a point gives, each team's
+    /// water and modifiers and the seconds between the ticks; later each team's water when it changes.
+    /// </summary>
+    public sealed class WaterState : NetworkBehaviour
+    {
+        public const int WaterToWin = 100;
+        private readonly int[] counts = new int[2];
+
+        public Team Winner => counts[0] >= WaterToWin ? Team.Team0 : counts[1] >= WaterToWin ? Team.Team1 : Team.NotSetted;
+
+        public void SetWater(int team0, int team1)
+        {
+            counts[0] = team0;
+            counts[1] = team1;
+            SetDirtyBit(1);
+        }
+
+        public override bool OnSerialize(NetworkWriter writer, bool initialState)
+        {
+            if (initialState)
+            {
+                writer.Write(WaterToWin);
+                writer.Write(5);
+            }
+            else
+            {
+                writer.Write((byte)1);
+            }
+
+            writer.Write(counts[0]);
+            writer.Write(counts[1]);
+            if (initialState)
+            {
+                writer.Write(0);
+                writer.Write(0);
+                writer.Write(10);
+            }
+
+            return true;
+        }
+    }
+
+    /// <summary>
     /// The roster (InGameUsersMessage's layout): the count, then each user: id, PlayFab id, a player, team, name, rank,
     /// the selected character and the characters brought, each with its first gun, its abilities and no other equipment,
     /// and no upgrades.

@@ -11,7 +11,7 @@ namespace Game.Tests.Battle
 {
     public class ResultScreenTests
     {
-        private const string Results = "UIBattleManager/panelsController/finishResultsMainPanel(Clone)";
+        public const string Results = "UIBattleManager/panelsController/finishResultsMainPanel(Clone)";
 
         [Fact]
         public void AfterTheMatchTheResultsStatsRankAndProgressShowAndTheButtonGoesBackToTheLobby()
