@@ -29,7 +29,9 @@ using Core.GameLogic.ObjectModel;
 using Core.GameLogic.UI;
 using Core.UI.SlotsElements;
 using Core.GameLogic.Guns;
+using Assets.Scripts.UI.MiniMap.Indicators;
 using Core.Configs.FireConfigs;
+using Core.GameLogic.Aspects.Configs.AIConfigs;
 using Core.GameLogic.Modifiers.Configs;
 using Core.MinimapPing;
 using Core.Groups;
@@ -77,7 +79,14 @@ namespace Player
             {
                 Config("User", GameObjectType.UserObject, ObjectGroup.UserObject, new AspectConfig[] { Aspect<UserUIAspectConfig>() },
                     Aspect<UserDataAspectConfig>(), Aspect<UserUnitRespawnControlConfig>(), Aspect<PlayerControlAspectConfig>(), Aspect<InGameMessagesControlAspectConfig>(), Aspect<TeamAspectConfig>()),
+                // A bot's user object: the AI's control instead of the player's.
+                Config("UserBot", GameObjectType.UserObject, ObjectGroup.UserObject, new AspectConfig[] { Aspect<UserUIAspectConfig>() },
+                    Aspect<UserDataAspectConfig>(), Aspect<UserUnitRespawnControlConfig>(), Aspect<AIControlAspectConfig>(), Aspect<TeamAspectConfig>()),
             };
+            var indicator = Prefab("unitIndicator", typeof(RectTransform), typeof(UIMiniMapIndicator));
+            SceneFiller.Fill(indicator);
+            var minimap = Aspect<MinimapIndicatorAspectConfig>();
+            minimap.indicatorPrefab = indicator.GetComponent<UIMiniMapIndicator>();
             var sword = ScriptableObject.CreateInstance<GunConfig>();
             sword.name = "Gun-Sword";
             // The sword's strikes spend its energy, which comes back as it reloads.
@@ -92,9 +101,10 @@ namespace Player
                 skills.AddRange(equipment.AvaileableSkillsConfigs);
                 var health = Aspect<HealthAspectConfig>();
                 health.MaxHealth.BaseValue = 100;
-                GameObjectConfig unit = Config(hero, GameObjectType.Unit, ObjectGroup.Player, new AspectConfig[] { Aspect<HealthVisualAspectConfig>() },
+                GameObjectConfig unit = Config(hero, GameObjectType.Unit, ObjectGroup.Player, new AspectConfig[] { Aspect<HealthVisualAspectConfig>(), minimap },
                     health, Aspect<TeamAspectConfig>(), equipment, Aspect<UserUnitControlAspectConfig>(), Aspect<ClassicMovableAspectConfig>(),
-                    Aspect<FaceDirectionAspectConfig>(), Aspect<ReceiveAffectorAspectConfig>(), Aspect<FireControlAspectConfig>(), Aspect<CastSkillsAspectConfig>());
+                    Aspect<FaceDirectionAspectConfig>(), Aspect<ReceiveAffectorAspectConfig>(), Aspect<FireControlAspectConfig>(), Aspect<CastSkillsAspectConfig>(),
+                    Aspect<FogOfWarActorAspectConfig>());
                 BootScenes.Set(unit, "playFabId", hero);
                 configs.Add(unit);
             }

@@ -181,14 +181,14 @@ namespace MatchServer
                     Connection = message.conn,
                 };
                 user.Characters = player.Inventory.Where(i => i.ItemClass == "character").Select(i => ConfigsContainer.GetConfig<GameObjectConfig>(i.ItemId))
-                    .Append(user.Character).Distinct().ToDictionary(c => c, c => Abilities(player, c));
+                    .Append(user.Character).Distinct().ToDictionary(c => c, c => Abilities(player.Data.TryGetValue(c.PlayFabId + "-equip", out string equipment) ? equipment : null, c));
                 Users.Add(user);
                 if (Status == ServerStatusOnClient.Matching)
                 {
                     StartMatch();
                 }
 
-                SpawnPlayer(user, message.conn);
+                SpawnPlayer(user, Configs().First(c => c.GameObjectType == GameObjectType.UserObject), true);
             }
 
             if (user.Connection != message.conn)
@@ -207,9 +207,8 @@ namespace MatchServer
         /// The config numbers of the abilities of the player's saved equipment for the character; with none saved, the
         /// hero's own abilities, as its config lists them.
         /// </summary>
-        private static short[] Abilities(PlayFabBackEnd.Player player, GameObjectConfig character)
+        private static short[] Abilities(string equipment, GameObjectConfig character)
         {
-            player.Data.TryGetValue(character.PlayFabId + "-equip", out string equipment);
             IEnumerable<string> ids = equipment == null
                 ? character.GetAspectConfigsByType<UserEquipmentAspectConfig>().SelectMany(c => c.AvaileableSkillsConfigs).Select(s => s.PlayFabId)
                 : JObject.Parse(equipment)["abilities"]?.Select(id => (string)id) ?? new string[0];
@@ -253,9 +252,9 @@ namespace MatchServer
         /// The player's user object, owned by its client, then the unit of its character, which the user object is told
         /// it controls.
         /// </summary>
-        private static void SpawnPlayer(User user, NetworkConnection connection)
+        private static void SpawnPlayer(User user, GameObjectConfig userConfig, bool owned)
         {
-            GameObject userObject = Spawn(Configs().First(c => c.GameObjectType == GameObjectType.UserObject), user, connection, true);
+            GameObject userObject = Spawn(userConfig, user, user.Connection, owned);
             user.Objects.Add(userObject);
             user.Data = userObject.GetComponent<UserDataState>();
             SpawnUnit(user);
@@ -269,6 +268,22 @@ namespace MatchServer
             uint unit = user.Unit.GetComponent<NetworkIdentity>().netId.Value;
             user.Data.GetComponent<RespawnState>().SetUnit(unit);
             Debug.Log($"Match server: unit {user.Character.PlayFabId} (netId {unit}) of user {user.UniqueId}, health {user.Unit.GetComponent<HealthState>().Health}");
+        }
+
+        /// <summary>
+        /// A bot joins the team (the game's AI, which is not here, would drive it; a test plays it): it is in the
+        /// roster, and its user object, which the server controls, and its unit of the first hero are spawned.
+        /// </summary>
+        public static User AddBot(Team team)
+        {
+            GameObjectConfig character = Configs().First(c => c.GameObjectType == GameObjectType.Unit);
+            var bot = new User { UniqueId = ++nextUserId, Team = team, Character = character };
+            bot.PlayFabId = bot.Name = "Bot" + bot.UniqueId;
+            bot.Characters = new Dictionary<GameObjectConfig, short[]> { { character, Abilities(null, character) } };
+            Users.Add(bot);
+            NetworkServer.SendToAll(GameServerMsgTypes.TO_CLIENT_INGAME_USERS, new RosterMessage { Users = Users });
+            SpawnPlayer(bot, Configs().First(c => c.name == "UserBot"), false);
+            return bot;
         }
 
         /// <summary>
@@ -322,6 +337,11 @@ namespace MatchServer
                 team.Team = user.Team;
             }
 
+            if (go.GetComponent<FogState>() is FogState fog)
+            {
+                fog.Team = user.Team;
+            }
+
             if (go.GetComponent<RespawnState>() is RespawnState respawn)
             {
                 respawn.Character = ConfigsContainer.GetConfigNumber(user.Character);
@@ -369,6 +389,7 @@ namespace MatchServer
             if (clientType == typeof(Core.GameLogic.Aspects.HealthAspect)) return typeof(HealthState);
             if (clientType == typeof(Core.GameLogic.Aspects.FireAspects.FireControlAspect)) return typeof(FireState);
             if (clientType == typeof(Core.GameLogic.Aspects.CastSkillsAspect)) return typeof(SkillsState);
+            if (clientType == typeof(Scripts.Core.GameLogic.Aspects.FogOfWarActorAspect)) return typeof(FogState);
             if (clientType == typeof(Core.GameLogic.Aspects.ReceiveAffectorAspect)) return typeof(AffectorsState);
             if (clientType == typeof(Core.GameLogic.Aspects.ControlAspects.PlayerControlAspect)) return typeof(ControlState);
             return typeof(NoState);
@@ -467,7 +488,7 @@ namespace MatchServer
                 case CmdSendMessageToServer:
                     // A player's message (a minimap ping) goes to the players of its team.
                     byte[] bytes = reader.ReadBytesAndSize();
-                    User[] team = Users.Where(u => u.Team == user.Team).ToArray();
+                    User[] team = Users.Where(u => u.Team == user.Team && u.Connection != null).ToArray();
                     foreach (User member in team)
                     {
                         messages.SendTo(member.Connection, bytes);
@@ -543,7 +564,11 @@ namespace MatchServer
             {
                 user.Won = user.Team == winner;
                 user.NewRank = user.Won ? PlayerRankCalculator.IncreaseRank(user.Rank) : user.Rank;
-                PlayFabBackEnd.FindPlayer(user.PlayFabId).Statistics["rank"] = user.NewRank;
+                PlayFabBackEnd.Player player = PlayFabBackEnd.FindPlayer(user.PlayFabId);
+                if (player != null)
+                {
+                    player.Statistics["rank"] = user.NewRank;
+                }
             }
 
             PlayFabBackEnd.Lobbies.Remove(lobby);

@@ -369,6 +369,32 @@ namespace MatchServer
         }
     }
 
+    /// <summary>
+    /// FogOfWarActorAspect's state (not invisible; the teams that see the object: its own, until the game's rules say
+    /// otherwise) and RpcForceSynch, the teams that see it now.
+    /// </summary>
+    public sealed class FogState : ServerState
+    {
+        public Team Team;
+
+        public override bool OnSerialize(NetworkWriter writer, bool initialState)
+        {
+            if (initialState)
+            {
+                writer.Write(false);
+                writer.Write(true);
+                writer.Write(new HashSet<Team> { Team }.SerializeHashSet());
+            }
+
+            return initialState;
+        }
+
+        public void SeenBy(params Team[] teams)
+        {
+            SendRpc(1448428711, "RpcForceSynch", w => w.Write(new HashSet<Team>(teams).SerializeHashSet()));
+        }
+    }
+
     /// <summary>The control aspect's state: whether the player's input is stunned.</summary>
     public sealed class ControlState : NetworkBehaviour
     {

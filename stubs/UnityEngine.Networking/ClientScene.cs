@@ -151,10 +151,11 @@ namespace UnityEngine.Networking
             }
 
             bool hadAuthority = identity.hasAuthority;
-            identity.hasAuthority = authority;
             identity.isLocalPlayer = localPlayer;
             identity.connectionToServer = msg.conn;
             identity.ReadState(reader, true);
+            // As the engine tells a client of its authority after the object's state (a message of its own).
+            identity.hasAuthority = authority;
 
             NetworkBehaviour[] behaviours = identity.Behaviours();
             if (isNew)

@@ -29,13 +29,24 @@ namespace Core.GameLogic.Aspects.ControlAspects
 		{
 			base.StartAspect();
 
-			if (Owner.BelongsToUser)
+			// What the input events tell (a resubmit too) is sent to the server.
+			OnChangeMovementDirection += CallCmdSetMovementDirection;
+			OnChangeFireInput += CallCmdSetFireInput;
+			OnCahngeFireDirection += CallCmdSetFireDirection;
+			// The joysticks drive the control once the user object is the local user's.
+			Owner.OnChangeBelongToUser += OnChangeBelongToUser;
+			OnChangeBelongToUser(Owner.BelongsToUser);
+		}
+
+		private void OnChangeBelongToUser(bool belongsToUser)
+		{
+			if (belongsToUser)
 			{
 				SubscribeEvents();
-				// What the input events tell (a resubmit too) is sent to the server.
-				OnChangeMovementDirection += CallCmdSetMovementDirection;
-				OnChangeFireInput += CallCmdSetFireInput;
-				OnCahngeFireDirection += CallCmdSetFireDirection;
+			}
+			else
+			{
+				UnsubscribeEvents();
 			}
 		}
 
@@ -93,6 +104,7 @@ namespace Core.GameLogic.Aspects.ControlAspects
 
 		public override void Release()
 		{
+			Owner.OnChangeBelongToUser -= OnChangeBelongToUser;
 			UnsubscribeEvents();
 			lastMovementDirection = Vector3.zero;
 			base.Release();

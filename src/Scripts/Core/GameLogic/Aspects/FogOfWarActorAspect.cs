@@ -24,7 +24,7 @@ namespace Scripts.Core.GameLogic.Aspects
             GameObjectType.Unit, GameObjectType.SceneObject, GameObjectType.Tower, GameObjectType.Projectile,
             GameObjectType.Aura
         })]
-    public class FogOfWarActorAspect : BaseNetworkAspect, IFogOfWarActorAspect
+    public partial class FogOfWarActorAspect : BaseNetworkAspect, IFogOfWarActorAspect
     {
         private FogOfWarActorAspectConfig Config => GetConfig<FogOfWarActorAspectConfig>();
         // This is the local user's team, or NotSetted when there is no local user. Visibility is
