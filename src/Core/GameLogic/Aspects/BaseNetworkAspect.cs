@@ -109,6 +109,20 @@ namespace Core.GameLogic.Aspects
 
         }
 
+        /// <summary>
+        /// A command's start, as the weaver code of the aspects' commands writes it: a zero length placeholder, the
+        /// Command message type (5), the command hash and the net id.
+        /// </summary>
+        protected NetworkWriter StartCommand(int commandHash)
+        {
+            var writer = new NetworkWriter();
+            writer.Write((short) 0);
+            writer.Write((short) 5);
+            writer.WritePackedUInt32((uint) commandHash);
+            writer.Write(GetComponent<NetworkIdentity>().netId);
+            return writer;
+        }
+
         public abstract void Release();
     }
 

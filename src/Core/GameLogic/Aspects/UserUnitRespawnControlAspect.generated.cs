@@ -1,5 +1,4 @@
 namespace Core.GameLogic.Aspects {
-    using UnityEngine;
     using UnityEngine.Networking;
 
 
@@ -50,19 +49,6 @@ namespace Core.GameLogic.Aspects {
             NetworkWriter networkWriter = StartCommand(kCmdCmdRespawnUserByMoney);
             networkWriter.Write(characterConfigIndex);
             SendCommandInternal(networkWriter, 0, "CmdRespawnUserByMoney");
-        }
-
-        /// <summary>
-        /// A zero length placeholder, message type 5 (a command), the command hash and the net id.
-        /// </summary>
-        private NetworkWriter StartCommand(int commandHash)
-        {
-            NetworkWriter networkWriter = new NetworkWriter();
-            networkWriter.Write((short)0);
-            networkWriter.Write((short)5);
-            networkWriter.WritePackedUInt32((uint)commandHash);
-            networkWriter.Write(GetComponent<NetworkIdentity>().netId);
-            return networkWriter;
         }
 
         static UserUnitRespawnControlAspect()

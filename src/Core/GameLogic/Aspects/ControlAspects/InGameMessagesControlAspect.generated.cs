@@ -1,5 +1,4 @@
 namespace Core.GameLogic.Aspects.ControlAspects {
-    using UnityEngine;
     using UnityEngine.Networking;
 
 
@@ -9,12 +8,7 @@ namespace Core.GameLogic.Aspects.ControlAspects {
 
         public void CallCmdSendMessageToServer(byte[] bytes)
         {
-            NetworkWriter networkWriter = new NetworkWriter();
-            // A zero length placeholder, then message type 5 (a command), the command hash and the net id.
-            networkWriter.Write((short)0);
-            networkWriter.Write((short)5);
-            networkWriter.WritePackedUInt32((uint)kCmdCmdSendMessageToServer);
-            networkWriter.Write(GetComponent<NetworkIdentity>().netId);
+            NetworkWriter networkWriter = StartCommand(kCmdCmdSendMessageToServer);
             networkWriter.WriteBytesFull(bytes);
             SendCommandInternal(networkWriter, 0, "CmdSendMessageToServer");
         }

@@ -186,18 +186,5 @@ namespace Core.GameLogic.Aspects.ControlAspects
 			writer.Write(skillId);
 			SendCommandInternal(writer, 0, "CmdCastSkill");
 		}
-
-		/// <summary>
-		/// A zero length placeholder, the Command message type (5), the command hash and the net id.
-		/// </summary>
-		private NetworkWriter StartCommand(int commandHash)
-		{
-			var writer = new NetworkWriter();
-			writer.Write((short) 0);
-			writer.Write((short) 5);
-			writer.WritePackedUInt32((uint) commandHash);
-			writer.Write(GetComponent<NetworkIdentity>().netId);
-			return writer;
-		}
 	}
 }
