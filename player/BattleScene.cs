@@ -23,6 +23,9 @@ using Core.GameLogic.Aspects.ControlAspects;
 using Core.GameLogic.Configs;
 using Core.GameLogic.GameModes;
 using Core.GameLogic.GameModes.DeathMatch;
+using Core.GameLogic.GameModes.WaterDefence;
+using Core;
+using Core.Network;
 using Core.GameLogic.GameObjects;
 using Core.GameLogic.InGameMessages;
 using Core.GameLogic.ObjectModel;
@@ -51,7 +54,7 @@ namespace Player
         /// <summary>The scene ids of the battle's time controller and messages controller, as the scene file gives them to the scene's network objects.</summary>
         public const int TimeControllerSceneId = 1;
         public const int MessagesSceneId = 2;
-        /// <summary>The scene id of the death match's water controller.</summary>
+        /// <summary>The scene id of the mode's water controller.</summary>
         public const int WaterSceneId = 3;
 
         /// <summary>The network prefabs: one per kind of object that the server spawns, as the prefabs' config lists them.</summary>
@@ -155,13 +158,22 @@ namespace Player
 
         public static void Load()
         {
-            GameObject mode = NewObject("DeathMatchMode", null, typeof(DeathMatchMode));
+            // The scene of the match's type: a water defence, else a death match.
+            bool waterDefence = SharedSingletons.NetworkController.ServerController.CurrentServer.GetMatchType() == Core.Matchmaking.MatchType.WaterDefence;
+            GameObject mode = NewObject(waterDefence ? "WaterDefenceMode" : "DeathMatchMode", null, waterDefence ? typeof(WaterDefenceMode) : typeof(DeathMatchMode));
             GameObject time = NewObject(nameof(TimeController), mode.transform, typeof(NetworkIdentity), typeof(TimeController));
             time.GetComponent<NetworkIdentity>().ForceSceneId(TimeControllerSceneId);
-            BootScenes.Set(mode.GetComponent<DeathMatchMode>(), "timeController", time.GetComponent<TimeController>());
-            GameObject water = NewObject(nameof(CollectedWaterController), mode.transform, typeof(NetworkIdentity), typeof(CollectedWaterController));
+            BootScenes.Set(mode.GetComponent<InGameMode>(), "timeController", time.GetComponent<TimeController>());
+            GameObject water = NewObject("WaterController", mode.transform, typeof(NetworkIdentity), waterDefence ? typeof(WaterTicksController) : typeof(CollectedWaterController));
             water.GetComponent<NetworkIdentity>().ForceSceneId(WaterSceneId);
-            mode.GetComponent<DeathMatchMode>().WaterController = water.GetComponent<CollectedWaterController>();
+            if (waterDefence)
+            {
+                mode.GetComponent<WaterDefenceMode>().WaterTicksController = water.GetComponent<WaterTicksController>();
+            }
+            else
+            {
+                mode.GetComponent<DeathMatchMode>().WaterController = water.GetComponent<CollectedWaterController>();
+            }
 
             GameObject messages = NewObject(nameof(InGameMessagesController), null, typeof(NetworkIdentity), typeof(InGameMessagesController));
             messages.GetComponent<NetworkIdentity>().ForceSceneId(MessagesSceneId);
@@ -174,7 +186,7 @@ namespace Player
             NewObject("battleChat", battleUi.transform, typeof(RectTransform), typeof(UIBattleChat));
             Pings(NewObject("miniMap", battleUi.transform, typeof(RectTransform), typeof(UIMiniMapController)));
             NewObject("dynamicParts", battleUi.transform, typeof(RectTransform), typeof(UIDynamicPartController));
-            NewObject("waterProgress", battleUi.transform, typeof(RectTransform), typeof(UIWaterDMProgress));
+            NewObject("waterProgress", battleUi.transform, typeof(RectTransform), waterDefence ? typeof(UIWaterProgress) : typeof(UIWaterDMProgress));
             Respawn(battleUi);
             SceneFiller.Fill(battleUi);
             Hud(battleUi);

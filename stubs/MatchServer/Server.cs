@@ -41,7 +41,7 @@ namespace MatchServer
         /// <summary>The scene ids of the battle scene's time controller and in-game messages controller, as the scene's data gives them.</summary>
         public int TimeControllerSceneId;
         public int MessagesSceneId;
-        /// <summary>The scene id of the death match's water controller.</summary>
+        /// <summary>The scene id of the mode's water controller (the death match's collected water, the water defence's ticks).</summary>
         public int WaterSceneId;
     }
 
@@ -75,7 +75,8 @@ namespace MatchServer
         private static GameObject root;
         private static TimeState time;
         private static MessagesState messages;
-        private static WaterState water;
+        private static ModeState water;
+        private static MatchType matchType;
         private static short nextUserId;
 
         public static readonly List<User> Users = new List<User>();
@@ -185,7 +186,7 @@ namespace MatchServer
                 Users.Add(user);
                 if (Status == ServerStatusOnClient.Matching)
                 {
-                    StartMatch();
+                    StartMatch(data.ExpectedMatchData.RequestedMatchType ?? settings.MatchType);
                 }
 
                 SpawnPlayer(user, Configs().First(c => c.GameObjectType == GameObjectType.UserObject), true);
@@ -215,18 +216,22 @@ namespace MatchServer
             return ids.Select(id => ConfigsContainer.GetConfigNumber(id)).Where(n => n >= 0).ToArray();
         }
 
-        /// <summary>The match is under way: its lobby is a running game for the match's players, no longer an empty server.</summary>
-        private static void StartMatch()
+        /// <summary>
+        /// The match is under way, of the match type its first player asked for: its lobby is a running game for the
+        /// match's players, no longer an empty server.
+        /// </summary>
+        private static void StartMatch(MatchType type)
         {
             Status = ServerStatusOnClient.InGame;
-            lobby.GameMode = settings.MatchType.PlayFabGameModeForMatchType().ToString();
-            lobby.Tags["MatchType"] = settings.MatchType.ToString();
+            matchType = type;
+            lobby.GameMode = matchType.PlayFabGameModeForMatchType().ToString();
+            lobby.Tags["MatchType"] = matchType.ToString();
             time = SceneObject<TimeState>(settings.TimeControllerSceneId);
             time.GameLength = settings.MatchSeconds;
             NetworkServer.Spawn(time.gameObject);
             messages = SceneObject<MessagesState>(settings.MessagesSceneId);
             NetworkServer.Spawn(messages.gameObject);
-            water = SceneObject<WaterState>(settings.WaterSceneId);
+            water = matchType == MatchType.WaterDefence ? (ModeState)SceneObject<WaterTicksState>(settings.WaterSceneId) : SceneObject<WaterState>(settings.WaterSceneId);
             NetworkServer.Spawn(water.gameObject);
         }
 
@@ -239,8 +244,8 @@ namespace MatchServer
             return scene.AddComponent<TState>();
         }
 
-        /// <summary>The death match's water, which the teams collect as the game's rules (played by a test) say.</summary>
-        public static WaterState Water => water;
+        /// <summary>The mode's water, which the teams collect or lose as the game's rules (played by a test) say.</summary>
+        public static ModeState Water => water;
 
         /// <summary>An in-game message (a kill, a chat line) to every player, as the game's rules send them.</summary>
         public static void SendMessageToAll(InGameMessage message)
@@ -546,7 +551,7 @@ namespace MatchServer
             }
             else if (water.Winner != Team.NotSetted)
             {
-                // A team has the water to win.
+                // The mode's water decides the match.
                 Finish(water.Winner);
             }
         }
@@ -586,7 +591,7 @@ namespace MatchServer
                 ServerData = new ServerData
                 {
                     ServerStatus = Status,
-                    MatchTypeInfo = new MatchTypeInfo { ServerHasMatchType = true, MatchType = settings.MatchType },
+                    MatchTypeInfo = new MatchTypeInfo { ServerHasMatchType = true, MatchType = matchType },
                     EmptyLobbyData = new ServerLobbyData { LobbyId = lobby.LobbyId, PlayFabGameMode = PlayFabGameMode.EmptyServer },
                     CurrentLobbyData = new ServerLobbyData { LobbyId = lobby.LobbyId, PlayFabGameMode = (PlayFabGameMode)Enum.Parse(typeof(PlayFabGameMode), lobby.GameMode) },
                     Users = Users.Select(u => new ServerUserData { PlayFabId = u.PlayFabId, Team = u.Team, Won = u.Won, PreviousRank = u.Rank, NewRank = u.NewRank }).ToArray(),

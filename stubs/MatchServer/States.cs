@@ -550,16 +550,12 @@ namespace MatchServer
         }
     }
 
-    /// <summary>
-    /// The death match's CollectedWaterController: the water a team needs to win, the water a point gives, each team's
-    /// water and modifiers and the seconds between the ticks; later each team's water when it changes.
-    /// </summary>
-    public sealed class WaterState : NetworkBehaviour
+    /// <summary>The mode's water of the two teams, which the game's rules (played by a test) change, and the team it makes the winner.</summary>
+    public abstract class ModeState : NetworkBehaviour
     {
-        public const int WaterToWin = 100;
-        private readonly int[] counts = new int[2];
+        protected readonly int[] counts = new int[2];
 
-        public Team Winner => counts[0] >= WaterToWin ? Team.Team0 : counts[1] >= WaterToWin ? Team.Team1 : Team.NotSetted;
+        public abstract Team Winner { get; }
 
         public void SetWater(int team0, int team1)
         {
@@ -567,6 +563,18 @@ namespace MatchServer
             counts[1] = team1;
             SetDirtyBit(1);
         }
+    }
+
+    /// <summary>
+    /// The death match's CollectedWaterController: the water a team needs to win, the water a point gives, each team's
+    /// water and modifiers and the seconds between the ticks; later each team's water when it changes. The team that
+    /// has the water to win wins.
+    /// </summary>
+    public sealed class WaterState : ModeState
+    {
+        public const int WaterToWin = 100;
+
+        public override Team Winner => counts[0] >= WaterToWin ? Team.Team0 : counts[1] >= WaterToWin ? Team.Team1 : Team.NotSetted;
 
         public override bool OnSerialize(NetworkWriter writer, bool initialState)
         {
@@ -587,6 +595,47 @@ namespace MatchServer
                 writer.Write(0);
                 writer.Write(0);
                 writer.Write(10);
+            }
+
+            return true;
+        }
+    }
+
+    /// <summary>
+    /// The water defence's WaterTicksController: each team's water at the start, the seconds between the ticks that
+    /// take water, the water a tick takes, then each team's water and its loss modifiers (none); later each team's
+    /// water when it changes. The team whose water runs out loses.
+    /// </summary>
+    public sealed class WaterTicksState : ModeState
+    {
+        public const int BaseWater = 100;
+
+        public WaterTicksState()
+        {
+            counts[0] = counts[1] = BaseWater;
+        }
+
+        public override Team Winner => counts[0] <= 0 ? Team.Team1 : counts[1] <= 0 ? Team.Team0 : Team.NotSetted;
+
+        public override bool OnSerialize(NetworkWriter writer, bool initialState)
+        {
+            if (initialState)
+            {
+                writer.Write(BaseWater);
+                writer.Write(10);
+                writer.Write(2);
+            }
+            else
+            {
+                writer.Write((byte)1);
+            }
+
+            writer.Write(counts[0]);
+            writer.Write(counts[1]);
+            if (initialState)
+            {
+                writer.Write(0);
+                writer.Write(0);
             }
 
             return true;

@@ -1,8 +1,12 @@
+using System.Linq;
 using Core;
 using Core.GameLogic.GameModes;
+using Core.Matchmaking;
 using MatchServer;
 using Player;
+using UI.UGUI;
 using UnityEngine;
+using UnityEngine.Networking;
 using Xunit;
 
 namespace Game.Tests.Battle
@@ -25,6 +29,22 @@ namespace Game.Tests.Battle
             Server.Water.SetWater(100, 92);
             Assert.True(Lobby.Lobby.RunUntil(() => GameObject.Find(ResultScreenTests.Results) != null, 30));
             Assert.Contains("result/victory(Clone): text \"victory\"", InputScript.Show(ResultScreenTests.Results));
+        }
+    
+        [Fact]
+        public void TheWaterDefenceChosenInTheLobbyShowsEachTeamsWaterFromTheServerAndTheTeamWhoseWaterRunsOutLoses()
+        {
+            Lobby.Lobby.Open();
+            Object.FindObjectsOfType<MatchTypeUIHandler>().Single(h => h.MatchType == MatchType.WaterDefence).OnClick();
+            Assert.True(Lobby.Lobby.RunUntil(() => ClientScene.ready && SharedSingletons.Game.InGameUsers.LocalUser?.UserObject != null));
+            Assert.IsType<WaterDefenceMode>(SharedSingletons.Game.ModeData);
+            Assert.Contains("leftCount: text \"100\"", InputScript.Show(Water));
+
+            Server.Water.SetWater(100, 30); // the game's rules: the other team's water runs low
+            Assert.True(Lobby.Lobby.RunUntil(() => InputScript.Show(Water).Contains("rightProgressBar: fill 0.3"), 10));
+            Server.Water.SetWater(100, 0);
+            Assert.True(Lobby.Lobby.RunUntil(() => GameObject.Find(ResultScreenTests.Results) != null, 30));
+            Assert.Equal(Team.Team0, SharedSingletons.Game.ModeData.SessionFinisher.WinnerTeam);
         }
     }
 }
