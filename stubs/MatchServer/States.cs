@@ -563,6 +563,33 @@ namespace MatchServer
             counts[1] = team1;
             SetDirtyBit(1);
         }
+
+        /// <summary>The first state's values before the teams' water, and after it.</summary>
+        protected abstract void WriteBefore(NetworkWriter writer);
+
+        protected abstract void WriteAfter(NetworkWriter writer);
+
+        /// <summary>The first state; later a mask (the water) and the teams' water.</summary>
+        public override bool OnSerialize(NetworkWriter writer, bool initialState)
+        {
+            if (initialState)
+            {
+                WriteBefore(writer);
+            }
+            else
+            {
+                writer.Write((byte)1);
+            }
+
+            writer.Write(counts[0]);
+            writer.Write(counts[1]);
+            if (initialState)
+            {
+                WriteAfter(writer);
+            }
+
+            return true;
+        }
     }
 
     /// <summary>
@@ -576,28 +603,17 @@ namespace MatchServer
 
         public override Team Winner => counts[0] >= WaterToWin ? Team.Team0 : counts[1] >= WaterToWin ? Team.Team1 : Team.NotSetted;
 
-        public override bool OnSerialize(NetworkWriter writer, bool initialState)
+        protected override void WriteBefore(NetworkWriter writer)
         {
-            if (initialState)
-            {
-                writer.Write(WaterToWin);
-                writer.Write(5);
-            }
-            else
-            {
-                writer.Write((byte)1);
-            }
+            writer.Write(WaterToWin);
+            writer.Write(5);
+        }
 
-            writer.Write(counts[0]);
-            writer.Write(counts[1]);
-            if (initialState)
-            {
-                writer.Write(0);
-                writer.Write(0);
-                writer.Write(10);
-            }
-
-            return true;
+        protected override void WriteAfter(NetworkWriter writer)
+        {
+            writer.Write(0);
+            writer.Write(0);
+            writer.Write(10);
         }
     }
 
@@ -617,28 +633,17 @@ namespace MatchServer
 
         public override Team Winner => counts[0] <= 0 ? Team.Team1 : counts[1] <= 0 ? Team.Team0 : Team.NotSetted;
 
-        public override bool OnSerialize(NetworkWriter writer, bool initialState)
+        protected override void WriteBefore(NetworkWriter writer)
         {
-            if (initialState)
-            {
-                writer.Write(BaseWater);
-                writer.Write(10);
-                writer.Write(2);
-            }
-            else
-            {
-                writer.Write((byte)1);
-            }
+            writer.Write(BaseWater);
+            writer.Write(10);
+            writer.Write(2);
+        }
 
-            writer.Write(counts[0]);
-            writer.Write(counts[1]);
-            if (initialState)
-            {
-                writer.Write(0);
-                writer.Write(0);
-            }
-
-            return true;
+        protected override void WriteAfter(NetworkWriter writer)
+        {
+            writer.Write(0);
+            writer.Write(0);
         }
     }
 
