@@ -11,7 +11,10 @@ using Assets.Scripts.UI.Healthbars;
 using Assets.Scripts.UI.MiniMap;
 using Assets.Scripts.UI.LoadingScreen;
 using Assets.Scripts.UI.Options;
+using Assets.Scripts.UI.ProductEntitlementByCharacter;
+using Assets.Scripts.UI.Progress;
 using Assets.Scripts.UI.ResultScreen;
+using Assets.Scripts.UI.UGUI.HUD;
 using Core.GameLogic;
 using Core.GameLogic.Aspects;
 using Core.GameLogic.Aspects.Configs;
@@ -19,12 +22,21 @@ using Core.GameLogic.Aspects.HealthAspects;
 using Core.GameLogic.Aspects.ControlAspects;
 using Core.GameLogic.Configs;
 using Core.GameLogic.GameModes;
+using Core.GameLogic.GameModes.DeathMatch;
+using Core.GameLogic.GameModes.WaterDefence;
+using Core;
+using Core.Network;
 using Core.GameLogic.GameObjects;
 using Core.GameLogic.InGameMessages;
 using Core.GameLogic.ObjectModel;
 using Core.GameLogic.UI;
 using Core.UI.SlotsElements;
 using Core.GameLogic.Guns;
+using Assets.Scripts.UI.MiniMap.Indicators;
+using Core.Configs.FireConfigs;
+using Core.GameLogic.Aspects.Configs.AIConfigs;
+using Core.GameLogic.Modifiers.Configs;
+using Core.MinimapPing;
 using Core.Groups;
 using PlayFab;
 using Scripts.Core.GameLogic.Aspects;
@@ -42,6 +54,8 @@ namespace Player
         /// <summary>The scene ids of the battle's time controller and messages controller, as the scene file gives them to the scene's network objects.</summary>
         public const int TimeControllerSceneId = 1;
         public const int MessagesSceneId = 2;
+        /// <summary>The scene id of the mode's water controller.</summary>
+        public const int WaterSceneId = 3;
 
         /// <summary>The network prefabs: one per kind of object that the server spawns, as the prefabs' config lists them.</summary>
         public static NetworkObjectPrefabsConfig Prefabs { get; private set; }
@@ -55,6 +69,9 @@ namespace Player
         /// <summary>The heroes' abilities, three each.</summary>
         public static SkillConfig[] Skills { get; private set; }
 
+        /// <summary>The affectors that the game's rules put on units: a stun, with its icon over the unit.</summary>
+        public static AffectorConfig[] Affectors { get; private set; }
+
         /// <summary>Makes the battle's assets, which the client and the match server share.</summary>
         public static void CreateAssets()
         {
@@ -64,10 +81,19 @@ namespace Player
             var configs = new List<GameObjectConfig>
             {
                 Config("User", GameObjectType.UserObject, ObjectGroup.UserObject, new AspectConfig[] { Aspect<UserUIAspectConfig>() },
-                    Aspect<UserDataAspectConfig>(), Aspect<UserUnitRespawnControlConfig>(), Aspect<PlayerControlAspectConfig>()),
+                    Aspect<UserDataAspectConfig>(), Aspect<UserUnitRespawnControlConfig>(), Aspect<PlayerControlAspectConfig>(), Aspect<InGameMessagesControlAspectConfig>(), Aspect<TeamAspectConfig>()),
+                // A bot's user object: the AI's control instead of the player's.
+                Config("UserBot", GameObjectType.UserObject, ObjectGroup.UserObject, new AspectConfig[] { Aspect<UserUIAspectConfig>() },
+                    Aspect<UserDataAspectConfig>(), Aspect<UserUnitRespawnControlConfig>(), Aspect<AIControlAspectConfig>(), Aspect<TeamAspectConfig>()),
             };
+            var indicator = Prefab("unitIndicator", typeof(RectTransform), typeof(UIMiniMapIndicator));
+            SceneFiller.Fill(indicator);
+            var minimap = Aspect<MinimapIndicatorAspectConfig>();
+            minimap.indicatorPrefab = indicator.GetComponent<UIMiniMapIndicator>();
             var sword = ScriptableObject.CreateInstance<GunConfig>();
             sword.name = "Gun-Sword";
+            // The sword's strikes spend its energy, which comes back as it reloads.
+            sword.AmmoModuleConfig = ScriptableObject.CreateInstance<GunEnergyAmmoModuleConfig>();
             BootScenes.Set(sword, "playFabId", sword.name);
             var skills = new List<SkillConfig>();
             foreach (string hero in PlayFabBackEnd.Catalogs.Values.SelectMany(c => c).Where(i => i.ItemClass == "character").Select(i => i.ItemId).Distinct())
@@ -76,8 +102,12 @@ namespace Player
                 equipment.AvaileableGunsConfigs = new[] { sword };
                 equipment.AvaileableSkillsConfigs = Enumerable.Range(1, 3).Select(i => Skill($"{hero}-Ability{i}")).ToArray();
                 skills.AddRange(equipment.AvaileableSkillsConfigs);
-                GameObjectConfig unit = Config(hero, GameObjectType.Unit, ObjectGroup.Player, new AspectConfig[] { Aspect<HealthVisualAspectConfig>() },
-                    Aspect<HealthAspectConfig>(), Aspect<TeamAspectConfig>(), equipment);
+                var health = Aspect<HealthAspectConfig>();
+                health.MaxHealth.BaseValue = 100;
+                GameObjectConfig unit = Config(hero, GameObjectType.Unit, ObjectGroup.Player, new AspectConfig[] { Aspect<HealthVisualAspectConfig>(), minimap },
+                    health, Aspect<TeamAspectConfig>(), equipment, Aspect<UserUnitControlAspectConfig>(), Aspect<ClassicMovableAspectConfig>(),
+                    Aspect<FaceDirectionAspectConfig>(), Aspect<ReceiveAffectorAspectConfig>(), Aspect<FireControlAspectConfig>(), Aspect<CastSkillsAspectConfig>(),
+                    Aspect<FogOfWarActorAspectConfig>());
                 BootScenes.Set(unit, "playFabId", hero);
                 configs.Add(unit);
             }
@@ -89,6 +119,13 @@ namespace Player
                 SceneFiller.Fill(prefab);
                 Resources.Register("Singletones/" + singleton.Name, prefab.GetComponent(singleton));
             }
+
+            var stun = ScriptableObject.CreateInstance<StunAffectorConfig>();
+            stun.name = "Affector-Stun";
+            stun.AffectorTags = new[] { AffectorTag.Negative };
+            stun.IconAffector = ScriptableObject.CreateInstance<IconAffectorConfig>();
+            stun.IconAffector.IconAffector = new Sprite { name = "stun" };
+            Affectors = new AffectorConfig[] { stun };
 
             Configs = configs.ToArray();
             Guns = new[] { sword };
@@ -121,10 +158,22 @@ namespace Player
 
         public static void Load()
         {
-            GameObject mode = NewObject("DeathMatchMode", null, typeof(DeathMatchMode));
+            // The scene of the match's type: a water defence, else a death match.
+            bool waterDefence = SharedSingletons.NetworkController.ServerController.CurrentServer.GetMatchType() == Core.Matchmaking.MatchType.WaterDefence;
+            GameObject mode = NewObject(waterDefence ? "WaterDefenceMode" : "DeathMatchMode", null, waterDefence ? typeof(WaterDefenceMode) : typeof(DeathMatchMode));
             GameObject time = NewObject(nameof(TimeController), mode.transform, typeof(NetworkIdentity), typeof(TimeController));
             time.GetComponent<NetworkIdentity>().ForceSceneId(TimeControllerSceneId);
-            BootScenes.Set(mode.GetComponent<DeathMatchMode>(), "timeController", time.GetComponent<TimeController>());
+            BootScenes.Set(mode.GetComponent<InGameMode>(), "timeController", time.GetComponent<TimeController>());
+            GameObject water = NewObject("WaterController", mode.transform, typeof(NetworkIdentity), waterDefence ? typeof(WaterTicksController) : typeof(CollectedWaterController));
+            water.GetComponent<NetworkIdentity>().ForceSceneId(WaterSceneId);
+            if (waterDefence)
+            {
+                mode.GetComponent<WaterDefenceMode>().WaterTicksController = water.GetComponent<WaterTicksController>();
+            }
+            else
+            {
+                mode.GetComponent<DeathMatchMode>().WaterController = water.GetComponent<CollectedWaterController>();
+            }
 
             GameObject messages = NewObject(nameof(InGameMessagesController), null, typeof(NetworkIdentity), typeof(InGameMessagesController));
             messages.GetComponent<NetworkIdentity>().ForceSceneId(MessagesSceneId);
@@ -135,8 +184,10 @@ namespace Player
             GameObject ui = NewObject(nameof(UIController), null, typeof(UIController));
             GameObject battleUi = Prefab(nameof(UIBattleManager), typeof(RectTransform), typeof(Canvas), typeof(UIBattleManager), typeof(UGUIEquipHandler), typeof(UiManager));
             NewObject("battleChat", battleUi.transform, typeof(RectTransform), typeof(UIBattleChat));
-            NewObject("miniMap", battleUi.transform, typeof(RectTransform), typeof(UIMiniMapController));
+            Pings(NewObject("miniMap", battleUi.transform, typeof(RectTransform), typeof(UIMiniMapController)));
             NewObject("dynamicParts", battleUi.transform, typeof(RectTransform), typeof(UIDynamicPartController));
+            NewObject("waterProgress", battleUi.transform, typeof(RectTransform), waterDefence ? typeof(UIWaterProgress) : typeof(UIWaterDMProgress));
+            Respawn(battleUi);
             SceneFiller.Fill(battleUi);
             Hud(battleUi);
             // The status bars' templates, which the bars' pools copy, are inactive in the scene.
@@ -174,6 +225,50 @@ namespace Player
             }
 
             Inactive(battleUi.GetComponentInChildren<UIBattleChat>(true), "killMessageTemplate", "notificationTemplate");
+        }
+
+        /// <summary>
+        /// The HUD's respawn: the player's respawn timer, the players' states (who is dead, for how long), and the hero
+        /// switch, shown while the player's unit respawns: a button for each hero the player brought (its picture, its
+        /// respawn timer, select and revive), the other heroes greyed, and the revive by money.
+        /// </summary>
+        private static void Respawn(GameObject battleUi)
+        {
+            NewObject("respawnTime", battleUi.transform, typeof(RectTransform), typeof(RespawnTimeVisualControl));
+            NewObject("playerStates", battleUi.transform, typeof(RectTransform), typeof(UIPlayerStateInformations));
+            var control = NewObject("switchCharacter", battleUi.transform, typeof(RectTransform), typeof(SwitchCharacterVisualControl)).GetComponent<SwitchCharacterVisualControl>();
+            GameObject hero = Prefab("heroButton", typeof(RectTransform), typeof(SelectedCharacterElementButton));
+            SceneFiller.Fill(hero);
+            BootScenes.Set(control, "buttonsPrefab", hero);
+            GameObject other = Prefab("otherHero", typeof(RectTransform), typeof(UnselectedCharacterElement));
+            SceneFiller.Fill(other);
+            BootScenes.Set(control, "unselectedButtonsPrefab", other);
+            BootScenes.Set(control, "SelectedCharactersInfo", Configs.Where(c => c.GameObjectType == GameObjectType.Unit)
+                .Select(c => new SelectedCharacterInfo { CharacterId = c.PlayFabId, CharacterSprite = new Sprite { name = c.PlayFabId } }).ToArray());
+            SceneFiller.Fill(control.gameObject);
+            var revive = (ReviweByMoneyBlock)BootScenes.FindField(typeof(SwitchCharacterVisualControl), "reviewByMoneyBlock").GetValue(control);
+            var reviveButton = (UnityEngine.UI.Button)BootScenes.FindField(typeof(ReviweByMoneyBlock), "reviweByMoneyButton").GetValue(revive);
+            reviveButton.targetGraphic = reviveButton.gameObject.AddComponent<UnityEngine.UI.Image>();
+            SceneListener.Wire(reviveButton.gameObject, revive, nameof(ReviweByMoneyBlock.BuyCharacter));
+        }
+
+        /// <summary>
+        /// The minimap's pings: its ping button opens the pings of the two teams' bases, each a button that sends it.
+        /// </summary>
+        private static void Pings(GameObject miniMap)
+        {
+            GameObject pings = NewObject("pings", miniMap.transform, typeof(RectTransform), typeof(UnityEngine.UI.Image), typeof(UnityEngine.UI.Button), typeof(MinimapPingController));
+            SceneListener.Wire(pings, pings.GetComponent<MinimapPingController>(), nameof(MinimapPingController.ChangeState));
+            var elements = new List<UIPingElement>();
+            foreach (Core.Team team in new[] { Core.Team.Team0, Core.Team.Team1 })
+            {
+                var element = NewObject(team + "Base", pings.transform, typeof(RectTransform), typeof(UnityEngine.UI.Button), typeof(UIPingBaseElement)).GetComponent<UIPingBaseElement>();
+                BootScenes.Set(element, "currentTeam", team);
+                SceneListener.Wire(element.gameObject, element, nameof(UIPingElement.OnElementClick));
+                elements.Add(element);
+            }
+
+            BootScenes.Set(pings.GetComponent<MinimapPingController>(), "pingElements", elements);
         }
 
         /// <summary>
@@ -235,8 +330,9 @@ namespace Player
         /// <summary>
         /// What the prefabs of the battle UI and of the templates it copies give their parts: a rank badge five places
         /// for the rank's stars, a star, no tier marks, a hero icon and the colours of the rank's text; a players' stats
-        /// row its animator; a health bar one sprite; a HUD button an icon for each ability and gun; the parts that a
-        /// component's serializable groups name (a bar's unit root and sprites), children of it.
+        /// row its animator; a health bar 100 wide, of tiles of 10 health each; a HUD button an icon for each ability and gun; the parts that a
+        /// component's serializable groups name (a bar's unit root and sprites), children of it, the group's components
+        /// under its first object (a unit's sprites under its root).
         /// </summary>
         private static void PrefabData(GameObject root, HashSet<GameObject> seen)
         {
@@ -256,8 +352,10 @@ namespace Player
                 {
                     var sprite = new TiledSpriteSettings();
                     BootScenes.Set(sprite, "sprite", new Sprite { name = "health" });
-                    BootScenes.Set(sprite, "width", 100f);
+                    BootScenes.Set(sprite, "width", 10f);
+                    BootScenes.Set(sprite, "value", 10f);
                     BootScenes.Set(bar, "sprites", new[] { sprite });
+                    BootScenes.Set(bar, "progressWidth", 100f);
                 }
 
                 if (component is UIUnlockableButton button)
@@ -283,15 +381,18 @@ namespace Player
                         object group = field.GetValue(component);
                         if (group != null && !(group is UnityEngine.Object) && group.GetType().Assembly == type.Assembly && group.GetType().IsClass && group.GetType().IsDefined(typeof(SerializableAttribute), false))
                         {
-                            foreach (var part in group.GetType().GetFields().Where(f => f.GetValue(group) == null))
+                            Transform parent = component.transform;
+                            foreach (var part in group.GetType().GetFields().Where(f => f.GetValue(group) == null).OrderBy(f => f.FieldType != typeof(GameObject)))
                             {
                                 if (part.FieldType == typeof(GameObject))
                                 {
-                                    part.SetValue(group, NewObject(part.Name, component.transform, typeof(RectTransform)));
+                                    var partRoot = NewObject(part.Name, component.transform, typeof(RectTransform));
+                                    part.SetValue(group, partRoot);
+                                    parent = parent == component.transform ? partRoot.transform : parent;
                                 }
                                 else if (typeof(Component).IsAssignableFrom(part.FieldType) && !part.FieldType.IsAbstract)
                                 {
-                                    part.SetValue(group, NewObject(part.Name, component.transform, typeof(RectTransform), part.FieldType).GetComponent(part.FieldType));
+                                    part.SetValue(group, NewObject(part.Name, parent, typeof(RectTransform), part.FieldType).GetComponent(part.FieldType));
                                 }
                             }
                         }
@@ -352,6 +453,7 @@ namespace Player
             var skill = ScriptableObject.CreateInstance<SkillConfig>();
             skill.name = id;
             skill.playFabId = id;
+            skill.CoolDownTime = 10;
             return skill;
         }
 

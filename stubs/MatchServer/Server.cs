@@ -41,6 +41,8 @@ namespace MatchServer
         /// <summary>The scene ids of the battle scene's time controller and in-game messages controller, as the scene's data gives them.</summary>
         public int TimeControllerSceneId;
         public int MessagesSceneId;
+        /// <summary>The scene id of the mode's water controller (the death match's collected water, the water defence's ticks).</summary>
+        public int WaterSceneId;
     }
 
     public static class Server
@@ -54,11 +56,15 @@ namespace MatchServer
             public string Name;
             public int Rank;
             public GameObjectConfig Character;
-            /// <summary>The abilities of the player's loadout for the character, as its saved equipment lists them.</summary>
-            public short[] Abilities;
+            /// <summary>The characters the player brings (those it owns), each with the abilities of its loadout, as its saved equipment lists them.</summary>
+            public Dictionary<GameObjectConfig, short[]> Characters;
             public bool CustomGame;
             public NetworkConnection Connection;
             public readonly List<GameObject> Objects = new List<GameObject>();
+            /// <summary>The server's copy of the player's unit; none while it respawns.</summary>
+            public GameObject Unit;
+            /// <summary>The match time that a dead unit respawns at.</summary>
+            public float RespawnAt;
             public UserDataState Data;
             public bool Won;
             public int NewRank;
@@ -69,6 +75,8 @@ namespace MatchServer
         private static GameObject root;
         private static TimeState time;
         private static MessagesState messages;
+        private static ModeState water;
+        private static MatchType matchType;
         private static short nextUserId;
 
         public static readonly List<User> Users = new List<User>();
@@ -106,6 +114,7 @@ namespace MatchServer
             {
                 NetworkServer.Destroy(time.gameObject);
                 NetworkServer.Destroy(messages.gameObject);
+                NetworkServer.Destroy(water.gameObject);
                 time = null;
             }
 
@@ -172,14 +181,15 @@ namespace MatchServer
                     CustomGame = data.ExpectedMatchData.IsCustomGame,
                     Connection = message.conn,
                 };
-                user.Abilities = Abilities(player, user.Character);
+                user.Characters = player.Inventory.Where(i => i.ItemClass == "character").Select(i => ConfigsContainer.GetConfig<GameObjectConfig>(i.ItemId))
+                    .Append(user.Character).Distinct().ToDictionary(c => c, c => Abilities(player.Data.TryGetValue(c.PlayFabId + "-equip", out string equipment) ? equipment : null, c));
                 Users.Add(user);
                 if (Status == ServerStatusOnClient.Matching)
                 {
-                    StartMatch();
+                    StartMatch(data.ExpectedMatchData.RequestedMatchType ?? settings.MatchType);
                 }
 
-                SpawnPlayer(user, message.conn);
+                SpawnPlayer(user, Configs().First(c => c.GameObjectType == GameObjectType.UserObject), true);
             }
 
             if (user.Connection != message.conn)
@@ -198,26 +208,31 @@ namespace MatchServer
         /// The config numbers of the abilities of the player's saved equipment for the character; with none saved, the
         /// hero's own abilities, as its config lists them.
         /// </summary>
-        private static short[] Abilities(PlayFabBackEnd.Player player, GameObjectConfig character)
+        private static short[] Abilities(string equipment, GameObjectConfig character)
         {
-            player.Data.TryGetValue(character.PlayFabId + "-equip", out string equipment);
             IEnumerable<string> ids = equipment == null
                 ? character.GetAspectConfigsByType<UserEquipmentAspectConfig>().SelectMany(c => c.AvaileableSkillsConfigs).Select(s => s.PlayFabId)
                 : JObject.Parse(equipment)["abilities"]?.Select(id => (string)id) ?? new string[0];
             return ids.Select(id => ConfigsContainer.GetConfigNumber(id)).Where(n => n >= 0).ToArray();
         }
 
-        /// <summary>The match is under way: its lobby is a running game for the match's players, no longer an empty server.</summary>
-        private static void StartMatch()
+        /// <summary>
+        /// The match is under way, of the match type its first player asked for: its lobby is a running game for the
+        /// match's players, no longer an empty server.
+        /// </summary>
+        private static void StartMatch(MatchType type)
         {
             Status = ServerStatusOnClient.InGame;
-            lobby.GameMode = settings.MatchType.PlayFabGameModeForMatchType().ToString();
-            lobby.Tags["MatchType"] = settings.MatchType.ToString();
+            matchType = type;
+            lobby.GameMode = matchType.PlayFabGameModeForMatchType().ToString();
+            lobby.Tags["MatchType"] = matchType.ToString();
             time = SceneObject<TimeState>(settings.TimeControllerSceneId);
             time.GameLength = settings.MatchSeconds;
             NetworkServer.Spawn(time.gameObject);
             messages = SceneObject<MessagesState>(settings.MessagesSceneId);
             NetworkServer.Spawn(messages.gameObject);
+            water = matchType == MatchType.WaterDefence ? (ModeState)SceneObject<WaterTicksState>(settings.WaterSceneId) : SceneObject<WaterState>(settings.WaterSceneId);
+            NetworkServer.Spawn(water.gameObject);
         }
 
         /// <summary>The server's copy of a network object that the battle scene holds.</summary>
@@ -229,21 +244,70 @@ namespace MatchServer
             return scene.AddComponent<TState>();
         }
 
+        /// <summary>The mode's water, which the teams collect or lose as the game's rules (played by a test) say.</summary>
+        public static ModeState Water => water;
+
         /// <summary>An in-game message (a kill, a chat line) to every player, as the game's rules send them.</summary>
         public static void SendMessageToAll(InGameMessage message)
         {
             messages.SendToAll(message.Serialize());
         }
 
-        /// <summary>The player's unit of its character, then its user object, owned by its client, that controls the unit.</summary>
-        private static void SpawnPlayer(User user, NetworkConnection connection)
+        /// <summary>
+        /// The player's user object, owned by its client, then the unit of its character, which the user object is told
+        /// it controls.
+        /// </summary>
+        private static void SpawnPlayer(User user, GameObjectConfig userConfig, bool owned)
         {
-            GameObject unit = Spawn(user.Character, user, connection, false);
-            user.Objects.Add(unit);
-            GameObject userObject = Spawn(Configs().First(c => c.GameObjectType == GameObjectType.UserObject), user, connection, true);
-            userObject.GetComponent<RespawnState>().Unit = unit.GetComponent<NetworkIdentity>().netId.Value;
+            GameObject userObject = Spawn(userConfig, user, user.Connection, owned);
             user.Objects.Add(userObject);
             user.Data = userObject.GetComponent<UserDataState>();
+            SpawnUnit(user);
+        }
+
+        /// <summary>The unit of the player's character, which the user object is told it controls.</summary>
+        private static void SpawnUnit(User user)
+        {
+            user.Unit = Spawn(user.Character, user, user.Connection, false);
+            user.Objects.Add(user.Unit);
+            uint unit = user.Unit.GetComponent<NetworkIdentity>().netId.Value;
+            user.Data.GetComponent<RespawnState>().SetUnit(unit);
+            Debug.Log($"Match server: unit {user.Character.PlayFabId} (netId {unit}) of user {user.UniqueId}, health {user.Unit.GetComponent<HealthState>().Health}");
+        }
+
+        /// <summary>
+        /// A bot joins the team (the game's AI, which is not here, would drive it; a test plays it): it is in the
+        /// roster, and its user object, which the server controls, and its unit of the first hero are spawned.
+        /// </summary>
+        public static User AddBot(Team team)
+        {
+            GameObjectConfig character = Configs().First(c => c.GameObjectType == GameObjectType.Unit);
+            var bot = new User { UniqueId = ++nextUserId, Team = team, Character = character };
+            bot.PlayFabId = bot.Name = "Bot" + bot.UniqueId;
+            bot.Characters = new Dictionary<GameObjectConfig, short[]> { { character, Abilities(null, character) } };
+            Users.Add(bot);
+            NetworkServer.SendToAll(GameServerMsgTypes.TO_CLIENT_INGAME_USERS, new RosterMessage { Users = Users });
+            SpawnPlayer(bot, Configs().First(c => c.name == "UserBot"), false);
+            return bot;
+        }
+
+        /// <summary>
+        /// The player's unit dies, as the game's rules (played by a test) decide: it is gone, and the player respawns
+        /// after the given time, choosing its character meanwhile.
+        /// </summary>
+        public static void Kill(User user, float respawnSeconds)
+        {
+            user.Unit.GetComponent<ObjectState>().ReleaseCache();
+            user.Unit = null;
+            user.RespawnAt = MatchTime + respawnSeconds;
+            user.Data.GetComponent<RespawnState>().StartRespawn(MatchTime, respawnSeconds, 0);
+        }
+
+        /// <summary>A dead player's unit comes back, of the character it chose, and the choice is hidden.</summary>
+        private static void Respawn(User user)
+        {
+            SpawnUnit(user);
+            user.Data.GetComponent<RespawnState>().ShowSelectCharacter(false);
         }
 
         /// <summary>
@@ -278,9 +342,33 @@ namespace MatchServer
                 team.Team = user.Team;
             }
 
+            if (go.GetComponent<FogState>() is FogState fog)
+            {
+                fog.Team = user.Team;
+            }
+
             if (go.GetComponent<RespawnState>() is RespawnState respawn)
             {
                 respawn.Character = ConfigsContainer.GetConfigNumber(user.Character);
+            }
+
+            if (go.GetComponent<HealthState>() is HealthState health)
+            {
+                health.MaxHealth = config.GetAspectConfigsByType<HealthAspectConfig>().First().MaxHealth.BaseValue;
+                health.Health = (ushort)health.MaxHealth;
+            }
+
+            if (go.GetComponent<SkillsState>() is SkillsState skills)
+            {
+                foreach (short skill in user.Characters[config])
+                {
+                    skills.CooldownEnds[skill] = 0;
+                }
+            }
+
+            if (go.GetComponent<MovableState>() is MovableState movable)
+            {
+                movable.Speed = config.GetAspectConfigsByType<ClassicMovableAspectConfig>().First().MovementSpeed.BaseValue;
             }
 
             NetworkHash128 assetId = prefab.GetComponent<NetworkIdentity>().assetId;
@@ -302,6 +390,13 @@ namespace MatchServer
             if (clientType == typeof(Core.GameLogic.Aspects.UserUnitRespawnControlAspect)) return typeof(RespawnState);
             if (clientType == typeof(Core.GameLogic.Aspects.UserDataAspect)) return typeof(UserDataState);
             if (clientType == typeof(Scripts.Core.GameLogic.Aspects.TeamAspect)) return typeof(TeamState);
+            if (clientType == typeof(Core.GameLogic.Aspects.ClassicMovableAspect)) return typeof(MovableState);
+            if (clientType == typeof(Core.GameLogic.Aspects.HealthAspect)) return typeof(HealthState);
+            if (clientType == typeof(Core.GameLogic.Aspects.FireAspects.FireControlAspect)) return typeof(FireState);
+            if (clientType == typeof(Core.GameLogic.Aspects.CastSkillsAspect)) return typeof(SkillsState);
+            if (clientType == typeof(Scripts.Core.GameLogic.Aspects.FogOfWarActorAspect)) return typeof(FogState);
+            if (clientType == typeof(Core.GameLogic.Aspects.ReceiveAffectorAspect)) return typeof(AffectorsState);
+            if (clientType == typeof(Core.GameLogic.Aspects.ControlAspects.PlayerControlAspect)) return typeof(ControlState);
             return typeof(NoState);
         }
 
@@ -354,13 +449,70 @@ namespace MatchServer
             message.conn.Send(GameServerMsgTypes.OnTimeSynch, new OnTimeSynchMessage { ClientTime = ping.ClientTime, ServerTime = Time.unscaledTime });
         }
 
-        /// <summary>A client's command: the game's rules that answer it are not here; the server keeps what it was asked.</summary>
+        /// <summary>
+        /// A client's command: the server keeps what it was asked and answers plainly (a unit moves as it is told); the
+        /// game's rules that answer it otherwise are not here.
+        /// </summary>
         private static void OnCommand(NetworkMessage message)
         {
             var command = new Command { Hash = (int)message.reader.ReadPackedUInt32(), NetId = message.reader.ReadNetworkId().Value };
             Commands.Add(command);
-            Debug.Log($"Match server: command {command.Hash} for netId {command.NetId}");
+            User user = Users.FirstOrDefault(u => u.Connection == message.conn);
+            string told = user == null ? null : Answer(command.Hash, message.reader, user);
+            Debug.Log($"Match server: command {told ?? command.Hash.ToString()} for netId {command.NetId}");
         }
+
+        /// <summary>The plain answer to the player's command, and what the command told.</summary>
+        private static string Answer(int hash, NetworkReader reader, User user)
+        {
+            switch (hash)
+            {
+                case CmdSetMovementDirection when user.Unit != null:
+                    Vector3 direction = reader.ReadVector3();
+                    user.Unit.GetComponent<MovableState>().Move(direction);
+                    return $"CmdSetMovementDirection {direction}, unit at {user.Unit.transform.position}";
+                case CmdSetFireInput when user.Unit != null:
+                    // The gun fires as the player asks; its shots and reloads are the game's rules.
+                    bool fire = reader.ReadBoolean();
+                    user.Unit.GetComponent<FireState>().SetFiring(fire);
+                    return $"CmdSetFireInput {fire}";
+                case CmdSetFireDirection:
+                    return $"CmdSetFireDirection {reader.ReadVector3()}";
+                case CmdCastSkill:
+                    return $"CmdCastSkill {reader.ReadString()}";
+                case CmdChangeCharacter:
+                    short character = reader.ReadInt16();
+                    user.Character = ConfigsContainer.GetConfig<GameObjectConfig>(character);
+                    user.Data.GetComponent<RespawnState>().ChangeCharacter(character);
+                    return $"CmdChangeCharacter {user.Character.PlayFabId}";
+                case CmdRespawnUserByMoney when user.Unit == null:
+                    // The price is the game's rule (the client checks it); the server respawns the player as asked.
+                    user.Character = ConfigsContainer.GetConfig<GameObjectConfig>(reader.ReadInt16());
+                    Respawn(user);
+                    return $"CmdRespawnUserByMoney {user.Character.PlayFabId}";
+                case CmdSendMessageToServer:
+                    // A player's message (a minimap ping) goes to the players of its team.
+                    byte[] bytes = reader.ReadBytesAndSize();
+                    User[] team = Users.Where(u => u.Team == user.Team && u.Connection != null).ToArray();
+                    foreach (User member in team)
+                    {
+                        messages.SendTo(member.Connection, bytes);
+                    }
+
+                    return $"CmdSendMessageToServer {(InGameMessage.MessageType)bytes[0]} to {team.Length} player(s) of {user.Team}";
+                default:
+                    return null;
+            }
+        }
+
+        /// <summary>The hashes that the game's control aspect sends its commands under.</summary>
+        private const int CmdSetMovementDirection = 116374408;
+        private const int CmdSetFireInput = 776903468;
+        private const int CmdSetFireDirection = 1123994081;
+        private const int CmdCastSkill = 233587288;
+        private const int CmdSendMessageToServer = 412506787;
+        private const int CmdChangeCharacter = 2041119967;
+        private const int CmdRespawnUserByMoney = 1468213456;
 
         public struct Command
         {
@@ -388,9 +540,19 @@ namespace MatchServer
             }
 
             MatchTime += Time.unscaledDeltaTime;
+            foreach (User user in Users.Where(u => u.Unit == null && MatchTime >= u.RespawnAt))
+            {
+                Respawn(user);
+            }
+
             if (MatchTime >= settings.MatchSeconds)
             {
                 Finish();
+            }
+            else if (water.Winner != Team.NotSetted)
+            {
+                // The mode's water decides the match.
+                Finish(water.Winner);
             }
         }
 
@@ -407,7 +569,11 @@ namespace MatchServer
             {
                 user.Won = user.Team == winner;
                 user.NewRank = user.Won ? PlayerRankCalculator.IncreaseRank(user.Rank) : user.Rank;
-                PlayFabBackEnd.FindPlayer(user.PlayFabId).Statistics["rank"] = user.NewRank;
+                PlayFabBackEnd.Player player = PlayFabBackEnd.FindPlayer(user.PlayFabId);
+                if (player != null)
+                {
+                    player.Statistics["rank"] = user.NewRank;
+                }
             }
 
             PlayFabBackEnd.Lobbies.Remove(lobby);
@@ -425,7 +591,7 @@ namespace MatchServer
                 ServerData = new ServerData
                 {
                     ServerStatus = Status,
-                    MatchTypeInfo = new MatchTypeInfo { ServerHasMatchType = true, MatchType = settings.MatchType },
+                    MatchTypeInfo = new MatchTypeInfo { ServerHasMatchType = true, MatchType = matchType },
                     EmptyLobbyData = new ServerLobbyData { LobbyId = lobby.LobbyId, PlayFabGameMode = PlayFabGameMode.EmptyServer },
                     CurrentLobbyData = new ServerLobbyData { LobbyId = lobby.LobbyId, PlayFabGameMode = (PlayFabGameMode)Enum.Parse(typeof(PlayFabGameMode), lobby.GameMode) },
                     Users = Users.Select(u => new ServerUserData { PlayFabId = u.PlayFabId, Team = u.Team, Won = u.Won, PreviousRank = u.Rank, NewRank = u.NewRank }).ToArray(),

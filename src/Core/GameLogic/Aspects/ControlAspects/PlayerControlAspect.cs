@@ -7,13 +7,18 @@ namespace Core.GameLogic.Aspects.ControlAspects
 {
 	/// <summary>
 	/// The local player's control: the movement and attack joysticks of the battle UI drive the
-	/// input state and its events; selling and buying reinforcements go to the server as commands.
+	/// input state and its events; the input (movement, firing, the ability buttons), selling and
+	/// buying reinforcements go to the server as commands.
 	/// </summary>
 	[NetworkAspectProcessor(GameObjectType.UserObject)]
 	public class PlayerControlAspect : BaseControlAspect
 	{
 		private const int kCmdCmdSellObject = 1392341857;
 		private const int kCmdCmdBuyReinforcement = 628447261;
+		private const int kCmdCmdSetMovementDirection = 116374408;
+		private const int kCmdCmdSetFireInput = 776903468;
+		private const int kCmdCmdSetFireDirection = 1123994081;
+		private const int kCmdCmdCastSkill = 233587288;
 
 		private readonly JoysticReference movementJoystick = new JoysticReference();
 		private readonly JoysticReference attackJoystick = new JoysticReference();
@@ -24,9 +29,24 @@ namespace Core.GameLogic.Aspects.ControlAspects
 		{
 			base.StartAspect();
 
-			if (Owner.BelongsToUser)
+			// What the input events tell (a resubmit too) is sent to the server.
+			OnChangeMovementDirection += CallCmdSetMovementDirection;
+			OnChangeFireInput += CallCmdSetFireInput;
+			OnCahngeFireDirection += CallCmdSetFireDirection;
+			// The joysticks drive the control once the user object is the local user's.
+			Owner.OnChangeBelongToUser += OnChangeBelongToUser;
+			OnChangeBelongToUser(Owner.BelongsToUser);
+		}
+
+		private void OnChangeBelongToUser(bool belongsToUser)
+		{
+			if (belongsToUser)
 			{
 				SubscribeEvents();
+			}
+			else
+			{
+				UnsubscribeEvents();
 			}
 		}
 
@@ -37,12 +57,25 @@ namespace Core.GameLogic.Aspects.ControlAspects
 
 			movementJoystick.Subscribe(JoysticksType.MovementJoystick, OnMovementDown, OnMovementUp, OnMovementMove);
 			attackJoystick.Subscribe(JoysticksType.AttackJoystick, OnAttackDown, OnAttackUp, OnAttackMove, true);
+			Client.UiManager.SlotsElementsManager.OnButtonDown += OnSlotButtonDown;
 		}
 
 		protected override void UnsubscribeEvents()
 		{
 			movementJoystick.Unsubscribe();
 			attackJoystick.Unsubscribe();
+			Client.UiManager.SlotsElementsManager.OnButtonDown -= OnSlotButtonDown;
+		}
+
+		/// <summary>
+		/// An ability button casts its skill.
+		/// </summary>
+		private void OnSlotButtonDown(SlotsButtonsType type, string elementId)
+		{
+			if (type == SlotsButtonsType.Abilities)
+			{
+				CallCmdCastSkill(elementId);
+			}
 		}
 
 		public override void SellObject(IGameObject objectToSell)
@@ -71,6 +104,7 @@ namespace Core.GameLogic.Aspects.ControlAspects
 
 		public override void Release()
 		{
+			Owner.OnChangeBelongToUser -= OnChangeBelongToUser;
 			UnsubscribeEvents();
 			lastMovementDirection = Vector3.zero;
 			base.Release();
@@ -124,17 +158,33 @@ namespace Core.GameLogic.Aspects.ControlAspects
 			SendCommandInternal(writer, 0, "CmdBuyReinforcement");
 		}
 
-		/// <summary>
-		/// A zero length placeholder, the Command message type (5), the command hash and the net id.
-		/// </summary>
-		private NetworkWriter StartCommand(int commandHash)
+		private void CallCmdSetMovementDirection(Vector3 direction, float time)
 		{
-			var writer = new NetworkWriter();
-			writer.Write((short) 0);
-			writer.Write((short) 5);
-			writer.WritePackedUInt32((uint) commandHash);
-			writer.Write(GetComponent<NetworkIdentity>().netId);
-			return writer;
+			var writer = StartCommand(kCmdCmdSetMovementDirection);
+			writer.Write(direction);
+			writer.Write(time);
+			SendCommandInternal(writer, 0, "CmdSetMovementDirection");
+		}
+
+		private void CallCmdSetFireInput(bool fire)
+		{
+			var writer = StartCommand(kCmdCmdSetFireInput);
+			writer.Write(fire);
+			SendCommandInternal(writer, 0, "CmdSetFireInput");
+		}
+
+		private void CallCmdSetFireDirection(Vector3 direction)
+		{
+			var writer = StartCommand(kCmdCmdSetFireDirection);
+			writer.Write(direction);
+			SendCommandInternal(writer, 0, "CmdSetFireDirection");
+		}
+
+		private void CallCmdCastSkill(string skillId)
+		{
+			var writer = StartCommand(kCmdCmdCastSkill);
+			writer.Write(skillId);
+			SendCommandInternal(writer, 0, "CmdCastSkill");
 		}
 	}
 }
