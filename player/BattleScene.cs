@@ -127,6 +127,7 @@ namespace Player
             stun.IconAffector.IconAffector = new Sprite { name = "stun" };
             Affectors = new AffectorConfig[] { stun };
 
+            configs.AddRange(PointConfigs());
             Configs = configs.ToArray();
             Guns = new[] { sword };
             Skills = skills.ToArray();
@@ -158,9 +159,10 @@ namespace Player
 
         public static void Load()
         {
-            // The scene of the match's type: a water defence, else a death match.
-            bool waterDefence = SharedSingletons.NetworkController.ServerController.CurrentServer.GetMatchType() == Core.Matchmaking.MatchType.WaterDefence;
-            GameObject mode = NewObject(waterDefence ? "WaterDefenceMode" : "DeathMatchMode", null, waterDefence ? typeof(WaterDefenceMode) : typeof(DeathMatchMode));
+            // The scene of the match's type: a water defence, a capture-points match, else a death match.
+            Core.Matchmaking.MatchType matchType = SharedSingletons.NetworkController.ServerController.CurrentServer.GetMatchType();
+            bool waterDefence = matchType == Core.Matchmaking.MatchType.WaterDefence, captured = matchType == Core.Matchmaking.MatchType.Captured;
+            GameObject mode = NewObject(matchType + "Mode", null, waterDefence ? typeof(WaterDefenceMode) : captured ? typeof(CapturedPointsMode) : typeof(DeathMatchMode));
             GameObject time = NewObject(nameof(TimeController), mode.transform, typeof(NetworkIdentity), typeof(TimeController));
             time.GetComponent<NetworkIdentity>().ForceSceneId(TimeControllerSceneId);
             BootScenes.Set(mode.GetComponent<InGameMode>(), "timeController", time.GetComponent<TimeController>());
@@ -170,7 +172,7 @@ namespace Player
             {
                 mode.GetComponent<WaterDefenceMode>().WaterTicksController = water.GetComponent<WaterTicksController>();
             }
-            else
+            else if (!captured)
             {
                 mode.GetComponent<DeathMatchMode>().WaterController = water.GetComponent<CollectedWaterController>();
             }
@@ -186,7 +188,15 @@ namespace Player
             NewObject("battleChat", battleUi.transform, typeof(RectTransform), typeof(UIBattleChat));
             Pings(NewObject("miniMap", battleUi.transform, typeof(RectTransform), typeof(UIMiniMapController)));
             NewObject("dynamicParts", battleUi.transform, typeof(RectTransform), typeof(UIDynamicPartController));
-            NewObject("waterProgress", battleUi.transform, typeof(RectTransform), waterDefence ? typeof(UIWaterProgress) : typeof(UIWaterDMProgress));
+            if (captured)
+            {
+                CapturePoints(mode.GetComponent<CapturedPointsMode>(), battleUi);
+            }
+            else
+            {
+                NewObject("waterProgress", battleUi.transform, typeof(RectTransform), waterDefence ? typeof(UIWaterProgress) : typeof(UIWaterDMProgress));
+            }
+
             Respawn(battleUi);
             SceneFiller.Fill(battleUi);
             Hud(battleUi);
@@ -314,9 +324,11 @@ namespace Player
 
             NewObject("time", panel.transform, typeof(RectTransform), typeof(UnityEngine.UI.Text), typeof(GameResultsTimeHandler));
             SceneFiller.Fill(panel);
+            PointsMap(panel.GetComponentInChildren<GameResultsMapHandler>(true));
             var gameResults = (GameResultsPanel)BootScenes.FindField(typeof(FinishResultsMainPanel), "gameResultsPanel").GetValue(results);
             BootScenes.Set(gameResults, "prefabsParent", NewObject("prefabsParent", gameResults.transform, typeof(RectTransform)).transform);
-            BootScenes.Set(gameResults, "prefabs", new[] { new GameResultsPanel.PrefabForGameMode { matchType = Core.Matchmaking.MatchType.DeathMatch, panelPrefab = panel } });
+            BootScenes.Set(gameResults, "prefabs", new[] { Core.Matchmaking.MatchType.DeathMatch, Core.Matchmaking.MatchType.Captured }
+                .Select(type => new GameResultsPanel.PrefabForGameMode { matchType = type, panelPrefab = panel }).ToArray());
 
             var stats = (GameStatsPanel)BootScenes.FindField(typeof(FinishResultsMainPanel), "gameStatsPanel").GetValue(results);
             foreach (string row in new[] { "playerStatsPrefab_Blue", "playerStatsPrefab_Orange" })

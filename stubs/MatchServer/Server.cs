@@ -43,6 +43,8 @@ namespace MatchServer
         public int MessagesSceneId;
         /// <summary>The scene id of the mode's water controller (the death match's collected water, the water defence's ticks).</summary>
         public int WaterSceneId;
+        /// <summary>The other network objects that the battle scene of a match type holds (capture points, towers' areas): scene id, config and team.</summary>
+        public Func<MatchType, IEnumerable<(int SceneId, GameObjectConfig Config, Team Team)>> SceneObjects;
     }
 
     public static class Server
@@ -56,8 +58,8 @@ namespace MatchServer
             public string Name;
             public int Rank;
             public GameObjectConfig Character;
-            /// <summary>The characters the player brings (those it owns), each with the abilities of its loadout, as its saved equipment lists them.</summary>
-            public Dictionary<GameObjectConfig, short[]> Characters;
+            /// <summary>The characters the player brings (those it owns), each with the abilities, towers and reinforcements of its loadout, as its saved equipment lists them.</summary>
+            public Dictionary<GameObjectConfig, short[][]> Characters;
             public bool CustomGame;
             public NetworkConnection Connection;
             public readonly List<GameObject> Objects = new List<GameObject>();
@@ -80,6 +82,8 @@ namespace MatchServer
         private static short nextUserId;
 
         public static readonly List<User> Users = new List<User>();
+        /// <summary>The server's copies of the battle scene's capture points and towers' areas.</summary>
+        public static readonly List<GameObject> SceneObjects = new List<GameObject>();
         public static ServerStatusOnClient Status { get; private set; }
         public static bool Paused { get; private set; }
         /// <summary>Seconds of the match played, not counting pauses.</summary>
@@ -114,9 +118,16 @@ namespace MatchServer
             {
                 NetworkServer.Destroy(time.gameObject);
                 NetworkServer.Destroy(messages.gameObject);
-                NetworkServer.Destroy(water.gameObject);
+                if (water != null)
+                {
+                    NetworkServer.Destroy(water.gameObject);
+                }
+
                 time = null;
             }
+
+            SceneObjects.ForEach(NetworkServer.Destroy);
+            SceneObjects.Clear();
 
             Status = ServerStatusOnClient.Matching;
             Paused = false;
@@ -182,7 +193,7 @@ namespace MatchServer
                     Connection = message.conn,
                 };
                 user.Characters = player.Inventory.Where(i => i.ItemClass == "character").Select(i => ConfigsContainer.GetConfig<GameObjectConfig>(i.ItemId))
-                    .Append(user.Character).Distinct().ToDictionary(c => c, c => Abilities(player.Data.TryGetValue(c.PlayFabId + "-equip", out string equipment) ? equipment : null, c));
+                    .Append(user.Character).Distinct().ToDictionary(c => c, c => Loadout(player.Data.TryGetValue(c.PlayFabId + "-equip", out string equipment) ? equipment : null, c));
                 Users.Add(user);
                 if (Status == ServerStatusOnClient.Matching)
                 {
@@ -205,15 +216,17 @@ namespace MatchServer
         }
 
         /// <summary>
-        /// The config numbers of the abilities of the player's saved equipment for the character; with none saved, the
-        /// hero's own abilities, as its config lists them.
+        /// The config numbers of the abilities, towers and reinforcements of the player's saved equipment for the
+        /// character; with none saved, the hero's own abilities, as its config lists them, and no towers or reinforcements.
         /// </summary>
-        private static short[] Abilities(string equipment, GameObjectConfig character)
+        private static short[][] Loadout(string equipment, GameObjectConfig character)
         {
-            IEnumerable<string> ids = equipment == null
+            IEnumerable<string> Items(string key) => equipment == null ? new string[0] : JObject.Parse(equipment)[key]?.Select(id => (string)id) ?? new string[0];
+            IEnumerable<string> abilities = equipment == null
                 ? character.GetAspectConfigsByType<UserEquipmentAspectConfig>().SelectMany(c => c.AvaileableSkillsConfigs).Select(s => s.PlayFabId)
-                : JObject.Parse(equipment)["abilities"]?.Select(id => (string)id) ?? new string[0];
-            return ids.Select(id => ConfigsContainer.GetConfigNumber(id)).Where(n => n >= 0).ToArray();
+                : Items("abilities");
+            return new[] { abilities, Items("towers"), Items("reinforcement") }
+                .Select(ids => ids.Select(id => ConfigsContainer.GetConfigNumber(id)).Where(n => n >= 0).ToArray()).ToArray();
         }
 
         /// <summary>
@@ -231,8 +244,17 @@ namespace MatchServer
             NetworkServer.Spawn(time.gameObject);
             messages = SceneObject<MessagesState>(settings.MessagesSceneId);
             NetworkServer.Spawn(messages.gameObject);
-            water = matchType == MatchType.WaterDefence ? (ModeState)SceneObject<WaterTicksState>(settings.WaterSceneId) : SceneObject<WaterState>(settings.WaterSceneId);
-            NetworkServer.Spawn(water.gameObject);
+            water = matchType == MatchType.WaterDefence ? SceneObject<WaterTicksState>(settings.WaterSceneId)
+                : matchType == MatchType.Captured ? null : (ModeState)SceneObject<WaterState>(settings.WaterSceneId);
+            if (water != null)
+            {
+                NetworkServer.Spawn(water.gameObject);
+            }
+
+            foreach ((int sceneId, GameObjectConfig config, Team team) in settings.SceneObjects(matchType))
+            {
+                SceneObjects.Add(Spawn(config, new User { Team = team }, null, false, sceneId));
+            }
         }
 
         /// <summary>The server's copy of a network object that the battle scene holds.</summary>
@@ -284,7 +306,7 @@ namespace MatchServer
             GameObjectConfig character = Configs().First(c => c.GameObjectType == GameObjectType.Unit);
             var bot = new User { UniqueId = ++nextUserId, Team = team, Character = character };
             bot.PlayFabId = bot.Name = "Bot" + bot.UniqueId;
-            bot.Characters = new Dictionary<GameObjectConfig, short[]> { { character, Abilities(null, character) } };
+            bot.Characters = new Dictionary<GameObjectConfig, short[][]> { { character, Loadout(null, character) } };
             Users.Add(bot);
             NetworkServer.SendToAll(GameServerMsgTypes.TO_CLIENT_INGAME_USERS, new RosterMessage { Users = Users });
             SpawnPlayer(bot, Configs().First(c => c.name == "UserBot"), false);
@@ -311,13 +333,14 @@ namespace MatchServer
         }
 
         /// <summary>
-        /// An instance of the config's prefab as the clients build it: the prefab's network behaviours, then those of the
-        /// config's aspects (shared, then the client's), each written by the server's side of it.
+        /// An instance of the config's prefab as the clients build it, at the position given: the prefab's network
+        /// behaviours, then those of the config's aspects (shared, then the client's), each written by the server's side
+        /// of it; with a scene id, the scene's object of that config (its network object, then the aspects).
         /// </summary>
-        private static GameObject Spawn(GameObjectConfig config, User user, NetworkConnection owner, bool owned)
+        private static GameObject Spawn(GameObjectConfig config, User user, NetworkConnection owner, bool owned, int sceneId = 0, Vector3 position = default)
         {
-            GameObject prefab = settings.Prefabs.NetworkObjectsPrefabs.First(p => p.GetComponent<NetworkObject>().GameObjectType == config.GameObjectType);
-            var types = prefab.GetComponents<NetworkBehaviour>().Select(b => b.GetType()).ToList();
+            GameObject prefab = settings.Prefabs.NetworkObjectsPrefabs.FirstOrDefault(p => sceneId == 0 && p.GetComponent<NetworkObject>().GameObjectType == config.GameObjectType);
+            var types = prefab?.GetComponents<NetworkBehaviour>().Select(b => b.GetType()).ToList() ?? new List<Type> { typeof(NetworkObject) };
             foreach (AspectsConfigContainer aspect in config.GetAspects().Concat(config.GetClientAspects()))
             {
                 Type type = aspect.AspectConfig?.ObjectType;
@@ -329,6 +352,7 @@ namespace MatchServer
 
             var go = new GameObject(config.name, typeof(NetworkIdentity));
             go.transform.SetParent(root.transform, false);
+            go.transform.position = position;
             foreach (Type type in types)
             {
                 go.AddComponent(StateOf(type));
@@ -360,7 +384,7 @@ namespace MatchServer
 
             if (go.GetComponent<SkillsState>() is SkillsState skills)
             {
-                foreach (short skill in user.Characters[config])
+                foreach (short skill in user.Characters[config][0])
                 {
                     skills.CooldownEnds[skill] = 0;
                 }
@@ -369,6 +393,13 @@ namespace MatchServer
             if (go.GetComponent<MovableState>() is MovableState movable)
             {
                 movable.Speed = config.GetAspectConfigsByType<ClassicMovableAspectConfig>().First().MovementSpeed.BaseValue;
+            }
+
+            if (prefab == null)
+            {
+                go.GetComponent<NetworkIdentity>().ForceSceneId(sceneId);
+                NetworkServer.Spawn(go);
+                return go;
             }
 
             NetworkHash128 assetId = prefab.GetComponent<NetworkIdentity>().assetId;
@@ -397,6 +428,7 @@ namespace MatchServer
             if (clientType == typeof(Scripts.Core.GameLogic.Aspects.FogOfWarActorAspect)) return typeof(FogState);
             if (clientType == typeof(Core.GameLogic.Aspects.ReceiveAffectorAspect)) return typeof(AffectorsState);
             if (clientType == typeof(Core.GameLogic.Aspects.ControlAspects.PlayerControlAspect)) return typeof(ControlState);
+            if (clientType == typeof(Core.GameLogic.Aspects.CaptureAspects.CapturablePointAspect)) return typeof(PointState);
             return typeof(NoState);
         }
 
@@ -547,13 +579,21 @@ namespace MatchServer
 
             if (MatchTime >= settings.MatchSeconds)
             {
-                Finish();
+                // At the time of a capture-points match, the team that holds more points wins.
+                Finish(matchType == MatchType.Captured ? PointsLeader() : Team.NotSetted);
             }
-            else if (water.Winner != Team.NotSetted)
+            else if (water != null && water.Winner != Team.NotSetted)
             {
                 // The mode's water decides the match.
                 Finish(water.Winner);
             }
+        }
+
+        /// <summary>The team that holds more of the capture points; none at equal points.</summary>
+        private static Team PointsLeader()
+        {
+            int Held(Team team) => SceneObjects.Count(o => o.GetComponent<PointState>() is PointState point && point.Captured && point.Team == team);
+            return Held(Team.Team0) > Held(Team.Team1) ? Team.Team0 : Held(Team.Team1) > Held(Team.Team0) ? Team.Team1 : Team.NotSetted;
         }
 
         /// <summary>

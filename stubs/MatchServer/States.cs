@@ -648,9 +648,52 @@ namespace MatchServer
     }
 
     /// <summary>
+    /// CapturablePointAspect's state: the team that holds (or takes) the point, whether it is captured, not locked, how
+    /// far it is taken (no capture power; the team's share), no element state; later the team and the values, as the
+    /// game's rules (played by a test) set them.
+    /// </summary>
+    public sealed class PointState : NetworkBehaviour
+    {
+        public Team Team { get; private set; } = Team.Neutral;
+        public bool Captured { get; private set; }
+        private float value;
+
+        public void Set(Team team, bool captured, float captureValue)
+        {
+            Team = team;
+            Captured = captured;
+            value = captureValue;
+            SetDirtyBit(1);
+        }
+
+        public override bool OnSerialize(NetworkWriter writer, bool initialState)
+        {
+            // The first state's flag that the aspect's data follows; later the mask of the team and the values.
+            writer.Write(initialState ? (byte)1 : (byte)3);
+            writer.Write((byte)Team);
+            writer.Write(Captured);
+            if (initialState)
+            {
+                writer.Write(false);
+            }
+
+            writer.Write(value);
+            writer.Write(0f);
+            writer.Write(Team == Team.Team0 ? value : 0f);
+            writer.Write(Team == Team.Team1 ? value : 0f);
+            if (initialState)
+            {
+                writer.Write((byte)0);
+            }
+
+            return true;
+        }
+    }
+
+    /// <summary>
     /// The roster (InGameUsersMessage's layout): the count, then each user: id, PlayFab id, a player, team, name, rank,
-    /// the selected character and the characters brought, each with its first gun, its abilities and no other equipment,
-    /// and no upgrades.
+    /// the selected character and the characters brought, each with its first gun, its abilities, towers and
+    /// reinforcements and no other equipment, and no upgrades.
     /// </summary>
     public sealed class RosterMessage : MessageBase
     {
@@ -669,19 +712,22 @@ namespace MatchServer
                 writer.Write(user.Rank);
                 writer.Write(SharedSingletons.ConfigsContainer.GetConfigNumber(user.Character));
                 writer.Write((byte)user.Characters.Count);
-                foreach (KeyValuePair<GameObjectConfig, short[]> brought in user.Characters)
+                foreach (KeyValuePair<GameObjectConfig, short[][]> brought in user.Characters)
                 {
                     writer.Write(SharedSingletons.ConfigsContainer.GetConfigNumber(brought.Key));
                     writer.Write((byte)1);
                     writer.Write(SharedSingletons.ConfigsContainer.GetConfigNumber(brought.Key.GetAspectConfigsByType<UserEquipmentAspectConfig>().First().AvaileableGunsConfigs.First()));
                     writer.Write((byte)0);
-                    writer.Write((byte)brought.Value.Length);
-                    foreach (short ability in brought.Value)
+                    foreach (short[] items in brought.Value)
                     {
-                        writer.Write(ability);
+                        writer.Write((byte)items.Length);
+                        foreach (short item in items)
+                        {
+                            writer.Write(item);
+                        }
                     }
 
-                    for (int list = 0; list < 4; list++)
+                    for (int list = 0; list < 2; list++)
                     {
                         writer.Write((byte)0);
                     }

@@ -1,6 +1,8 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using Core;
+using Core.Matchmaking;
 using SolleTia.BackEnd;
 using UnityEngine.Networking;
 
@@ -11,11 +13,22 @@ namespace Game.Tests.Battle
     {
         public const string MatchButton = "Canvas/MatchGamePanel/matchButtonController/matchButton/button";
 
-        /// <summary>Opens the lobby, presses the match button and runs frames until the player's user object is in the battle.</summary>
-        public static void Join()
+        /// <summary>
+        /// Opens the lobby, presses the match button (or the tile of the match type given) and runs frames until the
+        /// player's user object is in the battle.
+        /// </summary>
+        public static void Join(MatchType? type = null)
         {
             Lobby.Lobby.Open();
-            Player.InputScript.Click(MatchButton);
+            if (type == null)
+            {
+                Player.InputScript.Click(MatchButton);
+            }
+            else
+            {
+                UnityEngine.Object.FindObjectsOfType<UI.UGUI.MatchTypeUIHandler>().Single(h => h.MatchType == type).OnClick();
+            }
+
             Lobby.Lobby.RunUntil(() => ClientScene.ready && SharedSingletons.Game.InGameUsers.LocalUser?.UserObject != null);
         }
     }

@@ -31,7 +31,10 @@ namespace Core.GameLogic.Aspects.CaptureAspects
             private set => capturedValue = value < 0 ? 0 : value;
         }
 
-        public float NecessaryCaptureValue => Config.NecessaryCaptureValue;
+        /// <summary>
+        /// None before the server's spawn gives the point its config, so its progress is nought until then.
+        /// </summary>
+        public float NecessaryCaptureValue => AspectConfig == null ? 0f : Config.NecessaryCaptureValue;
         public float CaptureRadius => Config.CaptureRadius;
         public float DefenceRadius => Config.DefenceRadius;
         public Team DefaultTeam => Config.DefaultTeam;
