@@ -1,37 +1,75 @@
-// The start's copy of the "battle" scene, its network objects besides the controllers: the capture points of the
-// capture-points match, which its mode finds when it wakes, with their progress in the HUD and their owners on the
-// minimap.
+// The start's copy of the "battle" scene, its network objects besides the controllers: the towers' area, with the
+// HUD's tower and reinforcement buttons, and the capture points of the capture-points match, which its mode finds
+// when it wakes, with their progress in the HUD and their owners on the minimap; and the configs of these objects and
+// of the towers and reinforcements that the players buy.
 using System.Collections.Generic;
 using System.Linq;
 using Assets.Scripts.UI.MiniMap;
 using Assets.Scripts.UI.Progress;
+using Assets.Scripts.UI.Reinforcements;
 using Assets.Scripts.UI.ResultScreen;
+using Assets.Scripts.UI.Towers;
 using Core.Aspects.Configs.CaptureConfigs;
+using Core.Aspects.Configs.CaptureConfigs.Towers;
+using Core.GameLogic.Aspects.BuildableObjects;
 using Core.GameLogic.Aspects.CaptureAspects;
 using Core.GameLogic.Aspects.Configs;
+using Core.GameLogic.Configs;
 using Core.GameLogic.GameModes;
 using Core.GameLogic.GameObjects;
 using Core.Groups;
 using Core.Matchmaking;
+using Newtonsoft.Json.Linq;
+using PlayFab;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;
+using Core.UI.SlotsElements;
+using Scripts.Core.GameLogic.Aspects;
+using Tutorial.UGUI;
 using Team = Core.Team;
 
 namespace Player
 {
     public static partial class BattleScene
     {
-        /// <summary>The scene id of the first capture point; the others follow it.</summary>
-        public const int PointsSceneId = 4;
+        /// <summary>The scene id of the towers' area, and of the first capture point; the others follow it.</summary>
+        public const int AreaSceneId = 4;
+        public const int PointsSceneId = 5;
 
         private static GameObjectConfig[] points;
+        private static GameObjectConfig area;
 
-        /// <summary>The capture points' configs: three points of the scene, taken by a team at 100 of capture.</summary>
-        private static IEnumerable<GameObjectConfig> PointConfigs()
+        /// <summary>What the players buy in the battle: the towers and the reinforcement.</summary>
+        private static GameObjectConfig[] Bought;
+
+        /// <summary>
+        /// The configs of the scene's towers' area and of its three capture points (taken by a team at 100 of capture),
+        /// of each tower of the title's unlockable items (its ghost a visual of nothing) and of the support
+        /// reinforcement, each bought for 15.
+        /// </summary>
+        private static IEnumerable<GameObjectConfig> ObjectConfigs()
         {
             points = new[] { "A", "B", "C" }.Select(point => SceneConfig("Point-" + point, Aspect<CapturablePointAspectConfig>())).ToArray();
-            return points;
+            area = SceneConfig("TowersArea", Aspect<BuildableTowersAreaAspectConfig>(), Aspect<TeamAspectConfig>());
+            var towerVisual = Aspect<TowerVisualAspectConfig>();
+            towerVisual.ObjectsForInstantiate = new GameObject[0];
+            Bought = JObject.Parse(PlayFabBackEnd.TitleData["unlockableItemsInfo"])["Tower"].Select(tower => Config((string)tower[0], GameObjectType.Tower, ObjectGroup.Tower,
+                    new AspectConfig[] { towerVisual }, Aspect<TeamAspectConfig>(), Price(15), Aspect<FogOfWarActorAspectConfig>()))
+                .Append(Config("reinforce-support", GameObjectType.Unit, ObjectGroup.Reinforcement, new AspectConfig[0], Aspect<TeamAspectConfig>(), Price(15))).ToArray();
+            foreach (GameObjectConfig bought in Bought)
+            {
+                BootScenes.Set(bought, "playFabId", bought.name);
+            }
+
+            return points.Append(area).Concat(Bought);
+        }
+
+        private static SellObjectAspectConfig Price(float price)
+        {
+            var sell = Aspect<SellObjectAspectConfig>();
+            sell.BuyPrice.BaseValue = price;
+            return sell;
         }
 
         /// <summary>The config of an object of the scene, which is of none of the objects' groups.</summary>
@@ -45,7 +83,13 @@ namespace Player
         /// <summary>The network objects that the battle scene of the match type holds besides its controllers: scene id, config and team.</summary>
         public static IEnumerable<(int SceneId, GameObjectConfig Config, Team Team)> SceneObjects(MatchType type)
         {
-            return type == MatchType.Captured ? points.Select((point, i) => (PointsSceneId + i, point, Team.Neutral)) : new (int, GameObjectConfig, Team)[0];
+            var objects = new List<(int, GameObjectConfig, Team)> { (AreaSceneId, area, Team.Team0) };
+            if (type == MatchType.Captured)
+            {
+                objects.AddRange(points.Select((point, i) => (PointsSceneId + i, point, Team.Neutral)));
+            }
+
+            return objects;
         }
 
         /// <summary>The scene's network objects as the scene holds them before the server spawns them: each a network object of its config, with its aspects.</summary>
@@ -67,12 +111,45 @@ namespace Player
         }
 
         /// <summary>
+        /// The mode's network objects of the scene, and its match-wide config, whose support reinforcement is bought
+        /// with its button; the towers' area of the player's team (ten by ten, round the spawn point), which the mode's
+        /// areas controller knows, with the HUD's tower buttons; the reinforcement buttons' two slots; and in a
+        /// capture-points match its points.
+        /// </summary>
+        private static void ModeObjects(InGameMode mode, GameObject battleUi, MatchType type)
+        {
+            GameObject[] objects = NetworkSceneObjects(mode.transform, type);
+            var total = ScriptableObject.CreateInstance<InGameModeTotalConfig>();
+            total.SupportReinforcements = Bought.Where(c => c.GameObjectType == GameObjectType.Unit).ToArray();
+            total.AttackReinforcements = new GameObjectConfig[0];
+            BootScenes.Set(mode, "totalConfig", total);
+
+            GameObject towersArea = objects[0];
+            towersArea.AddComponent<BoxCollider>().size = new Vector3(10, 1, 10);
+            towersArea.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Standard"));
+            var areas = NewObject(nameof(BuildableAreasController), mode.transform, typeof(BuildableAreasController));
+            BootScenes.Set(areas.GetComponent<BuildableAreasController>(), "creatableAreasObjects", new[] { towersArea });
+            BootScenes.Set(mode, "buildableAreasController", areas.GetComponent<BuildableAreasController>());
+            NewObject("towerBuilding", battleUi.transform, typeof(RectTransform), typeof(UITowerBuildingManager));
+
+            var reinforcements = NewObject("reinforcements", battleUi.transform, typeof(RectTransform), typeof(ReinforcementController));
+            BootScenes.Set(battleUi.GetComponent<UGUIEquipHandler>(), "reinforcementController", reinforcements.GetComponent<ReinforcementController>());
+            BootScenes.Set(battleUi.GetComponent<UGUIEquipHandler>(), "reinforcementSlots", Enumerable.Range(1, 2)
+                .Select(i => NewObject("holder", NewObject("slot" + i, reinforcements.transform, typeof(RectTransform), typeof(SlotButtonElement)).transform, typeof(RectTransform)).transform)
+                .Cast<RectTransform>().ToArray());
+
+            if (type == MatchType.Captured)
+            {
+                CapturePoints((CapturedPointsMode)mode, objects.Skip(1).Select(point => point.GetComponent<CapturablePointAspect>()).ToArray(), battleUi);
+            }
+        }
+
+        /// <summary>
         /// The capture-points mode's points, each open to both teams, and the HUD's parts of them: a marker of each
         /// point's progress and the minimap's point of each, with the images of the team that holds it.
         /// </summary>
-        private static void CapturePoints(CapturedPointsMode mode, GameObject battleUi)
+        private static void CapturePoints(CapturedPointsMode mode, CapturablePointAspect[] aspects, GameObject battleUi)
         {
-            var aspects = NetworkSceneObjects(mode.transform, MatchType.Captured).Select(point => point.GetComponent<CapturablePointAspect>()).ToArray();
             mode.teamFirstCapturePointsData = aspects.Select(point => new CapturedPointData { Name = point.name, point = point, NecessaryPoints = aspects.Take(0).ToArray(), AdditivePoints = aspects.Take(0).ToArray() }).ToArray();
             mode.teamSecondCapturePointsData = mode.teamFirstCapturePointsData;
 

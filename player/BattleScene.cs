@@ -76,12 +76,16 @@ namespace Player
         public static void CreateAssets()
         {
             Prefabs = ScriptableObject.CreateInstance<NetworkObjectPrefabsConfig>();
-            Prefabs.NetworkObjectsPrefabs = new[] { NetworkPrefab("UserObject", GameObjectType.UserObject), NetworkPrefab("NetworkUnit", GameObjectType.Unit) };
+            Prefabs.NetworkObjectsPrefabs = new[]
+            {
+                NetworkPrefab("UserObject", GameObjectType.UserObject), NetworkPrefab("NetworkUnit", GameObjectType.Unit), NetworkPrefab("NetworkTower", GameObjectType.Tower),
+            };
 
             var configs = new List<GameObjectConfig>
             {
                 Config("User", GameObjectType.UserObject, ObjectGroup.UserObject, new AspectConfig[] { Aspect<UserUIAspectConfig>() },
-                    Aspect<UserDataAspectConfig>(), Aspect<UserUnitRespawnControlConfig>(), Aspect<PlayerControlAspectConfig>(), Aspect<InGameMessagesControlAspectConfig>(), Aspect<TeamAspectConfig>()),
+                    Aspect<UserDataAspectConfig>(), Aspect<UserUnitRespawnControlConfig>(), Aspect<PlayerControlAspectConfig>(), Aspect<InGameMessagesControlAspectConfig>(), Aspect<TeamAspectConfig>(),
+                    Aspect<UserEquipmentAspectConfig>()),
                 // A bot's user object: the AI's control instead of the player's.
                 Config("UserBot", GameObjectType.UserObject, ObjectGroup.UserObject, new AspectConfig[] { Aspect<UserUIAspectConfig>() },
                     Aspect<UserDataAspectConfig>(), Aspect<UserUnitRespawnControlConfig>(), Aspect<AIControlAspectConfig>(), Aspect<TeamAspectConfig>()),
@@ -127,10 +131,12 @@ namespace Player
             stun.IconAffector.IconAffector = new Sprite { name = "stun" };
             Affectors = new AffectorConfig[] { stun };
 
-            configs.AddRange(PointConfigs());
+            configs.AddRange(ObjectConfigs());
             Configs = configs.ToArray();
             Guns = new[] { sword };
             Skills = skills.ToArray();
+            // The tower buttons that the HUD's factory singleton makes.
+            PrefabData(Resources.Load<UIButtonFactory>("Singletones/" + nameof(UIButtonFactory)).gameObject, new HashSet<GameObject>());
         }
 
         /// <summary>The loading overlay of the "init" scene, which outlives the scenes it covers while they load.</summary>
@@ -188,11 +194,8 @@ namespace Player
             NewObject("battleChat", battleUi.transform, typeof(RectTransform), typeof(UIBattleChat));
             Pings(NewObject("miniMap", battleUi.transform, typeof(RectTransform), typeof(UIMiniMapController)));
             NewObject("dynamicParts", battleUi.transform, typeof(RectTransform), typeof(UIDynamicPartController));
-            if (captured)
-            {
-                CapturePoints(mode.GetComponent<CapturedPointsMode>(), battleUi);
-            }
-            else
+            ModeObjects(mode.GetComponent<InGameMode>(), battleUi, matchType);
+            if (!captured)
             {
                 NewObject("waterProgress", battleUi.transform, typeof(RectTransform), waterDefence ? typeof(UIWaterProgress) : typeof(UIWaterDMProgress));
             }
@@ -342,7 +345,7 @@ namespace Player
         /// <summary>
         /// What the prefabs of the battle UI and of the templates it copies give their parts: a rank badge five places
         /// for the rank's stars, a star, no tier marks, a hero icon and the colours of the rank's text; a players' stats
-        /// row its animator; a health bar 100 wide, of tiles of 10 health each; a HUD button an icon for each ability and gun; the parts that a
+        /// row its animator; a reinforcement button its rect; a tower button its hint's cloud, hidden, with its animator; a health bar 100 wide, of tiles of 10 health each; a HUD button an icon for each ability, gun, tower and reinforcement; the parts that a
         /// component's serializable groups name (a bar's unit root and sprites), children of it, the group's components
         /// under its first object (a unit's sprites under its root).
         /// </summary>
@@ -360,6 +363,17 @@ namespace Player
                     component.gameObject.AddComponent<Animator>();
                 }
 
+                if (component is Assets.Scripts.UI.Reinforcements.UIReinforcementButton && !(component.transform is RectTransform))
+                {
+                    component.gameObject.AddComponent<RectTransform>();
+                }
+
+                if (component is Assets.Scripts.UI.Towers.UITowerButton && BootScenes.FindField(component.GetType(), "cloudObject").GetValue(component) is GameObject cloud && cloud.GetComponent<Animator>() == null)
+                {
+                    cloud.AddComponent<Animator>();
+                    cloud.SetActive(false);
+                }
+
                 if (component is UIHealthBar bar)
                 {
                     var sprite = new TiledSpriteSettings();
@@ -372,7 +386,7 @@ namespace Player
 
                 if (component is UIUnlockableButton button)
                 {
-                    BootScenes.Set(button, "iconPrefabs", Skills.Select(skill => skill.playFabId).Concat(Guns.Select(gun => gun.PlayFabId))
+                    BootScenes.Set(button, "iconPrefabs", Skills.Select(skill => skill.playFabId).Concat(Guns.Select(gun => gun.PlayFabId)).Concat(Bought.Select(config => config.PlayFabId))
                         .Select(id => Prefab(id, typeof(RectTransform), typeof(UnityEngine.UI.Image)).GetComponent<UnityEngine.UI.Image>()).ToArray());
                 }
 

@@ -138,7 +138,11 @@ namespace Player
 
             string[] offset = text.Split(' ');
             pointer.position = new Vector2(float.Parse(offset[0], System.Globalization.CultureInfo.InvariantCulture), float.Parse(offset[1], System.Globalization.CultureInfo.InvariantCulture));
-            Array.ForEach(target.GetComponents<IDragHandler>(), handler => handler.OnDrag(pointer));
+            // A finger that has not moved is no drag: the event system sends drags once it moves.
+            if (pointer.position != Vector2.zero)
+            {
+                Array.ForEach(target.GetComponents<IDragHandler>(), handler => handler.OnDrag(pointer));
+            }
         }
 
         /// <summary>Text typed into the input field at the path; at a slider, the value that it is dragged to.</summary>

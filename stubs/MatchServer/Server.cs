@@ -429,6 +429,7 @@ namespace MatchServer
             if (clientType == typeof(Core.GameLogic.Aspects.ReceiveAffectorAspect)) return typeof(AffectorsState);
             if (clientType == typeof(Core.GameLogic.Aspects.ControlAspects.PlayerControlAspect)) return typeof(ControlState);
             if (clientType == typeof(Core.GameLogic.Aspects.CaptureAspects.CapturablePointAspect)) return typeof(PointState);
+            if (clientType == typeof(Core.GameLogic.Aspects.BuildableObjects.Towers.BuildableTowersAreaAspect)) return typeof(AreaState);
             return typeof(NoState);
         }
 
@@ -532,9 +533,29 @@ namespace MatchServer
                     }
 
                     return $"CmdSendMessageToServer {(InGameMessage.MessageType)bytes[0]} to {team.Length} player(s) of {user.Team}";
+                case CmdBuyTower when user.Unit != null:
+                    // The price and the place are the game's rules (the client checks them): the node is taken and the tower stands there.
+                    GameObjectConfig tower = ConfigsContainer.GetConfig<GameObjectConfig>(reader.ReadString());
+                    int node = reader.ReadInt32();
+                    AreaState area = SceneObjects.Select(o => o.GetComponent<AreaState>()).Where(a => a != null).ElementAt(reader.ReadInt32());
+                    area.Occupy(node);
+                    uint built = Bought(user, tower);
+                    return $"CmdBuyTower {tower.PlayFabId} on node {node} of {area.name}, tower netId {built}";
+                case CmdBuyReinforcement when user.Unit != null:
+                    GameObjectConfig reinforcement = ConfigsContainer.GetConfig<GameObjectConfig>(reader.ReadString());
+                    string way = reader.ReadString();
+                    return $"CmdBuyReinforcement {reinforcement.PlayFabId} way \"{way}\", reinforcement netId {Bought(user, reinforcement)}";
                 default:
                     return null;
             }
+        }
+
+        /// <summary>What the player bought, the player's own, where the player's unit stands: its net id.</summary>
+        private static uint Bought(User user, GameObjectConfig config)
+        {
+            GameObject bought = Spawn(config, user, null, false, position: user.Unit.transform.position);
+            user.Objects.Add(bought);
+            return bought.GetComponent<NetworkIdentity>().netId.Value;
         }
 
         /// <summary>The hashes that the game's control aspect sends its commands under.</summary>
@@ -545,6 +566,8 @@ namespace MatchServer
         private const int CmdSendMessageToServer = 412506787;
         private const int CmdChangeCharacter = 2041119967;
         private const int CmdRespawnUserByMoney = 1468213456;
+        private const int CmdBuyTower = 1046323542;
+        private const int CmdBuyReinforcement = 628447261;
 
         public struct Command
         {

@@ -690,6 +690,30 @@ namespace MatchServer
         }
     }
 
+    /// <summary>BuildableTowersAreaAspect's first state (the nodes that towers stand on) and RpcAddOccupiedNode, a node that a tower takes.</summary>
+    public sealed class AreaState : ServerState
+    {
+        private readonly List<int> occupied = new List<int>();
+
+        public override bool OnSerialize(NetworkWriter writer, bool initialState)
+        {
+            if (initialState)
+            {
+                writer.Write(true);
+                writer.Write((byte)occupied.Count);
+                occupied.ForEach(writer.Write);
+            }
+
+            return initialState;
+        }
+
+        public void Occupy(int node)
+        {
+            occupied.Add(node);
+            SendRpc(158151924, "RpcAddOccupiedNode", w => w.WritePackedUInt32((uint)node));
+        }
+    }
+
     /// <summary>
     /// The roster (InGameUsersMessage's layout): the count, then each user: id, PlayFab id, a player, team, name, rank,
     /// the selected character and the characters brought, each with its first gun, its abilities, towers and

@@ -2,7 +2,9 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Core;
+using Core.GameLogic.GameObjects;
 using Core.Matchmaking;
+using PlayFab;
 using SolleTia.BackEnd;
 using UnityEngine.Networking;
 
@@ -30,6 +32,25 @@ namespace Game.Tests.Battle
             }
 
             Lobby.Lobby.RunUntil(() => ClientScene.ready && SharedSingletons.Game.InGameUsers.LocalUser?.UserObject != null);
+        }
+
+        /// <summary>
+        /// Opens the lobby, where the hero's saved loadout (its gun, its abilities) also holds a tower and the support
+        /// reinforcement, which the lobby loads as it loads a saved loadout, then joins a match, until the player's
+        /// unit is in the battle.
+        /// </summary>
+        public static void JoinWithTowerAndReinforcement()
+        {
+            Lobby.Lobby.Open();
+            PlayFabBackEnd.Player me = PlayFabBackEnd.LoggedIn;
+            string sword = me.Inventory.First(i => i.ItemId == "Gun-Sword").ItemInstanceId;
+            me.Data["Character-Armorer-equip"] = "{\"characterId\":\"Character-Armorer\",\"guns\":[\"" + sword + "\"],\"towers\":[\"Tower-Laser\"],\"reinforcement\":[\"reinforce-support\"]," +
+                "\"abilities\":[\"Character-Armorer-Ability1\",\"Character-Armorer-Ability2\",\"Character-Armorer-Ability3\"]}";
+            bool loaded = false;
+            PlayFabClientAPI.GetUserData(new PlayFab.ClientModels.GetUserDataRequest(), result => { EquipmentManager.UpdateEquip(result.Data); loaded = true; }, null);
+            Lobby.Lobby.RunUntil(() => loaded);
+            Player.InputScript.Click(MatchButton);
+            Lobby.Lobby.RunUntil(() => ClientScene.ready && SharedSingletons.Game.InGameUsers.LocalUser?.UserObject?.GetUserControlledUnit() != null);
         }
     }
 }

@@ -1,3 +1,4 @@
+using System.Linq;
 using Core;
 using Core.Matchmaking;
 using MatchServer;
@@ -15,7 +16,7 @@ namespace Game.Tests.Battle
         /// <summary>The server's copy of the scene's capture point.</summary>
         public static PointState Point(int index)
         {
-            return Server.SceneObjects[index].GetComponent<PointState>();
+            return Server.SceneObjects.Select(o => o.GetComponent<PointState>()).Where(point => point != null).ElementAt(index);
         }
 
         [Fact]

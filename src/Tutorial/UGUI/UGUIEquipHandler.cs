@@ -1,6 +1,6 @@
 using Assets.Scripts.UI.Abilities;
 using Assets.Scripts.UI.Patterns;
-using Assets.Scripts.UI.Towers;
+using Assets.Scripts.UI.Reinforcements;
 using Core;
 using Core.GameLogic.Aspects;
 using UnityEngine;
@@ -15,14 +15,18 @@ namespace Tutorial.UGUI
     {
         [SerializeField] private UIAbilityController uiAbilityController;
         [SerializeField] private GameObject[] hudObjects;
+        [SerializeField] private ReinforcementController reinforcementController;
+        [SerializeField] private RectTransform[] reinforcementSlots;
+
+        private EquipmentController equipmentController;
 
         public UIAbilityController UIAbilityController => uiAbilityController;
 
-        public EquipmentController EquipmentController { get; } = new EquipmentController();
+        public EquipmentController EquipmentController => equipmentController ?? (equipmentController = new EquipmentController(reinforcementController, slot => reinforcementSlots[slot]));
 
         /// <summary>
-        /// Equips the HUD for the local user's current player unit: weapons, ability buttons and
-        /// tower buttons. Without a unit the weapons and abilities are cleared.
+        /// Equips the HUD for the local user's current player unit: weapons, tower and reinforcement
+        /// buttons, and ability buttons. Without a unit the weapons and abilities are cleared.
         /// </summary>
         public void InitAll()
         {
@@ -31,7 +35,6 @@ namespace Tutorial.UGUI
 
             EquipmentController.ReinitEquipment(unit);
             uiAbilityController.RecreateAbilityButtons(unit);
-            UITowerBuildingManager.instance?.RecreateTowersButtons();
         }
 
         public void DisableHud()

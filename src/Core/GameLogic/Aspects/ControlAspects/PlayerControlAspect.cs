@@ -7,14 +7,16 @@ namespace Core.GameLogic.Aspects.ControlAspects
 {
 	/// <summary>
 	/// The local player's control: the movement and attack joysticks of the battle UI drive the
-	/// input state and its events; the input (movement, firing, the ability buttons), selling and
-	/// buying reinforcements go to the server as commands.
+	/// input state and its events; the input (movement, firing, the ability buttons), selling,
+	/// buying reinforcements (their buttons) and towers (dropped on a buildable area) go to the
+	/// server as commands.
 	/// </summary>
 	[NetworkAspectProcessor(GameObjectType.UserObject)]
 	public class PlayerControlAspect : BaseControlAspect
 	{
 		private const int kCmdCmdSellObject = 1392341857;
 		private const int kCmdCmdBuyReinforcement = 628447261;
+		private const int kCmdCmdBuyTower = 1046323542;
 		private const int kCmdCmdSetMovementDirection = 116374408;
 		private const int kCmdCmdSetFireInput = 776903468;
 		private const int kCmdCmdSetFireDirection = 1123994081;
@@ -58,6 +60,10 @@ namespace Core.GameLogic.Aspects.ControlAspects
 			movementJoystick.Subscribe(JoysticksType.MovementJoystick, OnMovementDown, OnMovementUp, OnMovementMove);
 			attackJoystick.Subscribe(JoysticksType.AttackJoystick, OnAttackDown, OnAttackUp, OnAttackMove, true);
 			Client.UiManager.SlotsElementsManager.OnButtonDown += OnSlotButtonDown;
+			if (SharedSingletons.Game.ModeData.BuildableAreasController != null)
+			{
+				SharedSingletons.Game.ModeData.BuildableAreasController.OnBuyTower += OnBuyTower;
+			}
 		}
 
 		protected override void UnsubscribeEvents()
@@ -65,10 +71,14 @@ namespace Core.GameLogic.Aspects.ControlAspects
 			movementJoystick.Unsubscribe();
 			attackJoystick.Unsubscribe();
 			Client.UiManager.SlotsElementsManager.OnButtonDown -= OnSlotButtonDown;
+			if (SharedSingletons.Game.ModeData?.BuildableAreasController != null)
+			{
+				SharedSingletons.Game.ModeData.BuildableAreasController.OnBuyTower -= OnBuyTower;
+			}
 		}
 
 		/// <summary>
-		/// An ability button casts its skill.
+		/// An ability button casts its skill; a reinforcement button buys its reinforcement.
 		/// </summary>
 		private void OnSlotButtonDown(SlotsButtonsType type, string elementId)
 		{
@@ -76,6 +86,20 @@ namespace Core.GameLogic.Aspects.ControlAspects
 			{
 				CallCmdCastSkill(elementId);
 			}
+			else if (type == SlotsButtonsType.Reinforcements)
+			{
+				BuyReinforcementWithData(new BuyableReinforcementSkillData(elementId));
+			}
+		}
+
+		private void OnBuyTower(int buildableAreaId, int nodeId, string typeId)
+		{
+			BuyTowerWithData(new BuyableTowersSkillData(typeId, nodeId, buildableAreaId));
+		}
+
+		public void BuyTowerWithData(BuyableTowersSkillData data)
+		{
+			CallCmdBuyTower(data.TypeId, data.NodeId, data.BuildableAreaId);
 		}
 
 		public override void SellObject(IGameObject objectToSell)
@@ -156,6 +180,15 @@ namespace Core.GameLogic.Aspects.ControlAspects
 			writer.Write(skillId);
 			writer.Write(wayId);
 			SendCommandInternal(writer, 0, "CmdBuyReinforcement");
+		}
+
+		private void CallCmdBuyTower(string typeId, int nodeId, int buildableAreaId)
+		{
+			var writer = StartCommand(kCmdCmdBuyTower);
+			writer.Write(typeId);
+			writer.Write(nodeId);
+			writer.Write(buildableAreaId);
+			SendCommandInternal(writer, 0, "CmdBuyTower");
 		}
 
 		private void CallCmdSetMovementDirection(Vector3 direction, float time)
