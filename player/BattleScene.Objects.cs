@@ -1,7 +1,7 @@
 // The start's copy of the "battle" scene, its network objects besides the controllers: the towers' area, with the
 // HUD's tower and reinforcement buttons, and the capture points of the capture-points match, which its mode finds
-// when it wakes, with their progress in the HUD and their owners on the minimap; and the configs of these objects and
-// of the towers and reinforcements that the players buy.
+// when it wakes, with their progress in the HUD and their owners on the minimap; a bush; and the configs of these
+// objects, of the towers and reinforcements that the players buy, and the units' body and visual.
 using System.Collections.Generic;
 using System.Linq;
 using Assets.Scripts.UI.MiniMap;
@@ -13,6 +13,8 @@ using Core.Aspects.Configs.CaptureConfigs;
 using Core.Aspects.Configs.CaptureConfigs.Towers;
 using Core.GameLogic.Aspects.BuildableObjects;
 using Core.GameLogic.Aspects.CaptureAspects;
+using Core.GameLogic.Aspects.CollidableObjects;
+using Core.GameLogic.Behaviours;
 using Core.GameLogic.Aspects.Configs;
 using Core.GameLogic.Configs;
 using Core.GameLogic.GameModes;
@@ -65,6 +67,29 @@ namespace Player
             return points.Append(area).Concat(Bought);
         }
 
+        /// <summary>A unit's body: a capsule of a man's height on a kinematic rigidbody, as the scene's triggers (a bush) need it.</summary>
+        private static CollidableObjectAspectConfig UnitCollider()
+        {
+            var body = Aspect<CollidableObjectAspectConfig>();
+            body.ColliderType = CollidersTypes.CapsuleCollider;
+            body.Center = Vector3.up;
+            body.Radius = 0.5f;
+            body.Height = 2f;
+            body.IsNeedUseRigidbody = true;
+            body.IsKinematic = true;
+            body.UseGravity = false;
+            return body;
+        }
+
+        /// <summary>A unit's visual, of no parts, which the fog of war fades.</summary>
+        private static SimpleVisualAspectConfig UnitVisual()
+        {
+            var visual = Aspect<SimpleVisualAspectConfig>();
+            visual.ObjectsForInstantiate = new GameObject[0];
+            visual.IsFogOfWarActive = true;
+            return visual;
+        }
+
         private static SellObjectAspectConfig Price(float price)
         {
             var sell = Aspect<SellObjectAspectConfig>();
@@ -113,7 +138,7 @@ namespace Player
         /// <summary>
         /// The mode's network objects of the scene, and its match-wide config, whose support reinforcement is bought
         /// with its button; the towers' area of the player's team (ten by ten, round the spawn point), which the mode's
-        /// areas controller knows, with the HUD's tower buttons; the reinforcement buttons' two slots; and in a
+        /// areas controller knows, with the HUD's tower buttons; the reinforcement buttons' two slots; a bush; and in a
         /// capture-points match its points.
         /// </summary>
         private static void ModeObjects(InGameMode mode, GameObject battleUi, MatchType type)
@@ -137,6 +162,14 @@ namespace Player
             BootScenes.Set(battleUi.GetComponent<UGUIEquipHandler>(), "reinforcementSlots", Enumerable.Range(1, 2)
                 .Select(i => NewObject("holder", NewObject("slot" + i, reinforcements.transform, typeof(RectTransform), typeof(SlotButtonElement)).transform, typeof(RectTransform)).transform)
                 .Cast<RectTransform>().ToArray());
+
+            // A bush beside the area, which a unit walks into.
+            GameObject bush = NewObject("Bush", mode.transform, typeof(TriggeredBush));
+            bush.transform.position = new Vector3(8, 0, 0);
+            var leaves = bush.AddComponent<BoxCollider>();
+            leaves.isTrigger = true;
+            leaves.size = new Vector3(2, 2, 2);
+            NewObject("leaves", bush.transform, typeof(Animator));
 
             if (type == MatchType.Captured)
             {

@@ -108,10 +108,10 @@ namespace Player
                 skills.AddRange(equipment.AvaileableSkillsConfigs);
                 var health = Aspect<HealthAspectConfig>();
                 health.MaxHealth.BaseValue = 100;
-                GameObjectConfig unit = Config(hero, GameObjectType.Unit, ObjectGroup.Player, new AspectConfig[] { Aspect<HealthVisualAspectConfig>(), minimap },
+                GameObjectConfig unit = Config(hero, GameObjectType.Unit, ObjectGroup.Player, new AspectConfig[] { Aspect<HealthVisualAspectConfig>(), minimap, UnitVisual() },
                     health, Aspect<TeamAspectConfig>(), equipment, Aspect<UserUnitControlAspectConfig>(), Aspect<ClassicMovableAspectConfig>(),
                     Aspect<FaceDirectionAspectConfig>(), Aspect<ReceiveAffectorAspectConfig>(), Aspect<FireControlAspectConfig>(), Aspect<CastSkillsAspectConfig>(),
-                    Aspect<FogOfWarActorAspectConfig>());
+                    Aspect<FogOfWarActorAspectConfig>(), UnitCollider());
                 BootScenes.Set(unit, "playFabId", hero);
                 configs.Add(unit);
             }

@@ -66,6 +66,7 @@ namespace UnityEngine
             while (Time.NextFixedStep())
             {
                 Broadcast("FixedUpdate");
+                Physics.SendTriggerMessages();
                 Engine.ResumeCoroutines(c => c.Waiting is WaitForFixedUpdate && c.WaitingSinceFrame < Time.frameCount);
             }
 

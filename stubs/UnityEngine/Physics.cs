@@ -1,6 +1,7 @@
-// Stand-in for the Unity engine: colliders, rigidbodies and Physics. Colliders know their shape, bounds and ray hits; there is no physics world, so Physics queries hit nothing and nothing moves or collides.
+// Stand-in for the Unity engine: colliders, rigidbodies and Physics. Colliders know their shape, bounds and ray hits; there is no physics world, so Physics queries hit nothing and nothing moves or collides; the engine's own bookkeeping of triggers tells colliders that come to overlap a trigger, and leave it.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -406,6 +407,7 @@ namespace UnityEngine
     public class Physics
     {
         private static readonly HashSet<(Collider, Collider)> ignoredPairs = new HashSet<(Collider, Collider)>();
+        private static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
         /// <summary>The world's gravity, set by the game or left at Earth's pull downwards.</summary>
         public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
@@ -431,6 +433,65 @@ namespace UnityEngine
         public static RaycastHit[] RaycastAll(Ray ray, float maxDistance)
         {
             return new RaycastHit[0];
+        }
+
+        /// <summary>
+        /// After a physics step, as the engine does: two enabled colliders of active objects, one of them a trigger and
+        /// one with a rigidbody, whose bounds have come to overlap send OnTriggerEnter to each other's object, and
+        /// OnTriggerExit once they no longer overlap (none for a collider that is gone or off).
+        /// </summary>
+        internal static void SendTriggerMessages()
+        {
+            Collider[] colliders = Engine.FindObjects(typeof(Collider), false).Cast<Collider>().Where(c => c.enabled).ToArray();
+            var now = new HashSet<(Collider, Collider)>();
+            for (int i = 0; i < colliders.Length; i++)
+            {
+                for (int j = i + 1; j < colliders.Length; j++)
+                {
+                    if (Triggers(colliders[i], colliders[j]))
+                    {
+                        now.Add((colliders[i], colliders[j]));
+                    }
+                }
+            }
+
+            foreach ((Collider a, Collider b) in now.Where(pair => !touching.Contains(pair)).ToArray())
+            {
+                Send("OnTriggerEnter", a, b);
+            }
+
+            foreach ((Collider a, Collider b) in touching.Where(pair => !now.Contains(pair) && On(pair.Item1) && On(pair.Item2)).ToArray())
+            {
+                Send("OnTriggerExit", a, b);
+            }
+
+            touching = now;
+        }
+
+        private static bool Triggers(Collider a, Collider b)
+        {
+            Bounds one = a.bounds, other = b.bounds;
+            return a.gameObject != b.gameObject && (a.isTrigger || b.isTrigger) && !ignoredPairs.Contains((a, b))
+                && (a.GetComponentInParent<Rigidbody>() != null || b.GetComponentInParent<Rigidbody>() != null)
+                && one.min.x <= other.max.x && other.min.x <= one.max.x && one.min.y <= other.max.y && other.min.y <= one.max.y
+                && one.min.z <= other.max.z && other.min.z <= one.max.z;
+        }
+
+        private static bool On(Collider collider)
+        {
+            return Object.IsAlive(collider) && collider.enabled && collider.gameObject.activeInHierarchy;
+        }
+
+        /// <summary>The message to the behaviours of each collider's object, with the other collider.</summary>
+        private static void Send(string message, Collider a, Collider b)
+        {
+            foreach ((Collider to, Collider other) in new[] { (a, b), (b, a) })
+            {
+                foreach (MonoBehaviour behaviour in to.GetComponents<MonoBehaviour>())
+                {
+                    Engine.Call(behaviour, message, other);
+                }
+            }
         }
 
         /// <summary>Records that the two colliders are (or are no longer) to pass through each other.</summary>
