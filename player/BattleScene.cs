@@ -172,8 +172,9 @@ namespace Player
             GameObject time = NewObject(nameof(TimeController), mode.transform, typeof(NetworkIdentity), typeof(TimeController));
             time.GetComponent<NetworkIdentity>().ForceSceneId(TimeControllerSceneId);
             BootScenes.Set(mode.GetComponent<InGameMode>(), "timeController", time.GetComponent<TimeController>());
-            GameObject water = NewObject("WaterController", mode.transform, typeof(NetworkIdentity), waterDefence ? typeof(WaterTicksController) : typeof(CollectedWaterController));
-            water.GetComponent<NetworkIdentity>().ForceSceneId(WaterSceneId);
+            // The water of the death match and of the water defence; a capture-points match has none.
+            GameObject water = captured ? null : NewObject("WaterController", mode.transform, typeof(NetworkIdentity), waterDefence ? typeof(WaterTicksController) : typeof(CollectedWaterController));
+            water?.GetComponent<NetworkIdentity>().ForceSceneId(WaterSceneId);
             if (waterDefence)
             {
                 mode.GetComponent<WaterDefenceMode>().WaterTicksController = water.GetComponent<WaterTicksController>();
