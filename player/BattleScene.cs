@@ -94,6 +94,7 @@ namespace Player
             sword.name = "Gun-Sword";
             // The sword's strikes spend its energy, which comes back as it reloads.
             sword.AmmoModuleConfig = ScriptableObject.CreateInstance<GunEnergyAmmoModuleConfig>();
+            sword.TargetingConfig = ScriptableObject.CreateInstance<Core.Configs.TargetingSystem.TargetingConfig>();
             BootScenes.Set(sword, "playFabId", sword.name);
             var skills = new List<SkillConfig>();
             foreach (string hero in PlayFabBackEnd.Catalogs.Values.SelectMany(c => c).Where(i => i.ItemClass == "character").Select(i => i.ItemId).Distinct())

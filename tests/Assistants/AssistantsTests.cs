@@ -9,6 +9,9 @@ namespace Game.Tests.Assistants
 {
     public class AssistantsTests
     {
+        private const string MoveHints = "UIBattleManager/movementJoystick/hint: text \"tutorial_hint_move_stick\"\n" +
+            "UIBattleManager/movementJoystick/hint/stickAssistant/tutorial_hint_move_target: text \"tutorial_hint_move_target\"\n";
+
         [Fact]
         public void ANewPlayersFirstMatchShowsTheTutorialPopupsOneAfterAnotherThenTheMoveHintAndCountsThemInTheBackEnd()
         {
@@ -23,7 +26,7 @@ namespace Game.Tests.Assistants
 
             InputScript.Click("UIBattleManager/tutorialPopups/tutorial_popup_deathmatch_controls/closeButton");
             Assert.Equal("", Shown("UIBattleManager/tutorialPopups"));
-            Assert.Equal("UIBattleManager/movementJoystick/hint: text \"tutorial_hint_move_stick\"\n", Shown("UIBattleManager/movementJoystick/hint"));
+            Assert.Equal(MoveHints, Shown("UIBattleManager/movementJoystick/hint"));
             Assert.True(Lobby.Lobby.RunUntil(() => !PlayFabInGamePopupsCtrl.CanShowTutorialPopupsByLimits(MatchType.DeathMatch), 30));
             Assert.Contains("\"showsCountMapDM\":1", player.ReadOnlyData["ConditionsKingdom"]);
         }
@@ -41,7 +44,7 @@ namespace Game.Tests.Assistants
             Assert.True(Lobby.Lobby.RunUntil(() => GameObject.Find("UIBattleManager/movementJoystick") != null));
             EngineLoop.RunFrames(2);
             Assert.Equal("", Shown("UIBattleManager/tutorialPopups"));
-            Assert.Equal("UIBattleManager/movementJoystick/hint: text \"tutorial_hint_move_stick\"\n", Shown("UIBattleManager/movementJoystick/hint"));
+            Assert.Equal(MoveHints, Shown("UIBattleManager/movementJoystick/hint"));
         }
 
         private static string Shown(string path)
