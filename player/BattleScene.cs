@@ -96,7 +96,8 @@ namespace Player
             sword.AmmoModuleConfig = ScriptableObject.CreateInstance<GunEnergyAmmoModuleConfig>();
             sword.TargetingConfig = ScriptableObject.CreateInstance<Core.Configs.TargetingSystem.TargetingConfig>();
             BootScenes.Set(sword, "playFabId", sword.name);
-            var skills = new List<SkillConfig>();
+            // A common ability, which any hero may take from level 1.
+            var skills = new List<SkillConfig> { Skill("Ability-Dash") };
             foreach (string hero in PlayFabBackEnd.Catalogs.Values.SelectMany(c => c).Where(i => i.ItemClass == "character").Select(i => i.ItemId).Distinct())
             {
                 var equipment = Aspect<UserEquipmentAspectConfig>();

@@ -350,6 +350,9 @@ namespace Player
             {
                 Resources.Register(path, Prefab(path.Substring(path.LastIndexOf('/') + 1), typeof(NotificationViewHandler)));
             }
+
+            // The equipment warning offers to equip the heroes by itself.
+            Resources.Register(NotificationViewManager.CHECK_EQUIPMENT_VIEW_PREFAB_RESOURCE, Prefab("EquipmentWarningWindow", typeof(NotificationViewHandler), typeof(AutoEquipmentSetter)));
         }
 
         /// <summary>

@@ -39,6 +39,22 @@ namespace Game.Tests.Battle
         }
 
         [Fact]
+        public void AboveLevelZeroAHeroWithoutItsEquipmentIsWarnedAboutAndEquippedByItselfBeforeTheSearch()
+        {
+            Lobby.Lobby.Open();
+            PlayFab.PlayFabBackEnd.FindPlayer(PlayFabCtrl.PlayFabId).ReadOnlyData["level"] = "3";
+            PlayFabUserInfoCtrl.UpdateUserInfo();
+            Assert.True(Lobby.Lobby.RunUntil(() => PlayFabUserInfoCtrl.currentLevel == 3));
+
+            InputScript.Click(Battle.MatchButton);
+            Assert.False(SharedSingletons.NetworkController.MatchmakingController.IsActive);
+            Assert.Contains("check_player_inventory_equipment_warning", InputScript.Show("Canvas/Notifications"));
+
+            InputScript.Click("Canvas/Notifications/EquipmentWarningWindow(Clone)/AutoFillEquipment");
+            Assert.True(Lobby.Lobby.RunUntil(() => ClientScene.ready));
+        }
+
+        [Fact]
         public void OnlyACustomGameIsPausedAndAConnectionLostAfterTheMatchIsNotRetried()
         {
             Lobby.Lobby.Open();
