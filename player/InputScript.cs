@@ -166,9 +166,28 @@ namespace Player
             return lines.ToString();
         }
 
+        /// <summary>
+        /// The active object at the path; "Name[i]" in a path is the i-th (from 0) of the active
+        /// children of that name, where a parent holds several.
+        /// </summary>
         private static GameObject Find(string path)
         {
-            return GameObject.Find(path) ?? throw new ArgumentException($"no active object at {path}");
+            int index = path.IndexOf('[');
+            GameObject found = index < 0 ? GameObject.Find(path) : GameObject.Find(path.Substring(0, path.LastIndexOf('/', index)));
+            while (found != null && index >= 0)
+            {
+                int slash = path.LastIndexOf('/', index) + 1;
+                int close = path.IndexOf(']', index);
+                string name = path.Substring(slash, index - slash);
+                int nth = int.Parse(path.Substring(index + 1, close - index - 1));
+                found = found.transform.Cast<Transform>().Where(t => t.name == name && t.gameObject.activeInHierarchy).Skip(nth).FirstOrDefault()?.gameObject;
+                int next = path.IndexOf('[', close);
+                string between = path.Substring(close + 1, (next < 0 ? path.Length : path.LastIndexOf('/', next)) - close - 1).TrimStart('/');
+                found = between.Length == 0 || found == null ? found : found.transform.Find(between)?.gameObject;
+                index = next;
+            }
+
+            return found != null && found.activeInHierarchy ? found : throw new ArgumentException($"no active object at {path}");
         }
 
         private static void Show(Transform transform, string path, StringBuilder lines)
