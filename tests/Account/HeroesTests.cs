@@ -3,17 +3,13 @@ using PlayFab;
 using SolleTia.BackEnd;
 using UI.UGUI;
 using Xunit;
+using static Game.Tests.Lobby.Lobby;
 
 namespace Game.Tests.Account
 {
     public class HeroesTests
     {
         private const string Heroes = "Canvas/MatchGamePanel/CharactersPanel";
-
-        private static PlayFabBackEnd.Player Me()
-        {
-            return PlayFabBackEnd.FindPlayer(PlayFabCtrl.PlayFabId);
-        }
 
         [Fact]
         public void ABoughtHeroIsPaidForAddedAndSelectedAsTheLobbysHero()
@@ -23,9 +19,9 @@ namespace Game.Tests.Account
             Screen.Click(Heroes + "/OnClickBuyCharacterButton");
             Assert.True(Lobby.Lobby.RunUntil(() => PlayFabCharacterCtrl.IsAvailableCharacter("Character-Skunk") && !CharactersPanel.CannotChangeCharacters));
 
-            Assert.Equal(500, Me().Currency["MO"]);
-            Assert.Contains(Me().Inventory, i => i.ItemId == "Character-Skunk");
-            Assert.Equal("500", Screen.Text("Canvas/CurrencyDisplay/MO"));
+            Assert.Equal(500, Me.Currency["MO"]);
+            Assert.Contains(Me.Inventory, i => i.ItemId == "Character-Skunk");
+            Assert.Equal("500", Text("Canvas/CurrencyDisplay/MO"));
 
             // The lobby's hero changes while the loadout is complete: a gun in the common slot.
             EquipmentSlotsController.instance.AddToSlots("Gun-Shotgun");
@@ -44,8 +40,8 @@ namespace Game.Tests.Account
             Assert.True(Lobby.Lobby.RunUntil(() => WindowManager.GetLastPanelType() == PanelType.ShopPanel));
             UnityEngine.EngineLoop.RunFrames(5);
 
-            Assert.Equal(1000, Me().Currency["MO"]);
-            Assert.DoesNotContain(Me().Inventory, i => i.ItemId == "Character-Cat");
+            Assert.Equal(1000, Me.Currency["MO"]);
+            Assert.DoesNotContain(Me.Inventory, i => i.ItemId == "Character-Cat");
             Assert.False(CharactersPanel.CannotChangeCharacters);
         }
 
@@ -53,7 +49,7 @@ namespace Game.Tests.Account
         public void FromLevelSevenTheWeeksFreeHeroesAreTheOnesNotOwnedAndShowTheirTime()
         {
             Lobby.Lobby.Open();
-            Me().ReadOnlyData["level"] = "7";
+            Me.ReadOnlyData["level"] = "7";
             Screen.LogOut();
             Screen.Click("Canvas/UserPanel/OnExistDeviceIdLogin");
             // Level 7 has the two free hero slots of CharsUnlockLevels to fill first.
@@ -66,11 +62,11 @@ namespace Game.Tests.Account
 
             // The rotation was asked for at the login, before the slots were filled.
             Assert.Equal(new[] { "Character-Scout", "Character-Tank", "Character-Skunk", "Character-Cat" }, PlayFabHeroRotationCtrl.Instance.RotationCharacters);
-            Assert.Equal(new[] { "Character-Armorer", "Character-Scout", "Character-Tank" }, Me().Inventory.Where(i => i.ItemClass == "character").Select(i => i.ItemId));
+            Assert.Equal(new[] { "Character-Armorer", "Character-Scout", "Character-Tank" }, Me.Inventory.Where(i => i.ItemClass == "character").Select(i => i.ItemId));
 
             Screen.Click("Character-Cat(Clone)");
             UnityEngine.EngineLoop.RunFrame();
-            Assert.StartsWith("6", Screen.Text(Heroes + "/freeCharacterObject/timerText"));
+            Assert.StartsWith("6", Text(Heroes + "/freeCharacterObject/timerText"));
         }
     }
 }

@@ -4,6 +4,7 @@ using PlayFab;
 using SolleTia.BackEnd;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.Lobby.Lobby;
 
 namespace Game.Tests.Account
 {
@@ -26,7 +27,7 @@ namespace Game.Tests.Account
 
             Assert.True(Lobby.Lobby.RunUntil(Screen.InLobby));
             Assert.Equal(alice, PlayFabCtrl.PlayFabId);
-            Assert.Equal("alice", Screen.Text("Canvas/UserInfoDisplay/nameText"));
+            Assert.Equal("alice", Text("Canvas/UserInfoDisplay/nameText"));
         }
 
         [Theory]
@@ -120,7 +121,7 @@ namespace Game.Tests.Account
             Screen.Type(form + "passwordInput", "secret1");
             Screen.Type(form + "confirmPasswordInput", "secret2");
             Screen.Click(form + "OnConfirmUsernameBtnPressed");
-            Assert.Equal("account_creation_different_password_error_msg", Screen.Text(form + "wrongDataLabel"));
+            Assert.Equal("account_creation_different_password_error_msg", Text(form + "wrongDataLabel"));
             Screen.Type(form + "confirmPasswordInput", "secret1");
             Screen.Click(form + "OnConfirmUsernameBtnPressed");
             EngineLoop.RunFrames(5);

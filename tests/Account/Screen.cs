@@ -20,11 +20,6 @@ namespace Game.Tests.Account
             InputScript.Type(path, text);
         }
 
-        public static string Text(string path)
-        {
-            return GameObject.Find(path).GetComponent<Text>().text;
-        }
-
         /// <summary>The text of the newest notification window, or null when none is open.</summary>
         public static string Notice()
         {

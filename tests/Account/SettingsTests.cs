@@ -4,6 +4,7 @@ using SolleTia.BackEnd;
 using UI.UGUI;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.Lobby.Lobby;
 
 namespace Game.Tests.Account
 {
@@ -21,7 +22,7 @@ namespace Game.Tests.Account
             PlayFabBackEnd.TitleData["regionsInfo"] += " ";
             Assert.True(Lobby.Lobby.RunUntil(Screen.InLobby));
             Screen.Click("Canvas/MatchGamePanel/OnSettings");
-            Assert.Equal("eu", Screen.Text(Tab + "RegionNameDispalay"));
+            Assert.Equal("eu", Text(Tab + "RegionNameDispalay"));
 
             Screen.Type(Tab + VolumeCtrl.FX_VOLUME_NAME, "0.25");
             Assert.Equal(0.25f, PlayerPrefs.GetFloat(VolumeCtrl.FX_VOLUME_NAME));

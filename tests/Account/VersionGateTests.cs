@@ -3,6 +3,7 @@ using PlayFab;
 using UI.UGUI;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.Lobby.Lobby;
 
 namespace Game.Tests.Account
 {

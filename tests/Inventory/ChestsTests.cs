@@ -1,5 +1,6 @@
 using System.Linq;
 using LobbyStart = Game.Tests.Lobby.Lobby;
+using static Game.Tests.Lobby.Lobby;
 using Player;
 using PlayFab;
 using SolleTia.BackEnd;
@@ -12,8 +13,6 @@ namespace Game.Tests.Inventory
     public class ChestsTests
     {
         private const string Chests = "Canvas/MatchGamePanel/MatchPanelChestsUIHandler/";
-
-        private static PlayFabBackEnd.Player Me => PlayFabBackEnd.FindPlayer(PlayFabCtrl.PlayFabId);
 
         /// <summary>Buys a chest of the button's type and opens the chests panel with its slot.</summary>
         private static ChestUIHandler BuyAndShow(string buyButton)

@@ -6,14 +6,13 @@ using UI.UGUI;
 using UnityEngine;
 using Xunit;
 using LobbyStart = Game.Tests.Lobby.Lobby;
+using static Game.Tests.Lobby.Lobby;
 
 namespace Game.Tests.Inventory
 {
     public class ClothesTests
     {
         private const string Shop = "Canvas/ShopClothesPanel/";
-
-        private static PlayFabBackEnd.Player Me => PlayFabBackEnd.FindPlayer(PlayFabCtrl.PlayFabId);
 
         /// <summary>Opens a new player's lobby, then the clothes shop as the hero upgrades window's customize button does, on the hat.</summary>
         private static void OpenWardrobe(bool newPlayer = true)
@@ -29,11 +28,6 @@ namespace Game.Tests.Inventory
             InputScript.Click("Canvas/CharacterUpgradeBlock/OnCustomizeButtonClick");
             LobbyStart.RunUntil(() => false, 5);
             InputScript.Click(Shop + "scroll/grid/Clothes-Hat");
-        }
-
-        private static bool Shown(string path)
-        {
-            return GameObject.Find(path) != null;
         }
 
         private static string[] SavedClothes(string hero)

@@ -6,6 +6,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
 using LobbyStart = Game.Tests.Lobby.Lobby;
+using static Game.Tests.Lobby.Lobby;
 
 namespace Game.Tests.Inventory
 {
@@ -13,8 +14,6 @@ namespace Game.Tests.Inventory
     {
         private const string Panel = "Canvas/ConsumableItemsPanel/";
         private const string Medkit = Panel + "DragAndDropArea/selector/grid/0000Consum-Medkit";
-
-        private static PlayFabBackEnd.Player Me => PlayFabBackEnd.FindPlayer(PlayFabCtrl.PlayFabId);
 
         /// <summary>
         /// Opens a new player's lobby with a medkit in the inventory and the loadout that the match button saves for a

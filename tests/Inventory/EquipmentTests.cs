@@ -8,6 +8,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 using LobbyStart = Game.Tests.Lobby.Lobby;
+using static Game.Tests.Lobby.Lobby;
 
 namespace Game.Tests.Inventory
 {
@@ -15,8 +16,6 @@ namespace Game.Tests.Inventory
     {
         private const string Grid = "Canvas/CharacterEquipmentPanel/equipmentListPanel/weaponsSelector/";
         private const string Upgrades = "Canvas/CharacterEquipmentPanel/equipmentListPanel/UpgradesDescriptionPanel/";
-
-        private static PlayFabBackEnd.Player Me => PlayFabBackEnd.FindPlayer(PlayFabCtrl.PlayFabId);
 
         /// <summary>Opens a new player's lobby, whose login windows come and go, as the start's input waits for them.</summary>
         private static void Open()
@@ -35,13 +34,7 @@ namespace Game.Tests.Inventory
 
         private static void Click(string path, System.Func<bool> until, int frames = 600)
         {
-            InputScript.Click(path);
-            Assert.True(LobbyStart.RunUntil(until, frames));
-        }
-
-        private static bool Shown(string path)
-        {
-            return GameObject.Find(path) != null;
+            Assert.True(LobbyStart.ClickUntil(path, until, frames));
         }
 
         [Fact]

@@ -5,13 +5,12 @@ using UI.UGUI;
 using UnityEngine;
 using Xunit;
 using LobbyStart = Game.Tests.Lobby.Lobby;
+using static Game.Tests.Lobby.Lobby;
 
 namespace Game.Tests.Inventory
 {
     public class MinerTests
     {
-        private static PlayFabBackEnd.Player Me => PlayFabBackEnd.FindPlayer(PlayFabCtrl.PlayFabId);
-
         [Fact]
         public void TheMinerForSaleIsShownAndABoughtMinerGivesOutItsPartOncePerDay()
         {

@@ -9,6 +9,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 using LobbyStart = Game.Tests.Lobby.Lobby;
+using static Game.Tests.Lobby.Lobby;
 
 namespace Game.Tests.Inventory
 {
@@ -16,8 +17,6 @@ namespace Game.Tests.Inventory
     {
         private const string Hero = "Character-Armorer";
         private const string Window = "Canvas/CharacterUpgradeBlock/";
-
-        private static PlayFabBackEnd.Player Me => PlayFabBackEnd.FindPlayer(PlayFabCtrl.PlayFabId);
 
         private static CharacteristicsValue Characteristic(string name)
         {
@@ -32,8 +31,7 @@ namespace Game.Tests.Inventory
         /// <summary>Clicks and runs frames until the condition holds.</summary>
         private static void Click(string path, System.Func<bool> until, int frames = 600)
         {
-            InputScript.Click(Window + path);
-            Assert.True(LobbyStart.RunUntil(until, frames));
+            Assert.True(LobbyStart.ClickUntil(Window + path, until, frames));
         }
 
         /// <summary>Opens the lobby, whose login windows come and go, as the start's input waits for them.</summary>

@@ -7,6 +7,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 using LobbyStart = Game.Tests.Lobby.Lobby;
+using static Game.Tests.Lobby.Lobby;
 
 namespace Game.Tests.Inventory
 {
@@ -15,8 +16,6 @@ namespace Game.Tests.Inventory
         private const string Main = "Canvas/WorkshopPanel/mainPanel/";
         private const string Medkit = Main + "resourcesTab/WorkshopItem(Clone)/";
         private const string Slot = Main + "slotsHolder/WorkshopItem(Clone)/";
-
-        private static PlayFabBackEnd.Player Me => PlayFabBackEnd.FindPlayer(PlayFabCtrl.PlayFabId);
 
         /// <summary>Opens the workshop's resources from the lobby's workshop button.</summary>
         private static void OpenResources()

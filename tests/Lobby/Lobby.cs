@@ -1,6 +1,9 @@
 using Player;
+using PlayFab;
+using SolleTia.BackEnd;
 using UI.UGUI;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Game.Tests.Lobby
 {
@@ -23,6 +26,31 @@ namespace Game.Tests.Lobby
             }
 
             return condition();
+        }
+
+        /// <summary>Clicks the object at the path and runs frames until the condition holds, at most <paramref name="frames"/>.</summary>
+        public static bool ClickUntil(string path, System.Func<bool> condition, int frames = 600)
+        {
+            InputScript.Click(path);
+            return RunUntil(condition, frames);
+        }
+
+        /// <summary>The signed-in player as the back end keeps it.</summary>
+        public static PlayFabBackEnd.Player Me
+        {
+            get { return PlayFabBackEnd.FindPlayer(PlayFabCtrl.PlayFabId); }
+        }
+
+        /// <summary>The object at the path is active, as GameObject.Find sees it.</summary>
+        public static bool Shown(string path)
+        {
+            return GameObject.Find(path) != null;
+        }
+
+        /// <summary>The text at the path; null when no active object is there.</summary>
+        public static string Text(string path)
+        {
+            return GameObject.Find(path)?.GetComponent<Text>().text;
         }
     }
 }

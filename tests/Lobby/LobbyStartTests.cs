@@ -2,7 +2,6 @@ using PlayFab;
 using SolleTia.BackEnd;
 using UI.UGUI;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests.Lobby
@@ -19,19 +18,14 @@ namespace Game.Tests.Lobby
             Assert.Equal(DeviceIdLogin(), player.Logins[PlayFabBackEnd.LoginKind.AndroidDevice]);
             Assert.Equal(PanelType.MatchGamePanel, WindowManager.GetLastPanelType());
             Assert.Contains("Character-Armorer", PlayFabCharacterCtrl.AvaileableCharacters);
-            Assert.Equal("1000", Shown("Canvas/CurrencyDisplay/MO"));
-            Assert.Equal(PlayFabCtrl.UserName, Shown("Canvas/UserInfoDisplay/nameText"));
+            Assert.Equal("1000", Lobby.Text("Canvas/CurrencyDisplay/MO"));
+            Assert.Equal(PlayFabCtrl.UserName, Lobby.Text("Canvas/UserInfoDisplay/nameText"));
             Assert.False(GameObject.Find("Canvas/UserPanel").GetComponent<Canvas>().enabled);
         }
 
         private static string DeviceIdLogin()
         {
             return Network.Logins.DeviceIdController.GetCurrentDeviceId();
-        }
-
-        private static string Shown(string path)
-        {
-            return GameObject.Find(path).GetComponent<Text>().text;
         }
     }
 }

@@ -1,6 +1,7 @@
 using Player;
 using UnityEngine.Advertisements;
 using Xunit;
+using static Game.Tests.Lobby.Lobby;
 
 namespace Game.Tests.Shop
 {
@@ -20,9 +21,9 @@ namespace Game.Tests.Shop
             Advertisement.AnswerNextShow(ShowResult.Finished);
             Shop.Open("Details");
             Assert.DoesNotContain("button disabled", InputScript.Show(AdsButton));
-            Assert.True(Shop.ClickUntil(AdsButton, () => Shop.Text("Canvas/CurrencyDisplay/GD") == "100"));
+            Assert.True(ClickUntil(AdsButton, () => Text("Canvas/CurrencyDisplay/GD") == "100", 60));
             Assert.Equal(100, Shop.Balance("GD"));
-            Assert.Contains("\"AttemptsLeft\":2", Shop.Player.ReadOnlyData["adsPlayerInfo"]);
+            Assert.Contains("\"AttemptsLeft\":2", Me.ReadOnlyData["adsPlayerInfo"]);
         }
 
         [Theory]
@@ -35,14 +36,14 @@ namespace Game.Tests.Shop
             InputScript.Click(AdsButton);
             Shop.Frames(10);
             Assert.Equal(50, Shop.Balance("GD"));
-            Assert.False(Shop.Player.ReadOnlyData.ContainsKey("adsPlayerInfo"));
+            Assert.False(Me.ReadOnlyData.ContainsKey("adsPlayerInfo"));
         }
 
         [Fact]
         public void WithTheDaysViewsUsedUpTheButtonSaysNoneIsAvailable()
         {
             Shop.Open();
-            Shop.Player.ReadOnlyData["adsPlayerInfo"] = "{\"AttemptsLeft\":0}";
+            Me.ReadOnlyData["adsPlayerInfo"] = "{\"AttemptsLeft\":0}";
             SolleTia.BackEnd.PlayFabUserInfoCtrl.UpdateUserInfo();
             Shop.Frames(5);
             InputScript.Click(Shop.Panel + "/Details");

@@ -1,4 +1,5 @@
 using Player;
+using static Game.Tests.Lobby.Lobby;
 
 namespace Game.Tests.Shop
 {
@@ -10,9 +11,9 @@ namespace Game.Tests.Shop
         /// <summary>Opens the coupon panel from the lobby, types the code and sends it; runs until its answer shows.</summary>
         public static void Redeem(string code)
         {
-            if (!Shop.Shown(Panel))
+            if (!Shown(Panel))
             {
-                if (Shop.Shown(Shop.Panel))
+                if (Shown(Shop.Panel))
                 {
                     InputScript.Click(Shop.Panel + "/OnBack");
                 }
@@ -22,7 +23,7 @@ namespace Game.Tests.Shop
 
             InputScript.Type(Panel + "/couponeInput", code);
             InputScript.Click(Panel + "/SendCoupon");
-            Lobby.Lobby.RunUntil(() => Shop.Shown(Panel + "/cardsBlock") || Shop.Shown(Panel + "/errorsBlock"));
+            Lobby.Lobby.RunUntil(() => Shown(Panel + "/cardsBlock") || Shown(Panel + "/errorsBlock"));
         }
     }
 }

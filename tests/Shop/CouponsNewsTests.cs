@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Player;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.Lobby.Lobby;
 
 namespace Game.Tests.Shop
 {
@@ -12,10 +13,10 @@ namespace Game.Tests.Shop
         {
             Shop.Open();
             Coupons.Redeem("GIFT#0");
-            Assert.True(Shop.Shown(Coupons.Panel + "/cardsGrid/Card(Clone)"));
-            Assert.Contains(Shop.Player.Inventory, i => i.ItemId == "DetailsPack");
+            Assert.True(Shown(Coupons.Panel + "/cardsGrid/Card(Clone)"));
+            Assert.Contains(Me.Inventory, i => i.ItemId == "DetailsPack");
             InputScript.Click(Coupons.Panel + "/OnBack");
-            Assert.True(Lobby.Lobby.RunUntil(() => Shop.Text("Canvas/CurrencyDisplay/GD") == "150"));
+            Assert.True(Lobby.Lobby.RunUntil(() => Text("Canvas/CurrencyDisplay/GD") == "150"));
 
             var log = new List<(string message, LogType type)>();
             Application.LogCallback logged = (message, trace, type) => log.Add((message, type));
@@ -28,8 +29,8 @@ namespace Game.Tests.Shop
             InputScript.Click("Canvas/LibraryPanel/NewsTab");
             Application.logMessageReceived -= logged;
             const string news = "Canvas/LibraryPanel/TitleNewsPanel/nesContainer/News(Clone)";
-            Assert.Equal("Season opens", Shop.Text(news + "/titleLabel"));
-            Assert.Equal("The new season starts today.", Shop.Text(news + "/dataLabel"));
+            Assert.Equal("Season opens", Text(news + "/titleLabel"));
+            Assert.Equal("The new season starts today.", Text(news + "/dataLabel"));
             Assert.DoesNotContain(log, entry => entry.type == LogType.Exception); // the news are marked read
         }
 
@@ -44,8 +45,8 @@ namespace Game.Tests.Shop
             InputScript.Click("Canvas/MatchGamePanel/OnRedeemPanel");
 
             Coupons.Redeem(code);
-            Assert.Equal(error, Shop.Text(Coupons.Panel + "/errorDescriptionLabel"));
-            Assert.Single(Shop.Player.Inventory, i => i.ItemId == "DetailsPack");
+            Assert.Equal(error, Text(Coupons.Panel + "/errorDescriptionLabel"));
+            Assert.Single(Me.Inventory, i => i.ItemId == "DetailsPack");
             Assert.Equal(150, Shop.Balance("GD"));
         }
     }

@@ -1,5 +1,6 @@
 using Player;
 using Xunit;
+using static Game.Tests.Lobby.Lobby;
 
 namespace Game.Tests.Shop
 {
@@ -11,13 +12,13 @@ namespace Game.Tests.Shop
         public void TheRefreshedOfferIsShownAndBuyingItWithMoneyGrantsItsContentsAndRemovesIt()
         {
             Shop.Open("Offers");
-            Assert.Equal("200", Shop.Text(Offer + "/MOButton/price"));
-            Assert.Equal("100", Shop.Text(Offer + "/OfferSlot(Clone)/bigSlotDescription"));
+            Assert.Equal("200", Text(Offer + "/MOButton/price"));
+            Assert.Equal("100", Text(Offer + "/OfferSlot(Clone)/bigSlotDescription"));
 
-            Assert.True(Shop.ClickUntil(Offer + "/MOButton", () => !Shop.Shown(Offer)));
+            Assert.True(ClickUntil(Offer + "/MOButton", () => !Shown(Offer), 60));
             Assert.Equal(800, Shop.Balance("MO"));
             Assert.Equal(150, Shop.Balance("GD"));
-            Assert.Equal("offers_purchase_successful", Shop.Text("Canvas/OfferBoughtInfoPanel/offerInfoContainer/0001starter/titleText"));
+            Assert.Equal("offers_purchase_successful", Text("Canvas/OfferBoughtInfoPanel/offerInfoContainer/0001starter/titleText"));
 
             // A new refresh does not bring the sold-out offer back.
             UI.UGUI.Offers.PlayFabOffersCtrl.UpdateOffers();
@@ -29,14 +30,14 @@ namespace Game.Tests.Shop
         public void AnOfferThatTheMoneyDoesNotCoverIsNotSoldAndStays()
         {
             Shop.Open("Offers");
-            Shop.Player.Currency["MO"] = 100;
+            Me.Currency["MO"] = 100;
 
             InputScript.Click(Offer + "/MOButton");
-            Assert.False(Shop.Shown(Offer + "/MOButton")); // waiting for the purchase
-            Assert.True(Lobby.Lobby.RunUntil(() => Shop.Shown(Offer + "/MOButton")));
+            Assert.False(Shown(Offer + "/MOButton")); // waiting for the purchase
+            Assert.True(Lobby.Lobby.RunUntil(() => Shown(Offer + "/MOButton")));
             Assert.Equal(100, Shop.Balance("MO"));
             Assert.Equal(50, Shop.Balance("GD"));
-            Assert.False(Shop.Shown("Canvas/OfferBoughtInfoPanel/content"));
+            Assert.False(Shown("Canvas/OfferBoughtInfoPanel/content"));
         }
     }
 }

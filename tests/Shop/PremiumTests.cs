@@ -3,6 +3,7 @@ using Player;
 using SolleTia.BackEnd;
 using UnityEngine.Advertisements;
 using Xunit;
+using static Game.Tests.Lobby.Lobby;
 
 namespace Game.Tests.Shop
 {
@@ -19,14 +20,14 @@ namespace Game.Tests.Shop
             Assert.True(Lobby.Lobby.RunUntil(PlayFabPremiumCtrl.UserHasPremium));
             TimeSpan left = PlayFabPremiumCtrl.GetUserPremiumTime();
             Assert.InRange(left.TotalDays, 6.99, 7);
-            Assert.DoesNotContain(Shop.Player.Inventory, i => i.ItemClass == "premium");
+            Assert.DoesNotContain(Me.Inventory, i => i.ItemClass == "premium");
         }
 
         [Fact]
         public void APremiumTimeThatHasRunOutShowsAsNone()
         {
             Shop.Open();
-            Shop.Player.ReadOnlyData["premiumTime"] = (Millis(DateTime.UtcNow) - 60000).ToString();
+            Me.ReadOnlyData["premiumTime"] = (Millis(DateTime.UtcNow) - 60000).ToString();
             PlayFabUserInfoCtrl.UpdateUserInfo();
             Shop.Frames(5);
             Assert.True(PlayFabUserInfoCtrl.userReadOnlyData.ContainsKey("premiumTime"));
@@ -39,21 +40,21 @@ namespace Game.Tests.Shop
         {
             Advertisement.AnswerNextShow(ShowResult.Finished);
             Shop.Open("Premium");
-            Assert.Equal("30 common_days", Shop.Text(PremiumPanel + "/premiumsContainer/Premium(Clone)/daysText"));
+            Assert.Equal("30 common_days", Text(PremiumPanel + "/premiumsContainer/Premium(Clone)/daysText"));
             InputScript.Click(PremiumPanel + "/premiumAdsButton");
             Shop.Frames(5);
-            Assert.True(Shop.Shown(Shop.Panel + "/noPremiumAdsWarning"));
-            Assert.False(Shop.Player.ReadOnlyData.ContainsKey("premiumTime"));
+            Assert.True(Shown(Shop.Panel + "/noPremiumAdsWarning"));
+            Assert.False(Me.ReadOnlyData.ContainsKey("premiumTime"));
 
             Coupons.Redeem("PREMIUM7#0");
             Assert.True(Lobby.Lobby.RunUntil(PlayFabPremiumCtrl.UserHasPremium));
-            long before = long.Parse(Shop.Player.ReadOnlyData["premiumTime"]);
+            long before = long.Parse(Me.ReadOnlyData["premiumTime"]);
             InputScript.Click("Canvas/RedeemPanel/OnBack");
             InputScript.Click("Canvas/MatchGamePanel/OnShop");
             Shop.Frames(2);
             InputScript.Click(Shop.Panel + "/Premium");
-            Assert.True(Shop.ClickUntil(PremiumPanel + "/premiumAdsButton", () => long.Parse(Shop.Player.ReadOnlyData["premiumTime"]) > before));
-            Assert.Equal(before + 60 * 60000, long.Parse(Shop.Player.ReadOnlyData["premiumTime"]));
+            Assert.True(ClickUntil(PremiumPanel + "/premiumAdsButton", () => long.Parse(Me.ReadOnlyData["premiumTime"]) > before, 60));
+            Assert.Equal(before + 60 * 60000, long.Parse(Me.ReadOnlyData["premiumTime"]));
         }
 
         private static long Millis(DateTime time)

@@ -1,9 +1,5 @@
-using Game.Tests.Lobby;
 using Player;
-using PlayFab;
-using SolleTia.BackEnd;
 using UnityEngine;
-using UnityEngine.UI;
 
 namespace Game.Tests.Shop
 {
@@ -26,38 +22,14 @@ namespace Game.Tests.Shop
             }
         }
 
-        /// <summary>Clicks the object at the path and runs frames until the condition holds.</summary>
-        public static bool ClickUntil(string path, System.Func<bool> condition, int frames = 60)
-        {
-            InputScript.Click(path);
-            return Lobby.Lobby.RunUntil(condition, frames);
-        }
-
         public static void Frames(int count)
         {
             EngineLoop.RunFrames(count);
         }
 
-        /// <summary>The logged-in player as the back end keeps it.</summary>
-        public static PlayFabBackEnd.Player Player
-        {
-            get { return PlayFabBackEnd.FindPlayer(PlayFabCtrl.PlayFabId); }
-        }
-
         public static int Balance(string currency)
         {
-            return Player.Currency[currency];
-        }
-
-        /// <summary>The object at the path is active, as GameObject.Find sees it.</summary>
-        public static bool Shown(string path)
-        {
-            return GameObject.Find(path) != null;
-        }
-
-        public static string Text(string path)
-        {
-            return GameObject.Find(path)?.GetComponent<Text>().text;
+            return Lobby.Lobby.Me.Currency[currency];
         }
     }
 }

@@ -4,6 +4,7 @@ using UI.UGUI;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
+using static Game.Tests.Lobby.Lobby;
 
 namespace Game.Tests.Shop
 {
@@ -16,12 +17,12 @@ namespace Game.Tests.Shop
         public void TheDetailsTabListsItsPackAtItsPriceAndBuyingItWithMoneyDebitsAndGrants()
         {
             Shop.Open("Details");
-            Assert.Equal("600", Shop.Text(Grid + "DetailsPack/price"));
-            Assert.Equal("100", Shop.Text(Grid + "DetailsPack/rewardLabel"));
+            Assert.Equal("600", Text(Grid + "DetailsPack/price"));
+            Assert.Equal("100", Text(Grid + "DetailsPack/rewardLabel"));
 
-            Assert.True(Shop.ClickUntil(Buy, () => Shop.Shown(Buy) && Shop.Text("Canvas/CurrencyDisplay/GD") == "150"));
+            Assert.True(ClickUntil(Buy, () => Shown(Buy) && Text("Canvas/CurrencyDisplay/GD") == "150", 60));
             Assert.Equal(400, Shop.Balance("MO"));
-            Assert.Contains(Shop.Player.Inventory, i => i.ItemId == "DetailsPack");
+            Assert.Contains(Me.Inventory, i => i.ItemId == "DetailsPack");
         }
 
         [Fact]
@@ -29,30 +30,30 @@ namespace Game.Tests.Shop
         {
             // Short as the client knows the balance: no request is sent.
             Shop.Open("Details");
-            Assert.True(Shop.ClickUntil(Buy, () => Shop.Shown(Buy)));
+            Assert.True(ClickUntil(Buy, () => Shown(Buy), 60));
             InputScript.Click(Buy);
             Shop.Frames(30);
             Assert.True(ShopPanel.HardCategorySelected);
             Assert.Equal(400, Shop.Balance("MO"));
-            Assert.Single(Shop.Player.Inventory, i => i.ItemId == "DetailsPack");
+            Assert.Single(Me.Inventory, i => i.ItemId == "DetailsPack");
 
             // Short as the back end knows it: its refusal turns the shop the same way.
             Shop.Open("Details");
-            Shop.Player.Currency["MO"] = 100;
-            Assert.True(Shop.ClickUntil(Buy, () => ShopPanel.HardCategorySelected));
+            Me.Currency["MO"] = 100;
+            Assert.True(ClickUntil(Buy, () => ShopPanel.HardCategorySelected, 60));
             Assert.Equal(100, Shop.Balance("MO"));
-            Assert.DoesNotContain(Shop.Player.Inventory, i => i.ItemId == "DetailsPack");
+            Assert.DoesNotContain(Me.Inventory, i => i.ItemId == "DetailsPack");
         }
 
         [Fact]
         public void ARealMoneyPackGoesToTheStoreWhichAnswersUnpaidAndNothingIsGranted()
         {
             Shop.Open("Money");
-            Assert.Equal("100", Shop.Text(Grid + "solletia.flex.su.bills100/rewardLabel"));
+            Assert.Equal("100", Text(Grid + "solletia.flex.su.bills100/rewardLabel"));
 
             InputScript.Click(Buy);
-            Assert.False(Shop.Shown(Buy)); // waiting for the store
-            Assert.True(Lobby.Lobby.RunUntil(() => Shop.Shown(Buy)));
+            Assert.False(Shown(Buy)); // waiting for the store
+            Assert.True(Lobby.Lobby.RunUntil(() => Shown(Buy)));
             Assert.False(PurchaseTicketsContainer.HasTickets());
             Assert.Equal(1000, Shop.Balance("MO"));
         }
@@ -66,7 +67,7 @@ namespace Game.Tests.Shop
             InputScript.Click(Buy);
             Shop.Frames(60);
             Assert.Equal(1000, Shop.Balance("MO"));
-            Assert.DoesNotContain(Shop.Player.Inventory, i => i.ItemId == "solletia.flex.su.bills100");
+            Assert.DoesNotContain(Me.Inventory, i => i.ItemId == "solletia.flex.su.bills100");
             Assert.True(PurchaseTicketsContainer.HasTickets()); // its validation is tried again
 
             // The player leaves and the device that keeps the unvalidated ticket is not used again.
