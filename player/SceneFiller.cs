@@ -70,13 +70,6 @@ namespace Player
                     }
 
                     object current = field.GetValue(component);
-                    if (field.FieldType.IsArray)
-                    {
-                        // The engine reads an array that the scene leaves empty as an empty array.
-                        field.SetValue(component, current ?? Array.CreateInstance(field.FieldType.GetElementType(), 0));
-                        continue;
-                    }
-
                     if (current is UnityEngine.Object o && o != null)
                     {
                         continue;
