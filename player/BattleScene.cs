@@ -306,6 +306,9 @@ namespace Player
             SceneListener.Wire(settingsButton, settings, nameof(UIBattleSettingsPanel.Show));
             var exit = (UIGameExitPanel)BootScenes.FindField(typeof(UIBattleSettingsPanel), "gameExitPanel").GetValue(settings);
             SceneListener.Wire(NewObject("confirmButton", exit.transform, typeof(RectTransform), typeof(UnityEngine.UI.Button)), exit, nameof(UIGameExitPanel.ConfirmQuit));
+            // The tutorial match's way out: it stays only while a tutorial part runs.
+            var fastFinish = NewObject(nameof(UITutorialFastFinishPanel), battleUi.transform, typeof(RectTransform), typeof(UITutorialFastFinishPanel)).GetComponent<UITutorialFastFinishPanel>();
+            SceneListener.Wire(NewObject("skipButton", fastFinish.transform, typeof(RectTransform), typeof(UnityEngine.UI.Button)), fastFinish, nameof(UITutorialFastFinishPanel.OnTutorialPassed));
             var slider = (Component)BootScenes.FindField(typeof(UIVolumeCtrl), "slider").GetValue(volume);
             SceneListener.Wire(slider.gameObject, volume, nameof(UIVolumeCtrl.OnValueChanged));
 

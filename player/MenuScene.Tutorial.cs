@@ -1,6 +1,7 @@
 // The start's copy of the "menu" scene, its tutorial of steps: the teacher's cloud and the arrows
-// (UGUITutorialCtrl), the tutorial's events and the steps of the lobby's abilities and weapons part.
+// (UGUITutorialCtrl), the tutorial's events and the steps of the lobby's parts, and the combat part's window.
 using ClientSideTutorials.Scripts.Tutorial.Actions;
+using SolleTia.CharacterUpgrades.UI;
 using Tutorial.UGUI;
 using UI.UGUI;
 using UnityEngine;
@@ -10,9 +11,11 @@ namespace Player
     public static partial class MenuScene
     {
         /// <summary>
-        /// The abilities and weapons part: the teacher shows the way to the shop with an arrow on its
-        /// button; once the shop is open, the way back with an arrow on the shop's back button; back in
-        /// the lobby, the part ends and is saved.
+        /// The lobby's parts after the combat part, each in one plain form: the teacher shows the way to the button that
+        /// the part is about with an arrow on it; once its window is open, the way back with an arrow on the window's
+        /// back button; back in the lobby, the part ends and is saved. The abilities and weapons part leads to the shop,
+        /// the towers and reinforcements part to the loadout's towers and reinforcements, the hero upgrade part to the
+        /// hero upgrades window.
         /// </summary>
         private static void LobbyTutorial(GameObject canvas, GameObject tutorials)
         {
@@ -24,29 +27,51 @@ namespace Player
             arrow.GetComponent<UnityEngine.UI.Text>().text = "arrow";
             BootScenes.Set(view, "arrowPrefab", arrow);
 
-            // The shop's panel tells the tutorial when it is shown.
-            canvas.transform.Find(nameof(PanelType.ShopPanel)).gameObject.AddComponent<UITutorialEvent>().eventName = "ShopOpened";
-            GameObject toShop = ArrowAnchor(canvas, "MatchGamePanel/OnShop", "shop");
-            GameObject back = ArrowAnchor(canvas, "ShopPanel/OnBack", "back");
-
             var system = NewObject(nameof(TutorialSystemCtrl), tutorials.transform, true, typeof(TutorialEventsCtrl), typeof(TutorialSystemCtrl)).GetComponent<TutorialSystemCtrl>();
-            TutorialStep first = Step(system, "toShop", Teacher("tutorial_abilities_shop", false), Arrows(toShop, true));
-            TutorialStep second = Step(system, "back", Teacher("tutorial_abilities_back", false), Arrows(toShop, false), Arrows(back, true));
-            var finish = NewObject("finish", system.transform, true, typeof(TutorialAction_GameState)).GetComponent<TutorialAction_GameState>();
-            BootScenes.Set(finish, "finishTutorialPart", true);
-            BootScenes.Set(finish, "finishTutorialType", TutorialType.TutorialAbilitiesAndWeapons);
-            TutorialStep end = Step(system, "end", Teacher(null, true), Arrows(back, false), finish);
-            first.transitions = new[] { Transition(second, "ShopOpened", true) };
-            second.transitions = new[] { Transition(end, "ShopOpened", false) };
-            end.transitions = new TutorialStep.TutorialStepTransition[0];
-            system.abilitiesAndWeaponsTutorialStartStep = first;
+            system.abilitiesAndWeaponsTutorialStartStep = Part(TutorialType.TutorialAbilitiesAndWeapons, "abilities", "shop", "MatchGamePanel/OnShop", nameof(PanelType.ShopPanel), "ShopPanel/OnBack");
+            // These parts' first step is set without its start, so it only leads on to the teacher.
+            system.towersAndReinforcementsTutorialStartStep = Wait(Part(TutorialType.TutorialReinforcementsAndTowers, "towers", "equipment", "MatchGamePanel/OnEquipmentToCommonSlots", "CharacterEquipmentPanel/equipmentListPanel", "CharacterEquipmentPanel/ClickBack"));
+            system.characterUpgradeTutorialStartStep = Wait(Part(TutorialType.TutorialCharacterUpgrade, "upgrade", "heroes", "MatchGamePanel/ShowUpgradesPanel", nameof(CharacterUpgradeBlock), "CharacterUpgradeBlock/CloseWindow"));
 
-            TutorialActionTeacher Teacher(string text, bool clear)
+            // The combat part's window is awake over the lobby, after the tutorial's view: it offers the part, and presses its OK by itself after its time.
+            var combat = canvas.transform.Find(nameof(StartDeathMatchForestTutorialWindow)).GetComponent<StartDeathMatchForestTutorialWindow>();
+            BootScenes.Set(combat, "launchProcessTutorial", true);
+            BootScenes.Set(combat, "initAutoStart", true);
+            combat.transform.SetAsLastSibling();
+            combat.gameObject.SetActive(true);
+
+            TutorialStep Part(TutorialType type, string name, string to, string button, string window, string back)
+            {
+                // The part's window tells the tutorial when it is shown.
+                string opened = name + "Opened";
+                canvas.transform.Find(window).gameObject.AddComponent<UITutorialEvent>().eventName = opened;
+                GameObject toWindow = ArrowAnchor(canvas, button, name);
+                GameObject toBack = ArrowAnchor(canvas, back, name + "Back");
+                TutorialStep first = Step(system, name, Teacher("tutorial_" + name + "_" + to), Arrows(toWindow, true));
+                TutorialStep second = Step(system, name + "Back", Teacher("tutorial_" + name + "_back"), Arrows(toWindow, false), Arrows(toBack, true));
+                var finish = NewObject("finish", system.transform, true, typeof(TutorialAction_GameState)).GetComponent<TutorialAction_GameState>();
+                BootScenes.Set(finish, "finishTutorialPart", true);
+                BootScenes.Set(finish, "finishTutorialType", type);
+                TutorialStep end = Step(system, name + "End", Teacher(null), Arrows(toBack, false), finish);
+                first.transitions = new[] { Transition(second, opened, true) };
+                second.transitions = new[] { Transition(end, opened, false) };
+                end.transitions = new TutorialStep.TutorialStepTransition[0];
+                return first;
+            }
+
+            TutorialStep Wait(TutorialStep next)
+            {
+                TutorialStep wait = Step(system, next.name + "Wait");
+                wait.transitions = new[] { new TutorialStep.TutorialStepTransition { targetStep = next, globalEvents = new TutorialStep.TransitionGlobalEvent[0], events = new TutorialStep.TransitionEvent[0] } };
+                return wait;
+            }
+
+            TutorialActionTeacher Teacher(string text)
             {
                 var action = NewObject("teacher", system.transform, true, typeof(TutorialActionTeacher)).GetComponent<TutorialActionTeacher>();
                 action.Text = text;
                 action.PersistentMessage = true;
-                action.ForceClear = clear;
+                action.ForceClear = text == null;
                 return action;
             }
 

@@ -58,7 +58,7 @@ namespace Player
             GameObject friendsOverlay = NewObject(nameof(FriendsOverlayPanel), canvas.transform, true, typeof(RectTransform), typeof(FriendsOverlayPanel));
             GameObject matching = NewObject(nameof(MatchingUIController), canvas.transform, true, typeof(RectTransform), typeof(Canvas), typeof(FadeController), typeof(MatchingUIController));
             // The back end's controllers that work for the lobby.
-            GameObject lobbyControllers = NewObject("LobbyControllers", null, true, typeof(PlayFabMinerCtrl), typeof(PlayFabOffersCtrl));
+            GameObject lobbyControllers = NewObject("LobbyControllers", null, true, typeof(PlayFabMinerCtrl));
             GameObject buttonPrefabs = NewObject(nameof(GameButtonPrefabs), null, true, typeof(GameButtonPrefabs));
             BootScenes.Set(buttonPrefabs.GetComponent<GameButtonPrefabs>(), "charcaterLobbyHandlerPrefab", Prefab("CharacterLobbyHandler", typeof(UnityEngine.UI.Button), typeof(CharacterLobbyHandler)));
             GameObject tutorials = NewObject(nameof(DynamicTutorialsController), null, true, typeof(DynamicTutorialsController));
@@ -277,7 +277,7 @@ namespace Player
         /// The lobby's social objects: the party's slots and invitations, the quests' button, the
         /// public and room chats in the friends overlay, the player info window with its report
         /// window, the rows of the statistics' and quests' lists, the matching panel's time bar and
-        /// loading screens, the season rewards' window and the cards it shows.
+        /// loading screens, the season rewards' window and the cards it shows, and the quest rewards' window.
         /// </summary>
         private static void Social(GameObject canvas, List<PanelTypeEntry> managed, List<PanelTypeEntry> others, WindowManager windowManager)
         {
@@ -335,6 +335,15 @@ namespace Player
             BootScenes.Set(claim, "maxWindowsStackSizeToShow", 10);
             BootScenes.Set(claim, "seasonRewardCardPrefab", Prefab("SeasonRewardCard", typeof(Assets.Scripts.Common.InventoryItem.SeasonRewardPlaceholderHandler)));
             ((List<GameObject>)BootScenes.FindField(typeof(WindowManager), "managedWindows").GetValue(windowManager)).Add(seasonRewards);
+
+            // The quests that a match moved, shown back in the lobby with their progress, and the claim of those finished.
+            GameObject questRewards = NewObject(nameof(QuestRewardPanel), canvas.transform, false, typeof(RectTransform), typeof(Animator), typeof(QuestRewardPanel));
+            var questReward = questRewards.GetComponent<QuestRewardPanel>();
+            BootScenes.Set(questReward, "windowId", "QuestRewards");
+            BootScenes.Set(questReward, "showMoment", WindowShowMoment.ShowAtViewMatchPanel);
+            BootScenes.Set(questReward, "maxWindowsStackSizeToShow", 10);
+            BootScenes.Set(questReward, "questsPrefab", quest);
+            ((List<GameObject>)BootScenes.FindField(typeof(WindowManager), "managedWindows").GetValue(windowManager)).Add(questRewards);
         }
 
         /// <summary>The windows that the lobby loads by path, as the build's Resources folder holds them.</summary>

@@ -15,13 +15,19 @@ namespace Game.Tests
     /// Each test starts the game as a new process would, as far as its world does not: the game's
     /// static state that outlives a world (the listeners of its static events, the title data it
     /// read, a request that the old world left waiting, what was shown once a session, the
-    /// signed-in id, the selected hero, a battle's pop-ups on screen) starts empty.
+    /// signed-in id, the selected hero, the clothes worn, a battle's pop-ups on screen) starts empty.
     /// </summary>
     public sealed class NewProcessAttribute : BeforeAfterTestAttribute
     {
         private const BindingFlags Statics = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
 
         public override void Before(MethodInfo methodUnderTest)
+        {
+            Start();
+        }
+
+        /// <summary>The static state as a new process starts with it; a test that starts the game again in one test calls it too.</summary>
+        public static void Start()
         {
             // The game's static events keep the listeners of its type initializers, none of an old world.
             foreach (System.Type type in typeof(PlayFabCtrl).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters))
@@ -41,6 +47,7 @@ namespace Game.Tests
             typeof(PlayFabMinerCtrl).GetProperty(nameof(PlayFabMinerCtrl.PopupShowed), Statics).SetValue(null, false);
             typeof(PlayFabLoginCtrl).GetProperty(nameof(PlayFabLoginCtrl.PlayFabId), Statics).SetValue(null, null);
             Set(typeof(PlayFabEquipmentCtrl), "selectedCharacter", null);
+            typeof(PlayFabClothesCtrl).GetProperty("CurrentClothes", Statics).SetValue(null, new System.Collections.Generic.List<string>());
             typeof(UIGamePopupsController).GetProperty(nameof(UIGamePopupsController.CurrentShowedState), Statics).SetValue(null, false);
         }
 

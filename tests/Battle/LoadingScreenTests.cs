@@ -12,7 +12,7 @@ namespace Game.Tests.Battle
         {
             Lobby.Lobby.Open();
             var canvas = GameObject.Find("LoadingCanvas").GetComponent<Canvas>();
-            Assert.False(canvas.enabled); // not over the first menu
+            Assert.True(Lobby.Lobby.RunUntil(() => !canvas.enabled, 30)); // not over the lobby, once the tutorial's match has gone
 
             InputScript.Click(Battle.MatchButton);
             Assert.True(Lobby.Lobby.RunUntil(() => Client.ScenesManager.LoadingInProgress));

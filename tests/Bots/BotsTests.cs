@@ -28,12 +28,13 @@ namespace Game.Tests.Bots
             {
                 BootScenes.Load("--IsLoadTestBot");
                 Lobby.Lobby.RunUntil(() => WindowManager.GetLastPanelType() == PanelType.MatchGamePanel);
-                InputScript.Click("Canvas/MatchGamePanel/matchButtonController/matchButton/button");
-                Assert.True(Lobby.Lobby.RunUntil(() => ClientScene.ready && SharedSingletons.Game.InGameUsers.LocalUser?.UserObject != null));
+                // A new player, a bot too, is offered the tutorial's combat match, whose window presses its OK by itself after its time.
+                Assert.True(Lobby.Lobby.RunUntil(() => ClientScene.ready && SharedSingletons.Game.InGameUsers.LocalUser?.UserObject != null, 900));
+                Assert.True(TutorialManager.IsTutorialInProgress(TutorialType.TutorialCombat));
 
                 // No device id on the command line: the bot made one, logged in with it and told its orchestrator.
                 string deviceId = DeviceIdController.GetCurrentDeviceId();
-                Assert.Equal(new[] { "status CreateUser", "device " + deviceId, "status SelectCharacter", "status Matching" }, Messages(orchestrator));
+                Assert.Equal(new[] { "status CreateUser", "device " + deviceId, "status SelectCharacter" }, Messages(orchestrator));
                 Assert.Equal(deviceId, PlayFabBackEnd.FindPlayer(PlayFabCtrl.PlayFabId).Logins[PlayFabBackEnd.LoginKind.AndroidDevice]);
                 Assert.Equal("Character-Armorer", PlayFabEquipmentCtrl.SelectedCharacter);
                 Assert.Equal(PlayFabCtrl.PlayFabId, MatchServer.Server.Users.Single().PlayFabId);

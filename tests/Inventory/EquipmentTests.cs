@@ -30,6 +30,7 @@ namespace Game.Tests.Inventory
         {
             Open();
             InputScript.Click("Canvas/MatchGamePanel/OnEquipmentToCommonSlots");
+            EngineLoop.RunFrame(); // the buttons of an earlier opening are destroyed at the frame's end
         }
 
         private static void Click(string path, System.Func<bool> until, int frames = 600)

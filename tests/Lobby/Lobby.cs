@@ -10,11 +10,42 @@ namespace Game.Tests.Lobby
     /// <summary>The start as a player starts it, up to the lobby.</summary>
     public static class Lobby
     {
-        /// <summary>Boots a new world (the back end seeded from the start's data file) and runs frames until the lobby is open.</summary>
+        /// <summary>
+        /// Boots a new world (the back end seeded from the start's data file), runs frames until the lobby is open, and
+        /// plays the tutorial as a new player does: the combat part's match, skipped; the lobby parts' steps, each part
+        /// after a visit of the lobby (a match search begun and cancelled). The lobby is then a new player's after the tutorial.
+        /// </summary>
         public static void Open()
         {
+            OpenNew();
+            InputScript.Click("Canvas/StartDeathMatchForestTutorialWindow/OnButtonOkPressed");
+            RunUntil(() => Shown("UIBattleManager/UITutorialFastFinishPanel"));
+            InputScript.Click("UIBattleManager/UITutorialFastFinishPanel/skipButton");
+            FollowPart("Canvas/MatchGamePanel/OnShop", "Canvas/ShopPanel/OnBack");
+            foreach ((string button, string back) in new[] { ("OnEquipmentToCommonSlots", "CharacterEquipmentPanel/ClickBack"), ("ShowUpgradesPanel", "CharacterUpgradeBlock/CloseWindow") })
+            {
+                InputScript.Click("Canvas/MatchGamePanel/matchButtonController/matchButton/button");
+                InputScript.Click("Canvas/MatchingUIController/OnPressAbortButton");
+                FollowPart("Canvas/MatchGamePanel/" + button, "Canvas/" + back);
+            }
+        }
+
+        /// <summary>Boots a new world and runs frames until the lobby is open: a new player's lobby, which offers the tutorial.</summary>
+        public static void OpenNew()
+        {
+            NewProcessAttribute.Start();
             BootScenes.Load();
             RunUntil(() => WindowManager.GetLastPanelType() == PanelType.MatchGamePanel);
+        }
+
+        /// <summary>A lobby part of the tutorial: the button that the teacher's arrow is on, then the window's back button that it moves to.</summary>
+        private static void FollowPart(string button, string back)
+        {
+            RunUntil(() => Shown(button + "/arrow"));
+            InputScript.Click(button);
+            RunUntil(() => Shown(back + "/arrow"));
+            InputScript.Click(back);
+            RunUntil(() => !TutorialManager.TutorialIsActive);
         }
 
         /// <summary>Runs frames until the condition holds, at most <paramref name="frames"/>.</summary>

@@ -11,7 +11,7 @@ namespace Game.Tests.Notifications
         [Fact]
         public void TheLobbyTutorialRaisesItsStepWhenThePopupsAreDoneAndOnceFinishedStaysDone()
         {
-            PopupsTests.OpenAfterTutorial();
+            Lobby.Lobby.Open();
             InputScript.Click("Canvas/MatchGamePanel/Activate");
             InputScript.Click("Canvas/ChangeNameWindow/OnPressCloseButton");
             Assert.Equal("tutorial_mode_change", GameObject.Find("Canvas/Teacher/cloudText").GetComponent<Text>().text);

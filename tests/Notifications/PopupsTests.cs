@@ -14,22 +14,10 @@ namespace Game.Tests.Notifications
 {
     public class PopupsTests
     {
-        /// <summary>The lobby of a player who has played the tutorial's parts, as their ends save them.</summary>
-        internal static void OpenAfterTutorial()
-        {
-            Lobby.Lobby.Open();
-            foreach (TutorialType part in new[] { TutorialType.TutorialCombat, TutorialType.TutorialAbilitiesAndWeapons, TutorialType.TutorialReinforcementsAndTowers, TutorialType.TutorialCharacterUpgrade })
-            {
-                TutorialManager.FinishTutorialPart(part, part == TutorialType.TutorialCharacterUpgrade);
-            }
-
-            EngineLoop.RunFrames(5);
-        }
-
         [Fact]
         public void TheLoginPopupShowsOnceAtTheMatchPanelAndTheBackEndKeepsItSeen()
         {
-            OpenAfterTutorial();
+            Lobby.Lobby.Open();
             PlayFabBackEnd.Player player = PlayFabBackEnd.FindPlayer(PlayFabCtrl.PlayFabId);
 
             InputScript.Click("Canvas/MatchGamePanel/Activate");
@@ -49,7 +37,7 @@ namespace Game.Tests.Notifications
         [Fact]
         public void PopupsWaitWhileATutorialPartIsLeft()
         {
-            Lobby.Lobby.Open();
+            Lobby.Lobby.OpenNew();
 
             InputScript.Click("Canvas/MatchGamePanel/Activate");
             Assert.Null(GameObject.Find("Canvas/ChangeNameWindow"));
@@ -76,7 +64,7 @@ namespace Game.Tests.Notifications
         [Fact]
         public void FromLevelElevenTheWaterDefenceTutorialIsOfferedFirstAndOnceDeclinedStaysPassed()
         {
-            OpenAfterTutorial();
+            Lobby.Lobby.Open();
             PlayFabBackEnd.Player player = PlayFabBackEnd.FindPlayer(PlayFabCtrl.PlayFabId);
             // The server has raised the player to level 11; the game reloads the player's data.
             player.ReadOnlyData["level"] = "11";
@@ -101,7 +89,7 @@ namespace Game.Tests.Notifications
         [Fact]
         public void AWonMatchsChestPopsUpInTheLobbyAndItsChanceIsUsedUpInTheBackEnd()
         {
-            OpenAfterTutorial();
+            Lobby.Lobby.Open();
             InputScript.Click("Canvas/MatchGamePanel/Activate");
             InputScript.Click("Canvas/ChangeNameWindow/OnPressCloseButton");
             PlayFabBackEnd.Player player = PlayFabBackEnd.FindPlayer(PlayFabCtrl.PlayFabId);
@@ -137,7 +125,7 @@ namespace Game.Tests.Notifications
         [Fact]
         public void TheActiveMinersReadyPartPopsUpAfterTheLoginPopupAndIsGivenOutByTheBackEnd()
         {
-            OpenAfterTutorial();
+            Lobby.Lobby.Open();
             PlayFabBackEnd.Player player = PlayFabBackEnd.FindPlayer(PlayFabCtrl.PlayFabId);
             // The store has been paid for the miner, which gives out its first part; a day later the next part is due.
             PlayFabBackEnd.Grant(player, "5", PlayFabBackEnd.FindCatalogItem("5", "MinerBundle11"));
@@ -160,7 +148,7 @@ namespace Game.Tests.Notifications
         [Fact]
         public void TheMinerForSalePopsUpFromLevelThreeOnceASession()
         {
-            OpenAfterTutorial();
+            Lobby.Lobby.Open();
             PlayFabBackEnd.FindPlayer(PlayFabCtrl.PlayFabId).ReadOnlyData["level"] = "2";
             PlayFabUserInfoCtrl.UpdateUserInfo();
             Assert.True(Lobby.Lobby.RunUntil(() => PlayFabUserInfoCtrl.currentLevel == 2 && PlayFabMinerCtrl.HasMinersInfo, 60));

@@ -13,38 +13,57 @@ namespace Game.Tests.Tutorial
     public class TutorialTests
     {
         [Fact]
-        public void AfterTheCombatPartTheLobbyPartsTeacherAndArrowsLeadToTheShopAndBackAndItsEndIsSaved()
+        public void ANewPlayerPlaysTheCombatMatchThenTheLobbyPartsStepByStepAndThenGetsTheLobbysPopups()
         {
-            Lobby.Lobby.Open();
-            PlayFabBackEnd.Player player = PlayFabBackEnd.FindPlayer(PlayFabCtrl.PlayFabId);
-            TutorialManager.FinishTutorialPart(TutorialType.TutorialCombat); // as the combat part's match ends, the next part starts
-            EngineLoop.RunFrames(3);
-            Assert.Equal("Canvas/UGUITutorialCtrl/teacher/text: text \"tutorial_abilities_shop\"\n", Shown("Canvas/UGUITutorialCtrl"));
-            Assert.Contains("OnShop/arrow/TutorialArrow(Clone): text \"arrow\"", Shown("Canvas/MatchGamePanel"));
+            Lobby.Lobby.OpenNew();
+            PlayFabBackEnd.Player player = Lobby.Lobby.Me;
+            Assert.Equal("Canvas/StartDeathMatchForestTutorialWindow/message: text \"tutorial_schematic_rules_tdm_victory_conditions\"\n", Shown("Canvas/StartDeathMatchForestTutorialWindow"));
+            Assert.Contains("matchButton/button: button disabled", Shown("Canvas/MatchGamePanel/matchButtonController"));
 
-            InputScript.Click("Canvas/MatchGamePanel/OnSettings"); // not the way shown: the step stays
-            InputScript.Click("Canvas/SettingsPanel/OnTapBackButton");
-            EngineLoop.RunFrames(3);
-            Assert.Contains("tutorial_abilities_shop", Shown("Canvas/UGUITutorialCtrl"));
+            InputScript.Click("Canvas/StartDeathMatchForestTutorialWindow/OnButtonOkPressed");
+            Assert.True(Lobby.Lobby.RunUntil(() => Lobby.Lobby.Shown("UIBattleManager/UITutorialFastFinishPanel")));
+            InputScript.Click("UIBattleManager/settingsButton");
+            Assert.False(Lobby.Lobby.Shown("UIBattleManager/panelsController/settingsPanel/leaveButton"));
+            InputScript.Click("UIBattleManager/UITutorialFastFinishPanel/skipButton");
 
-            InputScript.Click("Canvas/MatchGamePanel/OnShop");
-            EngineLoop.RunFrames(3);
-            Assert.Contains("tutorial_abilities_back", Shown("Canvas/UGUITutorialCtrl"));
-            Assert.Contains("OnBack/arrow/TutorialArrow(Clone): text \"arrow\"", Shown("Canvas/ShopPanel"));
-            Assert.False(GameObject.Find("Canvas").transform.Find("MatchGamePanel/OnShop/arrow").gameObject.activeSelf);
-            Assert.False(player.Data.ContainsKey("tutorial_" + (int)TutorialType.TutorialAbilitiesAndWeapons));
+            // Back in the lobby, each part after a visit of it (a search begun and cancelled): the teacher and the arrow lead to a window and back.
+            foreach ((TutorialType part, string text, string button, string back) in new[]
+            {
+                (TutorialType.TutorialAbilitiesAndWeapons, "tutorial_abilities_shop", "MatchGamePanel/OnShop", "ShopPanel/OnBack"),
+                (TutorialType.TutorialReinforcementsAndTowers, "tutorial_towers_equipment", "MatchGamePanel/OnEquipmentToCommonSlots", "CharacterEquipmentPanel/ClickBack"),
+                (TutorialType.TutorialCharacterUpgrade, "tutorial_upgrade_heroes", "MatchGamePanel/ShowUpgradesPanel", "CharacterUpgradeBlock/CloseWindow"),
+            })
+            {
+                if (part != TutorialType.TutorialAbilitiesAndWeapons)
+                {
+                    InputScript.Click(Battle.Battle.MatchButton);
+                    InputScript.Click("Canvas/MatchingUIController/OnPressAbortButton");
+                }
 
-            InputScript.Click("Canvas/ShopPanel/OnBack");
-            EngineLoop.RunFrames(5);
+                Assert.True(Lobby.Lobby.RunUntil(() => Lobby.Lobby.Text("Canvas/UGUITutorialCtrl/teacher/text") == text));
+                Assert.Contains(button + "/arrow/TutorialArrow(Clone): text \"arrow\"", Shown("Canvas"));
+                InputScript.Click("Canvas/" + button);
+                Assert.True(Lobby.Lobby.RunUntil(() => Lobby.Lobby.Shown("Canvas/" + back + "/arrow")));
+                Assert.False(player.Data.ContainsKey("tutorial_" + (int)part));
+                InputScript.Click("Canvas/" + back);
+                Assert.True(Lobby.Lobby.RunUntil(() => player.Data.TryGetValue("tutorial_" + (int)part, out string state) && state == ((int)TutorialState.TutorialPassed).ToString()));
+            }
+
+            Assert.Equal(((int)TutorialState.TutorialPassed).ToString(), player.Data["tutorial_" + (int)TutorialType.TutorialCombat]);
             Assert.Equal("", Shown("Canvas/UGUITutorialCtrl"));
-            Assert.False(TutorialManager.TutorialIsActive);
-            Assert.Equal(((int)TutorialState.TutorialPassed).ToString(), player.Data["tutorial_" + (int)TutorialType.TutorialAbilitiesAndWeapons]);
+            // The next visit of the lobby, after a match, shows the first of its pop-ups.
+            InputScript.Click(Battle.Battle.MatchButton);
+            Assert.True(Lobby.Lobby.RunUntil(() => Lobby.Lobby.Shown("UIBattleManager/settingsButton")));
+            InputScript.Click("UIBattleManager/settingsButton");
+            InputScript.Click("UIBattleManager/panelsController/settingsPanel/leaveButton");
+            InputScript.Click("UIBattleManager/panelsController/settingsPanel/gameExitPanel/confirmButton");
+            Assert.True(Lobby.Lobby.RunUntil(() => Lobby.Lobby.Shown("Canvas/ChangeNameWindow")));
         }
 
         [Fact]
         public void TheWaterDefenceTutorialLoadsItsSceneFromItsLobbyWindowAndItsEndIsSavedAsItsMatchIsAskedFor()
         {
-            Notifications.PopupsTests.OpenAfterTutorial();
+            Lobby.Lobby.Open();
             PlayFabBackEnd.Player player = PlayFabBackEnd.FindPlayer(PlayFabCtrl.PlayFabId);
             player.ReadOnlyData["level"] = "11";
             PlayFabUserInfoCtrl.UpdateUserInfo();

@@ -8,8 +8,8 @@ namespace PlayFab.CloudScript
 {
     internal static class Offers
     {
-        /// <summary>The read-only record of the player's offers, in the form the client parses.</summary>
-        internal const string Record = "userOffersData";
+        /// <summary>The read-only record of the player's offers, in the form the client parses (its answers carry it as "userOffersData").</summary>
+        internal const string Record = "offersInfo";
 
         internal static void Register()
         {
@@ -103,8 +103,9 @@ namespace PlayFab.CloudScript
 
         private static JsonObject Save(PlayFabBackEnd.Player player, JsonArray offers)
         {
-            Server.WriteReadOnly(player, Record, new JsonObject { { "offers", offers } });
-            return Server.OkWithRecords(player, Record);
+            var record = new JsonObject { { "offers", offers } };
+            Server.WriteReadOnly(player, Record, record);
+            return new JsonObject { { "status", "OK" }, { "userOffersData", record } };
         }
     }
 }

@@ -56,8 +56,12 @@ namespace Assets.Scripts.UI.Common
         [UsedImplicitly]
         protected void OnDestroy()
         {
-            // Forces an unpause so a destroyed controller cannot leave the game paused.
+            // Forces an unpause so a destroyed controller cannot leave the game paused, nor its popups shown.
             UpdatePauseValue(false);
+            if (CurrentShowedState)
+            {
+                ChangeShowedState(false);
+            }
         }
         #endregion Unity lifecycle
 
