@@ -432,9 +432,9 @@ public class PhotonChatCtrl : MonoBehaviour {
 
     protected void ConnectToGroupChanel()
     {
-        // The group channel is "R-" plus the group name. With no group the name becomes empty,
+        // The group channel is named after the owner's PlayFab id. With no group the name becomes empty,
         // which leaves the old group channel and subscribes to nothing.
-        string name = Core.Client.MatchGroupController.Group == null ? "" : "R-" + Core.Client.MatchGroupController.Group.Name;
+        string name = Core.Client.MatchGroupController.Group == null ? "" : Core.Client.MatchGroupController.Group.OwnerPlayFabId;
         _groupChatChanel.chanelName = name;
 
         _groupChatChanel.ConnectChanel();

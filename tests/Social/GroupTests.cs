@@ -15,6 +15,7 @@ namespace Game.Tests.Social
     public class GroupTests
     {
         private static MatchGroupController Groups => Client.MatchGroupController;
+        private const string RoomChat = "Canvas/FriendsOverlayPanel/RoomChatPanel";
 
         private static List<string> Shared(string key, string owner = null)
         {
@@ -78,6 +79,25 @@ namespace Game.Tests.Social
             bob.Tell(PlayFabCtrl.PlayFabId, new EmptyGroupChatEvent(MatchGroupChatController.CODE_LEAVE).Serialize());
             Assert.True(bob.RunUntil(() => Groups.Group.Players.Count == 1));
             Assert.Equal(new[] { PlayFabCtrl.PlayFabId }, Shared("members"));
+        }
+    
+
+        [Fact]
+        public void TheGroupsMembersHearEachOtherInTheGroupChatAfterAGameStateChange()
+        {
+            Lobby.Lobby.Open();
+            OtherPlayer bob = OnlineFriend();
+            Invite(bob);
+            Enter(bob);
+            // Bob's game joins the group chat under the owner's id, as on entering the group.
+            bob.Chat.Subscribe(new[] { Groups.Group.OwnerPlayFabId }, 0);
+            GameState.SetState(GameState.State.InGame);
+
+            InputScript.Type(RoomChat + "/messageInput", "go");
+            InputScript.Click(RoomChat + "/OnSend");
+            Assert.True(bob.RunUntil(() => bob.Received.Any(m => m.censoredMessage == "go")));
+            bob.Chat.PublishMessage(Groups.Group.OwnerPlayFabId, bob.Message("ok", PhotonChatCtrl.Message.Type.PersonalizedMessage), false);
+            Assert.True(bob.RunUntil(() => InputScript.Show(RoomChat).Contains("text \"ok\"")));
         }
     
 
