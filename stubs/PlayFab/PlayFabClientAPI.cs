@@ -314,7 +314,7 @@ namespace PlayFab
                 Me();
                 if (request.SharedGroupId == null || !SharedGroups.TryGetValue(request.SharedGroupId, out Dictionary<string, string> group))
                 {
-                    throw Fail(PlayFabErrorCode.SharedGroupNotFound, $"No shared group {request.SharedGroupId}", "SharedGroupId");
+                    throw Fail(PlayFabErrorCode.InvalidSharedGroupId, $"No shared group {request.SharedGroupId}", "SharedGroupId");
                 }
                 return new GetSharedGroupDataResult { Data = group.ToDictionary(p => p.Key, p => new SharedGroupDataRecord { Value = p.Value }) };
             }, resultCallback, errorCallback);

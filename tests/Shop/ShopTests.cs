@@ -1,7 +1,6 @@
 using Network.Purchases;
 using Player;
 using UI.UGUI;
-using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
 using static Game.Tests.Lobby.Lobby;
@@ -59,20 +58,17 @@ namespace Game.Tests.Shop
         }
 
         [Fact]
-        public void AStorePaymentWhoseReceiptTheBackEndRejectsGrantsNothing()
+        public void AStorePaymentWhoseReceiptTheBackEndRejectsGrantsNothingAndClosesItsTicket()
         {
             Shop.Open("Money");
             UnityPurchasing.AnswerNextPurchasePaid("{\"Payload\":\"{\\\"json\\\":\\\"order-1\\\",\\\"signature\\\":\\\"signed\\\"}\"}");
 
             InputScript.Click(Buy);
-            Shop.Frames(60);
+            Assert.False(Shown(Buy)); // waiting for the store, then for the receipt's check
+            // The rejected receipt fails the ticket for good: it is closed with BuyCallBack(false), which shows the buy button again.
+            Assert.True(Lobby.Lobby.RunUntil(() => !PurchaseTicketsContainer.HasTickets() && Shown(Buy), 120));
             Assert.Equal(1000, Shop.Balance("MO"));
             Assert.DoesNotContain(Me.Inventory, i => i.ItemId == "solletia.flex.su.bills100");
-            Assert.True(PurchaseTicketsContainer.HasTickets()); // its validation is tried again
-
-            // The player leaves and the device that keeps the unvalidated ticket is not used again.
-            PurchaseTicketsContainer.OnLogOut();
-            PlayerPrefs.DeleteAll();
         }
     }
 }
