@@ -176,9 +176,10 @@ namespace MatchServer
             User user = Find(data.PlayFabId);
             if (user == null)
             {
-                // The hero the player selected, else the first the player owns.
+                // The hero the player selected, when it owns it or has it in its rotation, else the first the player owns.
                 player.Data.TryGetValue("SelectedCharacter", out string character);
-                character = character ?? player.Inventory.FirstOrDefault(i => i.ItemClass == "character")?.ItemId;
+                character = character != null && (player.Inventory.Any(i => i.ItemId == character) || InRotation(player, character))
+                    ? character : player.Inventory.FirstOrDefault(i => i.ItemClass == "character")?.ItemId;
                 player.Statistics.TryGetValue("rank", out int rank);
                 user = new User
                 {
@@ -213,6 +214,14 @@ namespace MatchServer
             Debug.Log($"Match server: user {user.UniqueId} ({user.PlayFabId}) in the match");
             SendServerData();
             NetworkServer.SendToAll(GameServerMsgTypes.TO_CLIENT_INGAME_USERS, new RosterMessage { Users = Users });
+        }
+
+        /// <summary>Whether the hero is one of the player's free heroes of the week (the read-only "rotationInfo" that the back end keeps), until the next rotation.</summary>
+        private static bool InRotation(PlayFabBackEnd.Player player, string character)
+        {
+            JObject rotation = player.ReadOnlyData.TryGetValue("rotationInfo", out string info) ? JObject.Parse(info) : null;
+            return rotation != null && (long)rotation["nextRotationTime"] > (long)(DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalMilliseconds
+                && rotation["heroes"].Any(hero => (string)hero == character);
         }
 
         /// <summary>

@@ -55,6 +55,20 @@ namespace Game.Tests.Battle
         }
 
         [Fact]
+        public void AHeroNeitherOwnedNorInTheRotationIsNotPlayedButTheFirstOwnedOne()
+        {
+            Lobby.Lobby.Open();
+            UI.UGUI.EquipmentSlotsController.instance.AddToSlots("Gun-Shotgun"); // a full loadout: the lobby lets the hero change
+            InputScript.Click("Character-Cat(Clone)");
+            InputScript.Click(Battle.MatchButton);
+            Lobby.Lobby.RunUntil(() => ClientScene.ready && SharedSingletons.Game.InGameUsers.LocalUser?.UserObject != null);
+
+            Assert.Equal("Character-Cat", Lobby.Lobby.Me.Data["SelectedCharacter"]);
+            Assert.Equal("Character-Armorer", Server.Users.Single().Character.PlayFabId);
+            Assert.DoesNotContain(Server.Users.Single().Characters.Keys, hero => hero.PlayFabId == "Character-Cat");
+        }
+
+        [Fact]
         public void OnlyACustomGameIsPausedAndAConnectionLostAfterTheMatchIsNotRetried()
         {
             Lobby.Lobby.Open();
