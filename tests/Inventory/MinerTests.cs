@@ -21,7 +21,7 @@ namespace Game.Tests.Inventory
             Assert.Equal("100", GameObject.Find("Canvas/MinerInfoPanel/minerInfoContainer/Miner(Clone)/bonusValueText").GetComponent<UnityEngine.UI.Text>().text);
 
             // The store has been paid for the miner's bundle: the back end grants it, the client reloads its inventory.
-            PlayFabBackEnd.Grant(Me, "5", PlayFabBackEnd.FindCatalogItem("5", "MinerBundle11"));
+            PlayFabBackEnd.Grant(Me, "5", PlayFabBackEnd.FindCatalogItem("5", "solletia.flex.su.miner11"));
             PlayFabInventoryCtrl.UpdateInventory();
             Assert.True(LobbyStart.RunUntil(() => PlayFabMinerCtrl.GetActiveMinerInfo()?.IsMinerActivated == true));
             Assert.Equal(1000 + 100 + 5, Me.Currency["MO"]);

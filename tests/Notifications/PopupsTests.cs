@@ -140,7 +140,7 @@ namespace Game.Tests.Notifications
             OpenAfterTutorial();
             PlayFabBackEnd.Player player = PlayFabBackEnd.FindPlayer(PlayFabCtrl.PlayFabId);
             // The store has been paid for the miner, which gives out its first part; a day later the next part is due.
-            PlayFabBackEnd.Grant(player, "5", PlayFabBackEnd.FindCatalogItem("5", "MinerBundle11"));
+            PlayFabBackEnd.Grant(player, "5", PlayFabBackEnd.FindCatalogItem("5", "solletia.flex.su.miner11"));
             PlayFabInventoryCtrl.UpdateInventory();
             Assert.True(Lobby.Lobby.RunUntil(() => PlayFabMinerCtrl.GetActiveMinerInfo()?.IsMinerActivated == true, 60));
             player.Inventory.Single(i => i.ItemClass == "Miner").CustomData["DateOfReceiptOfPart"] = DateTimeOffset.UtcNow.AddHours(-1).ToUnixTimeMilliseconds().ToString();
