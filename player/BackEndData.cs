@@ -13,7 +13,7 @@ namespace Player
 {
     public static class BackEndData
     {
-        /// <summary>What backend.json holds: the title's data, currencies, catalogs, containers, news, coupons and the read-only data that a new player starts with.</summary>
+        /// <summary>What backend.json holds: the title's data, currencies, catalogs, containers, news, coupons, the read-only data that a new player starts with and the players already there.</summary>
         private sealed class Seed
         {
             public Dictionary<string, object> TitleData = new Dictionary<string, object>();
@@ -23,6 +23,15 @@ namespace Player
             public List<TitleNewsItem> News = new List<TitleNewsItem>();
             public Dictionary<string, string> Coupons = new Dictionary<string, string>();
             public Dictionary<string, object> StartingReadOnlyData = new Dictionary<string, object>();
+            public List<SeedPlayer> Players = new List<SeedPlayer>();
+        }
+
+        /// <summary>A player that the back end already holds: its name, read-only data (its level) and statistics.</summary>
+        private sealed class SeedPlayer
+        {
+            public string DisplayName;
+            public Dictionary<string, string> ReadOnlyData = new Dictionary<string, string>();
+            public Dictionary<string, int> Statistics = new Dictionary<string, int>();
         }
 
         public static string DefaultPath
@@ -58,6 +67,14 @@ namespace Player
             Copy(seed.Containers, PlayFabBackEnd.Containers);
             Copy(seed.Coupons, PlayFabBackEnd.Coupons);
             PlayFabBackEnd.News.AddRange(seed.News);
+            foreach (SeedPlayer seeded in seed.Players)
+            {
+                PlayFabBackEnd.Player player = PlayFabBackEnd.CreatePlayer();
+                player.DisplayName = seeded.DisplayName;
+                Copy(seeded.ReadOnlyData, player.ReadOnlyData);
+                Copy(seeded.Statistics, player.Statistics);
+            }
+
             PlayFab.CloudScript.Functions.Register();
         }
 
