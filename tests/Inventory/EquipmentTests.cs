@@ -58,6 +58,19 @@ namespace Game.Tests.Inventory
         }
 
         [Fact]
+        public void AGunHeldTwiceIsSoldAtTheNextLogin()
+        {
+            Open();
+            string kept = Me.Inventory.Single(i => i.ItemId == "Gun-Shotgun").ItemInstanceId;
+            PlayFabBackEnd.Grant(Me, "5", PlayFabBackEnd.FindCatalogItem("5", "Gun-Shotgun"));
+
+            Account.Screen.LogOut();
+            InputScript.Click("Canvas/UserPanel/OnExistDeviceIdLogin");
+            Assert.True(LobbyStart.RunUntil(() => Account.Screen.InLobby() && PlayFabInventoryGuns.AllPlayerGunClasses.Count(gun => gun == "Gun-Shotgun") == 1));
+            Assert.Equal(kept, Me.Inventory.Single(i => i.ItemId == "Gun-Shotgun").ItemInstanceId);
+        }
+
+        [Fact]
         public void ATimedUnlockStartsEndsWhenItsTimeIsUpOrIsPaidToFinish()
         {
             OpenEquipment();

@@ -1,5 +1,5 @@
 // Stand-in for the game's server code on PlayFab: the inventory's functions (the catalog's guns every player
-// holds once, old guns converted, obsolete items and excess parts sold).
+// holds once, a gun's extra copies, old guns converted, obsolete items and excess parts sold).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -20,7 +20,7 @@ namespace PlayFab.CloudScript
                 return new JsonObject { { "result", refreshed.ToString().ToLowerInvariant() } };
             });
 
-            // The free guns the player lacks are granted.
+            // The free guns the player lacks are granted; the copies of a gun that the player holds more than once are listed to sell.
             Server.Add("grantAllGunsToUser", call =>
             {
                 PlayFabBackEnd.Player player = Server.Caller(call);
@@ -29,6 +29,23 @@ namespace PlayFab.CloudScript
                     PlayFabBackEnd.Grant(player, Server.DefaultCatalog, gun);
                 }
 
+                List<string> duplicates = player.Inventory.Where(i => i.ItemClass == "Gun").GroupBy(i => i.ItemId)
+                    .SelectMany(copies => copies.Skip(1)).Select(i => i.ItemInstanceId).ToList();
+                return new JsonObject { { "status", "OK" }, { "gunsToSell", duplicates } };
+            });
+
+            // A copy of a gun that the player holds more than once is taken for the gun's catalog price.
+            Server.Add("sellItem", call =>
+            {
+                PlayFabBackEnd.Player player = Server.Caller(call);
+                ItemInstance sold = Instance(player, Server.Arg(call, "itemInstance"));
+                if (sold?.ItemClass != "Gun" || player.Inventory.Count(i => i.ItemId == sold.ItemId) < 2)
+                {
+                    return new JsonObject { { "status", "ERROR" } };
+                }
+
+                player.Inventory.Remove(sold);
+                PayPrice(player, PlayFabBackEnd.FindCatalogItem(sold.CatalogVersion, sold.ItemId));
                 return new JsonObject { { "status", "OK" } };
             });
 
@@ -65,11 +82,7 @@ namespace PlayFab.CloudScript
                 }
 
                 player.Inventory.Remove(sold);
-                foreach (KeyValuePair<string, uint> price in item.VirtualCurrencyPrices ?? new Dictionary<string, uint>())
-                {
-                    player.Currency[price.Key] = Server.Balance(player, price.Key) + (int)price.Value;
-                }
-
+                PayPrice(player, item);
                 return new JsonObject { { "status", "OK" } };
             });
 
@@ -97,6 +110,15 @@ namespace PlayFab.CloudScript
         private static IEnumerable<CatalogItem> FreeGuns()
         {
             return Server.Catalog(Server.DefaultCatalog, "Gun").Where(gun => gun.ItemId != "Gun-Rifle" && (gun.Tags == null || !gun.Tags.Contains("purchasable")));
+        }
+
+        /// <summary>The player is paid the item's catalog prices.</summary>
+        private static void PayPrice(PlayFabBackEnd.Player player, CatalogItem item)
+        {
+            foreach (KeyValuePair<string, uint> price in item?.VirtualCurrencyPrices ?? new Dictionary<string, uint>())
+            {
+                player.Currency[price.Key] = Server.Balance(player, price.Key) + (int)price.Value;
+            }
         }
 
         private static ItemInstance Instance(PlayFabBackEnd.Player player, string itemInstanceId)
