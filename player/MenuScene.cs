@@ -277,7 +277,7 @@ namespace Player
         /// The lobby's social objects: the party's slots and invitations, the quests' button, the
         /// public and room chats in the friends overlay, the player info window with its report
         /// window, the rows of the statistics' and quests' lists, the matching panel's time bar and
-        /// loading screens, the season rewards' window and the cards it shows.
+        /// loading screens, the season rewards' window and the cards it shows, the quests' rewards window.
         /// </summary>
         private static void Social(GameObject canvas, List<PanelTypeEntry> managed, List<PanelTypeEntry> others, WindowManager windowManager)
         {
@@ -335,6 +335,15 @@ namespace Player
             BootScenes.Set(claim, "maxWindowsStackSizeToShow", 10);
             BootScenes.Set(claim, "seasonRewardCardPrefab", Prefab("SeasonRewardCard", typeof(Assets.Scripts.Common.InventoryItem.SeasonRewardPlaceholderHandler)));
             ((List<GameObject>)BootScenes.FindField(typeof(WindowManager), "managedWindows").GetValue(windowManager)).Add(seasonRewards);
+
+            // The window of the quests that a match moved, with those it finished to claim, when the lobby is seen again.
+            GameObject questRewards = NewObject(nameof(QuestRewardPanel), canvas.transform, false, typeof(RectTransform), typeof(Animator), typeof(QuestRewardPanel));
+            var rewards = questRewards.GetComponent<QuestRewardPanel>();
+            BootScenes.Set(rewards, "windowId", "QuestRewards");
+            BootScenes.Set(rewards, "showMoment", WindowShowMoment.ShowAtViewMatchPanel);
+            BootScenes.Set(rewards, "maxWindowsStackSizeToShow", 10);
+            BootScenes.Set(rewards, "questsPrefab", quest);
+            ((List<GameObject>)BootScenes.FindField(typeof(WindowManager), "managedWindows").GetValue(windowManager)).Add(questRewards);
         }
 
         /// <summary>The windows that the lobby loads by path, as the build's Resources folder holds them.</summary>

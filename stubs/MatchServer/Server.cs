@@ -70,6 +70,8 @@ namespace MatchServer
             public UserDataState Data;
             public bool Won;
             public int NewRank;
+            /// <summary>The towers and reinforcements the player bought in the match.</summary>
+            public int TowersBuilt, ReinforcementsBought;
         }
 
         private static Settings settings;
@@ -549,10 +551,12 @@ namespace MatchServer
                     AreaState area = SceneObjects.Select(o => o.GetComponent<AreaState>()).Where(a => a != null).ElementAt(reader.ReadInt32());
                     area.Occupy(node);
                     uint built = Bought(user, tower);
+                    user.TowersBuilt++;
                     return $"CmdBuyTower {tower.PlayFabId} on node {node} of {area.name}, tower netId {built}";
                 case CmdBuyReinforcement when user.Unit != null:
                     GameObjectConfig reinforcement = ConfigsContainer.GetConfig<GameObjectConfig>(reader.ReadString());
                     string way = reader.ReadString();
+                    user.ReinforcementsBought++;
                     return $"CmdBuyReinforcement {reinforcement.PlayFabId} way \"{way}\", reinforcement netId {Bought(user, reinforcement)}";
                 default:
                     return null;
@@ -645,6 +649,7 @@ namespace MatchServer
                 if (player != null)
                 {
                     player.Statistics["rank"] = user.NewRank;
+                    CountQuests(user, player);
                 }
             }
 
@@ -654,6 +659,34 @@ namespace MatchServer
             {
                 Open();
             }
+        }
+
+        /// <summary>
+        /// The player's quests (the read-only "quests" record) count what the player did in the match: each quest's
+        /// counters of wins, kills (as the game's rules, played by a test, counted them), towers built and reinforcements
+        /// bought go up by the match's.
+        /// </summary>
+        private static void CountQuests(User user, PlayFabBackEnd.Player player)
+        {
+            if (!player.ReadOnlyData.TryGetValue("quests", out string record))
+            {
+                return;
+            }
+
+            var done = new Dictionary<string, int>
+            {
+                { "wins", user.Won ? 1 : 0 }, { "kills", user.Data.Kills }, { "buildTower", user.TowersBuilt }, { "buyReinforcements", user.ReinforcementsBought },
+            };
+            JObject info = JObject.Parse(record);
+            foreach (JObject progress in info["quests"].Select(quest => quest["progress"]).OfType<JObject>())
+            {
+                foreach (KeyValuePair<string, int> counter in done.Where(c => progress[c.Key] != null))
+                {
+                    progress[counter.Key] = (int)progress[counter.Key] + counter.Value;
+                }
+            }
+
+            player.ReadOnlyData["quests"] = info.ToString(Newtonsoft.Json.Formatting.None);
         }
 
         private static void SendServerData()

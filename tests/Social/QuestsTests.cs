@@ -1,8 +1,11 @@
 using System.Linq;
+using Core;
+using MatchServer;
 using Player;
 using PlayFab;
 using PlayFab.Json;
 using SolleTia.BackEnd;
+using UnityEngine;
 using Xunit;
 
 namespace Game.Tests.Social
@@ -35,8 +38,23 @@ namespace Game.Tests.Social
             InputScript.Click(Quest + "/claimRewardButton");
             Assert.True(Lobby.Lobby.RunUntil(() => InputScript.Show("Canvas/CurrencyDisplay/MO").Contains("\"1100\"")));
             Assert.Equal(2, claims);
-            Assert.Empty(PlayFabQuestsCtrl.Instance.InGameQuestsInfo.quests);
-            Assert.DoesNotContain("Quest(Clone)", InputScript.Show("Canvas/QuestsPanel"));
+            Assert.Equal("quest-towers", PlayFabQuestsCtrl.Instance.InGameQuestsInfo.quests.Single().id); // not finished
+            Assert.Contains(Quest + "/progressLabel: text \"0/1\"", InputScript.Show("Canvas/QuestsPanel"));
+        }
+
+        [Fact]
+        public void AMatchsWinAndTowerMoveTheQuestsThatCountThemAndTheLobbyCollectsTheProgress()
+        {
+            Battle.Battle.JoinWithTowerAndReinforcement();
+            Battle.TowersTests.TapTower();
+            Assert.True(Lobby.Lobby.RunUntil(() => SharedSingletons.Game.ModeData.BuildableAreasController.CreatableAreas.Single().OccupiedNodesIndexes.Count == 1, 10));
+            Server.Finish(Team.Team0); // the game's rules, which the server does not hold, name the winner
+
+            Assert.True(Lobby.Lobby.RunUntil(() => GameObject.Find(Battle.ResultScreenTests.Results + "/toLobbyButton") != null));
+            InputScript.Click(Battle.ResultScreenTests.Results + "/toLobbyButton");
+            Assert.True(Lobby.Lobby.RunUntil(() => PlayFabQuestsCtrl.Instance.ChangedQuests.Count == 2));
+            Assert.Equal(1, PlayFabQuestsCtrl.Instance.ChangedQuests["quest-wins"]);
+            Assert.Equal(1, PlayFabQuestsCtrl.Instance.ChangedQuests["quest-towers"]);
         }
     }
 }
