@@ -55,6 +55,11 @@ namespace Game.Tests.Social
             Assert.True(Lobby.Lobby.RunUntil(() => PlayFabQuestsCtrl.Instance.ChangedQuests.Count == 2));
             Assert.Equal(1, PlayFabQuestsCtrl.Instance.ChangedQuests["quest-wins"]);
             Assert.Equal(1, PlayFabQuestsCtrl.Instance.ChangedQuests["quest-towers"]);
+            // The lobby's pop-ups, one after another: the change name window, then the quests that the match moved.
+            Assert.True(Lobby.Lobby.RunUntil(() => Lobby.Lobby.Shown("Canvas/ChangeNameWindow")));
+            InputScript.Click("Canvas/ChangeNameWindow/OnPressCloseButton");
+            Assert.True(Lobby.Lobby.RunUntil(() => Lobby.Lobby.Shown("Canvas/QuestRewardPanel")));
+            Assert.True(Lobby.Lobby.RunUntil(() => InputScript.Show("Canvas/QuestRewardPanel").Contains("progressLabel: text \"1/1\""), 120));
         }
     }
 }
