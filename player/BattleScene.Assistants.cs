@@ -46,7 +46,7 @@ namespace Player
             var skills = ScriptableObject.CreateInstance<ConfigOfSkillsWithTypes>();
             skills.SkillConfigWithTypes = new[] { new SkillConfigWithType { StateLogic = StateLogic.Attack, SkillsWithTypes = new[]
             {
-                new SkillsWithTypes { SkillType = SkillType.Attack, SkillsWithPriorities = Skills.Select(skill => new SkillsWithPriorities { SkillConfig = skill }).ToArray() },
+                new SkillsWithTypes { SkillType = SkillType.Attack, SkillsWithPriorities = Skills.Where(skill => skill.GetType() == typeof(Core.GameLogic.GameObjects.SkillConfig)).Select(skill => new SkillsWithPriorities { SkillConfig = skill }).ToArray() },
             } } };
             BootScenes.Set(controller, "configOfSkills", skills);
             GameObject useAbilities = NewObject("useAbilities", controller.transform, typeof(RectTransform), typeof(UseAbilitiesAssistant));
@@ -74,14 +74,19 @@ namespace Player
             }
         }
 
-        /// <summary>The ability buttons' hint, which their assistant shows.</summary>
+        /// <summary>The hints of the ability buttons and of the ultimate's, which their assistants show; the ultimate's assistant knows its button.</summary>
         private static void AbilityHints(UIButtonFactory factory)
         {
             object button = BootScenes.FindField(typeof(UIButtonFactory), "abilityPrefab").GetValue(factory);
-            object logic = BootScenes.FindField(typeof(UIAbilityButton), "assistantLogic").GetValue(button);
-            var reminder = (GameObject)BootScenes.FindField(typeof(AbilitiesAssistantSharedLogic), "reminderObject").GetValue(logic);
-            reminder.AddComponent<Text>().text = "tutorial_hint_ability";
-            reminder.SetActive(false);
+            var ultimate = (UIUltimateButton)BootScenes.FindField(typeof(UIButtonFactory), "ultimatePrefab").GetValue(factory);
+            object ultimateLogic = BootScenes.FindField(typeof(UIUltimateButton), "ultimateAssistantLogic").GetValue(ultimate);
+            BootScenes.Set(ultimateLogic, "ultButton", ultimate);
+            foreach ((object logic, string text) in new[] { (BootScenes.FindField(typeof(UIAbilityButton), "assistantLogic").GetValue(button), "tutorial_hint_ability"), (ultimateLogic, "tutorial_hint_ultimate") })
+            {
+                var reminder = (GameObject)BootScenes.FindField(typeof(AbilitiesAssistantSharedLogic), "reminderObject").GetValue(logic);
+                reminder.AddComponent<Text>().text = text;
+                reminder.SetActive(false);
+            }
         }
 
         /// <summary>A hint's text, hidden until its assistant shows it.</summary>

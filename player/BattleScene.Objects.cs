@@ -11,16 +11,19 @@ using Assets.Scripts.UI.ResultScreen;
 using Assets.Scripts.UI.Towers;
 using Core.Aspects.Configs.CaptureConfigs;
 using Core.Aspects.Configs.CaptureConfigs.Towers;
+using Core.ComplexValue;
 using Core.GameLogic.Aspects.BuildableObjects;
 using Core.GameLogic.Aspects.CaptureAspects;
 using Core.GameLogic.Aspects.CollidableObjects;
 using Core.GameLogic.Behaviours;
 using Core.GameLogic.Aspects.Configs;
 using Core.GameLogic.Configs;
+using Core.GameLogic.Configures.Upgrades;
 using Core.GameLogic.GameModes;
 using Core.GameLogic.GameObjects;
 using Core.Groups;
 using Core.Matchmaking;
+using Core.Upgrades;
 using Newtonsoft.Json.Linq;
 using PlayFab;
 using UnityEngine;
@@ -45,10 +48,16 @@ namespace Player
         /// <summary>What the players buy in the battle: the towers and the reinforcement.</summary>
         private static GameObjectConfig[] Bought;
 
+        /// <summary>The box of the towers' area, round the spawn point, whose nodes the towers stand on.</summary>
+        public static readonly UnityEngine.Bounds AreaBounds = new UnityEngine.Bounds(Vector3.zero, new Vector3(10, 1, 10));
+
+        /// <summary>The upgrades of the towers and reinforcements, which their buttons read their prices from.</summary>
+        public static UpgradesConfig[] Upgrades { get; private set; }
+
         /// <summary>
         /// The configs of the scene's towers' area and of its three capture points (taken by a team at 100 of capture),
-        /// of each tower of the title's unlockable items (its ghost a visual of nothing) and of the support
-        /// reinforcement, each bought for 15.
+        /// of each tower (its ghost a visual of nothing) and reinforcement of the title's unlockable items, each bought
+        /// for 15, and their upgrades.
         /// </summary>
         private static IEnumerable<GameObjectConfig> ObjectConfigs()
         {
@@ -56,15 +65,32 @@ namespace Player
             area = SceneConfig("TowersArea", Aspect<BuildableTowersAreaAspectConfig>(), Aspect<TeamAspectConfig>());
             var towerVisual = Aspect<TowerVisualAspectConfig>();
             towerVisual.ObjectsForInstantiate = new GameObject[0];
-            Bought = JObject.Parse(PlayFabBackEnd.TitleData["unlockableItemsInfo"])["Tower"].Select(tower => Config((string)tower[0], GameObjectType.Tower, ObjectGroup.Tower,
+            JObject unlockables = JObject.Parse(PlayFabBackEnd.TitleData["unlockableItemsInfo"]);
+            Bought = unlockables["Tower"].Select(tower => Config((string)tower[0], GameObjectType.Tower, ObjectGroup.Tower,
                     new AspectConfig[] { towerVisual }, Aspect<TeamAspectConfig>(), Price(15), Aspect<FogOfWarActorAspectConfig>()))
-                .Append(Config("reinforce-support", GameObjectType.Unit, ObjectGroup.Reinforcement, new AspectConfig[0], Aspect<TeamAspectConfig>(), Price(15))).ToArray();
+                .Concat(unlockables["Reinforcement"].Select(reinforcement => Config((string)reinforcement[0], GameObjectType.Unit, ObjectGroup.Reinforcement,
+                    new AspectConfig[0], Aspect<TeamAspectConfig>(), Price(15)))).ToArray();
             foreach (GameObjectConfig bought in Bought)
             {
                 BootScenes.Set(bought, "playFabId", bought.name);
             }
 
+            Upgrades = Bought.Select(PriceUpgrades).ToArray();
             return points.Append(area).Concat(Bought);
+        }
+
+        /// <summary>The upgrades of what is bought ("&lt;id&gt;_upgrade"): its config's price, the same at every level.</summary>
+        private static UpgradesConfig PriceUpgrades(GameObjectConfig bought)
+        {
+            var upgrades = ScriptableObject.CreateInstance<UpgradesConfig>();
+            upgrades.PlayFabId = bought.PlayFabId + "_upgrade";
+            SellObjectAspectConfig sell = bought.GetAspectConfigsByType<SellObjectAspectConfig>().First();
+            var price = new UpgradeField(typeof(ComplexFloatData), sell.BuyPrice.Id);
+            price.UpgradeLevels.Add(new UpgradeLevels { Levels = Enumerable.Range(0, UpgradesHandler.MAX_UPGRADES_LEVEL + 1).ToList() });
+            var element = new UpgradeElement(sell);
+            element.UpgradesFields.Add(price);
+            upgrades.Upgrades.Add(element);
+            return upgrades;
         }
 
         /// <summary>A unit's body: a capsule of a man's height on a kinematic rigidbody, as the scene's triggers (a bush) need it.</summary>
@@ -94,6 +120,8 @@ namespace Player
         {
             var sell = Aspect<SellObjectAspectConfig>();
             sell.BuyPrice.BaseValue = price;
+            // The price's id, by which the upgrades name it.
+            sell.BuyPrice.Id = 1;
             return sell;
         }
 
@@ -150,7 +178,7 @@ namespace Player
             BootScenes.Set(mode, "totalConfig", total);
 
             GameObject towersArea = objects[0];
-            towersArea.AddComponent<BoxCollider>().size = new Vector3(10, 1, 10);
+            towersArea.AddComponent<BoxCollider>().size = AreaBounds.size;
             towersArea.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Standard"));
             var areas = NewObject(nameof(BuildableAreasController), mode.transform, typeof(BuildableAreasController));
             BootScenes.Set(areas.GetComponent<BuildableAreasController>(), "creatableAreasObjects", new[] { towersArea });
@@ -162,6 +190,11 @@ namespace Player
             BootScenes.Set(battleUi.GetComponent<UGUIEquipHandler>(), "reinforcementSlots", Enumerable.Range(1, 2)
                 .Select(i => NewObject("holder", NewObject("slot" + i, reinforcements.transform, typeof(RectTransform), typeof(SlotButtonElement)).transform, typeof(RectTransform)).transform)
                 .Cast<RectTransform>().ToArray());
+
+            // The ground, which a ray down from a unit outside the area meets.
+            GameObject ground = NewObject("Ground", mode.transform, typeof(BoxCollider));
+            ground.transform.position = new Vector3(0, -0.5f, 0);
+            ground.GetComponent<BoxCollider>().size = new Vector3(200, 1, 200);
 
             // A bush beside the area, which a unit walks into.
             GameObject bush = NewObject("Bush", mode.transform, typeof(TriggeredBush));

@@ -21,6 +21,7 @@ using Core.GameLogic.Aspects.Configs;
 using Core.GameLogic.Aspects.HealthAspects;
 using Core.GameLogic.Aspects.ControlAspects;
 using Core.GameLogic.Configs;
+using Core.GameLogic.Configures;
 using Core.GameLogic.GameModes;
 using Core.GameLogic.GameModes.DeathMatch;
 using Core.GameLogic.GameModes.WaterDefence;
@@ -38,6 +39,7 @@ using Core.GameLogic.Aspects.Configs.AIConfigs;
 using Core.GameLogic.Modifiers.Configs;
 using Core.MinimapPing;
 using Core.Groups;
+using Newtonsoft.Json.Linq;
 using PlayFab;
 using Scripts.Core.GameLogic.Aspects;
 using Tutorial.UGUI;
@@ -66,7 +68,7 @@ namespace Player
         /// <summary>The guns: the sword that every hero carries.</summary>
         public static GunConfig[] Guns { get; private set; }
 
-        /// <summary>The heroes' abilities, three each.</summary>
+        /// <summary>The heroes' abilities, three each, and a common one; each hero's ultimate; the title's consumables.</summary>
         public static SkillConfig[] Skills { get; private set; }
 
         /// <summary>The affectors that the game's rules put on units: a stun, with its icon over the unit.</summary>
@@ -80,15 +82,20 @@ namespace Player
             {
                 NetworkPrefab("UserObject", GameObjectType.UserObject), NetworkPrefab("NetworkUnit", GameObjectType.Unit), NetworkPrefab("NetworkTower", GameObjectType.Tower),
             };
+            // The units are on a layer of their own, apart from the ground's (the default layer, which the tap's ray down asks for).
+            Prefabs.NetworkObjectsPrefabs[1].layer = 8;
 
+            // The money that each player has to buy towers and reinforcements with at the start of a match.
+            var userData = Aspect<UserDataAspectConfig>();
+            userData.StartMoneyCount = 100;
             var configs = new List<GameObjectConfig>
             {
                 Config("User", GameObjectType.UserObject, ObjectGroup.UserObject, new AspectConfig[] { Aspect<UserUIAspectConfig>() },
-                    Aspect<UserDataAspectConfig>(), Aspect<UserUnitRespawnControlConfig>(), Aspect<PlayerControlAspectConfig>(), Aspect<InGameMessagesControlAspectConfig>(), Aspect<TeamAspectConfig>(),
+                    userData, Aspect<UserUnitRespawnControlConfig>(), Aspect<PlayerControlAspectConfig>(), Aspect<InGameMessagesControlAspectConfig>(), Aspect<TeamAspectConfig>(),
                     Aspect<UserEquipmentAspectConfig>()),
                 // A bot's user object: the AI's control instead of the player's.
                 Config("UserBot", GameObjectType.UserObject, ObjectGroup.UserObject, new AspectConfig[] { Aspect<UserUIAspectConfig>() },
-                    Aspect<UserDataAspectConfig>(), Aspect<UserUnitRespawnControlConfig>(), Aspect<AIControlAspectConfig>(), Aspect<TeamAspectConfig>()),
+                    userData, Aspect<UserUnitRespawnControlConfig>(), Aspect<AIControlAspectConfig>(), Aspect<TeamAspectConfig>()),
             };
             var indicator = Prefab("unitIndicator", typeof(RectTransform), typeof(UIMiniMapIndicator));
             SceneFiller.Fill(indicator);
@@ -102,12 +109,17 @@ namespace Player
             BootScenes.Set(sword, "playFabId", sword.name);
             // A common ability, which any hero may take from level 1.
             var skills = new List<SkillConfig> { Skill("Ability-Dash") };
+            var ultimates = new List<SkillConfig>();
             foreach (string hero in PlayFabBackEnd.Catalogs.Values.SelectMany(c => c).Where(i => i.ItemClass == "character").Select(i => i.ItemId).Distinct())
             {
                 var equipment = Aspect<UserEquipmentAspectConfig>();
                 equipment.AvaileableGunsConfigs = new[] { sword };
                 equipment.AvaileableSkillsConfigs = Enumerable.Range(1, 3).Select(i => Skill($"{hero}-Ability{i}")).ToArray();
                 skills.AddRange(equipment.AvaileableSkillsConfigs);
+                // The hero's ultimate, whose energy fills in 50 seconds of the match.
+                var ultimate = ScriptableObject.CreateInstance<SkillEnergyConfig>();
+                ultimate.EnergyPerSecond = 2;
+                ultimates.Add(equipment.UltimateSkillConfig = Skill(hero + "-Ultimate", ultimate));
                 var health = Aspect<HealthAspectConfig>();
                 health.MaxHealth.BaseValue = 100;
                 GameObjectConfig unit = Config(hero, GameObjectType.Unit, ObjectGroup.Player, new AspectConfig[] { Aspect<HealthVisualAspectConfig>(), minimap, UnitVisual() },
@@ -136,7 +148,9 @@ namespace Player
             configs.AddRange(ObjectConfigs());
             Configs = configs.ToArray();
             Guns = new[] { sword };
-            Skills = skills.ToArray();
+            // The title's consumables, which a loadout's consumable slots hold.
+            Skills = skills.Concat(ultimates).Concat(JObject.Parse(PlayFabBackEnd.TitleData["unlockableItemsInfo"])["Consumable"]
+                .Select(item => Skill((string)item[0], ScriptableObject.CreateInstance<SkillConsumableConfig>()))).ToArray();
             // The tower buttons that the HUD's factory singleton makes.
             PrefabData(Resources.Load<UIButtonFactory>("Singletones/" + nameof(UIButtonFactory)).gameObject, new HashSet<GameObject>());
         }
@@ -203,6 +217,8 @@ namespace Player
                 NewObject("waterProgress", battleUi.transform, typeof(RectTransform), waterDefence ? typeof(UIWaterProgress) : typeof(UIWaterDMProgress));
             }
 
+            // The player's money, which buys towers and reinforcements.
+            NewObject("money", battleUi.transform, typeof(RectTransform), typeof(MoneyLabel));
             Respawn(battleUi);
             SceneFiller.Fill(battleUi);
             Hud(battleUi);
@@ -225,14 +241,16 @@ namespace Player
         }
 
         /// <summary>
-        /// The HUD's prefab data: the three ability slots, the joysticks' slots (movement and attack), the kill feed's
-        /// line template inactive.
+        /// The HUD's prefab data: the slots of the abilities (a hero's three and a common one), of the ultimate and of
+        /// the loadout's two consumables, the joysticks' slots (movement and attack), the kill feed's line template
+        /// inactive.
         /// </summary>
         private static void Hud(GameObject battleUi)
         {
             var equip = battleUi.GetComponent<UGUIEquipHandler>();
-            BootScenes.Set(equip.UIAbilityController, "abilitiesHolder", Enumerable.Range(1, 3)
-                .Select(i => (RectTransform)NewObject("ability" + i, equip.UIAbilityController.transform, typeof(RectTransform), typeof(SlotButtonElement)).transform).ToArray());
+            BootScenes.Set(equip.UIAbilityController, "abilitiesHolder", Holders(equip.UIAbilityController, "ability", 4));
+            BootScenes.Set(equip.UIAbilityController, "consumableItemHolders", Holders(equip.UIAbilityController, "consumable", 2));
+            ((Component)BootScenes.FindField(typeof(UIAbilityController), "ultimateAbility").GetValue(equip.UIAbilityController)).gameObject.AddComponent<SlotButtonElement>();
             var manager = battleUi.GetComponent<UIBattleManager>();
             foreach ((string joystick, JoysticksType type) in new[] { ("movementJoystick", JoysticksType.MovementJoystick), ("attackJoystick", JoysticksType.AttackJoystick) })
             {
@@ -241,6 +259,11 @@ namespace Player
             }
 
             Inactive(battleUi.GetComponentInChildren<UIBattleChat>(true), "killMessageTemplate", "notificationTemplate");
+        }
+
+        private static RectTransform[] Holders(Component parent, string name, int count)
+        {
+            return Enumerable.Range(1, count).Select(i => (RectTransform)NewObject(name + i, parent.transform, typeof(RectTransform), typeof(SlotButtonElement)).transform).ToArray();
         }
 
         /// <summary>
@@ -336,6 +359,7 @@ namespace Player
             BootScenes.Set(gameResults, "prefabs", new[] { Core.Matchmaking.MatchType.DeathMatch, Core.Matchmaking.MatchType.Captured }
                 .Select(type => new GameResultsPanel.PrefabForGameMode { matchType = type, panelPrefab = panel }).ToArray());
 
+            RoadMap((PlayerProgressPanel)BootScenes.FindField(typeof(FinishResultsMainPanel), "playerProgressPanel").GetValue(results), results.transform);
             var stats = (GameStatsPanel)BootScenes.FindField(typeof(FinishResultsMainPanel), "gameStatsPanel").GetValue(results);
             foreach (string row in new[] { "playerStatsPrefab_Blue", "playerStatsPrefab_Orange" })
             {
@@ -343,6 +367,40 @@ namespace Player
                 SceneFiller.Fill(statsRow);
                 BootScenes.Set(stats, row, statsRow);
             }
+        }
+
+        /// <summary>
+        /// The progress panel's road map of levels, on the results' board beside its tabs (so that it has woken when the
+        /// progress tab fills it), in its scroll's content: a line part of five level points, each with eight slots round
+        /// it for the icons of the items that its level unlocks, whose experience fill is a clip of a second; the level
+        /// items' prefab (the level's text and its items, each an icon of the title's unlockable items) and the data
+        /// source of each level's items.
+        /// </summary>
+        private static void RoadMap(PlayerProgressPanel progress, Transform board)
+        {
+            progress.ProgressLine.transform.SetParent(board, false);
+            var scroll = (UnityEngine.UI.ScrollRect)BootScenes.FindField(typeof(FinishBoardRoadMapController), "scrollRect").GetValue(progress.ProgressLine);
+            scroll.viewport = (RectTransform)scroll.transform;
+            scroll.content = (RectTransform)NewObject("content", scroll.transform, typeof(RectTransform)).transform;
+            var part = NewObject("linePart", scroll.content, typeof(RectTransform), typeof(Animator), typeof(RoadMapLinePartHandler)).GetComponent<RoadMapLinePartHandler>();
+            part.GetComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController { animationClips = new[] { new AnimationClip { name = "ExperienceProgressAnimation", length = 1 } } };
+            BootScenes.Set(part, "levelPoints", Enumerable.Range(1, 5).Select(i => new LevelPointInfo
+            {
+                levelPoint = NewObject("point" + i, part.transform, typeof(RectTransform)),
+                tilePartAnimationProgress = i / 5f,
+                itemSlots = Enumerable.Range(0, 8).Select(slot => new LevelUnlockItemSlot { itemPosition = new LevelItemPosition(slot * 45, 60) }).ToList(),
+            }).ToList());
+
+            GameObject item = Prefab("unlockableItem", typeof(RectTransform), typeof(Animator), typeof(RoadMapUnlockableItem));
+            SceneFiller.Fill(item);
+            BootScenes.Set(item.GetComponent<RoadMapUnlockableItem>(), "iconPrefabs", JObject.Parse(PlayFabBackEnd.TitleData["unlockableItemsInfo"]).Properties()
+                .SelectMany(type => type.Value.Select(entry => Prefab((string)entry[0], typeof(RectTransform), typeof(UnityEngine.UI.Image)))).ToArray());
+            GameObject levelItems = Prefab("levelItems", typeof(RectTransform), typeof(RoadMapLevelItemsHandler));
+            BootScenes.Set(levelItems.GetComponent<RoadMapLevelItemsHandler>(), "unlockableItemPrefab", item);
+            SceneFiller.Fill(levelItems);
+            BootScenes.Set(part, "levelItemsPrefab", levelItems);
+            SceneFiller.Fill(part.gameObject);
+            BootScenes.Set(progress.ProgressLine, "lineParts", new List<RoadMapLinePartHandler> { part });
         }
 
         /// <summary>
@@ -477,9 +535,9 @@ namespace Player
             return config;
         }
 
-        private static SkillConfig Skill(string id)
+        private static SkillConfig Skill(string id, SkillConfig skill = null)
         {
-            var skill = ScriptableObject.CreateInstance<SkillConfig>();
+            skill = skill ?? ScriptableObject.CreateInstance<SkillConfig>();
             skill.name = id;
             skill.playFabId = id;
             skill.CoolDownTime = 10;

@@ -216,6 +216,7 @@ namespace Player
             config.UnlockableItemsConfig.Categories = new[]
             {
                 (GameplayItemType.Weapon, new[] { "Gun-Sword", "Gun-Shotgun" }), (GameplayItemType.Tower, new[] { "Tower-Cannon", "Tower-Laser" }),
+                (GameplayItemType.Reinforcement, new[] { "reinforce-support" }),
                 (GameplayItemType.Consumable, new[] { PlayFabInventoryConsumableItems.DEFAULT_CONSUMABLE, "Consum-Medkit" }),
             }.Select(category => new UI.Configs.UnlockableItemsCategory
             {

@@ -15,7 +15,7 @@ namespace Game.Tests
     /// Each test starts the game as a new process would, as far as its world does not: the game's
     /// static state that outlives a world (the listeners of its static events, the title data it
     /// read, a request that the old world left waiting, what was shown once a session, the
-    /// signed-in id, the selected hero, a battle's pop-ups on screen) starts empty.
+    /// signed-in id, the selected hero, the heroes' loadouts, a battle's pop-ups on screen) starts empty.
     /// </summary>
     public sealed class NewProcessAttribute : BeforeAfterTestAttribute
     {
@@ -41,6 +41,7 @@ namespace Game.Tests
             typeof(PlayFabMinerCtrl).GetProperty(nameof(PlayFabMinerCtrl.PopupShowed), Statics).SetValue(null, false);
             typeof(PlayFabLoginCtrl).GetProperty(nameof(PlayFabLoginCtrl.PlayFabId), Statics).SetValue(null, null);
             Set(typeof(PlayFabEquipmentCtrl), "selectedCharacter", null);
+            PlayFabEquipmentCtrl.CharactersEquipments.Clear();
             typeof(UIGamePopupsController).GetProperty(nameof(UIGamePopupsController.CurrentShowedState), Statics).SetValue(null, false);
         }
 

@@ -45,6 +45,8 @@ namespace MatchServer
         public int WaterSceneId;
         /// <summary>The other network objects that the battle scene of a match type holds (capture points, towers' areas): scene id, config and team.</summary>
         public Func<MatchType, IEnumerable<(int SceneId, GameObjectConfig Config, Team Team)>> SceneObjects;
+        /// <summary>The box of the battle scene's towers' area, whose nodes the towers stand on.</summary>
+        public Bounds AreaBounds;
     }
 
     public static class Server
@@ -216,8 +218,9 @@ namespace MatchServer
         }
 
         /// <summary>
-        /// The config numbers of the abilities, towers and reinforcements of the player's saved equipment for the
-        /// character; with none saved, the hero's own abilities, as its config lists them, and no towers or reinforcements.
+        /// The config numbers of the abilities, towers, reinforcements and consumables of the player's saved equipment
+        /// for the character; with none saved, the hero's own abilities, as its config lists them, and no towers,
+        /// reinforcements or consumables.
         /// </summary>
         private static short[][] Loadout(string equipment, GameObjectConfig character)
         {
@@ -225,7 +228,7 @@ namespace MatchServer
             IEnumerable<string> abilities = equipment == null
                 ? character.GetAspectConfigsByType<UserEquipmentAspectConfig>().SelectMany(c => c.AvaileableSkillsConfigs).Select(s => s.PlayFabId)
                 : Items("abilities");
-            return new[] { abilities, Items("towers"), Items("reinforcement") }
+            return new[] { abilities, Items("towers"), Items("reinforcement"), Items("consumableItems") }
                 .Select(ids => ids.Select(id => ConfigsContainer.GetConfigNumber(id)).Where(n => n >= 0).ToArray()).ToArray();
         }
 
@@ -384,10 +387,23 @@ namespace MatchServer
 
             if (go.GetComponent<SkillsState>() is SkillsState skills)
             {
-                foreach (short skill in user.Characters[config][0])
+                // The unit's abilities, its ultimate and its consumables, each with the uses that the player owns.
+                SkillConfig ultimate = config.GetAspectConfigsByType<UserEquipmentAspectConfig>().FirstOrDefault()?.UltimateSkillConfig;
+                foreach (short skill in user.Characters[config][0].Concat(user.Characters[config][3]).Append(ConfigsContainer.GetConfigNumber(ultimate)).Where(n => n >= 0))
                 {
                     skills.CooldownEnds[skill] = 0;
                 }
+
+                foreach (short consumable in user.Characters[config][3])
+                {
+                    string id = ConfigsContainer.GetConfig<SkillConfig>(consumable).PlayFabId;
+                    skills.Uses[consumable] = PlayFabBackEnd.FindPlayer(user.PlayFabId)?.Inventory.FirstOrDefault(i => i.ItemId == id)?.RemainingUses ?? 0;
+                }
+            }
+
+            if (go.GetComponent<UserDataState>() is UserDataState data)
+            {
+                data.Money = (short)config.GetAspectConfigsByType<UserDataAspectConfig>().First().StartMoneyCount;
             }
 
             if (go.GetComponent<MovableState>() is MovableState movable)
@@ -489,10 +505,10 @@ namespace MatchServer
         private static void OnCommand(NetworkMessage message)
         {
             var command = new Command { Hash = (int)message.reader.ReadPackedUInt32(), NetId = message.reader.ReadNetworkId().Value };
-            Commands.Add(command);
             User user = Users.FirstOrDefault(u => u.Connection == message.conn);
-            string told = user == null ? null : Answer(command.Hash, message.reader, user);
-            Debug.Log($"Match server: command {told ?? command.Hash.ToString()} for netId {command.NetId}");
+            command.Told = user == null ? null : Answer(command.Hash, message.reader, user);
+            Commands.Add(command);
+            Debug.Log($"Match server: command {command.Told ?? command.Hash.ToString()} for netId {command.NetId}");
         }
 
         /// <summary>The plain answer to the player's command, and what the command told.</summary>
@@ -539,23 +555,37 @@ namespace MatchServer
                     int node = reader.ReadInt32();
                     AreaState area = SceneObjects.Select(o => o.GetComponent<AreaState>()).Where(a => a != null).ElementAt(reader.ReadInt32());
                     area.Occupy(node);
-                    uint built = Bought(user, tower);
-                    return $"CmdBuyTower {tower.PlayFabId} on node {node} of {area.name}, tower netId {built}";
+                    Vector3 place = NodePosition(area, node);
+                    return $"CmdBuyTower {tower.PlayFabId} on node {node} of {area.name}, tower netId {Bought(user, tower, place)} at {place}";
                 case CmdBuyReinforcement when user.Unit != null:
                     GameObjectConfig reinforcement = ConfigsContainer.GetConfig<GameObjectConfig>(reader.ReadString());
                     string way = reader.ReadString();
-                    return $"CmdBuyReinforcement {reinforcement.PlayFabId} way \"{way}\", reinforcement netId {Bought(user, reinforcement)}";
+                    return $"CmdBuyReinforcement {reinforcement.PlayFabId} way \"{way}\", reinforcement netId {Bought(user, reinforcement, user.Unit.transform.position)}";
                 default:
                     return null;
             }
         }
 
-        /// <summary>What the player bought, the player's own, where the player's unit stands: its net id.</summary>
-        private static uint Bought(User user, GameObjectConfig config)
+        /// <summary>What the player bought, the player's own, where it is put (a tower on its node, a reinforcement where the player's unit stands): its net id.</summary>
+        private static uint Bought(User user, GameObjectConfig config, Vector3 position)
         {
-            GameObject bought = Spawn(config, user, null, false, position: user.Unit.transform.position);
+            GameObject bought = Spawn(config, user, null, false, position: position);
             user.Objects.Add(bought);
             return bought.GetComponent<NetworkIdentity>().netId.Value;
+        }
+
+        /// <summary>
+        /// Where a node of the towers' area is, as the game lays the area out: cells of its config's size over the area's
+        /// box, column by column, each node at its cell's centre on the box's top.
+        /// </summary>
+        private static Vector3 NodePosition(AreaState area, int node)
+        {
+            var config = ConfigsContainer.GetConfig<GameObjectConfig>(area.GetComponent<ObjectState>().Config)
+                .GetAspectConfigsByType<Core.Aspects.Configs.CaptureConfigs.Towers.BuildableTowersAreaAspectConfig>().First();
+            Vector2 cell = config.CellSize * config.CellSizeMofificator;
+            Bounds box = settings.AreaBounds;
+            int depth = Mathf.CeilToInt(box.size.z / cell.y);
+            return new Vector3(box.min.x + (node / depth + 0.5f) * cell.x, box.max.y, box.min.z + (node % depth + 0.5f) * cell.y);
         }
 
         /// <summary>The hashes that the game's control aspect sends its commands under.</summary>
@@ -573,6 +603,8 @@ namespace MatchServer
         {
             public int Hash;
             public uint NetId;
+            /// <summary>What the command told, as the server's log says it.</summary>
+            public string Told;
         }
 
         /// <summary>The commands the clients sent, oldest first.</summary>

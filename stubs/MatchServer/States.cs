@@ -7,6 +7,7 @@ using Core;
 using Core.GameLogic.Aspects.FireAspects;
 using Core.GameLogic.Configures;
 using Core.GameLogic.Aspects.Configs;
+using Core.GameLogic.GameObjects;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityHelpers.NetworkExtension;
@@ -321,11 +322,15 @@ namespace MatchServer
 
     /// <summary>
     /// CastSkillsAspect's state (the reload and global cooldown modifiers at 1, then each skill of the unit: ready, no
-    /// direction, when its cooldown ends, no target), a skill's cooldown when the game's rules set it, and RpcOnSkillStateChange.
+    /// direction, when its cooldown ends, no target; an energy skill's energy, gained at its rate per second since the
+    /// unit came, and the rate; a consumable's uses), a skill's cooldown when the game's rules set it, and RpcOnSkillStateChange.
     /// </summary>
     public sealed class SkillsState : ServerState
     {
         public readonly Dictionary<short, float> CooldownEnds = new Dictionary<short, float>();
+        /// <summary>The uses left of each consumable.</summary>
+        public readonly Dictionary<short, int> Uses = new Dictionary<short, int>();
+        private readonly float since = Time.time;
         private short changed = -1;
 
         public override bool OnSerialize(NetworkWriter writer, bool initialState)
@@ -354,6 +359,16 @@ namespace MatchServer
                 Vector3.zero.ToCompressedVectorDirectionXYZ().Serialize(writer);
                 writer.Write(CooldownEnds[skill]);
                 writer.Write(false);
+                switch (SharedSingletons.ConfigsContainer.GetConfig<SkillConfig>(skill))
+                {
+                    case SkillEnergyConfig energy:
+                        writer.Write(Mathf.Min(SkillEnergy.MAX_ENERGY_VALUE, (Time.time - since) * energy.EnergyPerSecond));
+                        writer.Write(energy.EnergyPerSecond);
+                        break;
+                    case SkillConsumableConfig _:
+                        writer.Write(Uses[skill]);
+                        break;
+                }
             }
 
             return true;
@@ -716,8 +731,8 @@ namespace MatchServer
 
     /// <summary>
     /// The roster (InGameUsersMessage's layout): the count, then each user: id, PlayFab id, a player, team, name, rank,
-    /// the selected character and the characters brought, each with its first gun, its abilities, towers and
-    /// reinforcements and no other equipment, and no upgrades.
+    /// the selected character and the characters brought, each with its first gun, its abilities, towers,
+    /// reinforcements and consumables and no clothes, and no upgrades.
     /// </summary>
     public sealed class RosterMessage : MessageBase
     {
@@ -751,10 +766,7 @@ namespace MatchServer
                         }
                     }
 
-                    for (int list = 0; list < 2; list++)
-                    {
-                        writer.Write((byte)0);
-                    }
+                    writer.Write((byte)0);
                 }
 
                 writer.Write((byte)0);

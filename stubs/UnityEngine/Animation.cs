@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Animator, its controllers and clips. The animator keeps its parameters and the state that each layer plays, whose time runs with the clip's length and the speed, or the controller's tagged state that a set bool holds the layer in; no pose is computed.
+// Stand-in for the Unity engine: Animator, its controllers and clips. The animator keeps its parameters and the state that each layer plays (at first the controller's default state), whose time runs with the clip's length and the speed, or the controller's tagged state that a set bool holds the layer in; no pose is computed.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -366,7 +366,7 @@ namespace UnityEngine
         public void Play(int stateNameHash, int layer = -1, float normalizedTime = float.NegativeInfinity)
         {
             layer = Math.Max(layer, 0);
-            states.TryGetValue(layer, out State current);
+            TryGetState(layer, out State current);
             if (float.IsNegativeInfinity(normalizedTime))
             {
                 normalizedTime = current != null && current.NameHash == stateNameHash ? NormalizedTime(current) : 0f;
@@ -383,13 +383,13 @@ namespace UnityEngine
                 return new AnimatorStateInfo(0f, tag.Value);
             }
 
-            return states.TryGetValue(layerIndex, out State state) ? new AnimatorStateInfo(NormalizedTime(state)) : new AnimatorStateInfo();
+            return TryGetState(layerIndex, out State state) ? new AnimatorStateInfo(NormalizedTime(state)) : new AnimatorStateInfo();
         }
 
         /// <summary>The clip of the layer's current state, or none when the controller has no clip for it.</summary>
         public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex)
         {
-            AnimationClip clip = states.TryGetValue(layerIndex, out State state) ? ClipOf(state) : null;
+            AnimationClip clip = TryGetState(layerIndex, out State state) ? ClipOf(state) : null;
             return clip == null ? new AnimatorClipInfo[0] : new[] { new AnimatorClipInfo(clip) };
         }
 
@@ -401,6 +401,17 @@ namespace UnityEngine
             ints.Clear();
             layerWeights.Clear();
             states.Clear();
+        }
+
+        /// <summary>The state that the layer plays: where Play put it, else (the first layer) the controller's default state, its first clip's, from its start.</summary>
+        private bool TryGetState(int layer, out State state)
+        {
+            if (!states.TryGetValue(layer, out state) && layer == 0 && m_Controller?.Clips().FirstOrDefault() is AnimationClip clip)
+            {
+                state = states[layer] = new State { NameHash = StringToHash(clip.name), Then = Time.time };
+            }
+
+            return state != null;
         }
 
         private AnimationClip ClipOf(State state)

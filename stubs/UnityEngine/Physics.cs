@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: colliders, rigidbodies and Physics. Colliders know their shape, bounds and ray hits; there is no physics world, so Physics queries hit nothing and nothing moves or collides; the engine's own bookkeeping of triggers tells colliders that come to overlap a trigger, and leave it.
+// Stand-in for the Unity engine: colliders, rigidbodies and Physics. Colliders know their shape, bounds and ray hits, and Physics casts rays on the scenes' colliders; nothing moves or collides; the engine's own bookkeeping of triggers tells colliders that come to overlap a trigger, and leave it.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -403,7 +403,7 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>The physics world, which here is empty: rays hit nothing.</summary>
+    /// <summary>The physics world: rays hit the scenes' colliders; nothing moves or collides.</summary>
     public class Physics
     {
         private static readonly HashSet<(Collider, Collider)> ignoredPairs = new HashSet<(Collider, Collider)>();
@@ -412,27 +412,45 @@ namespace UnityEngine
         /// <summary>The world's gravity, set by the game or left at Earth's pull downwards.</summary>
         public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
 
+        /// <summary>Every layer but the one that rays ignore (2).</summary>
+        private const int DefaultRaycastLayers = ~(1 << 2);
+
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
         {
-            hitInfo = default;
-            return false;
+            return Raycast(ray, out hitInfo, maxDistance, DefaultRaycastLayers);
         }
 
+        /// <summary>The nearest hit of the ray on the colliders of the scenes' active objects on the mask's layers.</summary>
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
-            hitInfo = default;
-            return false;
+            RaycastHit[] hits = RaycastAll(ray, maxDistance, layerMask);
+            hitInfo = hits.FirstOrDefault();
+            return hits.Length > 0;
         }
 
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
-            hitInfo = default;
-            return false;
+            return Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask);
         }
 
         public static RaycastHit[] RaycastAll(Ray ray, float maxDistance)
         {
-            return new RaycastHit[0];
+            return RaycastAll(ray, maxDistance, DefaultRaycastLayers);
+        }
+
+        /// <summary>The ray's hits on the colliders of the scenes' active objects on the mask's layers, nearest first.</summary>
+        private static RaycastHit[] RaycastAll(Ray ray, float maxDistance, int layerMask)
+        {
+            var hits = new List<RaycastHit>();
+            foreach (Collider collider in Engine.FindObjects(typeof(Collider), false).Cast<Collider>())
+            {
+                if ((layerMask & (1 << collider.gameObject.layer)) != 0 && collider.Raycast(ray, out RaycastHit hit, maxDistance))
+                {
+                    hits.Add(hit);
+                }
+            }
+
+            return hits.OrderBy(hit => hit.distance).ToArray();
         }
 
         /// <summary>

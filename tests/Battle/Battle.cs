@@ -35,17 +35,18 @@ namespace Game.Tests.Battle
         }
 
         /// <summary>
-        /// Opens the lobby, where the hero's saved loadout (its gun, its abilities) also holds a tower and the support
-        /// reinforcement, which the lobby loads as it loads a saved loadout, then joins a match, until the player's
-        /// unit is in the battle.
+        /// Opens the lobby, where the hero's saved loadout (its gun, its abilities and the common one) also holds a
+        /// tower and a medkit that the player owns, which the lobby loads as it loads a saved loadout, then joins a
+        /// match, until the player's unit is in the battle.
         /// </summary>
-        public static void JoinWithTowerAndReinforcement()
+        public static void JoinWithLoadout()
         {
             Lobby.Lobby.Open();
             PlayFabBackEnd.Player me = PlayFabBackEnd.LoggedIn;
+            PlayFabBackEnd.Grant(me, "chests", PlayFabBackEnd.FindCatalogItem("chests", "Consum-Medkit"));
             string sword = me.Inventory.First(i => i.ItemId == "Gun-Sword").ItemInstanceId;
-            me.Data["Character-Armorer-equip"] = "{\"characterId\":\"Character-Armorer\",\"guns\":[\"" + sword + "\"],\"towers\":[\"Tower-Laser\"],\"reinforcement\":[\"reinforce-support\"]," +
-                "\"abilities\":[\"Character-Armorer-Ability1\",\"Character-Armorer-Ability2\",\"Character-Armorer-Ability3\"]}";
+            me.Data["Character-Armorer-equip"] = "{\"characterId\":\"Character-Armorer\",\"guns\":[\"" + sword + "\"],\"towers\":[\"Tower-Laser\"],\"consumableItems\":[\"Consum-Medkit\"]," +
+                "\"abilities\":[\"Character-Armorer-Ability1\",\"Character-Armorer-Ability2\",\"Character-Armorer-Ability3\",\"Ability-Dash\"]}";
             bool loaded = false;
             PlayFabClientAPI.GetUserData(new PlayFab.ClientModels.GetUserDataRequest(), result => { EquipmentManager.UpdateEquip(result.Data); loaded = true; }, null);
             Lobby.Lobby.RunUntil(() => loaded);

@@ -43,5 +43,20 @@ namespace Game.Tests.Battle
             user.Unit.GetComponent<SkillsState>().SetState(skill, SkillState.InCoolDown, Server.MatchTime + 10);
             Assert.True(Lobby.Lobby.RunUntil(() => InputScript.Show(Ability).Contains("CooldownCounter: text \"9\""), 10));
         }
+
+        [Fact]
+        public void TheLoadoutsFourAbilitiesItsMedkitAndTheHerosUltimateHaveTheirButtonsWhoseTouchesCastThemOnTheServer()
+        {
+            const string Abilities = "UIBattleManager/uiAbilityController";
+            Battle.JoinWithLoadout();
+            Assert.True(Lobby.Lobby.RunUntil(() => InputScript.Show(Abilities).Contains("consumable1/consumableItemPrefab(Clone)/countText: text \"1\""), 10)); // the medkit the player owns
+            Assert.Contains("ability4/abilityPrefab(Clone)/", InputScript.Show(Abilities));
+            Assert.Contains("ultimateAbility/ultimatePrefab(Clone)/ultimateProgressCounter", InputScript.Show(Abilities));
+
+            InputScript.Touch(Abilities + "/consumable1", "0 0");
+            Assert.True(Lobby.Lobby.RunUntil(() => Server.Commands.LastOrDefault().Told == "CmdCastSkill Consum-Medkit", 10));
+            InputScript.Touch(Abilities + "/ultimateAbility", "0 0");
+            Assert.True(Lobby.Lobby.RunUntil(() => Server.Commands.LastOrDefault().Told == "CmdCastSkill Character-Armorer-Ultimate", 10));
+        }
     }
 }

@@ -18,14 +18,14 @@ namespace Game.Tests.Battle
     public class HudTests
     {
         [Fact]
-        public void TheHudShowsThePlayersUnitItsAbilitiesAndTheKillFeedAndTheJoystickDrivesThePlayersControl()
+        public void TheHudShowsThePlayersUnitItsAbilitiesUltimateAndConsumableAndTheKillFeedAndTheJoystickDrivesThePlayersControl()
         {
             Battle.Join();
             var userObject = SharedSingletons.Game.InGameUsers.LocalUser.UserObject;
             var unit = (INetworkGameObject)userObject.GetUserControlledUnit();
 
             Assert.Single(Object.FindObjectsOfType<UIPlayerStatusBarElement>()); // the unit's health bar
-            Assert.Equal(new[] { "Character-Armorer-Ability1", "Character-Armorer-Ability2", "Character-Armorer-Ability3" },
+            Assert.Equal(new[] { "Character-Armorer-Ability1", "Character-Armorer-Ability2", "Character-Armorer-Ability3", "Character-Armorer-Ultimate", "CI-Heal" },
                 Object.FindObjectsOfType<UIAbilityButton>().Select(b => b.Id).OrderBy(id => id));
 
             var control = userObject.GetActiveAspect<IControlAspect>();

@@ -14,7 +14,7 @@ namespace Game.Tests.Battle
         public const string Results = "UIBattleManager/panelsController/finishResultsMainPanel(Clone)";
 
         [Fact]
-        public void AfterTheMatchTheResultsStatsRankAndProgressShowAndTheButtonGoesBackToTheLobby()
+        public void AfterTheMatchTheResultsStatsRankProgressAndRoadMapShowAndTheButtonGoesBackToTheLobby()
         {
             Battle.Join();
             int rank = PlayFabUserInfoCtrl.rank;
@@ -29,6 +29,7 @@ namespace Game.Tests.Battle
             Assert.True(Lobby.Lobby.RunUntil(() => GameObject.Find(Results + "/playerProgressPanel") != null, 600));
             Assert.Contains($"nameLabel: text \"{PlayFabCtrl.UserName}\"", InputScript.Show(Results + "/gameStatsPanel"));
             Assert.Contains("experienceBonusText: text \"0\"", InputScript.Show(Results + "/playerProgressPanel"));
+            Assert.Contains("linePart/point2/levelItems(Clone)/levelText: text \"2\"", InputScript.Show(Results + "/roadMapController")); // the road map's levels
 
             InputScript.Click(Results + "/toLobbyButton");
             Assert.True(Lobby.Lobby.RunUntil(() => SceneManager.GetActiveScene().name == BootScenes.Menu, 300));

@@ -41,7 +41,7 @@ namespace Game.Tests.Inventory
         public void ThePlayersGunsAreListedAndAGunEquippedIntoASlotIsKept()
         {
             OpenEquipment();
-            Assert.Equal(new[] { "Gun-Shotgun", "Tower-Cannon", "Tower-Laser" },
+            Assert.Equal(new[] { "Gun-Shotgun", "Tower-Cannon", "Tower-Laser", "reinforce-support" },
                 GameObject.Find(Grid + "grid").transform.Cast<Transform>().Select(button => button.GetComponentInChildren<Text>().text));
             Assert.True(Shown(Grid + "uniqueGrid/0000Gun-Sword")); // the hero's own gun
 

@@ -17,13 +17,13 @@ namespace Game.Tests.Rules
             Battle.Battle.Join();
             var respawn = SharedSingletons.Game.InGameUsers.LocalUser.UserObject.GetActiveAspect<IUnitRespawnControlAspect>();
             Server.User user = Server.Users.Single();
-            Server.Kill(user, 30);
+            Server.Kill(user, 60);
             Assert.True(Lobby.Lobby.RunUntil(() => respawn.IsRespawning && InputScript.Show(Revive).Contains("reviwePriceText"), 10));
-            // 30 s to wait, a period of 10 s costs 20: three periods.
-            Assert.Contains("reviwePriceText: text \"60\"", InputScript.Show(Revive));
-            Assert.Contains("reviweByMoneyButton: button disabled", InputScript.Show(Revive)); // no money yet
+            // 60 s to wait, a period of 10 s costs 20: six periods.
+            Assert.Contains("reviwePriceText: text \"120\"", InputScript.Show(Revive));
+            Assert.Contains("reviweByMoneyButton: button disabled", InputScript.Show(Revive)); // the start money is not enough
 
-            user.Data.Money = 60;
+            user.Data.Money = 120;
             Assert.True(Lobby.Lobby.RunUntil(() => !InputScript.Show(Revive).Contains("button disabled"), 10));
             user.Data.GetComponent<RespawnState>().SyncNextRespawnByMoneyTime(user.Connection, Server.MatchTime + 10);
             Assert.True(Lobby.Lobby.RunUntil(() => InputScript.Show(Revive).Contains("waitOfBuyRewivingText: text \"switch_character_buyback_available_in : 00:09\""), 10));
@@ -32,7 +32,7 @@ namespace Game.Tests.Rules
             user.Data.GetComponent<RespawnState>().SyncNextRespawnByMoneyTime(user.Connection, 0);
             Assert.True(Lobby.Lobby.RunUntil(() => !InputScript.Show(Revive).Contains("button disabled"), 10));
             InputScript.Click(Revive + "/reviweByMoneyButton");
-            Assert.True(Lobby.Lobby.RunUntil(() => !respawn.IsRespawning, 30)); // long before the 30 s
+            Assert.True(Lobby.Lobby.RunUntil(() => !respawn.IsRespawning, 30)); // long before the 60 s
         }
     }
 }

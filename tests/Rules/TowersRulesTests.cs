@@ -12,7 +12,7 @@ namespace Game.Tests.Rules
         [Fact]
         public void ATowerIsNotBoughtOnAnOccupiedNodeAndItsButtonHintsANewPlayerAtIt()
         {
-            Battle.Battle.JoinWithTowerAndReinforcement();
+            Battle.Battle.JoinWithLoadout();
             var area = SharedSingletons.Game.ModeData.BuildableAreasController.CreatableAreas.Single();
             TapTower();
             Assert.True(Lobby.Lobby.RunUntil(() => area.OccupiedNodesIndexes.Count == 1, 10));

@@ -53,9 +53,11 @@ namespace Core.UI.SlotsElements
             }
         }
 
+        /// <summary>The ultimate's slot, whose press tells of its ability like an ability slot's.</summary>
         public void SetUltimateButton(SlotButtonElement slotElement)
         {
             ultimateButton = slotElement;
+            SetButtonSlotByType(slotElement, SlotsButtonsType.Abilities, slotElement.ElementName);
         }
 
         public SlotJoystickElement GetJoystickByType(JoysticksType type)

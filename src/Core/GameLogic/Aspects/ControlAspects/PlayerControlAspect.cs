@@ -78,11 +78,12 @@ namespace Core.GameLogic.Aspects.ControlAspects
 		}
 
 		/// <summary>
-		/// An ability button casts its skill; a reinforcement button buys its reinforcement.
+		/// An ability button (the ultimate's too) or a consumable's casts its skill; a reinforcement button buys its
+		/// reinforcement.
 		/// </summary>
 		private void OnSlotButtonDown(SlotsButtonsType type, string elementId)
 		{
-			if (type == SlotsButtonsType.Abilities)
+			if (type == SlotsButtonsType.Abilities || type == SlotsButtonsType.Consumables)
 			{
 				CallCmdCastSkill(elementId);
 			}
