@@ -74,9 +74,21 @@ namespace Player
             }
         }
 
-        /// <summary>The hints of the ability buttons and of the ultimate's, which their assistants show; the ultimate's assistant knows its button.</summary>
+        /// <summary>
+        /// The hints of the ability buttons and of the ultimate's, which their assistants show; the ultimate's assistant
+        /// knows its button; the consumable button's assistant of each of the title's consumables (heals), which hints at
+        /// it while the unit's health is low.
+        /// </summary>
         private static void AbilityHints(UIButtonFactory factory)
         {
+            var consumable = (UIConsumableItemButton)BootScenes.FindField(typeof(UIButtonFactory), "consumableItemPrefab").GetValue(factory);
+            BootScenes.Set(consumable, "consumablesLogic", Skills.OfType<Core.GameLogic.Configures.SkillConsumableConfig>().Select(config =>
+            {
+                var logic = NewObject(config.PlayFabId, consumable.transform, typeof(RectTransform), typeof(DefendConsumablesAssistantLogic)).GetComponent<DefendConsumablesAssistantLogic>();
+                BootScenes.Set(logic, "reminderObject", Hint(logic.transform, "tutorial_hint_heal"));
+                return new SkillConfigWithAssistantLogic { Config = config, AbilitiesTutorialLogic = logic };
+            }).ToArray());
+
             object button = BootScenes.FindField(typeof(UIButtonFactory), "abilityPrefab").GetValue(factory);
             var ultimate = (UIUltimateButton)BootScenes.FindField(typeof(UIButtonFactory), "ultimatePrefab").GetValue(factory);
             object ultimateLogic = BootScenes.FindField(typeof(UIUltimateButton), "ultimateAssistantLogic").GetValue(ultimate);

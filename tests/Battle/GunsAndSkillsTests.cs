@@ -45,7 +45,7 @@ namespace Game.Tests.Battle
         }
 
         [Fact]
-        public void TheLoadoutsFourAbilitiesItsMedkitAndTheHerosUltimateHaveTheirButtonsWhoseTouchesCastThemOnTheServer()
+        public void TheLoadoutsFourAbilitiesItsMedkitHintedAtLowHealthAndTheHerosUltimateHaveTheirButtonsWhoseTouchesCastThemOnTheServer()
         {
             const string Abilities = "UIBattleManager/uiAbilityController";
             Battle.JoinWithLoadout();
@@ -53,6 +53,8 @@ namespace Game.Tests.Battle
             Assert.Contains("ability4/abilityPrefab(Clone)/", InputScript.Show(Abilities));
             Assert.Contains("ultimateAbility/ultimatePrefab(Clone)/ultimateProgressCounter", InputScript.Show(Abilities));
 
+            Server.Users.Single().Unit.GetComponent<HealthState>().SetCurrentHealth(50); // the game's rules: a hit
+            Assert.True(Lobby.Lobby.RunUntil(() => InputScript.Show(Abilities).Contains("consumable1/consumableItemPrefab(Clone)/Consum-Medkit/tutorial_hint_heal"), 90));
             InputScript.Touch(Abilities + "/consumable1", "0 0");
             Assert.True(Lobby.Lobby.RunUntil(() => Server.Commands.LastOrDefault().Told == "CmdCastSkill Consum-Medkit", 10));
             InputScript.Touch(Abilities + "/ultimateAbility", "0 0");
