@@ -78,12 +78,13 @@ namespace Player
         public static void CreateAssets()
         {
             Prefabs = ScriptableObject.CreateInstance<NetworkObjectPrefabsConfig>();
+            GameObject unitPrefab = NetworkPrefab("NetworkUnit", GameObjectType.Unit);
+            // The units are on a layer of their own, apart from the ground's (the default layer, which the tap's ray down asks for).
+            unitPrefab.layer = 8;
             Prefabs.NetworkObjectsPrefabs = new[]
             {
-                NetworkPrefab("UserObject", GameObjectType.UserObject), NetworkPrefab("NetworkUnit", GameObjectType.Unit), NetworkPrefab("NetworkTower", GameObjectType.Tower),
+                NetworkPrefab("UserObject", GameObjectType.UserObject), unitPrefab, NetworkPrefab("NetworkTower", GameObjectType.Tower),
             };
-            // The units are on a layer of their own, apart from the ground's (the default layer, which the tap's ray down asks for).
-            Prefabs.NetworkObjectsPrefabs[1].layer = 8;
 
             // The money that each player has to buy towers and reinforcements with at the start of a match.
             var userData = Aspect<UserDataAspectConfig>();
