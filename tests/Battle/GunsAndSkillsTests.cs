@@ -43,5 +43,22 @@ namespace Game.Tests.Battle
             user.Unit.GetComponent<SkillsState>().SetState(skill, SkillState.InCoolDown, Server.MatchTime + 10);
             Assert.True(Lobby.Lobby.RunUntil(() => InputScript.Show(Ability).Contains("CooldownCounter: text \"9\""), 10));
         }
+
+        [Fact]
+        public void TheLoadoutsFourAbilitiesItsMedkitHintedAtLowHealthAndTheHerosUltimateHaveTheirButtonsWhoseTouchesCastThemOnTheServer()
+        {
+            const string Abilities = "UIBattleManager/uiAbilityController";
+            Battle.JoinWithLoadout();
+            Assert.True(Lobby.Lobby.RunUntil(() => InputScript.Show(Abilities).Contains("consumable1/consumableItemPrefab(Clone)/countText: text \"1\""), 10)); // the medkit the player owns
+            Assert.Contains("ability4/abilityPrefab(Clone)/", InputScript.Show(Abilities));
+            Assert.Contains("ultimateAbility/ultimatePrefab(Clone)/ultimateProgressCounter", InputScript.Show(Abilities));
+
+            Server.Users.Single().Unit.GetComponent<HealthState>().SetCurrentHealth(50); // the game's rules: a hit
+            Assert.True(Lobby.Lobby.RunUntil(() => InputScript.Show(Abilities).Contains("consumable1/consumableItemPrefab(Clone)/Consum-Medkit/tutorial_hint_heal"), 90));
+            InputScript.Touch(Abilities + "/consumable1", "0 0");
+            Assert.True(Lobby.Lobby.RunUntil(() => Server.Commands.LastOrDefault().Told == "CmdCastSkill Consum-Medkit", 10));
+            InputScript.Touch(Abilities + "/ultimateAbility", "0 0");
+            Assert.True(Lobby.Lobby.RunUntil(() => Server.Commands.LastOrDefault().Told == "CmdCastSkill Character-Armorer-Ultimate", 10));
+        }
     }
 }

@@ -45,7 +45,7 @@ namespace Game.Tests.Social
         [Fact]
         public void AMatchsWinAndTowerMoveTheQuestsThatCountThemAndTheLobbyCollectsTheProgress()
         {
-            Battle.Battle.JoinWithTowerAndReinforcement();
+            Battle.Battle.JoinWithLoadout();
             Battle.TowersTests.TapTower();
             Assert.True(Lobby.Lobby.RunUntil(() => SharedSingletons.Game.ModeData.BuildableAreasController.CreatableAreas.Single().OccupiedNodesIndexes.Count == 1, 10));
             Server.Finish(Team.Team0); // the game's rules, which the server does not hold, name the winner
