@@ -1,5 +1,5 @@
-// The start's input and screen: a file of lines "<frame> click <path>", "<frame> type <path> <text>"
-// and "<frame> show <path>", played at their frames as the engine's input, and what the screen shows.
+// The start's input and screen: a file of lines "<frame> click <path>", "<frame> type <path> <text>",
+// "<frame> drag <path> <path>" and "<frame> show <path>", played at their frames as the engine's input, and what the screen shows.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -72,6 +72,9 @@ namespace Player
                 case "touch":
                     Touch(path, text);
                     break;
+                case "drag":
+                    Drag(path, text);
+                    break;
                 case "show":
                     Screen.Write(Show(path));
                     break;
@@ -143,6 +146,35 @@ namespace Player
             {
                 Array.ForEach(target.GetComponents<IDragHandler>(), handler => handler.OnDrag(pointer));
             }
+        }
+
+        /// <summary>
+        /// A finger dragged from the active object at one path to the one at the other, as the event system delivers it: the
+        /// nearest object up from the first that takes drags begins the drag where the first lies, is dragged to where the
+        /// second lies, the nearest object up from the second that takes drops takes it, and the drag ends there.
+        /// </summary>
+        public static void Drag(string from, string to)
+        {
+            Transform start = Find(from).transform;
+            Transform end = Find(to).transform;
+            GameObject dragged = Up<IDragHandler>(start).gameObject;
+            var pointer = new PointerEventData(UnityEngine.Object.FindObjectOfType<EventSystem>()) { button = PointerEventData.InputButton.Left, pointerDrag = dragged, position = start.position };
+            Array.ForEach(dragged.GetComponents<IBeginDragHandler>(), handler => handler.OnBeginDrag(pointer));
+            pointer.position = end.position;
+            Array.ForEach(dragged.GetComponents<IDragHandler>(), handler => handler.OnDrag(pointer));
+            Array.ForEach(Up<IDropHandler>(end).GetComponents<IDropHandler>(), handler => handler.OnDrop(pointer));
+            Array.ForEach(dragged.GetComponents<IEndDragHandler>(), handler => handler.OnEndDrag(pointer));
+        }
+
+        /// <summary>The nearest object up from the transform that takes the events of the handler type (the root if none does).</summary>
+        private static Transform Up<THandler>(Transform target)
+        {
+            while (target.parent != null && target.GetComponents<THandler>().Length == 0)
+            {
+                target = target.parent;
+            }
+
+            return target;
         }
 
         /// <summary>Text typed into the input field at the path; at a slider, the value that it is dragged to.</summary>

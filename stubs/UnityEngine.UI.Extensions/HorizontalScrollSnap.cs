@@ -1,12 +1,15 @@
-// Stand-in for Unity UI Extensions (UnityEngine.UI.Extensions): HorizontalScrollSnap, a scroll view that snaps to one page at a time; pages are the children of the scroll content (or of the object itself when it has no ScrollRect content).
+// Stand-in for Unity UI Extensions (UnityEngine.UI.Extensions): HorizontalScrollSnap, a scroll view that snaps to one page at a time; pages are the children of the scroll content (or of the object itself when it has no ScrollRect content), laid out a view's width apart; a drag turns the pages it covers.
 using System.Collections.Generic;
 using UnityEngine.Events;
+using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI.Extensions
 {
-    public class HorizontalScrollSnap : MonoBehaviour
+    public class HorizontalScrollSnap : MonoBehaviour, IBeginDragHandler, IEndDragHandler
     {
         private int currentPage;
+
+        private Vector2 dragStart;
 
         /// <summary>Raised with the new page's index whenever the current page changes.</summary>
         public UnityEvent<int> OnSelectionPageChangedEvent = new UnityEvent<int>();
@@ -61,10 +64,37 @@ namespace UnityEngine.UI.Extensions
             currentPage = 0;
         }
 
-        /// <summary>Fits the current page to the pages there are now.</summary>
+        /// <summary>The width of the view, which one page fills.</summary>
+        private float PageWidth
+        {
+            get
+            {
+                RectTransform view = transform as RectTransform;
+                return view != null && view.rect.width > 0 ? view.rect.width : 1f;
+            }
+        }
+
+        public void OnBeginDrag(PointerEventData eventData)
+        {
+            dragStart = eventData.position;
+        }
+
+        /// <summary>The content follows the finger: a drag to the left by a page's width shows the next page; the view snaps to the nearest page.</summary>
+        public void OnEndDrag(PointerEventData eventData)
+        {
+            int pages = Mathf.RoundToInt((dragStart.x - eventData.position.x) / PageWidth);
+            ChangePage(Mathf.Clamp(currentPage + pages, 0, Container.childCount - 1));
+        }
+
+        /// <summary>Lays the pages out side by side and fits the current page to the pages there are now.</summary>
         public void UpdateLayout()
         {
             int pages = Container.childCount;
+            for (int i = 0; i < pages; i++)
+            {
+                Container.GetChild(i).localPosition = new Vector3(i * PageWidth, 0f, 0f);
+            }
+
             if (pages == 0)
             {
                 currentPage = 0;

@@ -3,7 +3,6 @@ using PlayFab;
 using SolleTia.BackEnd;
 using UI.UGUI;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using Xunit;
 using LobbyStart = Game.Tests.Lobby.Lobby;
 using static Game.Tests.Lobby.Lobby;
@@ -32,41 +31,6 @@ namespace Game.Tests.Inventory
             Assert.True(LobbyStart.RunUntil(() => GameObject.Find(Panel + "slot0/0000CI-Heal") != null && GameObject.Find(Medkit) != null));
         }
 
-        /// <summary>
-        /// A drag from one object onto another as the event system delivers it (the start's input has no drag): the
-        /// dragged object begins and moves, the nearest object up from the target that takes drops takes it, the drag ends.
-        /// </summary>
-        private static void Drag(string from, string to)
-        {
-            GameObject dragged = GameObject.Find(from);
-            var pointer = new PointerEventData(Object.FindObjectOfType<EventSystem>()) { pointerDrag = dragged };
-            foreach (IBeginDragHandler handler in dragged.GetComponents<IBeginDragHandler>())
-            {
-                handler.OnBeginDrag(pointer);
-            }
-
-            foreach (IDragHandler handler in dragged.GetComponents<IDragHandler>())
-            {
-                handler.OnDrag(pointer);
-            }
-
-            Transform target = GameObject.Find(to).transform;
-            while (target.parent != null && target.GetComponents<IDropHandler>().Length == 0)
-            {
-                target = target.parent;
-            }
-
-            foreach (IDropHandler handler in target.GetComponents<IDropHandler>())
-            {
-                handler.OnDrop(pointer);
-            }
-
-            foreach (IEndDragHandler handler in dragged.GetComponents<IEndDragHandler>())
-            {
-                handler.OnEndDrag(pointer);
-            }
-        }
-
         private static bool Saved(string consumables)
         {
             return Me.Data.TryGetValue("Character-Armorer-equip", out string saved) && saved.Contains("\"consumableItems\":" + consumables);
@@ -76,7 +40,7 @@ namespace Game.Tests.Inventory
         public void AConsumableOfTheInventoryDraggedOntoASlotTakesItAndIsKeptInTheLoadout()
         {
             Open();
-            Drag(Medkit, Panel + "slot0/0000CI-Heal");
+            InputScript.Drag(Medkit, Panel + "slot0/0000CI-Heal");
             Assert.NotNull(GameObject.Find(Panel + "slot0/0000Consum-Medkit"));
             Assert.True(LobbyStart.RunUntil(() => Saved("[\"Consum-Medkit\"]")));
 
@@ -91,7 +55,7 @@ namespace Game.Tests.Inventory
         {
             Open();
             InputScript.Click("Canvas/MatchGamePanel/OnEquipmentToCommonSlots");
-            Drag("Canvas/CharacterEquipmentPanel/equipmentListPanel/weaponsSelector/grid/0000Gun-Shotgun", Panel + "slot0/0000CI-Heal");
+            InputScript.Drag("Canvas/CharacterEquipmentPanel/equipmentListPanel/weaponsSelector/grid/0000Gun-Shotgun", Panel + "slot0/0000CI-Heal");
             Assert.NotNull(GameObject.Find(Panel + "slot0/0000CI-Heal"));
 
             InputScript.Click(Panel + "slot0/0000CI-Heal");
