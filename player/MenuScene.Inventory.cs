@@ -36,6 +36,7 @@ namespace Player
             NewObject(nameof(UIInfoContainer), canvas.transform, true, typeof(UIInfoContainer));
             Resources.Register(NotificationViewManager.INSUFFICIENT_FUNDS_VIEW_PREFAB_RESOURCE, Prefab("InsufficientFunds", typeof(InsufficientFundsWindow)));
             Resources.Register(NotificationViewManager.PREMIUM_UNLOCK_WORKSHOP_SLOTS_WARNING_PREFAB_RESOURCE, Prefab("WorkshopSlotsWarning", typeof(PremiumWorkshopSlotsWarningWindow)));
+            Resources.Register(NotificationViewManager.PREMIUM_UNLOCK_WARNING_VIEW_PREFAB_RESOURCE, Prefab("PremiumUnlockWarningWindow", typeof(PremiumUnlockWarningPanel)));
             Workshop(canvas.transform.Find(nameof(WorkshopPanel)).gameObject, matchPanel);
             Equipment(canvas, matchPanel, factory);
             ClothesShop(canvas.transform.Find(nameof(PanelType.ShopClothesPanel)).gameObject);

@@ -203,14 +203,17 @@ namespace Player
             LoadShop(canvas, managed);
             Social(canvas, managed, others, windowManager);
             InventoryWindows(canvas, matchPanel, factory.GetComponent<UIFactory>(), tutorials.GetComponent<DynamicTutorialsController>());
+            MapSelectorBannerHolder carousel = ModeCarousel(matchPanel);
+            FriendsToInvite(others.Find(e => e.panelGameObject.name == nameof(ChooseFriendPanel)).panelGameObject);
 
             GameObject[] roots = { eventSystem, lobbyControllers, buttonPrefabs, tutorials, factory, canvas };
             SceneFiller.Fill(roots);
-            // The match types' tile: its buttons call it, its animator has a controller (with no clips here).
+            // The match types' tile (of the map selector and of the carousel): its buttons call it, its animator has a controller (with no clips here).
             GameObject tile = Prefab(nameof(MatchTypeUIHandler), typeof(MatchTypeUIHandler));
             tile.GetComponentInChildren<Animator>(true).runtimeAnimatorController = new RuntimeAnimatorController();
             MatchButtonController matchButtons = matchPanel.GetComponent<MatchGamePanel>().matchButtonController;
             BootScenes.Set(matchButtons.GetComponentInChildren<MapSelectorPanel>(true), "handlerPrefab", tile.GetComponent<MatchTypeUIHandler>());
+            BootScenes.Set(carousel, "handlerPrefab", tile.GetComponent<MatchTypeUIHandler>());
             // The match panel's buttons, each wired to its handler.
             foreach ((string button, Action press) in new (string, Action)[]
             {

@@ -15,7 +15,8 @@ namespace Game.Tests
     /// Each test starts the game as a new process would, as far as its world does not: the game's
     /// static state that outlives a world (the listeners of its static events, the title data it
     /// read, a request that the old world left waiting, what was shown once a session, the
-    /// signed-in id, the selected hero, a battle's pop-ups on screen) starts empty.
+    /// signed-in id, the selected hero, a battle's pop-ups on screen, the player prefs that the engine keeps for the
+    /// process) starts empty.
     /// </summary>
     public sealed class NewProcessAttribute : BeforeAfterTestAttribute
     {
@@ -42,6 +43,7 @@ namespace Game.Tests
             typeof(PlayFabLoginCtrl).GetProperty(nameof(PlayFabLoginCtrl.PlayFabId), Statics).SetValue(null, null);
             Set(typeof(PlayFabEquipmentCtrl), "selectedCharacter", null);
             typeof(UIGamePopupsController).GetProperty(nameof(UIGamePopupsController.CurrentShowedState), Statics).SetValue(null, false);
+            UnityEngine.PlayerPrefs.DeleteAll();
         }
 
         /// <summary>An object that a world made: an engine object, an object of the game's own class, or a closure over one.</summary>

@@ -16,20 +16,18 @@ namespace Game.Tests.Battle
         public const string MatchButton = "Canvas/MatchGamePanel/matchButtonController/matchButton/button";
 
         /// <summary>
-        /// Opens the lobby, presses the match button (or the tile of the match type given) and runs frames until the
+        /// Opens the lobby, chooses the match type given on the mode carousel, presses the match button and runs frames until the
         /// player's user object is in the battle.
         /// </summary>
         public static void Join(MatchType? type = null)
         {
             Lobby.Lobby.Open();
-            if (type == null)
+            if (type != null)
             {
-                Player.InputScript.Click(MatchButton);
+                Lobby.Lobby.ChooseMatchType(type.Value);
             }
-            else
-            {
-                UnityEngine.Object.FindObjectsOfType<UI.UGUI.MatchTypeUIHandler>().Single(h => h.MatchType == type).OnClick();
-            }
+
+            Player.InputScript.Click(MatchButton);
 
             Lobby.Lobby.RunUntil(() => ClientScene.ready && SharedSingletons.Game.InGameUsers.LocalUser?.UserObject != null);
         }

@@ -34,9 +34,7 @@ namespace Game.Tests.Battle
         [Fact]
         public void TheWaterDefenceChosenInTheLobbyShowsEachTeamsWaterFromTheServerAndTheTeamWhoseWaterRunsOutLoses()
         {
-            Lobby.Lobby.Open();
-            Object.FindObjectsOfType<MatchTypeUIHandler>().Single(h => h.MatchType == MatchType.WaterDefence).OnClick();
-            Assert.True(Lobby.Lobby.RunUntil(() => ClientScene.ready && SharedSingletons.Game.InGameUsers.LocalUser?.UserObject != null));
+            Battle.Join(MatchType.WaterDefence);
             Assert.IsType<WaterDefenceMode>(SharedSingletons.Game.ModeData);
             Assert.Contains("leftCount: text \"100\"", InputScript.Show(Water));
 

@@ -1,3 +1,4 @@
+using Core.Matchmaking;
 using Player;
 using PlayFab;
 using SolleTia.BackEnd;
@@ -33,6 +34,16 @@ namespace Game.Tests.Lobby
         {
             InputScript.Click(path);
             return RunUntil(condition, frames);
+        }
+
+        /// <summary>The pages of the lobby's mode carousel, a match type's tile each.</summary>
+        public const string Modes = "Canvas/MatchGamePanel/MapSelectorBannerHolder/scrollSnap/MatchTypeUIHandler(Clone)";
+
+        /// <summary>Chooses the match type as the player does: a drag on the mode carousel from its page to the first page's place.</summary>
+        public static void ChooseMatchType(MatchType type)
+        {
+            RunUntil(() => Shown(Modes));
+            InputScript.Drag($"{Modes}[{System.Array.IndexOf(MatchTypeExtensions.SortedMatchTypes, type)}]", Modes + "[0]");
         }
 
         /// <summary>The signed-in player as the back end keeps it.</summary>
