@@ -16,9 +16,10 @@ namespace Player
     /// awake); a component of the game's own type that the scene already lists is used instead of a
     /// new one; a sprite field a blank sprite; a config field an empty asset. A public handler method
     /// (no arguments, or arguments with defaults) gets a button named after it, whose click calls it,
-    /// as the scene's buttons are wired to the panels.
+    /// as the scene's buttons are wired to the panels. An object made for a field that the code shows on a condition
+    /// starts hidden, and a text that a holder of the code's shows lies under it (SceneFiller.Shown.cs).
     /// </summary>
-    public sealed class SceneFiller
+    public sealed partial class SceneFiller
     {
         private const int MaxDepth = 4;
 
@@ -83,6 +84,7 @@ namespace Player
                 }
             }
 
+            Arrange(component);
             if (depth == 0)
             {
                 AddHandlerButtons(component);

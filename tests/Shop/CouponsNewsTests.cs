@@ -45,7 +45,7 @@ namespace Game.Tests.Shop
             InputScript.Click("Canvas/MatchGamePanel/OnRedeemPanel");
 
             Coupons.Redeem(code);
-            Assert.Equal(error, Text(Coupons.Panel + "/errorDescriptionLabel"));
+            Assert.Equal(error, Text(Coupons.Panel + "/errorsBlock/errorDescriptionLabel"));
             Assert.Single(Me.Inventory, i => i.ItemId == "DetailsPack");
             Assert.Equal(150, Shop.Balance("GD"));
         }
