@@ -2,12 +2,12 @@
 // code shows them, and the texts that lie under the holder that the code shows or hides.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using Assets.Scripts.Common.InventoryItem;
 using Assets.Scripts.UI.CharacterUpgrade;
 using Assets.Scripts.UI.LoadingScreen;
 using Assets.Scripts.UI.Options;
-using Assets.Scripts.UI.ResultScreen;
 using MiniGame;
 using SolleTia.CharacterUpgrades;
 using SolleTia.CharacterUpgrades.UI;
@@ -21,6 +21,8 @@ namespace Player
 {
     public sealed partial class SceneFiller
     {
+        private const BindingFlags Declared = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+
         /// <summary>
         /// By the class that declares them, the fields whose objects the code shows (SetActive(true), or the value of a
         /// condition) when a condition holds: the scene holds them hidden. Those that the code hides only for a while
@@ -31,7 +33,6 @@ namespace Player
             [typeof(SeasonRewardPlaceholderHandler)] = new[] { "selectionFrame" },
             [typeof(SpeedUpHeroUpgradeWindow)] = new[] { "characteristicsUpgradeRemainingTime", "progressionObject" },
             [typeof(UILoadingBase)] = new[] { "leaveButton", "waitingLabel", "waitingTimer" },
-            [typeof(UIRankHandler)] = new[] { "rankText" },
             [typeof(ChestsPreviewPanelUIHandler)] = new[] { "panelForChests" },
             [typeof(FriendsPanel)] = new[] { "noFriendsLabel", "tutorialHint" },
             [typeof(MiniGameUI)] = new[] { "gameOverText", "jumpButton", "playButton", "resetButton" },
@@ -131,7 +132,10 @@ namespace Player
             [typeof(WorkshopSpeedUpProductionWindow)] = new[] { "progressionObject" },
         };
 
-        /// <summary>By the class that declares them, the texts (and a price's picture) that lie under the holder that the code shows or hides with them.</summary>
+        /// <summary>
+        /// By the class that declares them, the texts (and a price's picture) that lie under the holder that the code shows or
+        /// hides with them; "*" is all the others of the class, of a window that shows or hides its content as a whole.
+        /// </summary>
         private static readonly Dictionary<Type, (string field, string holder)[]> UnderHolders = new Dictionary<Type, (string, string)[]>
         {
             [typeof(CharacterLobbyHandler)] = new[]
@@ -139,8 +143,12 @@ namespace Player
                 ("realPriceText", "priceHolder"), ("moneyPriceText", "priceHolder"), ("moneySprite", "priceHolder"), ("chipsPriceText", "chipsHolder"),
                 ("levelLockText", "levelLock"), ("allSettedChipsText", "allSettedChipsBlock"), ("partSettedChipsText", "partOfChipsSettedBlock"),
             },
-            [typeof(UIGameExitPanel)] = new[] { ("label", "content") },
-            [typeof(MapSelectorPanel)] = new[] { ("handlersContainer", "panel") },
+            [typeof(UIGameExitPanel)] = new[] { ("*", "content") },
+            [typeof(MapSelectorPanel)] = new[] { ("*", "panel") },
+            [typeof(MinerInfoPanel)] = new[] { ("*", "content") },
+            [typeof(OfferBoughtInfoPanel)] = new[] { ("*", "content") },
+            [typeof(OffersPopupPanel)] = new[] { ("*", "panel") },
+            [typeof(WorkshopSpeedUpProductionWindow)] = new[] { ("*", "panel") },
             [typeof(MatchButtonController)] = new[]
             {
                 ("collectChipsToUnlockCountText", "collectChipsToUnlockText"), ("chipImageholder", "collectChipsToUnlockText"),
@@ -152,29 +160,32 @@ namespace Player
             [typeof(RedeemPanel)] = new[] { ("errorDescriptionLabel", "errorsBlock") },
         };
 
-        /// <summary>Puts the texts of the component's holders under them, then hides what the code shows on a condition.</summary>
+        /// <summary>Hides what the code shows on a condition, then puts the texts of the component's holders under them.</summary>
         private static void Arrange(Component component)
         {
             for (Type type = component.GetType(); type != null && IsGameType(type); type = type.BaseType)
             {
-                if (UnderHolders.TryGetValue(type, out (string field, string holder)[] placed))
-                {
-                    foreach ((string field, string holder) in placed)
-                    {
-                        Transform text = Made(component, type, field);
-                        Transform parent = Made(component, type, holder);
-                        if (text != null && parent != null)
-                        {
-                            text.SetParent(parent, false);
-                        }
-                    }
-                }
-
                 if (HiddenUntilShown.TryGetValue(type, out string[] hidden))
                 {
                     foreach (string field in hidden)
                     {
                         Made(component, type, field)?.gameObject.SetActive(false);
+                    }
+                }
+
+                if (UnderHolders.TryGetValue(type, out (string field, string holder)[] placed))
+                {
+                    foreach ((string field, string holder) in placed)
+                    {
+                        Transform parent = Made(component, type, holder);
+                        foreach (string name in field == "*" ? type.GetFields(Declared).Select(f => f.Name).Where(name => name != holder) : new[] { field })
+                        {
+                            Transform text = Made(component, type, name);
+                            if (text != null && parent != null)
+                            {
+                                text.SetParent(parent, false);
+                            }
+                        }
                     }
                 }
             }
@@ -183,7 +194,7 @@ namespace Player
         /// <summary>The object that the scene made for the field: a child of the component's object, named after the field; null if the field holds another.</summary>
         private static Transform Made(Component component, Type type, string field)
         {
-            object value = type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).GetValue(component);
+            object value = type.GetField(field, Declared).GetValue(component);
             Transform made = value is GameObject go ? go.transform : (value as Component)?.transform;
             return made != null && made.parent == component.transform && made.name == field ? made : null;
         }

@@ -18,7 +18,7 @@ namespace Game.Tests.Inventory
             Assert.True(LobbyStart.RunUntil(() => PlayFabMinerCtrl.HasMinersInfo));
             InputScript.Click("Canvas/MatchGamePanel/MinerLobbyButton/OnButtonClick");
             Assert.Equal("Miner11", PlayFabMinerCtrl.GetAvailableForBuyMinerInfo().Id);
-            Assert.Equal("100", GameObject.Find("Canvas/MinerInfoPanel/minerInfoContainer/Miner(Clone)/bonusValueText").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.Equal("100", GameObject.Find("Canvas/MinerInfoPanel/content/minerInfoContainer/Miner(Clone)/bonusValueText").GetComponent<UnityEngine.UI.Text>().text);
 
             // The store has been paid for the miner's bundle: the back end grants it, the client reloads its inventory.
             PlayFabBackEnd.Grant(Me, "5", PlayFabBackEnd.FindCatalogItem("5", "MinerBundle11"));

@@ -151,7 +151,7 @@ namespace Game.Tests.Notifications
             InputScript.Click("Canvas/MatchGamePanel/Activate");
             InputScript.Click("Canvas/ChangeNameWindow/OnPressCloseButton");
             Assert.NotNull(GameObject.Find("Canvas/MinerInfoPanel/content"));
-            InputScript.Click("Canvas/MinerInfoPanel/minerInfoContainer/Miner(Clone)/OnClickClaimButton");
+            InputScript.Click("Canvas/MinerInfoPanel/content/minerInfoContainer/Miner(Clone)/OnClickClaimButton");
             Assert.True(Lobby.Lobby.RunUntil(() => GameObject.Find("Canvas/MinerInfoPanel/content") == null, 60));
             Assert.Equal(50 + 20 + 20, player.Currency["GD"]);
             Assert.True(PlayFabMinerCtrl.PopupShowed);

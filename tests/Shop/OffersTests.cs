@@ -18,7 +18,7 @@ namespace Game.Tests.Shop
             Assert.True(ClickUntil(Offer + "/MOButton", () => !Shown(Offer), 60));
             Assert.Equal(800, Shop.Balance("MO"));
             Assert.Equal(150, Shop.Balance("GD"));
-            Assert.Equal("offers_purchase_successful", Text("Canvas/OfferBoughtInfoPanel/offerInfoContainer/0001starter/titleText"));
+            Assert.Equal("offers_purchase_successful", Text("Canvas/OfferBoughtInfoPanel/content/offerInfoContainer/0001starter/titleText"));
 
             // A new refresh does not bring the sold-out offer back.
             UI.UGUI.Offers.PlayFabOffersCtrl.UpdateOffers();
