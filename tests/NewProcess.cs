@@ -15,7 +15,8 @@ namespace Game.Tests
     /// Each test starts the game as a new process would, as far as its world does not: the game's
     /// static state that outlives a world (the listeners of its static events, the title data it
     /// read, a request that the old world left waiting, what was shown once a session, the
-    /// signed-in id, the selected hero, the heroes' loadouts, the clothes worn, a battle's pop-ups on screen) starts empty.
+    /// signed-in id, the selected hero, the heroes' loadouts, the clothes worn, a battle's pop-ups on screen, the player
+    /// prefs that the engine keeps for the process) starts empty.
     /// </summary>
     public sealed class NewProcessAttribute : BeforeAfterTestAttribute
     {
@@ -50,6 +51,7 @@ namespace Game.Tests
             typeof(PlayFabClothesCtrl).GetProperty("CurrentClothes", Statics).SetValue(null, new System.Collections.Generic.List<string>());
             PlayFabEquipmentCtrl.CharactersEquipments.Clear();
             typeof(UIGamePopupsController).GetProperty(nameof(UIGamePopupsController.CurrentShowedState), Statics).SetValue(null, false);
+            UnityEngine.PlayerPrefs.DeleteAll();
         }
 
         /// <summary>An object that a world made: an engine object, an object of the game's own class, or a closure over one.</summary>
