@@ -65,7 +65,7 @@ namespace Player
             area = SceneConfig("TowersArea", Aspect<BuildableTowersAreaAspectConfig>(), Aspect<TeamAspectConfig>());
             var towerVisual = Aspect<TowerVisualAspectConfig>();
             towerVisual.ObjectsForInstantiate = new GameObject[0];
-            JObject unlockables = JObject.Parse(PlayFabBackEnd.TitleData["unlockableItemsInfo"]);
+            JObject unlockables = UnlockableItems;
             Bought = unlockables["Tower"].Select(tower => Config((string)tower[0], GameObjectType.Tower, ObjectGroup.Tower,
                     new AspectConfig[] { towerVisual }, Aspect<TeamAspectConfig>(), Price(15), Aspect<FogOfWarActorAspectConfig>()))
                 .Concat(unlockables["Reinforcement"].Select(reinforcement => Config((string)reinforcement[0], GameObjectType.Unit, ObjectGroup.Reinforcement,

@@ -71,6 +71,9 @@ namespace Player
         /// <summary>The heroes' abilities, three each, and a common one; each hero's ultimate; the title's consumables.</summary>
         public static SkillConfig[] Skills { get; private set; }
 
+        /// <summary>The title's unlockable items ("unlockableItemsInfo"), by type, a row each that starts with its id.</summary>
+        private static JObject UnlockableItems => JObject.Parse(PlayFabBackEnd.TitleData["unlockableItemsInfo"]);
+
         /// <summary>The affectors that the game's rules put on units: a stun, with its icon over the unit.</summary>
         public static AffectorConfig[] Affectors { get; private set; }
 
@@ -150,7 +153,7 @@ namespace Player
             Configs = configs.ToArray();
             Guns = new[] { sword };
             // The title's consumables, which a loadout's consumable slots hold.
-            Skills = skills.Concat(ultimates).Concat(JObject.Parse(PlayFabBackEnd.TitleData["unlockableItemsInfo"])["Consumable"]
+            Skills = skills.Concat(ultimates).Concat(UnlockableItems["Consumable"]
                 .Select(item => Skill((string)item[0], ScriptableObject.CreateInstance<SkillConsumableConfig>()))).ToArray();
             // The tower buttons that the HUD's factory singleton makes.
             PrefabData(Resources.Load<UIButtonFactory>("Singletones/" + nameof(UIButtonFactory)).gameObject, new HashSet<GameObject>());
@@ -397,7 +400,7 @@ namespace Player
 
             GameObject item = Prefab("unlockableItem", typeof(RectTransform), typeof(Animator), typeof(RoadMapUnlockableItem));
             SceneFiller.Fill(item);
-            BootScenes.Set(item.GetComponent<RoadMapUnlockableItem>(), "iconPrefabs", JObject.Parse(PlayFabBackEnd.TitleData["unlockableItemsInfo"]).Properties()
+            BootScenes.Set(item.GetComponent<RoadMapUnlockableItem>(), "iconPrefabs", UnlockableItems.Properties()
                 .SelectMany(type => type.Value.Select(entry => Prefab((string)entry[0], typeof(RectTransform), typeof(UnityEngine.UI.Image)))).ToArray());
             GameObject levelItems = Prefab("levelItems", typeof(RectTransform), typeof(RoadMapLevelItemsHandler));
             BootScenes.Set(levelItems.GetComponent<RoadMapLevelItemsHandler>(), "unlockableItemPrefab", item);

@@ -87,12 +87,8 @@ namespace Player
         /// <summary>A pointer click on the active object at the path, as the event system delivers it: to the nearest object up from it that handles clicks.</summary>
         public static void Click(string path)
         {
-            var pointer = new PointerEventData(UnityEngine.Object.FindObjectOfType<EventSystem>()) { button = PointerEventData.InputButton.Left };
-            Transform target = Find(path).transform;
-            while (target.parent != null && target.GetComponents<IPointerClickHandler>().Length == 0)
-            {
-                target = target.parent;
-            }
+            var pointer = Pointer();
+            Transform target = Up<IPointerClickHandler>(Find(path).transform);
 
             // A tap: the pointer goes down and up on the object, which then takes the click.
             foreach (IPointerDownHandler handler in target.GetComponents<IPointerDownHandler>())
@@ -120,13 +116,8 @@ namespace Player
         /// </summary>
         public static void Touch(string path, string text)
         {
-            Transform target = Find(path).transform;
-            while (target.parent != null && target.GetComponents<IPointerDownHandler>().Length == 0)
-            {
-                target = target.parent;
-            }
-
-            var pointer = new PointerEventData(UnityEngine.Object.FindObjectOfType<EventSystem>()) { button = PointerEventData.InputButton.Left };
+            Transform target = Up<IPointerDownHandler>(Find(path).transform);
+            PointerEventData pointer = Pointer();
             if (text == "up")
             {
                 touched.Remove(target.gameObject);
@@ -158,12 +149,20 @@ namespace Player
             Transform start = Find(from).transform;
             Transform end = Find(to).transform;
             GameObject dragged = Up<IDragHandler>(start).gameObject;
-            var pointer = new PointerEventData(UnityEngine.Object.FindObjectOfType<EventSystem>()) { button = PointerEventData.InputButton.Left, pointerDrag = dragged, position = start.position };
+            PointerEventData pointer = Pointer();
+            pointer.pointerDrag = dragged;
+            pointer.position = start.position;
             Array.ForEach(dragged.GetComponents<IBeginDragHandler>(), handler => handler.OnBeginDrag(pointer));
             pointer.position = end.position;
             Array.ForEach(dragged.GetComponents<IDragHandler>(), handler => handler.OnDrag(pointer));
             Array.ForEach(Up<IDropHandler>(end).GetComponents<IDropHandler>(), handler => handler.OnDrop(pointer));
             Array.ForEach(dragged.GetComponents<IEndDragHandler>(), handler => handler.OnEndDrag(pointer));
+        }
+
+        /// <summary>The left button's pointer of the scene's event system.</summary>
+        private static PointerEventData Pointer()
+        {
+            return new PointerEventData(UnityEngine.Object.FindObjectOfType<EventSystem>()) { button = PointerEventData.InputButton.Left };
         }
 
         /// <summary>The nearest object up from the transform that takes the events of the handler type (the root if none does).</summary>

@@ -131,11 +131,7 @@ namespace Player
                 (minerInfo, "MinerInfoPanel", WindowShowMoment.ShowAtLogin, 0),
             })
             {
-                Component component = window.GetComponent<IManageableWindow>() as Component;
-                BootScenes.Set(component, "windowId", id);
-                BootScenes.Set(component, "showMoment", moment);
-                BootScenes.Set(component, "windowPriority", priority);
-                BootScenes.Set(component, "maxWindowsStackSizeToShow", 1);
+                ManagedWindow(window, id, moment, priority, 1);
             }
 
             BootScenes.Set(changeName.GetComponent<ChangeNameWindow>(), "levelToCheck", 1);
@@ -332,21 +328,24 @@ namespace Player
                 .Select(type => new MatchTypeImageInfo { MatchType = type, PrefabName = "LoadingScreen" + type }).ToArray());
 
             GameObject seasonRewards = NewObject(nameof(ClaimSeasonRewardsPanel), canvas.transform, false, typeof(RectTransform), typeof(Animator), typeof(ClaimSeasonRewardsPanel));
-            var claim = seasonRewards.GetComponent<ClaimSeasonRewardsPanel>();
-            BootScenes.Set(claim, "windowId", "SeasonRewards");
-            BootScenes.Set(claim, "showMoment", WindowShowMoment.ShowAtViewMatchPanel);
-            BootScenes.Set(claim, "maxWindowsStackSizeToShow", 10);
-            BootScenes.Set(claim, "seasonRewardCardPrefab", Prefab("SeasonRewardCard", typeof(Assets.Scripts.Common.InventoryItem.SeasonRewardPlaceholderHandler)));
-            ((List<GameObject>)BootScenes.FindField(typeof(WindowManager), "managedWindows").GetValue(windowManager)).Add(seasonRewards);
+            ManagedWindow(seasonRewards, "SeasonRewards", WindowShowMoment.ShowAtViewMatchPanel, 0, 10);
+            BootScenes.Set(seasonRewards.GetComponent<ClaimSeasonRewardsPanel>(), "seasonRewardCardPrefab", Prefab("SeasonRewardCard", typeof(Assets.Scripts.Common.InventoryItem.SeasonRewardPlaceholderHandler)));
 
             // The quests that a match moved, shown back in the lobby with their progress, and the claim of those finished.
             GameObject questRewards = NewObject(nameof(QuestRewardPanel), canvas.transform, false, typeof(RectTransform), typeof(Animator), typeof(QuestRewardPanel));
-            var questReward = questRewards.GetComponent<QuestRewardPanel>();
-            BootScenes.Set(questReward, "windowId", "QuestRewards");
-            BootScenes.Set(questReward, "showMoment", WindowShowMoment.ShowAtViewMatchPanel);
-            BootScenes.Set(questReward, "maxWindowsStackSizeToShow", 10);
-            BootScenes.Set(questReward, "questsPrefab", quest);
-            ((List<GameObject>)BootScenes.FindField(typeof(WindowManager), "managedWindows").GetValue(windowManager)).Add(questRewards);
+            ManagedWindow(questRewards, "QuestRewards", WindowShowMoment.ShowAtViewMatchPanel, 0, 10);
+            BootScenes.Set(questRewards.GetComponent<QuestRewardPanel>(), "questsPrefab", quest);
+            ((List<GameObject>)BootScenes.FindField(typeof(WindowManager), "managedWindows").GetValue(windowManager)).AddRange(new[] { seasonRewards, questRewards });
+        }
+
+        /// <summary>A pop-up that WindowManager queues: its id, the moment that it is checked at, its priority and the size of the queue up to which it shows.</summary>
+        private static void ManagedWindow(GameObject window, string id, WindowShowMoment moment, int priority, int maxStackSize)
+        {
+            Component component = window.GetComponent<IManageableWindow>() as Component;
+            BootScenes.Set(component, "windowId", id);
+            BootScenes.Set(component, "showMoment", moment);
+            BootScenes.Set(component, "windowPriority", priority);
+            BootScenes.Set(component, "maxWindowsStackSizeToShow", maxStackSize);
         }
 
         /// <summary>The windows that the lobby loads by path, as the build's Resources folder holds them.</summary>

@@ -224,7 +224,7 @@ namespace MatchServer
         private static bool InRotation(PlayFabBackEnd.Player player, string character)
         {
             JObject rotation = player.ReadOnlyData.TryGetValue("rotationInfo", out string info) ? JObject.Parse(info) : null;
-            return rotation != null && (long)rotation["nextRotationTime"] > (long)(DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalMilliseconds
+            return rotation != null && (long)rotation["nextRotationTime"] > MathHelper.ToJavaScriptMilliseconds(DateTime.UtcNow)
                 && rotation["heroes"].Any(hero => (string)hero == character);
         }
 

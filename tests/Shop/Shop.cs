@@ -11,7 +11,6 @@ namespace Game.Tests.Shop
         /// <summary>Opens the lobby on a new device, then the shop by its button, on the tab of that name.</summary>
         public static void Open(string tab = null)
         {
-            PlayerPrefs.DeleteAll();
             Lobby.Lobby.Open();
             InputScript.Click("Canvas/MatchGamePanel/OnShop");
             Frames(2);
