@@ -210,7 +210,7 @@ namespace Player
             MatchButtonController matchButtons = matchPanel.GetComponent<MatchGamePanel>().matchButtonController;
             BootScenes.Set(matchButtons.GetComponentInChildren<MapSelectorPanel>(true), "handlerPrefab", tile.GetComponent<MatchTypeUIHandler>());
             BootScenes.Set(carousel, "handlerPrefab", tile.GetComponent<MatchTypeUIHandler>());
-            // The match panel's buttons, each wired to its handler.
+            // The match panel's buttons, each wired to its handler and in the match buttons' group.
             foreach ((string button, Action press) in new (string, Action)[]
             {
                 ("matchButton", matchButtons.OnMatchGame), ("startButton", matchButtons.OnStartBtn),
@@ -218,6 +218,8 @@ namespace Player
             })
             {
                 var handler = (ClientMigration.PunishSystem.InteractiveButtonHandler)BootScenes.FindField(typeof(MatchButtonController), button).GetValue(matchButtons);
+                // They follow the state that the controller works out for the match buttons' group.
+                BootScenes.Set(handler, "group", ClientMigration.PunishSystem.InteractiveButtonHandler.InteractiveButtonGroup.MatchButtons);
                 ((UnityEngine.UI.Button)BootScenes.FindField(handler.GetType(), "button").GetValue(handler)).onClick.AddListener(() => press());
             }
             LobbyTutorial(canvas, tutorials);

@@ -32,6 +32,14 @@ namespace Game.Tests.Battle
             Lobby.Lobby.RunUntil(() => ClientScene.ready && SharedSingletons.Game.InGameUsers.LocalUser?.UserObject != null);
         }
 
+        /// <summary>Leaves the match as the player does: the settings, the leave button, and the exit question's confirm.</summary>
+        public static void Leave()
+        {
+            Player.InputScript.Click("UIBattleManager/settingsButton");
+            Player.InputScript.Click("UIBattleManager/panelsController/settingsPanel/leaveButton");
+            Player.InputScript.Click("UIBattleManager/panelsController/settingsPanel/gameExitPanel/confirmButton");
+        }
+
         /// <summary>
         /// Opens the lobby, where the hero's saved loadout (its gun, its abilities and the common one) also holds a
         /// tower and a medkit that the player owns, which the lobby loads as it loads a saved loadout, then joins a

@@ -1,3 +1,4 @@
+using Core.Matchmaking;
 using Player;
 using Tutorial.DynamicTutorial;
 using UnityEngine;
@@ -27,6 +28,31 @@ namespace Game.Tests.Notifications
             InputScript.Click("Canvas/MatchGamePanel/Activate");
             Assert.True(tutorial.StateInfo.isCompleted);
             Assert.Null(GameObject.Find("Canvas/Teacher"));
+        }
+
+        [Fact]
+        public void AFinishedTutorialIsKeptInThePlayersDataAndStaysFinishedAfterAMatchAndANewLogin()
+        {
+            Lobby.Lobby.Open();
+            InputScript.Click("Canvas/MatchGamePanel/Activate");
+            InputScript.Click("Canvas/ChangeNameWindow/OnPressCloseButton");
+            Lobby.Lobby.ChooseMatchType(MatchType.Captured);
+            Assert.Null(GameObject.Find("Canvas/Teacher"));
+            Assert.True(Lobby.Lobby.RunUntil(() => Lobby.Lobby.Me.Data.TryGetValue("dynamic_tutorial_" + (int)DynamicTutorialType.ModeChange_01, out string state) && state.Contains("\"isCompleted\":true")));
+
+            InputScript.Click(Battle.Battle.MatchButton);
+            Assert.True(Lobby.Lobby.RunUntil(() => Lobby.Lobby.Shown("UIBattleManager/settingsButton")));
+            Battle.Battle.Leave();
+            Assert.True(Lobby.Lobby.RunUntil(() => Lobby.Lobby.Shown("Canvas/MatchGamePanel/MapSelectorBannerHolder")));
+            Assert.True(DynamicTutorialsController.Instance.GetTutorialByType(DynamicTutorialType.ModeChange_01).StateInfo.isCompleted);
+            InputScript.Click("Canvas/MatchGamePanel/Activate");
+            Assert.Null(GameObject.Find("Canvas/Teacher"));
+
+            // A new login reads it from the player's data.
+            Account.Screen.LogOut();
+            InputScript.Click("Canvas/UserPanel/OnExistDeviceIdLogin");
+            Assert.True(Lobby.Lobby.RunUntil(Account.Screen.InLobby));
+            Assert.True(DynamicTutorialsController.Instance.GetTutorialByType(DynamicTutorialType.ModeChange_01).StateInfo.isCompleted);
         }
     }
 }

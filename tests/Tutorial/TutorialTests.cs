@@ -54,10 +54,38 @@ namespace Game.Tests.Tutorial
             // The next visit of the lobby, after a match, shows the first of its pop-ups.
             InputScript.Click(Battle.Battle.MatchButton);
             Assert.True(Lobby.Lobby.RunUntil(() => Lobby.Lobby.Shown("UIBattleManager/settingsButton")));
-            InputScript.Click("UIBattleManager/settingsButton");
-            InputScript.Click("UIBattleManager/panelsController/settingsPanel/leaveButton");
-            InputScript.Click("UIBattleManager/panelsController/settingsPanel/gameExitPanel/confirmButton");
+            Battle.Battle.Leave();
             Assert.True(Lobby.Lobby.RunUntil(() => Lobby.Lobby.Shown("Canvas/ChangeNameWindow")));
+        }
+
+        [Fact]
+        public void TheCombatPartsWindowIsHiddenOnceItsPartIsPassed()
+        {
+            Lobby.Lobby.Open();
+            Assert.False(Lobby.Lobby.Shown("Canvas/StartDeathMatchForestTutorialWindow"));
+        }
+
+        [Fact]
+        public void TheMatchButtonIsLockedFromALobbyPartsStartToItsEnd()
+        {
+            const string button = "Canvas/MatchGamePanel/matchButtonController";
+            Lobby.Lobby.OpenNew();
+            InputScript.Click("Canvas/StartDeathMatchForestTutorialWindow/OnButtonOkPressed");
+            Lobby.Lobby.RunUntil(() => Lobby.Lobby.Shown("UIBattleManager/UITutorialFastFinishPanel"));
+            InputScript.Click("UIBattleManager/UITutorialFastFinishPanel/skipButton");
+            Assert.True(Lobby.Lobby.RunUntil(() => Lobby.Lobby.Shown("Canvas/MatchGamePanel/OnShop/arrow")));
+            Assert.Contains("matchButton/button: button disabled", Shown(button));
+
+            InputScript.Click("Canvas/MatchGamePanel/OnShop");
+            Lobby.Lobby.RunUntil(() => Lobby.Lobby.Shown("Canvas/ShopPanel/OnBack/arrow"));
+            InputScript.Click("Canvas/ShopPanel/OnBack");
+            Assert.True(Lobby.Lobby.RunUntil(() => !TutorialManager.TutorialIsActive));
+            Assert.DoesNotContain("button disabled", Shown(button));
+            // A visit of the lobby starts the next part, whose start locks the button again.
+            InputScript.Click(Battle.Battle.MatchButton);
+            InputScript.Click("Canvas/MatchingUIController/OnPressAbortButton");
+            Assert.True(TutorialManager.IsTutorialInProgress(TutorialType.TutorialReinforcementsAndTowers));
+            Assert.Contains("matchButton/button: button disabled", Shown(button));
         }
 
         [Fact]

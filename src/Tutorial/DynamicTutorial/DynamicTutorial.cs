@@ -27,7 +27,7 @@ namespace Tutorial.DynamicTutorial
 
         public DynamicTutorialType Type => tutorialType;
 
-        public DynamicTutorialStateInfo StateInfo { get; set; } = new DynamicTutorialStateInfo();
+        public DynamicTutorialStateInfo StateInfo => DynamicTutorialsController.GetState(tutorialType);
 
         public bool IsAbleRaiseFirstStep =>
             !StateInfo.isCompleted && steps.Length > 0 && conditions.All(condition => condition == null || condition.IsAbleEnter());
@@ -41,7 +41,9 @@ namespace Tutorial.DynamicTutorial
         {
             if (steps.Length > 0)
             {
-                Raise(steps[0].StepOnFirstLaunch != null ? steps[0].StepOnFirstLaunch : steps[0]);
+                // A tutorial in progress goes on from its step.
+                var current = steps.FirstOrDefault(s => s != null && s.StepId == StateInfo.currentStepId);
+                Raise(current != null ? current : steps[0].StepOnFirstLaunch != null ? steps[0].StepOnFirstLaunch : steps[0]);
             }
         }
 
@@ -85,12 +87,17 @@ namespace Tutorial.DynamicTutorial
         {
             StopAll();
             StateInfo.isCompleted = true;
+            DynamicTutorialsController.SaveState(tutorialType);
         }
 
         private void Raise(DynamicTutorialStep step)
         {
             StopAll();
-            StateInfo.currentStepId = step.StepId;
+            if (StateInfo.currentStepId != step.StepId)
+            {
+                StateInfo.currentStepId = step.StepId;
+                DynamicTutorialsController.SaveState(tutorialType);
+            }
             step.Raise();
         }
     }

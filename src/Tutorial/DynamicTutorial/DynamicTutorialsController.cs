@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using PlayFab.ClientModels;
+using PlayFab.Json;
+using SolleTia.BackEnd;
 using UnityEngine;
 
 namespace Tutorial.DynamicTutorial
@@ -14,6 +17,14 @@ namespace Tutorial.DynamicTutorial
     public class DynamicTutorialsController : MonoBehaviour
     {
         public static DynamicTutorialsController Instance { get; private set; }
+
+        private const string USER_DATA_KEY_PREFIX = "dynamic_tutorial_";
+
+        /// <summary>
+        /// Each tutorial's state, kept in the player's data under "dynamic_tutorial_" plus the type's number: loaded
+        /// at login, saved as it changes, and read by the tutorials of every lobby load.
+        /// </summary>
+        private static readonly Dictionary<DynamicTutorialType, DynamicTutorialStateInfo> states = new Dictionary<DynamicTutorialType, DynamicTutorialStateInfo>();
 
         public event Action OnRaiseAnyTutorial;
         public event Action OnNotFindSuitableTutorial;
@@ -113,6 +124,33 @@ namespace Tutorial.DynamicTutorial
             if (raiseNext && raiseAllowed)
             {
                 StartRaiseTutorials();
+            }
+        }
+
+        public static DynamicTutorialStateInfo GetState(DynamicTutorialType type)
+        {
+            if (!states.TryGetValue(type, out var state))
+            {
+                states[type] = state = new DynamicTutorialStateInfo();
+            }
+            return state;
+        }
+
+        public static void SaveState(DynamicTutorialType type)
+        {
+            PlayFabUserInfoCtrl.SavePrivateData(
+                new Dictionary<string, string> { { USER_DATA_KEY_PREFIX + (int)type, JsonWrapper.SerializeObject(GetState(type)) } }, null);
+        }
+
+        public static void LoadStates(Dictionary<string, UserDataRecord> userData)
+        {
+            states.Clear();
+            foreach (DynamicTutorialType type in Enum.GetValues(typeof(DynamicTutorialType)))
+            {
+                if (userData != null && userData.TryGetValue(USER_DATA_KEY_PREFIX + (int)type, out var record) && !string.IsNullOrEmpty(record?.Value))
+                {
+                    states[type] = JsonWrapper.DeserializeObject<DynamicTutorialStateInfo>(record.Value);
+                }
             }
         }
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using PlayFab.ClientModels;
 using SolleTia.BackEnd;
+using Tutorial.DynamicTutorial;
 
 namespace UI.UGUI
 {
@@ -50,6 +51,7 @@ namespace UI.UGUI
                     part.state = (TutorialState)storedState;
                 }
             }
+            DynamicTutorialsController.LoadStates(userData);
         }
 
         public static void OnLogout()
@@ -61,6 +63,7 @@ namespace UI.UGUI
             }
             combatTutorJustPassed = false;
             SetLoadingOverlay(false);
+            DynamicTutorialsController.LoadStates(null);
         }
 
         public static bool IsTutorialInProgress()
@@ -121,6 +124,11 @@ namespace UI.UGUI
             foreach (var part in parts.Values)
             {
                 part.inProgress = part.type == type;
+            }
+            // The match buttons read TutorialIsActive: locked until the part finishes.
+            if (MatchButtonController.Instance != null)
+            {
+                MatchButtonController.Instance.UpdateMatchButtons();
             }
             if (type == TutorialType.TutorialCombat)
             {
@@ -188,6 +196,12 @@ namespace UI.UGUI
         /// </summary>
         public static void ProcessTutorials()
         {
+            // The combat part's window is awake in the lobby, and shown only while that part is offered.
+            var window = StartDeathMatchForestTutorialWindow.Instance;
+            if (window != null && (!PlayFabCtrl.IsLogged || IsTutorialInProgress() || GetNextPart() != TutorialType.TutorialCombat))
+            {
+                window.gameObject.SetActive(false);
+            }
             if (!PlayFabCtrl.IsLogged || IsTutorialInProgress())
             {
                 return;
@@ -203,7 +217,6 @@ namespace UI.UGUI
             switch (next.Value)
             {
                 case TutorialType.TutorialCombat:
-                    var window = StartDeathMatchForestTutorialWindow.Instance;
                     var matchButtons = MatchButtonController.Instance;
                     if (window != null && matchButtons != null)
                     {
