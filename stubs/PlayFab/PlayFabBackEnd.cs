@@ -185,12 +185,13 @@ namespace PlayFab
 
         /// <summary>
         /// Puts an item (and a bundle's contents) into the player's inventory, as a purchase does, and answers the
-        /// instances granted. A stackable item adds its uses to the instance the player holds.
+        /// instances granted. A stackable item adds its uses (the catalog's, unless <paramref name="count"/> says how
+        /// many) to the instance the player holds.
         /// </summary>
-        public static List<ItemInstance> Grant(Player player, string catalogVersion, CatalogItem item)
+        public static List<ItemInstance> Grant(Player player, string catalogVersion, CatalogItem item, int? count = null)
         {
             catalogVersion = catalogVersion ?? item.CatalogVersion ?? Catalogs.FirstOrDefault(c => c.Value.Contains(item)).Key;
-            int? uses = (int?)item.Consumable?.UsageCount;
+            int? uses = count ?? (int?)item.Consumable?.UsageCount;
             ItemInstance instance = item.IsStackable
                 ? player.Inventory.Find(i => i.ItemId == item.ItemId && i.CatalogVersion == catalogVersion)
                 : null;

@@ -55,6 +55,24 @@ namespace Game.Tests.Inventory
         }
 
         [Fact]
+        public void ACollectibleBoughtWithNoPartsIsChargedOnceGivenWholeAndCrafted()
+        {
+            OpenWardrobe();
+            InputScript.Click(Shop + "scroll/grid/Clothes-Cloak");
+            Assert.Equal("200", GameObject.Find(Shop + "scroll/grid/Clothes-Cloak/price").GetComponent<UnityEngine.UI.Text>().text);
+
+            InputScript.Click(Shop + "OnBuy");
+            Assert.True(LobbyStart.RunUntil(() => PlayFabInventoryCtrl.GetItemById("Clothes-Cloak") != null && Shown(Shop + "OnBuy")));
+            Assert.Equal(2, Me.Inventory.Single(i => i.ItemId == "Clothes-Cloak").RemainingUses);
+            InputScript.Click(Shop + "OnBuy"); // nothing is missing now: nothing to pay for
+            LobbyStart.RunUntil(() => false, 30);
+            Assert.Equal(1000 - 200, Me.Currency["MO"]);
+
+            InputScript.Click(Shop + "OnCreate");
+            Assert.True(LobbyStart.RunUntil(() => Shown(Shop + "OnTakeOn")));
+        }
+
+        [Fact]
         public void TooLittleMoneyOpensTheShopsMoneyTabWithNothingBought()
         {
             OpenWardrobe();

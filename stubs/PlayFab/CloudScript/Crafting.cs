@@ -11,18 +11,23 @@ namespace PlayFab.CloudScript
     {
         internal static void Register()
         {
-            // The item is given for its catalog price, in the first currency it is priced in.
+            // The parts that the item misses up to its "MaxCountLimit" are given, for their share of its catalog price (in
+            // the first currency it is priced in), as the client prices them: the price times the missing parts over the limit.
             Server.Add("buyCollectableItem", call =>
             {
                 PlayFabBackEnd.Player player = Server.Caller(call);
-                CatalogItem item = PlayFabBackEnd.FindCatalogItem(Server.Arg(call, "catalog"), Server.Arg(call, "itemId"));
+                string catalog = Server.Arg(call, "catalog");
+                CatalogItem item = PlayFabBackEnd.FindCatalogItem(catalog, Server.Arg(call, "itemId"));
                 KeyValuePair<string, uint> price = item?.VirtualCurrencyPrices?.FirstOrDefault() ?? default;
-                if (price.Key == null || !Server.Pay(player, price.Key, (int)price.Value))
+                JsonObject data = Server.CustomData(item);
+                int parts = data.ContainsKey("MaxCountLimit") ? Convert.ToInt32(data["MaxCountLimit"]) : 1;
+                int missing = parts - (player.Inventory.FirstOrDefault(i => i.ItemId == item?.ItemId && i.CatalogVersion == catalog)?.RemainingUses ?? 0);
+                if (price.Key == null || missing <= 0 || !Server.Pay(player, price.Key, (int)Math.Floor(price.Value * ((float)missing / parts))))
                 {
                     return new JsonObject { { "status", "ERROR" }, { "message", "The item can't be bought" } };
                 }
 
-                PlayFabBackEnd.Grant(player, Server.Arg(call, "catalog"), item);
+                PlayFabBackEnd.Grant(player, catalog, item, missing);
                 return new JsonObject { { "status", "OK" } };
             });
 
