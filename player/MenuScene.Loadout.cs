@@ -39,11 +39,11 @@ namespace Player
             panel.tagedPrefabs = new List<TypedPrefab> { new TypedPrefab { handlerType = "clothes", prefab = ProductPrefab("ClothesProduct", typeof(ShopClothesUIHandler)) } };
         }
 
-        /// <summary>The lobby shows the consumables' two slots, and the grid of the player's consumables in the area that their buttons are dragged in.</summary>
+        /// <summary>The lobby shows the consumables' two slots, and the grid of the player's consumables, in the area that their buttons are dragged in.</summary>
         private static void Consumables(GameObject panel)
         {
-            BootScenes.Set(panel.GetComponent<ConsumableItemsPanel>(), "slots", Slots(panel.transform, "slot", 2));
             GameObject area = NewObject(nameof(DragAndDropArea), panel.transform, true, typeof(RectTransform), typeof(DragAndDropArea));
+            BootScenes.Set(panel.GetComponent<ConsumableItemsPanel>(), "slots", Slots(area.transform, "slot", 2));
             var grid = NewObject("selector", area.transform, true, typeof(RectTransform), typeof(EquipmentSelectorGrid), typeof(EquipmentSelectorGridSelection), typeof(EquipmentDescriptionCtrl))
                 .GetComponent<EquipmentSelectorGrid>();
             grid.SelectionCtrl = grid.GetComponent<EquipmentSelectorGridSelection>();

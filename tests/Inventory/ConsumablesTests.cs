@@ -13,6 +13,7 @@ namespace Game.Tests.Inventory
     {
         private const string Panel = "Canvas/ConsumableItemsPanel/";
         private const string Medkit = Panel + "DragAndDropArea/selector/grid/0000Consum-Medkit";
+        private const string Slot0 = Panel + "DragAndDropArea/slot0";
 
         /// <summary>
         /// Opens a new player's lobby with a medkit in the inventory and the loadout that the match button saves for a
@@ -28,7 +29,7 @@ namespace Game.Tests.Inventory
             PlayFabInventoryCtrl.UpdateInventory(result => updated = true);
             Assert.True(LobbyStart.RunUntil(() => updated));
             AutoEquipmentSetter.SaveEquipmentFullPart(null, null);
-            Assert.True(LobbyStart.RunUntil(() => GameObject.Find(Panel + "slot0/0000CI-Heal") != null && GameObject.Find(Medkit) != null));
+            Assert.True(LobbyStart.RunUntil(() => GameObject.Find(Slot0 + "/0000CI-Heal") != null && GameObject.Find(Medkit) != null));
         }
 
         private static bool Saved(string consumables)
@@ -40,8 +41,8 @@ namespace Game.Tests.Inventory
         public void AConsumableOfTheInventoryDraggedOntoASlotTakesItAndIsKeptInTheLoadout()
         {
             Open();
-            InputScript.Drag(Medkit, Panel + "slot0/0000CI-Heal");
-            Assert.NotNull(GameObject.Find(Panel + "slot0/0000Consum-Medkit"));
+            InputScript.Drag(Medkit, Slot0 + "/0000CI-Heal");
+            Assert.NotNull(GameObject.Find(Slot0 + "/0000Consum-Medkit"));
             Assert.True(LobbyStart.RunUntil(() => Saved("[\"Consum-Medkit\"]")));
 
             PlayFabEquipmentCtrl.CharactersEquipments.Clear();
@@ -55,12 +56,24 @@ namespace Game.Tests.Inventory
         {
             Open();
             InputScript.Click("Canvas/MatchGamePanel/OnEquipmentToCommonSlots");
-            InputScript.Drag("Canvas/CharacterEquipmentPanel/equipmentListPanel/weaponsSelector/grid/0000Gun-Shotgun", Panel + "slot0/0000CI-Heal");
-            Assert.NotNull(GameObject.Find(Panel + "slot0/0000CI-Heal"));
+            InputScript.Drag("Canvas/CharacterEquipmentPanel/equipmentListPanel/weaponsSelector/grid/0000Gun-Shotgun", Slot0 + "/0000CI-Heal");
+            Assert.NotNull(GameObject.Find(Slot0 + "/0000CI-Heal"));
 
-            InputScript.Click(Panel + "slot0/0000CI-Heal");
+            InputScript.Click(Slot0 + "/0000CI-Heal");
             Assert.True(LobbyStart.RunUntil(() => Saved("[]")));
-            Assert.Null(GameObject.Find(Panel + "slot0/0000CI-Heal"));
+            Assert.Null(GameObject.Find(Slot0 + "/0000CI-Heal"));
+        }
+
+        [Fact]
+        public void AConsumableDroppedOnAnEmptySlotTakesIt()
+        {
+            Open();
+            InputScript.Click(Slot0 + "/0000CI-Heal");
+            Assert.True(LobbyStart.RunUntil(() => Saved("[]")));
+
+            InputScript.Drag(Medkit, Slot0);
+            Assert.NotNull(GameObject.Find(Slot0 + "/0000Consum-Medkit"));
+            Assert.True(LobbyStart.RunUntil(() => Saved("[\"Consum-Medkit\"]")));
         }
     }
 }

@@ -11,7 +11,8 @@ namespace UI.UGUI
 {
     /// <summary>
     /// The consumable slots of the selected hero's loadout, beside the player's consumables. An item
-    /// dropped on a slot takes it (an item already in another slot swaps places), a tap on a slot
+    /// dropped on a slot takes it (an item already in another slot swaps places), one dropped in the
+    /// drag area off the slots' buttons (on an empty slot) takes the first empty slot, a tap on a slot
     /// empties it, and every change is saved with the loadout.
     /// </summary>
     public class ConsumableItemsPanel : MonoBehaviour, EquipmentSlot.IEquipmentSlotObserver
@@ -24,6 +25,8 @@ namespace UI.UGUI
             if (This == null)
                 return;
             var index = This.slots.FindIndex(slot => slot.Button != null && slot.Button.Id == oldButton.Id);
+            // With no slot of that id, the first empty one, as the common slots are filled.
+            index = index < 0 ? This.slots.FindIndex(slot => !slot.Filled) : index;
             if (index < 0)
                 return;
             This.AssignButton(index, newButton);
@@ -63,6 +66,14 @@ namespace UI.UGUI
             }
             slots[slotIndex].AssignSlot(button.Id);
             SaveEquip();
+        }
+
+        /// <summary>A consumable dropped in the area stays in the slot that holds it, else takes the first empty one.</summary>
+        private static void OnDropped(GameObject dragged)
+        {
+            var button = dragged != null ? dragged.GetComponent<IUIButton>() : null;
+            if (button != null && button.Type.IsConsumable())
+                AssignSlot(button, button);
         }
 
         private void OnClickSlotImpl(EquipmentSlot slot)
@@ -109,6 +120,7 @@ namespace UI.UGUI
             foreach (var slot in slots)
                 slot.Observer = this;
             OnClickSlot = OnClickSlotImpl;
+            selector.GetComponentInParent<DragAndDropArea>().OnDropped += OnDropped;
             PlayFabEquipmentCtrl.onUpdateEquipment += Refresh;
             PlayFabEquipmentCtrl.OnUpdateCharacter += Refresh;
         }
