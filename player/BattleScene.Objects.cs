@@ -21,6 +21,7 @@ using Core.GameLogic.Configs;
 using Core.GameLogic.Configures.Upgrades;
 using Core.GameLogic.GameModes;
 using Core.GameLogic.GameObjects;
+using Core.GameLogic.Guns;
 using Core.Groups;
 using Core.Matchmaking;
 using Core.Upgrades;
@@ -51,8 +52,14 @@ namespace Player
         /// <summary>The box of the towers' area, round the spawn point, whose nodes the towers stand on.</summary>
         public static readonly UnityEngine.Bounds AreaBounds = new UnityEngine.Bounds(Vector3.zero, new Vector3(10, 1, 10));
 
-        /// <summary>The upgrades of the towers and reinforcements, which their buttons read their prices from.</summary>
+        /// <summary>
+        /// The upgrades of the towers and reinforcements, which their buttons read their prices from, and of the heroes'
+        /// characteristics, which the lobby's upgrades window reads their values from.
+        /// </summary>
         public static UpgradesConfig[] Upgrades { get; private set; }
+
+        /// <summary>The heroes' damage module, whose damage, 1 (all of a gun's), the upgrades window shows as the heroes' damage.</summary>
+        public static GunProjectileDamageModuleConfig HeroesDamage { get; private set; }
 
         /// <summary>
         /// The configs of the scene's towers' area and of its three capture points (taken by a team at 100 of capture),
@@ -75,21 +82,69 @@ namespace Player
                 BootScenes.Set(bought, "playFabId", bought.name);
             }
 
-            Upgrades = Bought.Select(PriceUpgrades).ToArray();
+            // The upgrades of what is bought ("<id>_upgrade"): its config's price, the same at every level.
+            Upgrades = Bought.Select(bought => UpgradesOf(bought.PlayFabId + "_upgrade", 0, bought.GetAspectConfigsByType<SellObjectAspectConfig>())).ToArray();
             return points.Append(area).Concat(Bought);
         }
 
-        /// <summary>The upgrades of what is bought ("&lt;id&gt;_upgrade"): its config's price, the same at every level.</summary>
-        private static UpgradesConfig PriceUpgrades(GameObjectConfig bought)
+        /// <summary>
+        /// The heroes' characteristics, each under its name, over each hero's config of it (life: its health; speed: its
+        /// movement; its rage; ultimate: its ultimate's energy) and, for the damage, over the heroes' damage module: a
+        /// tenth of the base value more at each level.
+        /// </summary>
+        private static IEnumerable<UpgradesConfig> HeroUpgrades(List<GameObjectConfig> heroes)
+        {
+            HeroesDamage = ScriptableObject.CreateInstance<GunProjectileDamageModuleConfig>();
+            HeroesDamage.Damage.BaseValue = 1;
+            yield return UpgradesOf("Damage", 0.1f, new[] { HeroesDamage });
+            yield return UpgradesOf("Life", 0.1f, heroes.Select(hero => hero.GetAspectConfigsByType<HealthAspectConfig>().First()));
+            yield return UpgradesOf("Speed", 0.1f, heroes.Select(hero => hero.GetAspectConfigsByType<ClassicMovableAspectConfig>().First()));
+            yield return UpgradesOf("Rage", 0.1f, heroes.Select(hero => hero.GetAspectConfigsByType<RageAspectConfig>().First()));
+            yield return UpgradesOf("Ultimate", 0.1f, heroes.Select(hero => hero.GetAspectConfigsByType<UserEquipmentAspectConfig>().First().UltimateSkillConfig));
+        }
+
+        /// <summary>The upgrades of a gun ("&lt;id&gt;_upgrade"): its damage module's, a tenth of its damage more at each level.</summary>
+        public static UpgradesConfig GunUpgrades(GunConfig gun)
+        {
+            return UpgradesOf(gun.PlayFabId + "_upgrade", 0.1f, new[] { gun.DamageModuleConfig });
+        }
+
+        /// <summary>A gun's damage module: a plain hit of this damage.</summary>
+        public static GunDamageModuleConfig DamageModule(float damage)
+        {
+            var module = ScriptableObject.CreateInstance<GunToTargetDamageModuleConfig>();
+            module.Damage.BaseValue = damage;
+            return module;
+        }
+
+        /// <summary>
+        /// The upgrades under the id, of each of the configs: each number of a config (a complex float value, whose id is
+        /// its place among them, by which the upgrades name it) grows by the share of its base value at each level.
+        /// </summary>
+        private static UpgradesConfig UpgradesOf(string id, float share, IEnumerable<ScriptableObject> configs)
         {
             var upgrades = ScriptableObject.CreateInstance<UpgradesConfig>();
-            upgrades.PlayFabId = bought.PlayFabId + "_upgrade";
-            SellObjectAspectConfig sell = bought.GetAspectConfigsByType<SellObjectAspectConfig>().First();
-            var price = new UpgradeField(typeof(ComplexFloatData), sell.BuyPrice.Id);
-            price.UpgradeLevels.Add(new UpgradeLevels { Levels = Enumerable.Range(0, UpgradesHandler.MAX_UPGRADES_LEVEL + 1).ToList() });
-            var element = new UpgradeElement(sell);
-            element.UpgradesFields.Add(price);
-            upgrades.Upgrades.Add(element);
+            upgrades.PlayFabId = id;
+            foreach (ScriptableObject config in configs)
+            {
+                var element = new UpgradeElement(config);
+                ComplexFloatData[] numbers = config.GetType().GetFields().Where(field => field.FieldType == typeof(ComplexFloatData))
+                    .Select(field => (ComplexFloatData)field.GetValue(config)).ToArray();
+                for (int i = 0; i < numbers.Length; i++)
+                {
+                    numbers[i].Id = i + 1;
+                    var field = new UpgradeField(typeof(ComplexFloatData), numbers[i].Id);
+                    field.UpgradeLevels.AddRange(Enumerable.Range(0, UpgradesHandler.MAX_UPGRADES_LEVEL + 1).Select(level => new UpgradeLevels
+                    {
+                        Levels = { level },
+                        FloatModificators = { new FloatModificator(NumberModificaionType.IncrementMultiplicatedBase, share * (level + 1)) },
+                    }));
+                    element.UpgradesFields.Add(field);
+                }
+
+                upgrades.Upgrades.Add(element);
+            }
+
             return upgrades;
         }
 
@@ -120,8 +175,6 @@ namespace Player
         {
             var sell = Aspect<SellObjectAspectConfig>();
             sell.BuyPrice.BaseValue = price;
-            // The price's id, by which the upgrades name it.
-            sell.BuyPrice.Id = 1;
             return sell;
         }
 

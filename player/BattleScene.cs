@@ -15,6 +15,7 @@ using Assets.Scripts.UI.ProductEntitlementByCharacter;
 using Assets.Scripts.UI.Progress;
 using Assets.Scripts.UI.ResultScreen;
 using Assets.Scripts.UI.UGUI.HUD;
+using Core.ComplexValue;
 using Core.GameLogic;
 using Core.GameLogic.Aspects;
 using Core.GameLogic.Aspects.Configs;
@@ -111,9 +112,11 @@ namespace Player
             sword.AmmoModuleConfig = ScriptableObject.CreateInstance<GunEnergyAmmoModuleConfig>();
             sword.TargetingConfig = ScriptableObject.CreateInstance<Core.Configs.TargetingSystem.TargetingConfig>();
             BootScenes.Set(sword, "playFabId", sword.name);
+            sword.DamageModuleConfig = DamageModule(10);
             // A common ability, which any hero may take from level 1.
             var skills = new List<SkillConfig> { Skill("Ability-Dash") };
             var ultimates = new List<SkillConfig>();
+            var heroes = new List<GameObjectConfig>();
             foreach (string hero in PlayFabBackEnd.Catalogs.Values.SelectMany(c => c).Where(i => i.ItemClass == "character").Select(i => i.ItemId).Distinct())
             {
                 var equipment = Aspect<UserEquipmentAspectConfig>();
@@ -126,13 +129,23 @@ namespace Player
                 ultimates.Add(equipment.UltimateSkillConfig = Skill(hero + "-Ultimate", ultimate));
                 var health = Aspect<HealthAspectConfig>();
                 health.MaxHealth.BaseValue = 100;
+                // The hero's rage: up to 100, gained at the rates of the aspect's own defaults.
+                var rage = Aspect<RageAspectConfig>();
+                rage.MaxRage.BaseValue = 100;
+                foreach (ComplexFloatData rate in new[] { rage.ChangingRagePerIteration, rage.RagePerDealingDamage, rage.RagePerDealingHeal, rage.RagePerReceivedDamage, rage.RageByWeaponInSecond })
+                {
+                    rate.BaseValue = 1;
+                }
+
                 GameObjectConfig unit = Config(hero, GameObjectType.Unit, ObjectGroup.Player, new AspectConfig[] { Aspect<HealthVisualAspectConfig>(), minimap, UnitVisual() },
                     health, Aspect<TeamAspectConfig>(), equipment, Aspect<UserUnitControlAspectConfig>(), Aspect<ClassicMovableAspectConfig>(),
                     Aspect<FaceDirectionAspectConfig>(), Aspect<ReceiveAffectorAspectConfig>(), Aspect<FireControlAspectConfig>(), Aspect<CastSkillsAspectConfig>(),
-                    Aspect<FogOfWarActorAspectConfig>(), UnitCollider());
+                    Aspect<FogOfWarActorAspectConfig>(), UnitCollider(), rage);
                 BootScenes.Set(unit, "playFabId", hero);
-                configs.Add(unit);
+                heroes.Add(unit);
             }
+
+            configs.AddRange(heroes);
 
             // The battle UI's singletons, which it loads by path, as the build's Resources folder holds them.
             foreach (Type singleton in new[] { typeof(UIButtonFactory), typeof(UISpriteManager) })
@@ -150,6 +163,7 @@ namespace Player
             Affectors = new AffectorConfig[] { stun };
 
             configs.AddRange(ObjectConfigs());
+            Upgrades = Upgrades.Concat(HeroUpgrades(heroes)).ToArray();
             Configs = configs.ToArray();
             Guns = new[] { sword };
             // The title's consumables, which a loadout's consumable slots hold.

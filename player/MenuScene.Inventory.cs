@@ -4,6 +4,8 @@ using System.Linq;
 using Assets.Scripts.UI.CharacterUpgrade;
 using Assets.Scripts.UI.ResultScreen;
 using Assets.Scripts.UI.UGUI;
+using Core.GameLogic.Aspects.Configs;
+using Core.GameLogic.Configures;
 using SolleTia.BackEnd.Inventory;
 using SolleTia.CharacterUpgrades;
 using SolleTia.CharacterUpgrades.UI;
@@ -32,8 +34,16 @@ namespace Player
             // The match panel's upgrades button opens the hero upgrades window with its fade.
             Button(matchPanel, nameof(MatchGamePanel.ShowUpgradesPanel), () => matchPanel.GetComponent<MatchGamePanel>().ShowUpgradesPanel(false));
             UpgradesWindow(canvas.transform.Find(nameof(CharacterUpgradeBlock)).gameObject);
-            // The heroes' upgrade values read the lobby's info container.
-            NewObject(nameof(UIInfoContainer), canvas.transform, true, typeof(UIInfoContainer));
+            // The heroes' upgrade values read the lobby's info container: the heroes' damage module and each hero's ultimate energy.
+            BootScenes.Set(NewObject(nameof(UIInfoContainer), canvas.transform, true, typeof(UIInfoContainer)).GetComponent<UIInfoContainer>(), "upgradesHandlerInfo", new UIInfoContainer.UpgradesInfo
+            {
+                DamageModuleConfig = BattleScene.HeroesDamage,
+                energyConfigs = BattleScene.Configs.Select(config => new UIInfoContainer.CharacterEnergyConfig
+                {
+                    characterId = config.PlayFabId,
+                    energyConfig = config.GetAspectConfigsByType<UserEquipmentAspectConfig>().FirstOrDefault()?.UltimateSkillConfig as SkillEnergyConfig,
+                }).Where(hero => hero.energyConfig != null).ToArray(),
+            });
             Resources.Register(NotificationViewManager.INSUFFICIENT_FUNDS_VIEW_PREFAB_RESOURCE, Prefab("InsufficientFunds", typeof(InsufficientFundsWindow)));
             Resources.Register(NotificationViewManager.PREMIUM_UNLOCK_WORKSHOP_SLOTS_WARNING_PREFAB_RESOURCE, Prefab("WorkshopSlotsWarning", typeof(PremiumWorkshopSlotsWarningWindow)));
             Resources.Register(NotificationViewManager.PREMIUM_UNLOCK_WARNING_VIEW_PREFAB_RESOURCE, Prefab("PremiumUnlockWarningWindow", typeof(PremiumUnlockWarningPanel)));
@@ -70,7 +80,7 @@ namespace Player
                 BootScenes.Set(element.GetComponent<UpgradeCharacteristicsElement>(), "characteristicsName", name);
                 BootScenes.Set(element.GetComponent<UpgradeCharacteristicsElement>(), "increaseCharacteristicsButton",
                     NewObject("increase", element.transform, true, typeof(RectTransform), typeof(Image), typeof(Button), typeof(IncreaseCharacteristicsButton)).GetComponent<IncreaseCharacteristicsButton>());
-                var line = StatsLine(element, "line");
+                var line = StatsLine(element, "line", name != "Life");
                 BootScenes.Set(element.GetComponent<UpgradeCharacteristicsElement>(), "upgradeStatsLineController", line);
                 return element.GetComponent<UpgradeCharacteristicsElement>();
             }).ToArray());
@@ -179,7 +189,7 @@ namespace Player
             equipment.equipmentListPanel = list;
             var upgrades = NewObject(nameof(UpgradesDescriptionPanel), list.transform, true, typeof(RectTransform), typeof(CanvasGroup), typeof(UpgradesDescriptionPanel)).GetComponent<UpgradesDescriptionPanel>();
             BootScenes.Set(upgrades, "upgradeItemElementPrefab", Prefab("UpgradeLevel", typeof(SolleTia.DataProviders.UpgradeItemLevelElement)));
-            BootScenes.Set(upgrades, "weaponsStatsLineController", StatsLine(upgrades.gameObject, "weaponsStatsLineController"));
+            BootScenes.Set(upgrades, "weaponsStatsLineController", StatsLine(upgrades.gameObject, "weaponsStatsLineController", false));
             Ads(upgrades);
             Clips(upgrades);
             BootScenes.Set(upgrades, "itemUpgradedAudio", new AudioClip { name = "itemUpgraded", length = 0.5f });
@@ -277,10 +287,14 @@ namespace Player
             return prefab;
         }
 
-        /// <summary>A characteristic's line: its level's fill, the next level's, the value and the next level's gain.</summary>
-        private static UpgradeStatsLineController StatsLine(GameObject parent, string name)
+        /// <summary>
+        /// A characteristic's line: its level's fill, the next level's, the value and the next level's gain, in percent or, for
+        /// the values that come unscaled (a hero's life, a gun's damage), as plain numbers.
+        /// </summary>
+        private static UpgradeStatsLineController StatsLine(GameObject parent, string name, bool percents)
         {
             var line = NewObject(name, parent.transform, true, typeof(RectTransform), typeof(UpgradeStatsLineController)).GetComponent<UpgradeStatsLineController>();
+            BootScenes.Set(line, "usePercents", percents);
             foreach (string field in new[] { "currentLine", "predictionLine" })
             {
                 ((UpgradeStatsLine)BootScenes.FindField(line.GetType(), field).GetValue(line)).ProgressImage = NewObject(field, line.transform, true, typeof(RectTransform), typeof(Image)).GetComponent<Image>();

@@ -111,10 +111,13 @@ namespace Game.Tests.Inventory
             OpenEquipment();
             InputScript.Click(Grid + "grid/0000Gun-Shotgun");
             InputScript.Click(Grid + "upgradeButton");
+            Text damage = GameObject.Find(Upgrades + "weaponsStatsLineController/currentValueText").GetComponent<Text>();
+            Assert.Equal("20", damage.text);
             Click(Upgrades + "upgradeButton", () => Shown(Upgrades + "upgradeNowPanel/freeUpgradeNowBlock"));
             Assert.Equal(50 - 10, Me.Currency["GD"]);
             Click(Upgrades + "upgradeNowPanel/freeUpgradeNowBlock", () => PlayFabUpgradeCharacteristicsCtrl.GetUpgradeItem("Gun-Shotgun").GetCurrentLevel() == 0);
             Assert.Equal(1000, Me.Currency["MO"]);
+            Assert.True(LobbyStart.RunUntil(() => damage.text == "22"));
             Assert.Equal("20", GameObject.Find(Upgrades + "currencyUpgradeAmount").GetComponent<Text>().text);
 
             Click(Upgrades + "upgradeButton", () => Shown(Upgrades + "upgradeNowPanel/upgradeNowBlock"));

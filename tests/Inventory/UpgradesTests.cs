@@ -52,6 +52,7 @@ namespace Game.Tests.Inventory
             Assert.Equal(1000 - 10, Me.Currency["MO"]);
             Assert.True(LobbyStart.RunUntil(() => Characteristic("Life").GetCurrentLevel() == 0, 100000));
             Assert.True(LobbyStart.RunUntil(() => GameObject.Find(Window + "Life/line/currentLine").GetComponent<Image>().fillAmount == 1f / 3));
+            Assert.Equal("110", Shown("Life/line/currentValueText"));
             Assert.Equal("2", Shown("Life/increase/upgradeChipsCostText"));
 
             InputScript.Click(Window + "Life/IncreaseCharacteristics");
@@ -63,6 +64,16 @@ namespace Game.Tests.Inventory
             Assert.Equal(1000 - 10 - 50 - 2, Me.Currency["MO"]);
             Assert.Equal("3", Shown("insertedCharacterChipsCountText"));
             Assert.True(LobbyStart.RunUntil(() => GameObject.Find(Window + "Life/line/currentLine").GetComponent<Image>().fillAmount == 2f / 3));
+        }
+
+        /// <summary>The lines show the hero's values at its level: the life as a number, the others in percent.</summary>
+        [Fact]
+        public void TheLinesShowTheHerosValues()
+        {
+            Open();
+            InputScript.Click("Canvas/MatchGamePanel/ShowUpgradesPanel");
+            Assert.Equal(new[] { "100%", "300%", "100", "100%", "100%" },
+                new[] { "Damage", "Speed", "Life", "Ultimate", "Rage" }.Select(name => Shown(name + "/line/currentValueText")));
         }
 
         /// <summary>Runs one request of the helper to its end.</summary>

@@ -57,7 +57,7 @@ namespace Core.GameLogic.Guns
         /// <summary>
         /// Damage of one shot before modifiers; 0 without a damage module.
         /// </summary>
-        public float Damage => DamageModuleConfig != null ? DamageModuleConfig.Damage : 0f;
+        public float Damage => DamageModuleConfig != null ? DamageModuleConfig.Damage.BaseValue : 0f;
 
         /// <summary>
         /// The first skin of this gun among the equipped clothes, else the default skin.

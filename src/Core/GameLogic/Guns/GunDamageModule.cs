@@ -25,7 +25,7 @@ namespace Core.GameLogic.Guns
         {
             Gun = gun;
             Owner = owner;
-            baseDamage = config.Damage;
+            baseDamage = config.Damage.BaseValue;
 
             DamageModificatorValue.InitializeValue(new ComplexFloatData { BaseValue = damageModificator }, owner.UserId);
             config.DamageRange.InitializeValue(DamageRange, owner.UserId);

@@ -11,9 +11,9 @@ namespace Core.GameLogic.Guns
     public abstract class GunDamageModuleConfig : UnionConfig
     {
         /// <summary>
-        /// Damage of one shot before modifiers.
+        /// Damage of one shot before modifiers; its base value is what the upgrades grow.
         /// </summary>
-        public float Damage;
+        public ComplexFloatData Damage;
 
         public ComplexFloatData DamageRange = new ComplexFloatData { BaseValue = 10f };
 
