@@ -92,15 +92,18 @@ namespace Player
         /// movement; its rage; ultimate: its ultimate's energy) and, for the damage, over the heroes' damage module: a
         /// tenth of the base value more at each level.
         /// </summary>
-        private static IEnumerable<UpgradesConfig> HeroUpgrades(List<GameObjectConfig> heroes)
+        private static UpgradesConfig[] HeroUpgrades(List<GameObjectConfig> heroes)
         {
             HeroesDamage = ScriptableObject.CreateInstance<GunProjectileDamageModuleConfig>();
             HeroesDamage.Damage.BaseValue = 1;
-            yield return UpgradesOf("Damage", 0.1f, new[] { HeroesDamage });
-            yield return UpgradesOf("Life", 0.1f, heroes.Select(hero => hero.GetAspectConfigsByType<HealthAspectConfig>().First()));
-            yield return UpgradesOf("Speed", 0.1f, heroes.Select(hero => hero.GetAspectConfigsByType<ClassicMovableAspectConfig>().First()));
-            yield return UpgradesOf("Rage", 0.1f, heroes.Select(hero => hero.GetAspectConfigsByType<RageAspectConfig>().First()));
-            yield return UpgradesOf("Ultimate", 0.1f, heroes.Select(hero => hero.GetAspectConfigsByType<UserEquipmentAspectConfig>().First().UltimateSkillConfig));
+            return new[]
+            {
+                UpgradesOf("Damage", 0.1f, new[] { HeroesDamage }),
+                UpgradesOf("Life", 0.1f, heroes.Select(hero => hero.GetAspectConfigsByType<HealthAspectConfig>().First())),
+                UpgradesOf("Speed", 0.1f, heroes.Select(hero => hero.GetAspectConfigsByType<ClassicMovableAspectConfig>().First())),
+                UpgradesOf("Rage", 0.1f, heroes.Select(hero => hero.GetAspectConfigsByType<RageAspectConfig>().First())),
+                UpgradesOf("Ultimate", 0.1f, heroes.Select(hero => hero.GetAspectConfigsByType<UserEquipmentAspectConfig>().First().UltimateSkillConfig)),
+            };
         }
 
         /// <summary>The upgrades of a gun ("&lt;id&gt;_upgrade"): its damage module's, a tenth of its damage more at each level.</summary>

@@ -99,9 +99,7 @@ namespace Game.Tests.Assistants
             InputScript.Click(Battle.Battle.MatchButton);
             if (level > 0)
             {
-                PlayFabBackEnd.FindPlayer(PlayFabCtrl.PlayFabId).ReadOnlyData["level"] = level.ToString();
-                PlayFabUserInfoCtrl.UpdateUserInfo();
-                Assert.True(Lobby.Lobby.RunUntil(() => PlayFabUserInfoCtrl.currentLevel == level, 30));
+                Assert.True(Lobby.Lobby.RaiseLevel(level, 30));
                 Assert.Null(GameObject.Find("UIBattleManager"));
             }
 

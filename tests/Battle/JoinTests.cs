@@ -42,9 +42,7 @@ namespace Game.Tests.Battle
         public void AboveLevelZeroAHeroWithoutItsEquipmentIsWarnedAboutAndEquippedByItselfBeforeTheSearch()
         {
             Lobby.Lobby.Open();
-            PlayFab.PlayFabBackEnd.FindPlayer(PlayFabCtrl.PlayFabId).ReadOnlyData["level"] = "3";
-            PlayFabUserInfoCtrl.UpdateUserInfo();
-            Assert.True(Lobby.Lobby.RunUntil(() => PlayFabUserInfoCtrl.currentLevel == 3));
+            Assert.True(Lobby.Lobby.RaiseLevel(3));
 
             InputScript.Click(Battle.MatchButton);
             Assert.False(SharedSingletons.NetworkController.MatchmakingController.IsActive);

@@ -18,10 +18,7 @@ namespace Game.Tests.Lobby
         /// </summary>
         public static void Open()
         {
-            OpenNew();
-            InputScript.Click("Canvas/StartDeathMatchForestTutorialWindow/OnButtonOkPressed");
-            RunUntil(() => Shown("UIBattleManager/UITutorialFastFinishPanel"));
-            InputScript.Click("UIBattleManager/UITutorialFastFinishPanel/skipButton");
+            SkipCombatPart();
             FollowPart("Canvas/MatchGamePanel/OnShop", "Canvas/ShopPanel/OnBack");
             foreach ((string button, string back) in new[] { ("OnEquipmentToCommonSlots", "CharacterEquipmentPanel/ClickBack"), ("ShowUpgradesPanel", "CharacterUpgradeBlock/CloseWindow") })
             {
@@ -39,8 +36,17 @@ namespace Game.Tests.Lobby
             RunUntil(() => WindowManager.GetLastPanelType() == PanelType.MatchGamePanel);
         }
 
+        /// <summary>Boots a new world, opens the lobby and skips the tutorial's combat match, which its window's OK starts: back in the lobby, the first lobby part begins.</summary>
+        public static void SkipCombatPart()
+        {
+            OpenNew();
+            InputScript.Click("Canvas/StartDeathMatchForestTutorialWindow/OnButtonOkPressed");
+            RunUntil(() => Shown("UIBattleManager/UITutorialFastFinishPanel"));
+            InputScript.Click("UIBattleManager/UITutorialFastFinishPanel/skipButton");
+        }
+
         /// <summary>A lobby part of the tutorial: the button that the teacher's arrow is on, then the window's back button that it moves to.</summary>
-        private static void FollowPart(string button, string back)
+        public static void FollowPart(string button, string back)
         {
             RunUntil(() => Shown(button + "/arrow"));
             InputScript.Click(button);
@@ -65,6 +71,14 @@ namespace Game.Tests.Lobby
         {
             InputScript.Click(path);
             return RunUntil(condition, frames);
+        }
+
+        /// <summary>The server raises the signed-in player to the level and the game reloads the player's data: runs frames until it reads the level.</summary>
+        public static bool RaiseLevel(int level, int frames = 600)
+        {
+            Me.ReadOnlyData["level"] = level.ToString();
+            PlayFabUserInfoCtrl.UpdateUserInfo();
+            return RunUntil(() => PlayFabUserInfoCtrl.currentLevel == level, frames);
         }
 
         /// <summary>The pages of the lobby's mode carousel, a match type's tile each.</summary>

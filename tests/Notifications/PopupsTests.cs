@@ -65,11 +65,9 @@ namespace Game.Tests.Notifications
         public void FromLevelElevenTheWaterDefenceTutorialIsOfferedFirstAndOnceDeclinedStaysPassed()
         {
             Lobby.Lobby.Open();
-            PlayFabBackEnd.Player player = PlayFabBackEnd.FindPlayer(PlayFabCtrl.PlayFabId);
+            PlayFabBackEnd.Player player = Lobby.Lobby.Me;
             // The server has raised the player to level 11; the game reloads the player's data.
-            player.ReadOnlyData["level"] = "11";
-            PlayFabUserInfoCtrl.UpdateUserInfo();
-            Assert.True(Lobby.Lobby.RunUntil(() => PlayFabUserInfoCtrl.currentLevel == 11, 30));
+            Assert.True(Lobby.Lobby.RaiseLevel(11, 30));
 
             InputScript.Click("Canvas/MatchGamePanel/Activate");
             Assert.Equal("start_water_defence_tutorial_label", GameObject.Find("Canvas/StartWaterDefenceTutorialWindow/warningLabel").GetComponent<UnityEngine.UI.Text>().text);

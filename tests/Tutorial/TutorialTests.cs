@@ -69,17 +69,12 @@ namespace Game.Tests.Tutorial
         public void TheMatchButtonIsLockedFromALobbyPartsStartToItsEnd()
         {
             const string button = "Canvas/MatchGamePanel/matchButtonController";
-            Lobby.Lobby.OpenNew();
-            InputScript.Click("Canvas/StartDeathMatchForestTutorialWindow/OnButtonOkPressed");
-            Lobby.Lobby.RunUntil(() => Lobby.Lobby.Shown("UIBattleManager/UITutorialFastFinishPanel"));
-            InputScript.Click("UIBattleManager/UITutorialFastFinishPanel/skipButton");
+            Lobby.Lobby.SkipCombatPart();
             Assert.True(Lobby.Lobby.RunUntil(() => Lobby.Lobby.Shown("Canvas/MatchGamePanel/OnShop/arrow")));
             Assert.Contains("matchButton/button: button disabled", Shown(button));
 
-            InputScript.Click("Canvas/MatchGamePanel/OnShop");
-            Lobby.Lobby.RunUntil(() => Lobby.Lobby.Shown("Canvas/ShopPanel/OnBack/arrow"));
-            InputScript.Click("Canvas/ShopPanel/OnBack");
-            Assert.True(Lobby.Lobby.RunUntil(() => !TutorialManager.TutorialIsActive));
+            Lobby.Lobby.FollowPart("Canvas/MatchGamePanel/OnShop", "Canvas/ShopPanel/OnBack");
+            Assert.False(TutorialManager.TutorialIsActive);
             Assert.DoesNotContain("button disabled", Shown(button));
             // A visit of the lobby starts the next part, whose start locks the button again.
             InputScript.Click(Battle.Battle.MatchButton);
@@ -92,10 +87,8 @@ namespace Game.Tests.Tutorial
         public void TheWaterDefenceTutorialLoadsItsSceneFromItsLobbyWindowAndItsEndIsSavedAsItsMatchIsAskedFor()
         {
             Lobby.Lobby.Open();
-            PlayFabBackEnd.Player player = PlayFabBackEnd.FindPlayer(PlayFabCtrl.PlayFabId);
-            player.ReadOnlyData["level"] = "11";
-            PlayFabUserInfoCtrl.UpdateUserInfo();
-            Lobby.Lobby.RunUntil(() => PlayFabUserInfoCtrl.currentLevel == 11, 30);
+            PlayFabBackEnd.Player player = Lobby.Lobby.Me;
+            Lobby.Lobby.RaiseLevel(11, 30);
             InputScript.Click("Canvas/MatchGamePanel/Activate");
             InputScript.Click("Canvas/StartWaterDefenceTutorialWindow/OnShowWaterDefenceTutorialConfirm");
 

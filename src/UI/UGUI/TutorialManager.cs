@@ -196,19 +196,20 @@ namespace UI.UGUI
         /// </summary>
         public static void ProcessTutorials()
         {
+            bool canOffer = PlayFabCtrl.IsLogged && !IsTutorialInProgress();
+            var next = canOffer ? GetNextPart() : null;
             // The combat part's window is awake in the lobby, and shown only while that part is offered.
             var window = StartDeathMatchForestTutorialWindow.Instance;
-            if (window != null && (!PlayFabCtrl.IsLogged || IsTutorialInProgress() || GetNextPart() != TutorialType.TutorialCombat))
+            if (window != null && next != TutorialType.TutorialCombat)
             {
                 window.gameObject.SetActive(false);
             }
-            if (!PlayFabCtrl.IsLogged || IsTutorialInProgress())
+            if (!canOffer)
             {
                 return;
             }
             combatTutorJustPassed = false;
 
-            var next = GetNextPart();
             if (next == null)
             {
                 return;

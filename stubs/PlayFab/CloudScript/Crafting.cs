@@ -19,8 +19,7 @@ namespace PlayFab.CloudScript
                 string catalog = Server.Arg(call, "catalog");
                 CatalogItem item = PlayFabBackEnd.FindCatalogItem(catalog, Server.Arg(call, "itemId"));
                 KeyValuePair<string, uint> price = item?.VirtualCurrencyPrices?.FirstOrDefault() ?? default;
-                JsonObject data = Server.CustomData(item);
-                int parts = data.ContainsKey("MaxCountLimit") ? Convert.ToInt32(data["MaxCountLimit"]) : 1;
+                int parts = Server.PartsLimit(item) ?? 1;
                 int missing = parts - (player.Inventory.FirstOrDefault(i => i.ItemId == item?.ItemId && i.CatalogVersion == catalog)?.RemainingUses ?? 0);
                 if (price.Key == null || missing <= 0 || !Server.Pay(player, price.Key, (int)Math.Floor(price.Value * ((float)missing / parts))))
                 {
@@ -36,8 +35,8 @@ namespace PlayFab.CloudScript
             {
                 PlayFabBackEnd.Player player = Server.Caller(call);
                 ItemInstance parts = player.Inventory.FirstOrDefault(i => i.ItemInstanceId == Server.Arg(call, "itemId"));
-                JsonObject data = Server.CustomData(parts == null ? null : PlayFabBackEnd.FindCatalogItem(parts.CatalogVersion, parts.ItemId));
-                if (parts == null || !data.ContainsKey("MaxCountLimit") || (parts.RemainingUses ?? 0) < Convert.ToInt32(data["MaxCountLimit"])
+                int? limit = Server.PartsLimit(parts == null ? null : PlayFabBackEnd.FindCatalogItem(parts.CatalogVersion, parts.ItemId));
+                if (parts == null || limit == null || (parts.RemainingUses ?? 0) < limit
                     || parts.CustomData?.ContainsKey("created") == true)
                 {
                     return new JsonObject { { "status", "ERROR" }, { "message", "The item can't be made" } };

@@ -129,8 +129,8 @@ namespace PlayFab.CloudScript
         /// <summary>The uses of the item above its catalog item's "MaxCountLimit" (none without a limit).</summary>
         private static int Excess(ItemInstance item)
         {
-            JsonObject data = Server.CustomData(PlayFabBackEnd.FindCatalogItem(item.CatalogVersion, item.ItemId));
-            return data.TryGetValue("MaxCountLimit", out object limit) ? Math.Max(0, (item.RemainingUses ?? 0) - Convert.ToInt32(limit)) : 0;
+            int? limit = Server.PartsLimit(PlayFabBackEnd.FindCatalogItem(item.CatalogVersion, item.ItemId));
+            return limit == null ? 0 : Math.Max(0, (item.RemainingUses ?? 0) - limit.Value);
         }
     }
 }

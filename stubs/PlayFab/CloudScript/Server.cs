@@ -86,6 +86,12 @@ namespace PlayFab.CloudScript
             return string.IsNullOrEmpty(item?.CustomData) ? new JsonObject() : JsonWrapper.DeserializeObject<JsonObject>(item.CustomData);
         }
 
+        /// <summary>The catalog item's "MaxCountLimit": how many parts make it whole (null without one).</summary>
+        internal static int? PartsLimit(CatalogItem item)
+        {
+            return CustomData(item).TryGetValue("MaxCountLimit", out object limit) ? Convert.ToInt32(limit) : (int?)null;
+        }
+
         internal static List<ItemInstance> Grant(PlayFabBackEnd.Player player, string catalogVersion, string itemId)
         {
             CatalogItem item = PlayFabBackEnd.FindCatalogItem(catalogVersion, itemId)
