@@ -65,6 +65,24 @@ namespace Game.Tests.Inventory
         }
 
         [Fact]
+        public void AConsumableMadeInTheWorkshopIsInTheGridOnceTheWorkshopClosesAndTakesAnEmptySlot()
+        {
+            EquipmentManager.OnLogOut();
+            WorkshopTests.OpenResources();
+            WorkshopTests.Queue();
+            InputScript.Click(WorkshopTests.Slot + "OnInstantProdecuButtonClick");
+            InputScript.Click("Canvas/WorkshopPanel/WorkshopSpeedUpProductionWindow/OnClickInstantProduceButton");
+            Assert.True(LobbyStart.RunUntil(() => GameObject.Find("Canvas/WorkshopPanel/WorkshopRewardsPanel/producedItemsPanel") != null));
+            InputScript.Click("Canvas/WorkshopPanel/WorkshopRewardsPanel/OnButtonOkClick");
+            InputScript.Click("Canvas/WorkshopPanel/CloseMainPanel");
+            Assert.True(LobbyStart.RunUntil(() => GameObject.Find(Medkit) != null, 70));
+
+            InputScript.Drag(Medkit, Panel + "DragAndDropArea/slot1");
+            Assert.NotNull(GameObject.Find(Panel + "DragAndDropArea/slot1/0000Consum-Medkit"));
+            Assert.True(LobbyStart.RunUntil(() => Saved("[\"CI-Heal\",\"Consum-Medkit\"]")));
+        }
+
+        [Fact]
         public void AConsumableDroppedOnAnEmptySlotTakesIt()
         {
             Open();

@@ -15,10 +15,10 @@ namespace Game.Tests.Inventory
     {
         private const string Main = "Canvas/WorkshopPanel/mainPanel/";
         private const string Medkit = Main + "resourcesTab/WorkshopItem(Clone)/";
-        private const string Slot = Main + "slotsHolder/WorkshopItem(Clone)/";
+        internal const string Slot = Main + "slotsHolder/WorkshopItem(Clone)/";
 
         /// <summary>Opens the workshop's resources from the lobby's workshop button.</summary>
-        private static void OpenResources()
+        internal static void OpenResources()
         {
             LobbyStart.Open();
             LobbyStart.RunUntil(() => false, 300); // the lobby's login windows come and go
@@ -26,7 +26,7 @@ namespace Game.Tests.Inventory
             InputScript.Click(Main + "ShowResources");
         }
 
-        private static void Queue()
+        internal static void Queue()
         {
             InputScript.Click(Medkit + "OnAddButtonClick");
             Assert.True(LobbyStart.RunUntil(() => GameObject.Find(Slot + "OnInstantProdecuButtonClick") != null));

@@ -123,6 +123,7 @@ namespace UI.UGUI
             selector.GetComponentInParent<DragAndDropArea>().OnDropped += OnDropped;
             PlayFabEquipmentCtrl.onUpdateEquipment += Refresh;
             PlayFabEquipmentCtrl.OnUpdateCharacter += Refresh;
+            PlayFabInventoryCtrl.onUpdateInventory += Refresh;
         }
 
         [UsedImplicitly]
@@ -132,6 +133,7 @@ namespace UI.UGUI
                 This = null;
             PlayFabEquipmentCtrl.onUpdateEquipment -= Refresh;
             PlayFabEquipmentCtrl.OnUpdateCharacter -= Refresh;
+            PlayFabInventoryCtrl.onUpdateInventory -= Refresh;
         }
     }
 }
