@@ -38,9 +38,10 @@ namespace Assets.Scripts.UI.Abilities
             {
                 // Compares against the effective value, so while locked, setting true only stores
                 // the flag and raises no callback.
-                if (IsInteractable != value)
+                var wasInteractable = IsInteractable;
+                isInteractable = value;
+                if (wasInteractable != IsInteractable)
                 {
-                    isInteractable = value;
                     OnInteractableStateChanged(IsInteractable);
                 }
             }
