@@ -87,7 +87,7 @@ namespace Assets.Scripts.UI.Chat
             deadLabel.color = victim.GetActiveAspect<ITeamAspect>().Team.Equals(Core.Team.Team0) ? t0Color : t1Color;
 
             //if killer world entity (killer can be destoyed!)
-            if (killer == null || killer == victim || (killer == null && killerConfig == null))
+            if (killer == null || killer == victim || killerConfig == null)
             {
                 // A killer can already be destroyed when the message arrives, so this case falls
                 // back to the neutral display rather than dereferencing it.
