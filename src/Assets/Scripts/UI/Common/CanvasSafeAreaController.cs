@@ -75,6 +75,7 @@ namespace Assets.Scripts.UI.Common
 
                 if (leftCorner != null)
                 {
+                    leftCorner.gameObject.SetActive(true);
                     Vector2 leftAnchorMin = new Vector2(0.00f, 0.00f);
                     Vector2 leftAnchorMax = new Vector2(safeArea.position.x, 1);
 
@@ -88,6 +89,7 @@ namespace Assets.Scripts.UI.Common
 
                 if (rightCorner != null)
                 {
+                    rightCorner.gameObject.SetActive(true);
                     // The right panel covers everything from the right edge of the safe area to
                     // the edge of the screen.
                     var rightAnchorMin = new Vector2(safeArea.position.x + safeArea.size.x, 0);
