@@ -201,11 +201,12 @@ namespace Assets.Scripts.UI.Common
                 SharedSingletons.Game.ModeData.SessionFinisher.OnGameFinished -= ShowFinishResults;
             }
 
-            // Returns early, so the static queue of health aspects is not cleared in this case and
-            // carries into the next instance.
+            // Returns early with nothing to unsubscribe, but the static queue of health aspects is
+            // still cleared so it does not carry into the next instance.
             if (SharedSingletons.NetworkController.ConnectionController == null) //case for tutorial
             {
                 Debug.LogUI("UIBattleManager - Unity network controller are null. Is this tutorial?");
+                playersHealthAspects.Clear();
                 return;
             }
             
