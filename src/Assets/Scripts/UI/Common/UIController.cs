@@ -46,7 +46,11 @@ namespace Assets.Scripts.UI.Common
             if (activeUi != null)
             {
                 // The battle UI is destroyed along with this controller.
-                Destroy(activeUi as Object);
+                Component uiComponent = activeUi as Component;
+                if (uiComponent != null)
+                {
+                    Destroy(uiComponent.gameObject);
+                }
             }
 
             activeUi = null;
