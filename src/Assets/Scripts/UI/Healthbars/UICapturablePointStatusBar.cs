@@ -97,6 +97,7 @@ namespace Assets.Scripts.UI.Healthbars
             if (isUIElementsDisabled)
                 return;
             lockImage.enabled = false;
+            isLockerEnabled = false;
             shield.enabled = false;
             swordsImage.enabled = false;
             captureCounterText.enabled = false;
@@ -225,8 +226,8 @@ namespace Assets.Scripts.UI.Healthbars
             if (isLockerEnabled == lockerState)
                 return;
 
-            // This goes through the 0.5 s lock, so a locker change during the lock can leave the
-            // content alpha out of step.
+            // This goes through the 0.5 s lock, so a locker change during the lock is applied again
+            // on a later call.
             SetActiveContent(lockerState);
             indicator.enabled = false;
             if (lockerState)
@@ -234,7 +235,8 @@ namespace Assets.Scripts.UI.Healthbars
                 hoopsObject.SetActive(false);
                 lockImage.enabled = true;
             }
-            isLockerEnabled = lockerState;
+            if (activeContentState == lockerState)
+                isLockerEnabled = lockerState;
         }
         void EnableShield()
         {
