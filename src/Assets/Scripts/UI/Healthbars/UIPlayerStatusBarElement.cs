@@ -122,7 +122,7 @@ namespace Assets.Scripts.UI.Healthbars
             }
 
             // Owners with no team aspect take the local user's team, so they count as allies.
-            var team = teamAspect != null ? teamAspect.Team : SharedSingletons.Game.InGameUsers.LocalUser.Team;
+            var team = teamAspect != null ? teamAspect.Team : SharedSingletons.Game.InGameUsers.LocalUser?.Team ?? Team.Team0;
             OnTeamChanged(team, healthAspect.Owner);
 
             // The mode is looked up once and kept across pool reuse. The bottle counter is set up
@@ -273,8 +273,9 @@ namespace Assets.Scripts.UI.Healthbars
                 manaBar.gameObject.SetActive(isNeedShowRageBar);
                 if (isNeedShowRageBar)
                 {
-                    // This can run again on each team change, and every call adds one more
-                    // subscription.
+                    // This can run again on each team change, so any earlier subscription is
+                    // removed before adding one.
+                    rageAspect.OnRageChanged -= SetRageBarValue;
                     rageAspect.OnRageChanged += SetRageBarValue;
                     SetRageBarValue(rageAspect.CurrentRage);
                 }
@@ -294,8 +295,10 @@ namespace Assets.Scripts.UI.Healthbars
         {
             if (healthAspect != null && healthAspect.Owner.GetActiveAspect<ITeamAspect>() != null)
             {
-                // Assumes a local user exists; unlike OnTeamChanged, there is no null check here.
-                var isAlly = healthAspect.Owner.GetActiveAspect<ITeamAspect>().Team.IsAlly(SharedSingletons.Game.InGameUsers.LocalUser.Team);
+                // With no local user, Team0 counts as allied, as in OnTeamChanged.
+                var team = healthAspect.Owner.GetActiveAspect<ITeamAspect>().Team;
+                var localUser = SharedSingletons.Game.InGameUsers.LocalUser;
+                var isAlly = localUser == null ? team == Team.Team0 : team.IsAlly(localUser.Team);
                 SetColorHealthBar(isAlly, isBelongToUser);
             }
         }
