@@ -88,6 +88,8 @@ namespace Assets.Scripts.UI.LoadingScreen
         {
             loadingValue.fillAmount = 0f;
             loadingProgressValue.text = "0";
+            isWaitingBegin = false;
+            waitingTime = 0f;
             
             while (Client.ScenesManager.LoadingInProgress)
             {
@@ -111,8 +113,8 @@ namespace Assets.Scripts.UI.LoadingScreen
                         yield return new WaitForSeconds(3f);
                     }
 
-                    // isWaitingBegin and waitingTime are never reset here, so a later load keeps
-                    // the state and time from the previous wait.
+                    // isWaitingBegin and waitingTime are reset when the loading process starts, so
+                    // each load begins its own wait.
                     if (!isWaitingBegin)
                     {
                         loadingGroup.SetActive(false);
