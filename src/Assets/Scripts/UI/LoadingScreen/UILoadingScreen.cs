@@ -120,7 +120,7 @@ namespace Assets.Scripts.UI.LoadingScreen
             // disconnection panel can show there.
             if (GameState.AnyIngameState() || state != LoadingScreenState.inActive)
             {
-                if (!gameObject.activeSelf)
+                if (!gameObject.activeSelf || !background.raycastTarget)
                 {
                     gameObject.SetActive(true);
                     canvasGroup.alpha = 0;
