@@ -48,8 +48,8 @@ namespace Assets.Scripts.UI.MiniMap
             percentPosition.y = movePosition.y / containerBounds.Size.y;
             percentPosition.x = needRotate ? 1 - percentPosition.x : percentPosition.x;
             percentPosition.y = needRotate ? 1 - percentPosition.y : percentPosition.y;
-            float realWorldX = percentPosition.x * worldBounds.Size.x;
-            float realWorldY = percentPosition.y * worldBounds.Size.y;
+            float realWorldX = percentPosition.x * worldBounds.Size.y;
+            float realWorldY = percentPosition.y * worldBounds.Size.x;
             TouchCtrl.StartTacticCamera();
             // Map x drives world z, and map y drives world x counted back from the right edge.
             // Height stays 0.
