@@ -55,7 +55,11 @@ namespace Assets.Scripts.UI.MiniMap
 
 		public void UpdatePointStatus(InGameMode mode, Team userTeam, Team oppositeTeam)
 		{
-			
+			if (CurrentPoint == null)
+			{
+				return;
+			}
+
 			// Update runs only while this is re-enabled below, that is, while the user's team
 			// holds the point and the opposite team may take it.
 			enabled = false;
@@ -186,7 +190,7 @@ namespace Assets.Scripts.UI.MiniMap
 
 		/// <summary>
 		/// Returns null and logs when no object or no capturable aspect matches; UpdatePointStatus
-		/// does not guard against a null CurrentPoint.
+		/// then leaves the marker as it is.
 		/// </summary>
 		private ICapturableAspect FindPoint(GameObjectConfig pointConfig)
 		{
