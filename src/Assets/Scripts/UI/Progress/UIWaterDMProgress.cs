@@ -194,6 +194,9 @@ namespace Assets.Scripts.UI.Progress {
     protected void OnDestroy() {
       if (waterTicksController != null) {
         waterTicksController.OnTeamWaterCountChanged -= UpdateWaterInformation;
+        waterTicksController.OnModificatorsChanged -= OnModificatorsChanged;
+        waterTicksController.OnBottlePickedUp -= OnBottlePickedUp;
+        waterTicksController.OnWaterForWinDeserialized -= OnWaterForWinDeserialized;
       }
     }
   }
