@@ -129,7 +129,7 @@ namespace Assets.Scripts.UI.ResultScreen {
 
                         // The last entry has no following player to compare with, so it never
                         // shows a team bracket.
-                        if (i < stats.Count - 1) {
+                        if (i < stats.Count - 1 && stats[i + 1] != null) {
                             // Two neighbours share a bracket if either the finish data or the
                             // in-game user records put them on the same team.
                             if (SharedSingletons.Game.ModeData.SessionFinisher
