@@ -374,11 +374,11 @@ namespace Assets.Scripts.UI.ResultScreen
             ConfigureColors(true);
             // Deltas are computed from the values shown before this bonus is added, and a zero
             // total gives delta 0 to avoid division by zero.
-            expCorrectingDelta         = FinishGameInfoContainer.TotalExperience == 0 ? 0f : (float)currentExpValue / (float)FinishGameInfoContainer.TotalExperience;
+            expCorrectingDelta         = (currentExpValue + handler.GetExperienceAmount()) == 0 ? 0f : (float)currentExpValue / (float)(currentExpValue + handler.GetExperienceAmount());
 
             if (handler.BonusType == FinishGameBonusType.MatchBonus)
             {
-                fightTokensCorrectingDelta = FinishGameInfoContainer.TotalFightTokensFromBank == 0 ? 0f : (float)currentFightTokensValue / (float)FinishGameInfoContainer.TotalFightTokensFromBank;
+                fightTokensCorrectingDelta = (currentFightTokensValue + handler.GetFightTokensAmount()) == 0 ? 0f : (float)currentFightTokensValue / (float)(currentFightTokensValue + handler.GetFightTokensAmount());
                 currentFightTokensValue  += handler.GetFightTokensAmount();
             }
             else
@@ -390,7 +390,7 @@ namespace Assets.Scripts.UI.ResultScreen
 
             if (handler.BonusType == FinishGameBonusType.WinMatchBonus)
             {
-                victoryTokensCorrectingDelta = FinishGameInfoContainer.TotalVictoryTokensFromBank == 0 ? 0f : (float)currentVictoryTokensValue / (float)FinishGameInfoContainer.TotalVictoryTokensFromBank;
+                victoryTokensCorrectingDelta = (currentVictoryTokensValue + handler.GetVictoryTokensAmount()) == 0 ? 0f : (float)currentVictoryTokensValue / (float)(currentVictoryTokensValue + handler.GetVictoryTokensAmount());
                 currentVictoryTokensValue += handler.GetVictoryTokensAmount();
             }
             else
@@ -398,8 +398,8 @@ namespace Assets.Scripts.UI.ResultScreen
                 victoryTokensCorrectingDelta = 1f;
             }
 
-            victoryTokensCorrectingDeltaTotal = FinishGameInfoContainer.TotalVictoryTokens == 0 ? 0f : (float)currentVictoryTokensValueTotal / (float)FinishGameInfoContainer.TotalVictoryTokens;
-            fightTokensCorrectingDeltaTotal   = FinishGameInfoContainer.TotalFightTokens == 0 ? 0f : (float)currentFightTokensValueTotal / (float)FinishGameInfoContainer.TotalFightTokens;
+            victoryTokensCorrectingDeltaTotal = (currentVictoryTokensValueTotal + handler.GetVictoryTokensAmount()) == 0 ? 0f : (float)currentVictoryTokensValueTotal / (float)(currentVictoryTokensValueTotal + handler.GetVictoryTokensAmount());
+            fightTokensCorrectingDeltaTotal   = (currentFightTokensValueTotal + handler.GetFightTokensAmount()) == 0 ? 0f : (float)currentFightTokensValueTotal / (float)(currentFightTokensValueTotal + handler.GetFightTokensAmount());
 
             currentExpValue          += handler.GetExperienceAmount();
 
