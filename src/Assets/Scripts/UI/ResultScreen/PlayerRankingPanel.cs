@@ -103,7 +103,7 @@ namespace Assets.Scripts.UI.ResultScreen
          SetWinStreakObject();
          CompileAllRanks(_oldRank);
          StartCoroutine(RankToMiddleCoroutine(UIRankTools.RankFromFullRankValue(_oldRank)));
-         _needShowRank = true;
+         _needShowRank = false;
 
          ShowRanking(1);
       }
