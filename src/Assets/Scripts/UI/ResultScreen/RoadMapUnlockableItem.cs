@@ -69,6 +69,11 @@ namespace Assets.Scripts.UI.ResultScreen
 				// SetUnlockedStatus calls throw.
 				return;
 			}
+			if (unlockedItemImage != null)
+			{
+				Destroy(unlockedItemImage.GetComponentInChildren<Image>().material);
+				Destroy(unlockedItemImage);
+			}
 			unlockedItemImage = UITools.AddChild(iconHolder, imagePrefab);
 
 			PrepareGrayScaleMaterials();
