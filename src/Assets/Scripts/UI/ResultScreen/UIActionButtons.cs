@@ -59,9 +59,10 @@ namespace Assets.Scripts.UI.ResultScreen
             uniqueId = inGameUser.UniqueId;
             this.inGameUser = inGameUser;
             addFriendProgressSprite.SetActive(false);
-            // Resets state for reuse with another player, but the sent flags for report, like and
-            // the AI friend request are kept.
+            // Resets state for reuse with another player, but the sent flag for the AI friend
+            // request is kept.
             reportButton.interactable = likeButton.interactable = addFriendButton.interactable = true;
+            reportSended = likeSended = false;
         }
 
         void OnTapAddFriendButton ()
