@@ -46,9 +46,9 @@ namespace Assets.Scripts.UI.ResultScreen
 			}
 
 			int nextLevelExp = LevelingSystem.Levels [playerLevel];
-			// Integer division rounds down, e.g. 1000 needed at 300 per win gives 3. A zero
+			// Integer division rounds up, e.g. 1000 needed at 300 per win gives 4. A zero
 			// WinMatchExperience would throw here.
-			int battlesLeft = (nextLevelExp - needExpForLevelUp) / expForOneBattle;
+			int battlesLeft = (nextLevelExp - needExpForLevelUp + expForOneBattle - 1) / expForOneBattle;
             battlesLeftCount.text = battlesLeft.ToString();
 
         }
