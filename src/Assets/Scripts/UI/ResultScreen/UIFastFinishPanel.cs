@@ -126,8 +126,8 @@ namespace Assets.Scripts.UI.ResultScreen
             // Remaining whole seconds, e.g. timeout 90 after 20s gives 70, shown with two-digit
             // minutes and seconds.
             float seconds = Mathf.Round(fastFinishRequestTimeout - (Time.time - fastFinishRequestTime));
-            // Minutes are rounded, not floored, so 90 seconds shows as 02 : 30.
-            string minutesStr = Mathf.Round(seconds / 60f).ToString("00");
+            // Minutes are floored, so 90 seconds shows as 01 : 30.
+            string minutesStr = Mathf.Floor(seconds / 60f).ToString("00");
             string secondsStr = Mathf.Round(seconds % 60f).ToString("00");
             timerLabel.text = minutesStr + " : " + secondsStr;
         }
