@@ -223,6 +223,12 @@ namespace Assets.Scripts.UI.ResultScreen
                 this.rank = null;
             }
 
+            if (userDataAspect != null)
+            {
+                userDataAspect.OnChange -= OnCountChanged;
+                userDataAspect = null;
+            }
+
             this.OnNeedRelease.SafeInvoke(this);
         }
 
