@@ -357,7 +357,7 @@ namespace Assets.Scripts.UI.ResultScreen
                 }
 
                 // Same rank: no badge swap, so the stored value is updated here; after a rank
-                // change it is left as it was.
+                // change it is updated when the animation ends.
                 if (oldRank == newRank)
                 {
                     currentRankFullNumber = newRankFullNumber;
@@ -483,6 +483,8 @@ namespace Assets.Scripts.UI.ResultScreen
                     }
                 }
             }
+
+            currentRankFullNumber = newRankFullNumber;
 
             FinishAnimation(afterAnimationMethod);
         }
