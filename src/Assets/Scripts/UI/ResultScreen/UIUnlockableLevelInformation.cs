@@ -44,6 +44,8 @@ namespace Assets.Scripts.UI.ResultScreen
 
             levelTextField.text = level.ToString();
             _isOpened = isOpened;
+            if (_isOpened && isActiveAndEnabled)
+                animator.SetTrigger(ANIM_UNLOCK_INSTANT);
             // Level 1 unlocks nothing, so it gets no buttons.
             if (level == 1)
                 return;
