@@ -100,6 +100,16 @@ namespace Assets.Scripts.UI.UGUI.HUD
             }
 
             SharedSingletons.CoroutinesController.StopSingletonCoroutine("SwitchCharFirst");
+
+            if (unitRespawnAspect != null)
+            {
+                unitRespawnAspect.OnShowSelectCharacterUI -= OnShowSelectCharacterUi;
+
+                if (unitRespawnAspect.Owner != null)
+                {
+                    unitRespawnAspect.Owner.OnDestroyGameObject -= OnUnitRespawnControlAspectUnitDestroyed;
+                }
+            }
         }
 
         private IEnumerator FirstActivation()
