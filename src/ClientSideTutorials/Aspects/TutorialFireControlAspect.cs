@@ -98,8 +98,7 @@ namespace ClientSideTutorials.Aspects
                 {
                     stopFire = false;
                     IsFiring = false;
-                    // This passes true even though firing has just stopped.
-                    OnFireStateChanged?.Invoke(true);
+                    OnFireStateChanged?.Invoke(false);
                 }
             }
 
