@@ -112,7 +112,7 @@ namespace ClientSideTutorials.Aspects
 
             // MoveToPoint stays true once set, so IsMoving is forced on every physics step and a
             // joystick release cannot stop a path-following unit.
-            if (MoveToPoint)
+            if (MoveToPoint && navMeshHelper != null)
             {
                 // Needs the helper to exist; SetDestination sets MoveToPoint even when the config
                 // did not create one.
