@@ -33,6 +33,21 @@ namespace UnityEngine.UI
             set { SetNormalizedPosition(value, 1); }
         }
 
+        public Vector2 normalizedPosition
+        {
+            get { return new Vector2(horizontalNormalizedPosition, verticalNormalizedPosition); }
+            set
+            {
+                SetNormalizedPosition(value.x, 0);
+                SetNormalizedPosition(value.y, 1);
+            }
+        }
+
+        /// <summary>Stops the content's inertia; the stand-in's content moves only when set, so there is none to stop.</summary>
+        public void StopMovement()
+        {
+        }
+
         private RectTransform ViewRect
         {
             get { return m_Viewport != null ? m_Viewport : (RectTransform)transform; }

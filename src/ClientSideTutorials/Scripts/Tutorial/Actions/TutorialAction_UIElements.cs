@@ -205,6 +205,8 @@ namespace ClientSideTutorials.Scripts.Tutorial.Actions
             if (scroll != null)
             {
                 scroll.enabled = true;
+                scroll.StopMovement();
+                scroll.normalizedPosition = new Vector2(0f, 1f);
             }
         }
 
