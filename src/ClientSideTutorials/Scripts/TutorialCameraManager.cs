@@ -61,6 +61,7 @@ namespace ClientSideTutorials.Scripts
         }
         public static void MoveCameraTo(Vector3 pos)
         {
+            Instance.targetTransform = null;
             Instance.targetPosition = pos;
         }
         /// <summary>
@@ -77,6 +78,7 @@ namespace ClientSideTutorials.Scripts
             }
             else
             {
+                Instance.targetTransform = null;
                 Instance.targetPosition = Instance.LookAt(pos);
             }
         }
@@ -138,9 +140,10 @@ namespace ClientSideTutorials.Scripts
             // of snapping.
             facingDir = Vector3.SmoothDamp(facingDir, offset, ref curentVelocity, 0.75f);
 
-            // The target set by MoveCameraTo or LookAtWorldPos is overwritten here every frame by
-            // the followed transform.
-            targetPosition = LookAt(targetTransform.position + facingDir);
+            // While a transform is followed, it sets the target every frame; MoveCameraTo and
+            // LookAtWorldPos stop following.
+            if (targetTransform)
+                targetPosition = LookAt(targetTransform.position + facingDir);
 
             Vector3 _targetPosition = targetPosition;
 
