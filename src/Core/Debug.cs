@@ -144,7 +144,7 @@ namespace Core
                     Directory.CreateDirectory(Path.GetDirectoryName(fileName));
                 }
 
-                writeStream = new FileStream(fileName, FileMode.OpenOrCreate, FileAccess.ReadWrite);
+                writeStream = new FileStream(fileName, FileMode.Append, FileAccess.Write);
             }
 
             // An identical consecutive line only increments the counter. The count is written out
