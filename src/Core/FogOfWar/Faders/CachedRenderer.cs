@@ -89,7 +89,7 @@ namespace Core.FogOfWar.Faders
 			}
 
 			// Cloned so the swapped sets and the Default state never touch the shared assets.
-			savedMaterials = renderer != null ? renderer.materials.CloneMaterials() : null;
+			savedMaterials = renderer != null ? renderer.materials.CloneMaterials() : new Material[0];
 			var defaultShader = Shader.Find("Mobile/Unlit (Supports Lightmap)");
 			foreach (Material material in savedMaterials)
 			{
@@ -329,6 +329,12 @@ namespace Core.FogOfWar.Faders
 
 			CreateMaterialSets(CurrentEffectOption);
 			SetMaterialsState(materialsState, true);
+			if (colorizedEffectMaterials != null)
+			{
+				colorizedEffectMaterials.SwitchCacheToColorized(CurrentEffectOption);
+				colorizedEffectMaterials.FillColor = fillColor;
+				colorizedEffectMaterials.ColorizeFade = currentEffectFade;
+			}
 			UpdateMaterialsAlpha();
 		}
 	}
