@@ -32,7 +32,7 @@ namespace Core.FogOfWar.Faders
             foreach (var ren in renderers)
             {
                 if (renderersStates.ContainsKey(ren))
-                    return;
+                    continue;
 
                 renderersStates.Add(ren, ren.enabled);
                 // A renderer added while hidden is turned off at once but remembers its own state.
