@@ -96,16 +96,16 @@ namespace Core.FogOfWar
             Gizmos.color = Color.yellow;
             Gizmos.DrawSphere(RealtimePoint, 1);
             drawOffcet = transform.position - offsetToGridCenter / FogScale;
-            // The scan runs x over Width and z over Height in step with a running counter, so
+            // The scan runs x over Height and z over Width in step with a running counter, so
             // counter follows the same flattened order as the indices above.
-            for (int x = 0; x < Width; x++)
+            for (int x = 0; x < Height; x++)
             {
                 if (x > maxX)
                 {
                     maxZ = 0;
                     maxX = 0;
                 }
-                for (int z = 0; z < Height; z++)
+                for (int z = 0; z < Width; z++)
                 {
                     counter++;
                     if (counter == realDrawStartPoint)
@@ -157,9 +157,9 @@ namespace Core.FogOfWar
             List<int> coordinates = new List<int>();
             for (int i = 0; i < Pixels.Length; i++)
             {
-                // The StaticBlockers export collects cells whose red and blue channels are both
+                // The DynamicAreas export collects cells whose red and blue channels are both
                 // above half. Any other area type returns an empty array.
-                if (CurrentOfWarArea == FogOfWarAreas.StaticBlockers && Pixels[i].b > 0.5f && Pixels[i].r > 0.5f)
+                if (CurrentOfWarArea == FogOfWarAreas.DynamicAreas && Pixels[i].b > 0.5f && Pixels[i].r > 0.5f)
                 {
                     coordinates.Add(i);
                 }
@@ -207,9 +207,8 @@ namespace Core.FogOfWar
             }
             for (int i = 0; i < coordinates.Length; i++)
             {
-                // Paints with CurrentOfWarArea instead of DynamicAreas, so the channel used
-                // depends on the area type currently selected.
-                SetToPixels(coordinates[i], CurrentOfWarArea, true);
+                // Paints the new area's cells into the DynamicAreas channels.
+                SetToPixels(coordinates[i], FogOfWarAreas.DynamicAreas, true);
             }
         }
 
@@ -234,13 +233,13 @@ namespace Core.FogOfWar
             Gizmos.color = GetAreaColor(CurrentOfWarArea);
             for (int z = 0; z < BrushSize; z++)
             {
-                // Each brush row moves one full grid row forward in the flat array, so a square
-                // brush near the grid edge wraps onto the next row.
+                // Each brush row moves one full grid row forward in the flat array; cells past
+                // the end of a grid row are skipped below.
                 coordinate = startCounter + Width * z;
                 for (int x = 0; x < BrushSize; x++)
                 {
-                    // Brush cells past either end of the buffer are skipped.
-                    if (coordinate < Pixels.Length && coordinate >= 0)
+                    // Brush cells past either end of the buffer or the grid row are skipped.
+                    if (coordinate < Pixels.Length && coordinate >= 0 && (startCounter % Width) + x < Width)
                     {
                         Color resultColor = ClearingMode
                             ? GetClearingChannel(CurrentOfWarArea, Pixels[coordinate])
