@@ -179,23 +179,22 @@ namespace Core.FogOfWar
         {
             foreach (var team in ObservedTeams)
             {
-                if (teamMapData.ContainsKey(team) == false 
-                    || teamColorResult.ContainsKey(team) == false)
+                if (teamMapData.ContainsKey(team) == false)
                 {
                     continue;
                 }
 
-                var tempTeamColors = teamColorResult[team];
+                teamColorResult.TryGetValue(team, out var tempTeamColors);
                 var tempTeamMapData = teamMapData[team];
                 for (int i = 0; i < tempTeamMapData.Length; i++)
                 {
-                    if (tempTeamMapData[i].CurrentVisible)
+                    if (tempTeamColors != null && tempTeamMapData[i].CurrentVisible)
                     {
                         // Lerp by a fixed fraction each pass. Example: with speed 150, t clamps to
                         // 1, so the cell jumps straight to 255.
                         tempTeamColors[i].r = ByteLerp(tempTeamColors[i].r, COLOR_REVEALED, revealSpeed);
                     }
-                    else
+                    else if (tempTeamColors != null)
                     {
                         tempTeamColors[i].r = ByteLerp(tempTeamColors[i].r, COLOR_HIDDEN, coverSpeed);
                     }
