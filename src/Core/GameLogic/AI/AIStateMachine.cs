@@ -92,6 +92,7 @@ namespace Core.GameLogic.AI
 				Debug.LogError($"ResetStateMachine: {e}");
 			}
 
+			extraAsyncStates.Clear();
 			isAsyncStatesInitalized = false;
 		}
 		
