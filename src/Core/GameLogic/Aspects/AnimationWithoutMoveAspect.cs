@@ -59,9 +59,10 @@ namespace Core.GameLogic.Aspects
 
         protected void UpdateRotation()
         {
-            // The animator field is hidden by this local. There is no null check here, unlike in
+            // The animator field is hidden by this local. It is null-checked here, as in
             // AnimationTowerMoveAspect.
             var animator = base.animator?.transform ?? Owner?.VisualRootTransform?.transform;
+            if (animator == null) return;
 
             var direction = CalculateDirection();
             animator.forward = Vector3.Slerp(animator.forward, direction, OCHISTKA_SOVESTI * Time.deltaTime);
