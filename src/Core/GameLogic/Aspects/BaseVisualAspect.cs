@@ -302,12 +302,12 @@ namespace Core.GameLogic.Aspects
 
 
 		/// <summary>
-		/// Assumes a fog-of-war aspect is present; without one this throws.
+		/// Without a fog-of-war aspect the object is treated as not faded.
 		/// </summary>
 		protected virtual void UpdateVisibility()
 		{
 			var fogObject = Owner.GetActiveAspect<IFogOfWarActorAspect>();
-			Owner.VisualRootTransform.Fader.UpdateFadeState(Owner.IsAllyForLocalUser(), fogObject.IsFaded());
+			Owner.VisualRootTransform.Fader.UpdateFadeState(Owner.IsAllyForLocalUser(), fogObject != null && fogObject.IsFaded());
 		}
 
 		/// <summary>
