@@ -22,7 +22,7 @@ namespace Core.GameLogic.Aspects
             // The cast gives null unless T is exactly UIMiniMapIndicator, since generic classes
             // are not covariant.
             miniMapIndicator = indicator as UIMiniMapMovableIndicator<UIMiniMapIndicator>;
-            miniMapIndicator.SetActiveContent(true);
+            indicator.SetActiveContent(true);
         }
 
         //--------------------------------------------------------
