@@ -102,7 +102,7 @@ namespace Core.GameLogic.Aspects.CaptureAspects
         public void RpcChangeCaptureState(bool value)
         {
             IsCaptured = value;
-            OnCaptured?.Invoke(Team.Neutral, this);
+            if (value) OnCaptured?.Invoke(Team.Neutral, this);
         }
 
         [ClientRpc(channel = 2)]
