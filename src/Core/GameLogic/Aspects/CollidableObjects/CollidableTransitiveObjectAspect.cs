@@ -91,16 +91,18 @@ namespace Core.GameLogic.Aspects.CollidableObjects
 
             if (elementCollider != null && collision != null)
             {
+                var ignore = false;
                 foreach (var condition in Config.ExcludingConditions)
                 {
-                    // Stops at the first matching condition. Ignoring is only ever switched on
-                    // here; a later team change that no longer matches does not restore collision.
+                    // Stops at the first matching condition. When none matches, for example after
+                    // a team change, normal collision is restored.
                     if (condition.GetCondition(Owner, element))
                     {
-                        Physics.IgnoreCollision(elementCollider, collision, true);
+                        ignore = true;
                         break;
                     }
                 }
+                Physics.IgnoreCollision(elementCollider, collision, ignore);
             }
         }
 
