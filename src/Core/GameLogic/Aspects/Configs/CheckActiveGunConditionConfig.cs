@@ -20,9 +20,9 @@ namespace Core.GameLogic.Aspects.Configs
 
         public override bool GetCondition(IGameObject caster, IGameObject target)
         {
-            // Compares the active gun's PlayFabId with the field's Prototype, so two gun assets
-            // that share a prototype both match.
-            return caster.GetActiveAspect<IFireControlAspect>().ActiveGun.GunConfig.PlayFabId == ActiveGun.Prototype;
+            // Compares the active gun's Prototype with the field's PlayFabId, so any gun asset
+            // whose prototype is the chosen config matches.
+            return caster.GetActiveAspect<IFireControlAspect>().ActiveGun.GunConfig.Prototype == ActiveGun.PlayFabId;
         }
     }
 }
