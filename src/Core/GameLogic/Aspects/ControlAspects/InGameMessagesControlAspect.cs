@@ -61,8 +61,8 @@ namespace Core.GameLogic.Aspects.ControlAspects
 		protected Action OnUpCallBack;
 
 		/// <summary>
-		/// This is true only when Subscribe found the joystick already held. OnDown and OnUp do not
-		/// change it.
+		/// This is true while a press reported to the listener is open. Subscribe, OnDown and OnUp
+		/// keep it current.
 		/// </summary>
 		private bool isPressed;
 
@@ -175,11 +175,13 @@ namespace Core.GameLogic.Aspects.ControlAspects
 			{
 				joystick.StopCoroutine(coroutineDelay);
 			}
+			isPressed = true;
 			OnDownCallBack?.Invoke();
 		}
 
 		private void OnUp(string joystickName)
 		{
+			isPressed = false;
 			if (delayOnUp)
 			{
 				// The coroutine runs on the joystick's MonoBehaviour. It stops if that object is
