@@ -141,8 +141,6 @@ namespace Core.GameLogic.Aspects
             var userUIAspect = Owner.GetUserObject()?.GetActiveAspect<IUserUIAspect>();
             if (userUIAspect != null)
                 userUIAspect.ForceUpdateEquipUi();
-            
-            OnSkillChange?.Invoke(newSkillConfig);
         }
 
         /// <summary>
@@ -181,8 +179,8 @@ namespace Core.GameLogic.Aspects
                 var skill = SharedSingletons.ConfigsContainer.GetConfig<SkillConfig>(skillId);
                 if (!currentSkillConfig.Contains(skill))
                 {
-                    var index = currentSkillConfig.IndexOf(skill);
-                    if (index != -1)
+                    var index = i;
+                    if (index < currentSkillConfig.Count)
                         currentSkillConfig[index] = skill;
                 }
             }
