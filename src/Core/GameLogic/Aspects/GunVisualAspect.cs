@@ -254,7 +254,7 @@ namespace Core.GameLogic.Aspects
                     }
                     else
                     {
-                        MonoBehaviour.Destroy(visual.Value);
+                        MonoBehaviour.Destroy(visual.Value.gameObject);
                     }
                 }
                 else
