@@ -53,7 +53,7 @@ namespace Core.GameLogic.Aspects
             // example, a sublayer of "Fire" gives "Effects.Fire".
             Layer = (string.IsNullOrEmpty(Config.SubLayerName)) ? LAYER_EFFECTS : LAYER_EFFECTS + "." + Config.SubLayerName;
 
-            if (Config.LayerName != null)
+            if (!string.IsNullOrEmpty(Config.LayerName))
             {
                 Layer = Config.LayerName;
             }
