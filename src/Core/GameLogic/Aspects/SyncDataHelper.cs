@@ -54,13 +54,13 @@ namespace Core.GameLogic.Aspects
             TransformPartOne = partOne;
             TransformPartTwo = partTwo;
 
-            // Arithmetic shift plus subtraction splits a word into its high and low 16 bits, so
+            // Unsigned shift plus mask splits a word into its high and low 16 bits, so
             // each magnitude must stay below 65536, which is 655.35 units after the scale of 100.
-            int x = TransformPartOne >> 16;
-            int z = TransformPartOne - (x << 16);
+            int x = (int)((uint)TransformPartOne >> 16);
+            int z = TransformPartOne & 0xFFFF;
 
-            int y = TransformPartTwo >> 16;
-            int optional = TransformPartTwo - (y << 16);
+            int y = (int)((uint)TransformPartTwo >> 16);
+            int optional = TransformPartTwo & 0xFFFF;
 
             // Bits 8 to 15 hold the yaw byte and bits 0 to 2 hold the sign flags, one per axis.
             byte rotationByte = (byte)(optional >> 8);
