@@ -246,8 +246,6 @@ namespace Core.GameLogic.Aspects
             // The user's UI is refreshed after the slot swap so it shows the new skill.
             var userAspect = Owner.GetUserObject()?.GetActiveAspect<IUserUIAspect>();
             userAspect?.ForceUpdateEquipUi();
-
-            this.OnSkillChange?.Invoke(newSkillConfig);
         }
 
         private void ChangeSkill(SkillConfig fromSkill, SkillConfig newSkill)
@@ -284,8 +282,8 @@ namespace Core.GameLogic.Aspects
                 var config = SharedSingletons.ConfigsContainer.GetConfig<SkillConfig>(fromSkill);
                 if (!this.currentSkillConfig.Contains(config))
                 {
-                    int indexSkill = this.currentSkillConfig.IndexOf(config);
-                    if (indexSkill != -1)
+                    int indexSkill = index;
+                    if (indexSkill < this.currentSkillConfig.Count)
                     {
                         this.currentSkillConfig[indexSkill] = config;
                     }
