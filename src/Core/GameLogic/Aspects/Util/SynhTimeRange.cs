@@ -199,9 +199,8 @@ namespace Core.GameLogic.Aspects.Util
                 }
             } else
             {
-                // With no per-frame handler the end waits for Delay after start, not until
-                // range.End, so a range shorter than 0.1 s still waits 0.1 s.
-                yield return new WaitForSeconds(range.Delay);
+                // With no per-frame handler the end waits until range.End, measured from now.
+                yield return new WaitForSeconds(range.EndDelay);
             }
 
             onEnd?.Invoke();
