@@ -54,7 +54,7 @@ namespace Core.GameLogic.Configures.Upgrades
                 if (fieldIndex == -1)
                 {
                     fieldIndex = 0;
-                    targetId = UpgradesFields[fieldIndex].Id;
+                    targetId = GetFieldIdentificator(fieldIndex);
                 }
                 UpgradesFields[index].SetType(ElementFields[fieldIndex], targetId);
             }
