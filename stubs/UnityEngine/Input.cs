@@ -10,9 +10,16 @@ namespace UnityEngine
         Mouse0 = 323
     }
 
+    public enum TouchPhase
+    {
+        Began = 0
+    }
+
     public struct Touch
     {
         public int fingerId { get; }
+
+        public TouchPhase phase { get; }
 
         public Vector2 position { get; }
     }

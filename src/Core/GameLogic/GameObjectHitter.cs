@@ -50,7 +50,7 @@ namespace Core.GameLogic
         {
             // Uses the newest touch. A touch at exactly screen position (0,0) is treated as no
             // touch.
-            Vector2 touchPos = Input.touches.Length > 0 ? Input.touches[Input.touches.Length - 1].position : Vector2.zero;
+            Vector2 touchPos = Input.touches.Length > 0 && Input.touches[Input.touches.Length - 1].phase == TouchPhase.Began ? Input.touches[Input.touches.Length - 1].position : Vector2.zero;
             if (touchPos == Vector2.zero)
             {
                 return;
