@@ -268,12 +268,12 @@ namespace Core.GameLogic.GameObjects
 
 			// Counts only the start of a cast; a skill in both Consumables and Abilities is
 			// counted in each.
-			if (Consumables.ContainsKey(skill.Config.playFabId))
+			if (Consumables != null && Consumables.ContainsKey(skill.Config.playFabId))
 			{
 				Consumables[skill.Config.playFabId] += 1;
 			}
 
-			if (Abilities.ContainsKey(skill.Config.playFabId))
+			if (Abilities != null && Abilities.ContainsKey(skill.Config.playFabId))
 			{
 				Abilities[skill.Config.playFabId] += 1;
 			}
@@ -450,12 +450,22 @@ namespace Core.GameLogic.GameObjects
 			userObject.GetActiveAspect<IUserDataAspect>().OnMoneysCountChanged -= OnChangeCoins;
 			if (owner != null)
 			{
-				owner.GetActiveAspect<IFireControlAspect>().OnChangeActiveGun -= OnChangeGun;
-				owner.GetActiveAspect<ICastSkillsAspect>().OnSkillStateChange -= OnSkillStateChange;
+				if (owner.GetActiveAspect<IFireControlAspect>() != null)
+				{
+					owner.GetActiveAspect<IFireControlAspect>().OnChangeActiveGun -= OnChangeGun;
+				}
+
+				if (owner.GetActiveAspect<ICastSkillsAspect>() != null)
+				{
+					owner.GetActiveAspect<ICastSkillsAspect>().OnSkillStateChange -= OnSkillStateChange;
+				}
 				owner.GetActiveAspect<IDeathAspect>().OnDeath -= OnDeath;
 			}
 
-			userObject.GetActiveAspect<ICastSkillsAspect>().OnSkillStateChange -= OnSkillStateChange;
+			if (userObject.GetActiveAspect<ICastSkillsAspect>() != null)
+			{
+				userObject.GetActiveAspect<ICastSkillsAspect>().OnSkillStateChange -= OnSkillStateChange;
+			}
 		}
 
 		public void ReleaseAspect()
