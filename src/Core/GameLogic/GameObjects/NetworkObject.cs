@@ -632,10 +632,17 @@ namespace Core.GameLogic.GameObjects
         /// <summary>
         /// Switching between two realisations of one interface hands the events over before the old
         /// one stops. Without that, subscribers would stay attached to the stopped aspect. A null
-        /// old slot makes the Equals call throw.
+        /// old slot simply has the new aspect started in it.
         /// </summary>
         void SwitchActiveAspect(IAspect oldActiveAspect, IAspect newActiveAspect)
         {
+            if (oldActiveAspect == null)
+            {
+                activeAspects[newActiveAspect.InterfaceType] = newActiveAspect;
+                StartOrStopAspect(newActiveAspect);
+                return;
+            }
+
             if (oldActiveAspect.Equals(newActiveAspect))
             {
                 Debug.LogSomeMagic($"Switch to already active aspect! oldActiveAspect: {oldActiveAspect} " +
