@@ -113,16 +113,17 @@ namespace Core.GameLogic.GameObjects
                     default: Debug.LogError("Don't find createObjectTargetType: " + createObjectTargetType); break;
                 }
 
-                // Released after the first iteration but still read by later iterations, which
-                // therefore depend on what Release leaves in CurrentValue.
-                distanceFloatValue.Release();
-
                 // OwnerSpawnPosition returns Vector3.zero, which never equals the sentinel, so it
                 // always ends the search.
                 if (objectPosition != defaultVector3)
+                {
+                    // Released once the search ends, since every iteration may read the value.
+                    distanceFloatValue.Release();
                     return objectPosition;
+                }
             }
 
+            distanceFloatValue.Release();
             Debug.LogError("Check evaluate object position config settings. Create object in Owner position");
             return GetOwnerPosition(targetObject);
         }
@@ -197,13 +198,13 @@ namespace Core.GameLogic.GameObjects
         }
 
         /// <summary>
-        /// insideUnitCircle lies in the XY plane, so the random offset changes x and y and leaves z
+        /// insideUnitCircle is mapped onto the XZ plane, so the random offset changes x and z and leaves y
         /// as is; radius 3 gives a point up to 3 units from the owner in that plane.
         /// </summary>
         private Vector3 GetRandomPointInRadius(IGameObject targetObject)
         {
             var randomPoint = UnityEngine.Random.insideUnitCircle * distanceFloatValue.CurrentValue;
-            return targetObject.gameObject.transform.position + (Vector3)randomPoint;
+            return targetObject.gameObject.transform.position + new Vector3(randomPoint.x, 0f, randomPoint.y);
         }
 
         private Vector3 GetOwnerSpawnPosition(IGameObject targetObject)
