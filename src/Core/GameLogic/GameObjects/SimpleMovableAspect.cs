@@ -118,7 +118,7 @@ namespace Core.GameLogic.GameObjects
                 transform.Rotate((Vector3)rotationConstant * Time.deltaTime);
             }
             else if (Config.RotationType == SimpleMovableRotationType.BY_DIRECTION_STATIC &&
-                     lastRotatedOffsetter != offsetter)
+                     offsetter != null && lastRotatedOffsetter != offsetter)
             {
                 transform.rotation = Quaternion.LookRotation(
                     offsetter.EndPoint - offsetter.BeginPoint,
