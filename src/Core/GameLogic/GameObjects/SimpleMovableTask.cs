@@ -110,7 +110,7 @@ namespace Core.GameLogic.GameObjects
         /// </summary>
         public float GetCalcalanedTime(bool refresh = false)
         {
-            if (Time <= 0 && Speed > 0 || refresh)
+            if (Speed > 0 && (Time <= 0 || refresh))
             {
                 var distance = (FromPoint.ResultPosition - ToPoint.ResultPosition).magnitude;
                 Time = distance / Speed;
