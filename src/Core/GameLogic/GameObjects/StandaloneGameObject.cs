@@ -357,8 +357,10 @@ namespace Core.GameLogic.GameObjects
             targetAspectInstance.AllAspectsStarted();
 
             SwitchActiveAspect(currentConcreateAspectInstance, targetAspectInstance);
+            activeAspects[typeof(TAspect)] = targetAspectInstance;
             StartOrStopAspect(targetAspectInstance);
-            StartOrStopAspect(currentConcreateAspectInstance, start: false);
+            if (currentConcreateAspectInstance != null)
+                StartOrStopAspect(currentConcreateAspectInstance, start: false);
 
             return targetAspectInstance;
         }
