@@ -129,11 +129,10 @@ namespace Core.GameLogic.Guns
                 {
                     foreach (var config in Config.BloodConfig)
                     {
-                        // One failing condition drops the whole shot, including configs already
-                        // added for this target.
+                        // A failing condition skips only that config.
                         if (config.ConditionConfig != null && !config.ConditionConfig.GetCondition(Owner, target.ProxyObject))
                         {
-                            return false;
+                            continue;
                         }
 
                         if (objectsHits.ContainsKey(target.ProxyObject))
