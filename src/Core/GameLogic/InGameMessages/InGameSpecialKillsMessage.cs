@@ -39,8 +39,11 @@ namespace Core.GameLogic.InGameMessages
 
         protected override void SelfLogic()
         {
-            // Runs on receive and expects OwnerId to resolve to a user in the local InGameUsers.
-            var group = SharedSingletons.Game.InGameUsers.Get(OwnerId).Team;
+            // Runs on receive; does nothing when OwnerId does not resolve to a user in the local InGameUsers.
+            var owner = SharedSingletons.Game.InGameUsers.Get(OwnerId);
+            if (owner == null)
+                return;
+            var group = owner.Team;
             UIController.Instance.ShowAnnouncement(OwnerId, SpecialMessageType, group);
         }
     }
