@@ -66,8 +66,14 @@ namespace Core.GameLogic
 
         private void AddNewUser(InGameUser newUser)
         {
-            // Dictionary.Add throws on a duplicate PlayFab id, for example when a new UniqueId
-            // arrives for a PlayFab id already present.
+            // A new UniqueId may arrive for a PlayFab id already present; the old entry is removed
+            // from both indexes first.
+            InGameUser existingUser;
+            if (usersByPlayFabId.TryGetValue(newUser.PlayFabId, out existingUser))
+            {
+                RemoveUser(existingUser);
+            }
+
             usersByPlayFabId.Add(newUser.PlayFabId, newUser);
             usersById.Add(newUser.UniqueId, newUser);
         }
