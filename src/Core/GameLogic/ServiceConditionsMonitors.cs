@@ -37,15 +37,18 @@ namespace Core.GameLogic
         /// </summary>
         public void AddMonitor(IConditionMonitor conditionMonitor, IAction action, bool status, bool oneUse)
         {
+            bool subscribed = conditionsMonitors[true].ContainsKey(conditionMonitor) || conditionsMonitors[false].ContainsKey(conditionMonitor);
             if (!conditionsMonitors[status].ContainsKey(conditionMonitor))
             {
                 conditionsMonitors[status].Add(conditionMonitor, new ActionContainer(oneUse, new List<IAction>()));
             }
 
-            // The handler is subscribed on every call, so several actions, or the same monitor
-            // under both statuses, give several subscriptions and each change runs the actions
-            // more than once.
-            conditionMonitor.OnConditionCnahge += OnConditionCnahge;
+            // The handler is subscribed once per monitor, whatever the number of actions or
+            // statuses registered for it.
+            if (!subscribed)
+            {
+                conditionMonitor.OnConditionCnahge += OnConditionCnahge;
+            }
             conditionsMonitors[status][conditionMonitor].Actions.Add(action);
         }
 
