@@ -75,7 +75,7 @@ namespace Core.GameLogic.Visual.Bridges
 			// Lerp moves a fraction speed * deltaTime of the remaining gap each frame, so steps
 			// shrink as the target nears.
 			currentSpeed = Mathf.Lerp(currentAngle, destinationAngle, speed * Time.deltaTime);
-			transform.Rotate(rotationSpeed * (currentSpeed > currentAngle ? currentSpeed: -currentSpeed));
+			transform.Rotate(rotationSpeed * (currentSpeed - currentAngle));
 
 			currentAngle = currentSpeed;
 
