@@ -26,6 +26,7 @@ namespace Core.Visual.Corpses
         public void Initialize(IVisualTransform visualTransform, CorpseOptions options, IGameObject previusOwner)
         {
             // 没有visualTransform 或者 没有GW动画时 直接回收corpse
+            VisualTransform = null;
             if (visualTransform == null || !HasAnimations(options))
             {
                 SendToCache();
@@ -36,10 +37,10 @@ namespace Core.Visual.Corpses
 
             Options = options;
 
-            // The animation is started before particles are detached; if the chosen set has no
-            // loop clip the corpse is already cached when the detach runs.
-            PlayAnimation();
+            // Particles are detached before the animation is started; if the chosen set has no
+            // loop clip the corpse is cached together with its detached particles.
             DetachParticles(previusOwner);
+            PlayAnimation();
         }
 
         /// <summary>
