@@ -46,6 +46,7 @@ namespace Core.Visual.Guns.GunMuzzleFlash
         private Vector2 _line2CurrentWidth;
         private Vector2 _line1CurrentWidthVelocity;
         private Vector2 _line2CurrentWidthVelocity;
+        private int _lineVisionFrame;
 
         public bool Show
         {
@@ -60,8 +61,8 @@ namespace Core.Visual.Guns.GunMuzzleFlash
                     midlePoint.position = transform.position;
                 }
                 _show = value;
-                // Width easing happens only here, once per change of Show or fader visibility, not
-                // every frame.
+                // Width easing starts here on a change of Show or fader visibility and continues
+                // every frame in LateUpdate.
                 UpdateLineVision();
             }
         }
@@ -101,8 +102,13 @@ namespace Core.Visual.Guns.GunMuzzleFlash
         [UsedImplicitly]
         protected void LateUpdate()
         {
-            // No work is done while both lines are disabled. The middle point is moved to its
-            // target in UpdateLineVision instead.
+            // Width easing runs once a frame, here unless Show was set this frame; no other work
+            // is done while both lines are disabled. The middle point is moved to its target in
+            // UpdateLineVision instead.
+            if (_lineVisionFrame != Time.frameCount)
+            {
+                UpdateLineVision();
+            }
             if (!SomeLineIsVisible())
             {
                 return;
@@ -144,6 +150,7 @@ namespace Core.Visual.Guns.GunMuzzleFlash
 
         private void UpdateLineVision()
         {
+            _lineVisionFrame = Time.frameCount;
             if (line1)
             {
                 _line1CurrentWidth = Vector2.SmoothDamp(_line1CurrentWidth, Show ? line1Width : Vector2.zero, 
