@@ -165,15 +165,16 @@ namespace Core.Visual.Guns
                 return;
             }
 
-            // The index steps back after a removal so the element shifted into slot i is not
-            // skipped.
+            // The scan restarts after a removal, since processing an entry may also remove other
+            // entries from the list.
             for (int i = 0; i < activeOffsetets.Count; i++)
             {
                 if (activeOffsetets[i].Offset <= Time.time)
                 {
-                    ProcessNewEvent(activeOffsetets[i].FirePhase);
+                    var due = activeOffsetets[i];
                     activeOffsetets.RemoveAt(i);
-                    i--;
+                    ProcessNewEvent(due.FirePhase);
+                    i = -1;
                 }
             }
         }
