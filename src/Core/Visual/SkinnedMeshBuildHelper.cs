@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 namespace Core.Visual
@@ -115,7 +116,7 @@ namespace Core.Visual
         {
             ChangeParent(baseTransform, target);
 
-            foreach (var t in baseTransform)
+            foreach (var t in baseTransform.Cast<Transform>().ToList())
             {
                 CascadeInjectHierarchy((Transform) t, target);
             }
@@ -131,7 +132,7 @@ namespace Core.Visual
             {
                 if (t.name == forCopy.name)
                 {
-                    foreach (var t1 in forCopy)
+                    foreach (var t1 in forCopy.Cast<Transform>().ToList())
                     {
                         CascadeInjectHierarchy((Transform) t1, t);
                     }
