@@ -189,9 +189,12 @@ namespace Core.Visuals
 
         private static void SetAnimations(Transform charTransform, GameObjectConfig config, GunAnimationSnatchType snatchType)
         {
-            // This throws if the config has no AnimationMove2DAspectConfig, because
+            // Animation setup is skipped if the config has no AnimationMove2DAspectConfig, because
             // GetAspectConfig returns null.
-            var animations = GetAspectConfig<GameLogic.Aspects.Configs.AnimationMove2DAspectConfig>(config).GetMove2DAnimationsSet(snatchType);
+            var move2DAspect = GetAspectConfig<GameLogic.Aspects.Configs.AnimationMove2DAspectConfig>(config);
+            if (move2DAspect == null)
+                return;
+            var animations = move2DAspect.GetMove2DAnimationsSet(snatchType);
             var unitAnimator = charTransform.GetComponentInChildren<Visual.Animations.UnitBasicAnimator>(true);
 
             if (unitAnimator == null)
