@@ -78,6 +78,7 @@ public class FinishBoardNewChipMessage : MonoBehaviour
     {
         finishBoardChipsRoadmapController.Continue();
         gameObject.SetActive(false);
+        chipHolder.DestroyAllChilds();
         unlockableButtons.Clear();
     }
 }
