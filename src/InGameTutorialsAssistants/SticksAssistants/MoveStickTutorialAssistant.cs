@@ -44,7 +44,7 @@ namespace InGameTutorialsAssistants.SticksAssistants
                 // Syncs with the current value since the event only reports later changes.
                 OnPreparingValueChanged(time.IsPreparingToBattle);
             }
-            targetObject.SetActive(true);
+            targetObject.SetActive(!isPreparingToBattle);
         }
 
         private void OnPreparingValueChanged(bool value)
