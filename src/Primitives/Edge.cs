@@ -20,8 +20,8 @@ namespace Primitives
         }
 
         /// <summary>
-        /// Builds the edge from a start point and one step: vertex1 = v0 + offset, vertex2 = v0 +
-        /// 2·offset, vertex3 = vertex1.
+        /// Builds the edge from two points and an offset: vertex1 = v1, vertex2 = v1 + offset,
+        /// vertex3 = v0 + offset.
         /// </summary>
         public Edge(
             Vector3 vertex0,
@@ -29,10 +29,10 @@ namespace Primitives
             Vector3 offset)
         {
             this.vertex0 = vertex0;
-            // For v0 (0,0,0) and offset (1,0,0): (1,0,0), (2,0,0), then (1,0,0) again.
-            this.vertex1 = vertex0 + offset;
-            this.vertex2 = this.vertex1 + offset;
-            this.vertex3 = this.vertex1;
+            // For v0 (0,0,0), v1 (1,0,0) and offset (0,1,0): (1,0,0), (1,1,0), then (0,1,0).
+            this.vertex1 = vertex1;
+            this.vertex2 = vertex1 + offset;
+            this.vertex3 = vertex0 + offset;
         }
 
         /// <summary>
