@@ -90,7 +90,14 @@ namespace SolleTia.BackEnd.Inventory
                     // turns that into a false result for the callback.
                     if (json["status"] as string == "OK")
                     {
-                        Core.Metrica.Metrica.ReportEventSoftCurrency(-CalculatePrice(gradeInctance.ItemId), gradeInctance.ItemId, Core.Metrica.Metrica.CurrencyCategory.CALIBRATE, new string[] { "Calibrate/Upgrade", PlayFabInventoryGuns.GetGun(gunItemInstanceId).GunConfig?.PlayFabId });
+                        try
+                        {
+                            Core.Metrica.Metrica.ReportEventSoftCurrency(-CalculatePrice(gradeInctance.ItemId), gradeInctance.ItemId, Core.Metrica.Metrica.CurrencyCategory.CALIBRATE, new string[] { "Calibrate/Upgrade", PlayFabInventoryGuns.GetGun(gunItemInstanceId).GunConfig?.PlayFabId });
+                        }
+                        catch (Exception metricaException)
+                        {
+                            Debug.LogError("UpgardeGun analytics: " + metricaException);
+                        }
 
                         // Removes only the first upgrade instance with a matching id, so the local
                         // list matches the backend without waiting for an inventory reload.
