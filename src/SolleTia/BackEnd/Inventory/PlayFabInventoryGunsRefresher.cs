@@ -113,6 +113,7 @@ namespace SolleTia.BackEnd.Inventory
                     {
                         Debug.LogErrorPlayFab(result.Error.Message + " " + result.Error.Error + " " +
                                               result.Error.StackTrace);
+                        PlayFabBasicLoader.Instance.GunRefreshResult = true;
                         return;
                     }
                     if (jsonResultObject != null)
