@@ -72,6 +72,7 @@ namespace SolleTia.BackEnd
                 if (!catalogsResult)
                 {
                     PlayFabBasicLoader.Instance.CatalogResult = false;
+                    callBack?.Invoke(false);
                     return;
                 }
                 
@@ -81,6 +82,7 @@ namespace SolleTia.BackEnd
                 if (countOfCallBacks >= 3)
                 {
                     PlayFabBasicLoader.Instance.CatalogResult = true;
+                    callBack?.Invoke(true);
                 }
             };
             
