@@ -475,8 +475,8 @@ namespace SolleTia.BackEnd
                 return false;
             }
 
-            // The player may not own the item yet, in which case this is null and the dereference
-            // of itemInstance.ItemId below throws.
+            // The player may not own the item yet, in which case this is null and only the parts
+            // in production are counted.
             var inventoryItem = GetItemById(catalogItem.ItemId);
             return HasExcessParts(inventoryItem, catalogItem);
         }
@@ -487,11 +487,11 @@ namespace SolleTia.BackEnd
             // Parts already queued in workshop production count toward the limit, so the item can
             // be over the limit before any of them arrive in the inventory.
             var itemsInProduction = PlayFabWorkshopCtrl.PlayerData.Progress.Sum(item =>
-                item.ItemId == itemInstance.ItemId ? item.Amount : 0);
+                item.ItemId == catalogItem.ItemId ? item.Amount : 0);
             // RemainingUses is nullable, so if the item is missing its uses, the sum is null and
             // the comparison below is false. For example, with 8 in the inventory, 3 in production
             // and a limit of 10, the total is 11, so the item has excess parts.
-            var totalAmount = itemInstance.RemainingUses + itemsInProduction;
+            var totalAmount = (itemInstance == null ? 0 : itemInstance.RemainingUses) + itemsInProduction;
             var excess = totalAmount > catalogLimit;
             return excess;
         }
