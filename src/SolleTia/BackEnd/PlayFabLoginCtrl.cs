@@ -270,6 +270,7 @@ namespace SolleTia.BackEnd
                 PlayFabId = result.PlayFabId;
                 SessionTicket = result.SessionTicket;
 
+                IsNewlyCreated = result.NewlyCreated;
                 DeviceIdController.SetCurrentDeviceId(deviceId);
                 PlayFabAccountCtrl.UpdateAccountInfo(callBack, false);
                 
