@@ -148,17 +148,22 @@ namespace SolleTia.BackEnd
 
 		static DateTime CurrentSeasonDate(string dateType)
 		{
-			// The value used as a list position here is a season id, so this only lines up when
-			// ids equal their positions in "SeasonsData".
+			// The value returned here is a season id, so the entry is looked up by its "id" field
+			// in "SeasonsData".
 			int? index = GetCurrentSeasonIndex();
 			if (index.HasValue)
 			{
 				List<PlayFab.Json.JsonObject> seasonSettings = PlayFabTitleDataCtrl.GetTitleDataValue<List<PlayFab.Json.JsonObject>>("SeasonsData");
-				// Guards the position against the list length; DateTime.MinValue is the "no
-				// season" result.
-				if (seasonSettings != null && seasonSettings.Count > index.Value)
+				// DateTime.MinValue is the "no season" result.
+				if (seasonSettings != null)
 				{
-					return new DateTime(1970, 1, 1) + TimeSpan.FromMilliseconds(Convert.ToDouble(seasonSettings[index.Value][dateType]));
+					foreach (PlayFab.Json.JsonObject season in seasonSettings)
+					{
+						if (Convert.ToInt32(season["id"]) == index.Value)
+						{
+							return new DateTime(1970, 1, 1) + TimeSpan.FromMilliseconds(Convert.ToDouble(season[dateType]));
+						}
+					}
 				}
 			}
 
