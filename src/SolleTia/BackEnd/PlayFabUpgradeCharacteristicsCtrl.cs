@@ -746,6 +746,7 @@ namespace SolleTia.BackEnd
 
                                                                         Metrica.ReportEventSoftCurrency(-UpgradeItems.GetDetailsUpgradeCost(itemId), itemId,
                                                                             Metrica.CurrencyCategory.UPGRADE, "Upgrade", itemClass);
+                                                                        return;
                                                                     }
                                                                     else if (jsonObject.ContainsKey("messageValue"))
                                                                     {
@@ -810,6 +811,7 @@ namespace SolleTia.BackEnd
                                                                                     onFinish?.Invoke(true, "");
                                                                                     OnItemUpgraded?.Invoke(itemId);
                                                                                 });
+                                                                        return;
                                                                     }
                                                                     else if (jsonObject.ContainsKey("messageValue"))
                                                                     {
@@ -873,6 +875,7 @@ namespace SolleTia.BackEnd
                                                                                                                    .ReportEventHardCurrency(-UpgradeItems.GetMoneyUpgradeCost(itemId), itemId,
                                                                                                                        Metrica.CurrencyCategory.UPGRADE, "Upgrade", itemClass);
                                                                                                            });
+                                                                        return;
                                                                     }
                                                                     else if (jsonObject.ContainsKey("messageValue"))
                                                                     {
