@@ -245,6 +245,7 @@ namespace SolleTia.BackEnd
                     else
                     {
                         LogErrorPlayFab("PlayFabGetRevard: " + result.FunctionResult);
+                        resultAndCallback(false);
                     }
                 } catch (Exception e) {
                     LogErrorPlayFab("PlayFabGetRevard parse: " + result.Error + " || " + e);
