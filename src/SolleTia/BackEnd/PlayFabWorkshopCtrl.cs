@@ -28,6 +28,7 @@ namespace SolleTia.BackEnd
 		static String playerDataString;
 
 		private static bool refreshRequestInProgress = false;
+		private static bool playerDataLoaded = false;
    
         public static List<WorkshopSlotForLevel> SlotsForLevels { get; private set; }
 
@@ -78,12 +79,13 @@ namespace SolleTia.BackEnd
 			}
 			set
 			{
-				// Fires the level-up event only when the level rises. The reported value is one
-				// higher than the stored level, which looks zero-based.
-				if (value != null && PlayerData.Level < value.Level)
+				// Fires the level-up event only when the level of already loaded data rises. The
+				// reported value is one higher than the stored level, which looks zero-based.
+				if (value != null && playerDataLoaded && PlayerData.Level < value.Level)
 				{
 					Metrica.ReportEventWorkshopLevelUp(value.Level + 1);
 				}
+				playerDataLoaded = value != null;
 
 				playerData = value;
 				OnWorkshopPlayerDataUpdated?.Invoke();
@@ -186,6 +188,7 @@ namespace SolleTia.BackEnd
 		void OnLogOut()
 		{
 			PlayerData = new WorkshopPlayerData() { Progress = new WorkshopPlayerData.InProductionItemInfo[0] };
+			playerDataLoaded = false;
 			playerDataString = String.Empty;
 			AllWorkshopItemsInfo.Clear();
 			// Clearing the cached premium flag makes the next OnPremiumChange rebuild slots and
