@@ -387,6 +387,12 @@ namespace SolleTia.BackEnd
             var failure = new System.Action<PlayFabError>(error =>
             {
                 requestInProgress = false;
+                if (playerItem != null && playerItem.unlockStartDate != System.DateTime.MinValue && !playerUnlockedItems.Contains(playerItem))
+                {
+                    playerUnlockedItems.Add(playerItem);
+                    StartHandlingUnlockingItem(playerItem);
+                    OnPlayerItemsChanged?.Invoke(playerUnlockedItems);
+                }
                 callBack?.Invoke(false, itemId);
                 PlayFabErrorCtrl.onError(error);
             });
@@ -462,6 +468,7 @@ namespace SolleTia.BackEnd
                 }
                 else if (status == "ERROR")
                 {
+                    LoadPlayerUnlockableItemsState();
                     NotificationViewManager.ShowErrorWindow(jsonResult["messageValue"] as string);
                     if (callBack != null)
                     {
@@ -471,6 +478,7 @@ namespace SolleTia.BackEnd
                 }
                 else
                 {
+                    LoadPlayerUnlockableItemsState();
                     if (callBack != null)
                     {
                         callBack(false, itemId);
