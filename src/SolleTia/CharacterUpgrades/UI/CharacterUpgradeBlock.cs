@@ -349,6 +349,7 @@ namespace SolleTia.CharacterUpgrades.UI
                 else
                 {
                     audioSource.PlayOneShot(upgradeCounterAudioClip, VolumeCtrl.fxVolume);
+                    yield return null;
                 }
             }
         }
