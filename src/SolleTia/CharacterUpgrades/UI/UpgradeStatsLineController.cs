@@ -139,7 +139,7 @@ namespace SolleTia.CharacterUpgrades.UI
             }
 
             // Отображаем улучшенные характеристики на следующем уровне
-            predictionLine.ProgressImage.EnableSafe(false);
+            predictionLine.ProgressImage.EnableSafe(usePrediction);
             if (usePrediction)
             {
                 // Clamped so the prediction bar never goes past the last level, even when already
