@@ -81,7 +81,7 @@ public class TutoriAction_PlayerControlls : TutorialAction
         {
             EnableHealthBar(false);
         }
-
+        ConfigureWeaponSettings();
     }
 
     /// <summary>
