@@ -29,14 +29,19 @@ namespace Tutorial.DynamicTutorial
                 }
             }
 
-            // Additive buttons are not cleared, so each Raise adds another set of listeners to
-            // them.
+            // Additive buttons are not cleared; only this step's listener is replaced on them.
             foreach (var additiveButton in additiveButtons)
             {
-                foreach (var okLogic in okLogics)
-                {
-                    additiveButton.onClick.AddListener(() => { okLogic.Execute(); });
-                }
+                additiveButton.onClick.RemoveListener(ExecuteOkLogics);
+                additiveButton.onClick.AddListener(ExecuteOkLogics);
+            }
+        }
+
+        private void ExecuteOkLogics()
+        {
+            foreach (var okLogic in okLogics)
+            {
+                okLogic.Execute();
             }
         }
     }
