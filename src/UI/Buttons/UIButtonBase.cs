@@ -147,6 +147,7 @@ namespace UI.Buttons
             UnlockableItemsManager.OnUnlockableItemsDataFilled -= OnUnlockableItemsDataFilled;
             if (gameplayItemsInfo.ContainsKey(Id))
             {
+                itemInfo = gameplayItemsInfo[Id];
                 SetSortingName();
             }
         }
