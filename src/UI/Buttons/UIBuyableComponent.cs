@@ -28,7 +28,7 @@ namespace UI.Buttons
 
             // Locked items show no buy marker; this call also fills gameplayItemInfo, which the
             // next lines rely on.
-            if (GetUnlockState())
+            if (GetUnlockState() || gameplayItemInfo == null)
             {
                 ActivateUI(false);
                 return;
