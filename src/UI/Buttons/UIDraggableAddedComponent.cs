@@ -36,7 +36,7 @@ namespace UI.Buttons
             // Selects the dragged item as if it had been clicked.
             Button.SimulateClick();
 
-            Button.transform.SetParent(dragArea.transform);
+            draggableButton.transform.SetParent(dragArea.transform);
             
             // Turning off raycast blocking lets the drop target under the pointer receive OnDrop
             // instead of the preview itself.
