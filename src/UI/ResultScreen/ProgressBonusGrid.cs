@@ -206,9 +206,9 @@ namespace UI.ResultScreen
             
             while (animationProgres < 1f)
             {
-                // Uses scaled time, unlike the add animation, so a zero timeScale stalls removal
-                // and keeps the grid locked.
-                animationProgres += Time.deltaTime * animationRate;
+                // Uses unscaled time, like the add animation, so a zero timeScale does not stall
+                // removal or keep the grid locked.
+                animationProgres += Time.unscaledDeltaTime * animationRate;
                 
                 yield return null;
             }
