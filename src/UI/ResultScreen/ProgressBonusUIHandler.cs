@@ -413,6 +413,9 @@ namespace UI.ResultScreen
                 }
             }
 
+            experienceBonusText.enabled = progressBonus.Experience > 0;
+            experienceIcon.enabled = progressBonus.Experience > 0;
+
             // Sets the resting colours; it has no effect until the bonus is received.
             ConfigureColors(false);
         }
