@@ -57,6 +57,7 @@ namespace UI.UGUI
             // tweenStopped is set after the coroutines stop, so Update does not restart a looping
             // tween until ResumeTween is called.
             StopAllCoroutines();
+            isPlayedNow = false;
             canvasGroup.alpha = beginAlpha;
             tweenStopped = true;
         }
@@ -152,7 +153,7 @@ namespace UI.UGUI
                 time += Time.deltaTime / tweenDuration;
             }
 
-            canvasGroup.alpha = endAlpha; // на всякий случай, принудительно ставим нужную прозрачность
+            canvasGroup.alpha = isReverse ? beginAlpha : endAlpha; // на всякий случай, принудительно ставим нужную прозрачность
 
             if (isLoop)
             {
