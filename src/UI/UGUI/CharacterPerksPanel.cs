@@ -34,9 +34,12 @@ namespace UI.UGUI
             {
                 return;
             }
-            // If no slot holds oldButton's id, FindIndex returns -1 and AssignButton indexes slots
-            // with it.
-            int index = This.slots.FindIndex(slot => slot.Button.Id == oldButton.Id);
+            // If no slot holds oldButton's id, FindIndex returns -1 and nothing is assigned.
+            int index = This.slots.FindIndex(slot => slot.Button?.Id == oldButton.Id);
+            if (index < 0)
+            {
+                return;
+            }
             This.AssignButton(index, newButton);
         }
 
