@@ -58,8 +58,8 @@ namespace UI.UGUI
         {
             base.GetComponent<Animator>().SetBool("Close", true);
             errorWindow.gameObject.SetActive(false);
-            // The hand-off only happens after a successful grant; after an error, closing just
-            // plays the close animation.
+            // The hand-off only happens after a successful grant; after an error, closing plays
+            // the close animation and reports the window as closed.
             if (chestId != null && grantedItems != null)
             {
                 closeBtn.SetActive(false);
@@ -73,6 +73,10 @@ namespace UI.UGUI
                 {
                     window.TapOnChest();
                 }, 1.5f);
+            }
+            else
+            {
+                onWindowClose?.Invoke(this);
             }
             
         }
