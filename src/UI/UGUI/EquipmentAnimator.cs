@@ -121,12 +121,12 @@ namespace UI.UGUI
         }
 
         /// <summary>
-        /// All four bools are cleared first so exactly one state is true; SLOTS_HIDE has no
-        /// clearing line here, so a "hide" bool set by ResetScaleAnchors stays true after a later
-        /// switch unless the controller resets it itself.
+        /// All five bools are cleared first so exactly one state is true, including a "hide" bool
+        /// set by ResetScaleAnchors.
         /// </summary>
         private void AnimateToSelectedCategory()
         {
+            pickedSlotsAnimator.SetBool(SLOTS_HIDE, false);
             pickedSlotsAnimator.SetBool(SLOTS_ABILITIES, false);
             pickedSlotsAnimator.SetBool(SLOTS_COMMON, false);
             pickedSlotsAnimator.SetBool(SLOTS_CHARACTERS, false);
