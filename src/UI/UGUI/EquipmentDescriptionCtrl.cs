@@ -95,7 +95,7 @@ namespace UI.UGUI
 
         private void ShowWeapon(IUIButton button)
         {
-            // Hidden up front and, in the lines shown here, never re-shown; text is only written
+            // Hidden up front and re-shown only when a gun config exists; text is only written
             // when a gun config exists.
             reloadTime?.gameObject.SetActiveSafe(false);
             clipSize?.gameObject.SetActiveSafe(false);
@@ -141,6 +141,8 @@ namespace UI.UGUI
                 // string.
                 clipSize.text = gunConfig.ClipSize.ToString("##.##");
                 reloadTime.text = gunConfig.ReloadTime.ToString("##.##");
+                clipSize.gameObject.SetActiveSafe(true);
+                reloadTime.gameObject.SetActiveSafe(true);
             }
         }
 
@@ -168,10 +170,13 @@ namespace UI.UGUI
             }
 
             var skillConfig = Core.SharedSingletons.ConfigsContainer.GetConfig<Core.GameLogic.GameObjects.SkillConfig>(button.Id);
-            // The label is only hidden on the missing-config branch; this branch writes the text
-            // without re-activating it.
+            // The label is hidden on the missing-config branch; this branch writes the text
+            // and re-activates it.
             if (skillConfig != null)
+            {
+                timeLabel.SetGameObjectActiveSafe(true);
                 timeLabel.text = skillConfig.CoolDownTime.ToString();
+            }
             else
                 timeLabel.gameObject.SetActiveSafe(false);
         }
