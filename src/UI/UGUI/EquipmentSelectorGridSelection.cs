@@ -158,6 +158,11 @@ namespace UI.UGUI
 				waitingAnimationObject.SetActiveSafe(false);
 				startUnlockBtn.SetActiveSafe(false);
 				buyUnlockBtn.SetActiveSafe(false);
+				upgradeButton.SetActiveSafe(false);
+				upgradeNowButton.SetActiveSafe(false);
+				aboutButton.SetActiveSafe(false);
+				buyItemButton.SetActiveSafe(false);
+				requiresLevelLabel.SetGameObjectActiveSafe(false);
 
 				// A button without a lock component counts as locked, so accept stays hidden.
 				var isUnlocked = gridButton.GetUIComponent<UILockComponent>()?.IsUnlockedForEquip ?? false;
