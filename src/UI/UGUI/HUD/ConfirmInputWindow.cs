@@ -5,8 +5,8 @@ namespace UI.UGUI.HUD
     using UnityEngine;
 
     /// <summary>
-    /// Single-use dialog: both buttons invoke the stored delegate with the label text and then hide
-    /// the window.
+    /// Single-use dialog: confirm invokes the stored delegate with the typed input, decline with the
+    /// label text, and then both hide the window.
     /// </summary>
     public class ConfirmInputWindow : MonoBehaviour {
 
@@ -23,7 +23,7 @@ namespace UI.UGUI.HUD
         {
 			if (onConfirm != null) 
 			{
-				onConfirm (true, confirmInputLabel.text);
+				onConfirm (true, input.text);
 			}
 			gameObject.SetActive (false);
         }
