@@ -17,9 +17,9 @@ namespace UI.UGUI.HUD
 
         public void Show()
         {
-            // Returns when the object is inactive in the hierarchy, and Awake deactivates it, so
-            // Show only has an effect while it is still active.
-            if (!gameObject.activeInHierarchy)
+            // Returns when a parent is inactive in the hierarchy, since activating this object
+            // alone would not make the warning visible.
+            if (transform.parent != null && !transform.parent.gameObject.activeInHierarchy)
             {
                 return;
             }
