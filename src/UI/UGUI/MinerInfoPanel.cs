@@ -41,7 +41,7 @@ namespace UI.UGUI
 
         /// <summary>
         /// The panel is registered and auto-counting is paused before the null check. A null info
-        /// therefore leaves the panel pushed until ClosePanel runs.
+        /// therefore closes the panel again at once through ClosePanel.
         /// </summary>
         public void ShowMinerInfo(MinerUIInfo minerUIInfo, Action callback = null)
         {
@@ -54,6 +54,7 @@ namespace UI.UGUI
 
             if (minerUIInfo == null)
             {
+                ClosePanel();
                 return;
             }
 
