@@ -298,8 +298,6 @@ namespace UI.UGUI
         private void BuyMinerFromPopupCallback()
         {
             this.BuyMinerCallback(true);
-
-            this.closeButton.onClick?.Invoke();
         }
 
         /// <summary>
