@@ -32,7 +32,7 @@ namespace UI.UGUI.Offers
                                    contentOffersRefreshTime
                     ? currencyOffersRefreshTime
                     : contentOffersRefreshTime);
-                return endtime >= PlayFabCtrl.ServerTime;
+                return endtime <= PlayFabCtrl.ServerTime;
             }
         }
 
@@ -57,8 +57,9 @@ namespace UI.UGUI.Offers
                 return;
 
             // Offers that should not be shown are pruned from the raw array before the id map is
-            // filled. Ids already in the map from an earlier call stay there, though.
+            // filled. Ids from an earlier call are cleared from the map first.
             ValidateOffersList();
+            Offers.Clear();
 
             foreach (JsonObject catalogOfferJson in offers)
                 if (catalogOfferJson["id"] is String id)
