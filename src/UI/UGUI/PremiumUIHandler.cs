@@ -45,7 +45,7 @@ namespace UI.UGUI
                 // treated as seconds.
                 period = Convert.ToUInt32(customData["premiumTime"]);
             }
-            else if (catalogItem.Consumable.UsagePeriod != null)
+            else if (catalogItem.Consumable != null && catalogItem.Consumable.UsagePeriod != null)
             {
                 period = (uint)catalogItem.Consumable.UsagePeriod;
             }
