@@ -123,7 +123,15 @@ namespace UI.UGUI
                 }
             }
             
+            foreach (var oldQuest in quests)
+            {
+                if (oldQuest != null)
+                {
+                    Destroy(oldQuest.gameObject);
+                }
+            }
             quests.Clear();
+            changedQuests.Clear();
 
             var isValidQuests = false;
             if (PlayFabQuestsCtrl.Instance.ChangedQuests.Count > 0)
