@@ -16,7 +16,7 @@ namespace UI.UGUI
                 return;
             }
 
-            while (queue.Count > amountForLeave) {
+            while (queue.Count > 0 && queue.Count > amountForLeave) {
                 queue.Dequeue().Dispose();
             }
         }
