@@ -51,13 +51,14 @@ namespace UI.UGUI.Recommendations
         }
 
         /// <summary>
-        /// Must be called before the ads settings arrive again, because the ads button only
-        /// receives these callbacks inside OnAdsSettingsGeted.
+        /// Passes these callbacks to the ads button at once, and again inside OnAdsSettingsGeted
+        /// whenever the ads settings arrive.
         /// </summary>
         public void InitializeAdsButton(Action<bool> onAdsShowed, Action onAdsButtonClick = null)
         {
             adsShowedCallback = onAdsShowed;
             adsButtonClickCallback = onAdsButtonClick;
+            OnAdsSettingsGeted();
         }
 
         private void TryConfigureAdsButton(IRecommendationDetails recommendationDetails)
