@@ -125,7 +125,7 @@ namespace UI.UGUI
                 progressAnimator.Play("CardProgression-ReadyToCraft", -1, 0);
             }
             else
-                state = (catalogItem.VirtualCurrencyPrices.Count > 0) ? ShopState.ReadyForBye : ShopState.NotReady;
+                state = (catalogItem.VirtualCurrencyPrices != null && catalogItem.VirtualCurrencyPrices.Count > 0) ? ShopState.ReadyForBye : ShopState.NotReady;
 
             // With a limit of 0 or 1 there are no parts to count, so no progress bar is shown.
             if (maxParts <= 1)
