@@ -1028,10 +1028,12 @@ namespace UI.UGUI {
                     }
 
                     // The handler is added to the grid before its availability is checked. When it
-                    // is unavailable, it stays in the grid but is never tracked in a category.
+                    // is unavailable, it is hidden and destroyed and never tracked in a category.
                     var handler = UIHelper.AddChild(grid, prefab).GetComponent<ShopProductUIHandler>();
 
                     if (!handler.IsAvailable(ci)) {
+                        handler.gameObject.SetActive(false);
+                        Destroy(handler.gameObject);
                         continue;
                     }
 
