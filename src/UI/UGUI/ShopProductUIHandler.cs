@@ -430,6 +430,14 @@ namespace UI.UGUI
         public bool IsPlayerHasItemToReadyForCreation()
         {
             var item = PlayFabCatalogsCtrl.GetCatalogItem(catalogId, productId);
+            if (item == null && defaultItem)
+            {
+                item = new CatalogItem
+                {
+                    CatalogVersion = catalogId,
+                    ItemId = productId
+                };
+            }
             return IsPlayerHasItemToReadyForCreation(item);
         }
 
