@@ -79,13 +79,19 @@ namespace UI.UGUI
         }
 
         /// <summary>
-        /// Only the global lists are cleared on logout; the self entry and friends cache stay until
-        /// the next fetch clears them.
+        /// All cached leaderboard data and fetch timestamps are cleared on logout so the next
+        /// account fetches its own tables.
         /// </summary>
         private void OnLogOut()
         {
             _savedLeaderboard = null;
             _savedTopLeaderboard = null;
+            _savedSelfLeaderboard = null;
+            _savedFriendsSelfLeaderboard = null;
+            _savedFriendsLeaderboard = null;
+            _savedFriendsTopLeaderboard = null;
+            _lastUpdateTableTime = float.MinValue;
+            _lastUpdateFriendTableTime = float.MinValue;
         }
 
         public void OnBack()
