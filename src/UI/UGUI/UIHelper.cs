@@ -21,6 +21,7 @@ namespace UI.UGUI
         public static void SetItemDescription(CatalogItem catalogItem, Text targetText)
         {
             string itemClass = catalogItem.ItemClass;
+            string itemId = catalogItem.ItemId;
             var taxon = new PlayFabItemInfoParcer.ItemInfo(catalogItem);
             // A bundle without its own class is described by its first bundled item.
             if (string.IsNullOrEmpty(catalogItem.ItemClass) && catalogItem.IsBundle())
@@ -29,6 +30,7 @@ namespace UI.UGUI
                 if (firstItem != null)
                 {
                     itemClass = firstItem.ItemClass;
+                    itemId = firstItem.ItemId;
                     taxon = new PlayFabItemInfoParcer.ItemInfo(firstItem);
                 }
             }
@@ -37,7 +39,7 @@ namespace UI.UGUI
             switch (itemClass)
             {
                 case "character":
-                    description =Localization.Get(SharedSingletons.ConfigsContainer.UIConfig.Characters.GetNameLocalizationKey(catalogItem.ItemId), true);
+                    description =Localization.Get(SharedSingletons.ConfigsContainer.UIConfig.Characters.GetNameLocalizationKey(itemId), true);
                     break;
 
                 case "clothes":
@@ -135,9 +137,9 @@ namespace UI.UGUI
                 return;
             }
 
-            // The source is reused once found; a listener without one gets an AudioSource added to
-            // its object.
-            if (!audioSource)
+            // The source is reused while it sits on the current listener's object; a listener
+            // without one gets an AudioSource added to its object.
+            if (!audioSource || audioSource.gameObject != audioListener.gameObject)
             {
                 audioSource = audioListener.GetComponent<AudioSource>();
                 if (audioSource == null)
