@@ -150,6 +150,7 @@ namespace UI.UGUI
                 // The loading state is cleared whatever the result, but the window closes only on
                 // success, so the player can retry.
                 loadingObject.SetActive(false);
+                upgradeNowButton.SetActive(true);
                 OnProgressionStatusChanged?.Invoke(false);
                 if (res)
                 {
