@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Text;
 using UI.Configs;
 using UnityEngine;
@@ -62,7 +63,7 @@ namespace UI.UGUI
             }
             catch (FormatException)
             {
-                floatLevelParams = Array.ConvertAll(splitLevelParameter, s => float.Parse(s));
+                floatLevelParams = Array.ConvertAll(splitLevelParameter, s => float.Parse(s, CultureInfo.InvariantCulture));
                 isInt = false;
             }
             
