@@ -471,9 +471,9 @@ namespace UI.UGUI
             playfabRequestInProgress = false;
             SetUpgradeNowPanelState(false);
 
-            // The visible panel is not redrawn here; only a hidden panel is refreshed with the new
-            // level.
-            if (canvasGroup.alpha < 1f)
+            // After a success the visible panel is not redrawn here; a hidden panel, or any panel
+            // after a failed request, is refreshed.
+            if (!result || canvasGroup.alpha < 1f)
             {
                 ShowInfoByLevel(selectedItem.ItemId, needScroll: false, animateUpgradeProgress: true);
             }
@@ -1113,7 +1113,10 @@ namespace UI.UGUI
 
             if(!showPanel)
             {
-                ShowInfoByLevel(selectedItem.ItemId, false, false);
+                if (!string.IsNullOrEmpty(selectedItem.ItemId))
+                {
+                    ShowInfoByLevel(selectedItem.ItemId, false, false);
+                }
                 TryPlayUpgradeItemAudio(itemId);
             }
         }
