@@ -93,6 +93,7 @@ namespace UI.UGUI
 			addFriendProgressSprite.SetActive(false);
 			mutePlayerProgressSprite.SetActive(false);
 			userName = name;
+			playFabId = playfabId;
 			nameText.text = name;
 			levelLabel.text = DefaultString;
 			rankLabel.text = string.Empty;
@@ -376,8 +377,8 @@ namespace UI.UGUI
 		}
 
 		/// <summary>
-		/// This is the only place playFabId is assigned, so friend invites need this ladder reply
-		/// first. Position is zero-based, so 0 shows as "1". The name is overwritten with the
+		/// When the panel is opened by name, this is the only place playFabId is assigned, so friend
+		/// invites need this ladder reply first. Position is zero-based, so 0 shows as "1". The name is overwritten with the
 		/// ladder's display name.
 		/// </summary>
 		protected void OnUpdateRankStatistic(bool result, List<PlayerLeaderboardEntry> leaderboard) 
