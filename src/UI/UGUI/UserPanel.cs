@@ -344,13 +344,13 @@ namespace UI.UGUI
 
         protected void ReinitPanel()
         {
-            // In NameChange state the name check and basic load are restarted rather than a panel
-            // being shown. LoginTypeSelect and Manual keep their current panels.
+            // In NameChange state the guest or existing account panel is shown. LoginTypeSelect
+            // and Manual keep their current panels.
             switch (_state)
             {
                 case State.NameChange:
                     {
-                        ValidateName();
+                        ShowGuestOrExistingAccPanels();
                         break;
                     }
 
