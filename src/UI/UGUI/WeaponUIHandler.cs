@@ -77,9 +77,9 @@ namespace UI.UGUI
             // real rank is never skipped as unchanged.
             UpdateMainBack(-1);
             if (sourceBack != null) sourceBack.SetActive(true);
-            // sourceBack is null-checked above but dereferenced here, so this line needs it
+            // The target graphic is switched to sourceBack only when it is
             // assigned.
-            GetComponent<Button>().targetGraphic = sourceBack.GetComponent<Image>();
+            if (sourceBack != null) GetComponent<Button>().targetGraphic = sourceBack.GetComponent<Image>();
         }
 
         #endregion
@@ -93,7 +93,7 @@ namespace UI.UGUI
         /// 2 - purple
         /// 3 - gold
         /// </summary>
-        private int currentDisplayRank;
+        private int currentDisplayRank = -1;
 
         private GameObject mainBack;
         private int savedRank;
@@ -120,6 +120,7 @@ namespace UI.UGUI
             mainBack.GetComponent<Image>().sprite = rankOption.backSprite;
             // savedRank keeps the clamped index that ConfigureButtonBackground reads.
             savedRank = rank;
+            currentDisplayRank = rank;
         }
 
         /// <summary>
