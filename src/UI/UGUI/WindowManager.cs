@@ -628,11 +628,14 @@ namespace UI.UGUI
                 {
                     entry.canvas.enabled = false;
                 }
-                else
+                else if (entry.panelGameObject != null)
                 {
                     entry.panelGameObject.SetActive(false);
                 }
-                entry.panelGameObject.GetComponent<ICustomPanel>()?.OnCustomDisable();
+                if (entry.panelGameObject != null)
+                {
+                    entry.panelGameObject.GetComponent<ICustomPanel>()?.OnCustomDisable();
+                }
             }
 
             var rootEntry = instance.panelsStack.Peek();
@@ -966,6 +969,10 @@ namespace UI.UGUI
             else if (window.ShowState == WindowShowState.ShouldBeNotShown)
             {
                 windowsStack.Remove(window);
+                if (windowsStack.Count > 0)
+                {
+                    ShowWindow(windowsStack[0]);
+                }
             }
         }
 
