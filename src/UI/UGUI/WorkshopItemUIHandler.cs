@@ -207,6 +207,8 @@ namespace UI.UGUI
                     emptySlotText.text = (itemUiInfo.SlotIndex + 1).ToString();
                     break;
                 case WorkshopHandlerState.ReadyForProduction:
+                    if (materialIsCloned && graphicSprite != null)
+                        graphicSprite.material.SetFloat("_IsGrayscale", 0.0f);
                     timerText.text = StringFormatHelper.TimeSpanForGay(new TimeSpan(0, 0, itemUiInfo.ItemInfo.TimeSeconds), false, 2);
                     buttonsInfo?.SetPriceForState(itemUiInfo.HandlerState, itemUiInfo.ItemInfo.Currency, itemUiInfo.ItemInfo.Price);
                     break;
