@@ -57,7 +57,9 @@ namespace UI.UGUI {
             // Rewards arriving while a panel is open are added behind the current queue.
             FillRewardsQueue(rewards);
 
-            TryShowNextReward();
+            if (!producedItemsPanel.activeSelf && !rewardedItemsPanel.activeSelf) {
+                TryShowNextReward();
+            }
         }
 
         /// <summary>
