@@ -80,7 +80,7 @@ public partial class UITutorialDescription : MonoBehaviour
 		// Recomputed every frame so the hint follows camera movement as well as its target.
 		Vector3 spos= Camera.main.WorldToScreenPoint(pos);
 		
-		this.transform.localPosition = spos;	
+		this.transform.localPosition = spos + pixelOffcet;	
 	}
 	
 	
