@@ -111,6 +111,11 @@ namespace UnityHelpers.Collections
                 return true;
             }
 
+            if (hashSet.Contains(newElement))
+            {
+                return false;
+            }
+
             return this.addQueue.Add(newElement);
         }
 
