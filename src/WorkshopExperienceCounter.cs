@@ -34,10 +34,10 @@ public class WorkshopExperienceCounter : MonoBehaviour
 
     private void OnWorkshopPlayerDataUpdated()
     {
-        // Stored levels count from 0 and are displayed as Level + 1. Both labels show this same
-        // number.
+        // Stored levels count from 0 and are displayed as Level + 1. The next-level label shows
+        // the level after that.
         currentLevelText.text = Localization.Get("lobby_level_label") + " " + (PlayFabWorkshopCtrl.PlayerData.Level + 1);
-        nextLevelText.text = (PlayFabWorkshopCtrl.PlayerData.Level + 1).ToString();
+        nextLevelText.text = (PlayFabWorkshopCtrl.PlayerData.Level + 2).ToString();
 
         var currentLevelExperience = PlayFabWorkshopCtrl.PlayerData.Experience;
         currentLevelExperienceText.text = currentLevelExperience.ToString();
