@@ -123,6 +123,7 @@ namespace Assets.Scripts.UI.Progress {
       if (waterTickController != null) {
         waterTickController.OnWaterCountChanged -= UpdateWaterInformation;
         waterTickController.OnModificatorsCountChanged -= UpdateModificatorsCount;
+        waterTickController.OnBaseInfoDeserialized -= OnBaseInfoDeserialized;
       }
     }
 
