@@ -52,6 +52,14 @@ namespace Game.Tests.Inventory
         }
 
         [Fact]
+        public void AConsumableDraggedOntoASlotStaysInItsGrid()
+        {
+            Open();
+            InputScript.Drag(Medkit, Slot0 + "/0000CI-Heal");
+            Assert.NotNull(GameObject.Find(Medkit));
+        }
+
+        [Fact]
         public void AGunDroppedOnAConsumableSlotIsRefusedAndATapOnASlotEmptiesIt()
         {
             Open();
