@@ -53,6 +53,15 @@ namespace Game.Tests.Social
     
 
         [Fact]
+        public void AProfileFromTheChatIsBefriendedBeforeItsRankArrives()
+        {
+            Lobby.Lobby.Open();
+            OtherPlayer bob = BobInTheChat();
+            InputScript.Click(Profile + "/OnTapAddFriendButton");
+            Assert.True(bob.RunUntil(() => bob.Received.Any(m => m.type == PhotonChatCtrl.Message.Type.FriendUpdate)));
+        }
+
+        [Fact]
         public void APlayerReportedEnoughIsToldOfTheBansAtLoginAndCannotChat()
         {
             BootScenes.Load();
