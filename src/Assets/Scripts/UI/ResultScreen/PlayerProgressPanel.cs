@@ -369,16 +369,22 @@ namespace Assets.Scripts.UI.ResultScreen
             }
         }
 
+        /// <summary>The share of the value after a bonus that was shown before it; 0 when both are 0.</summary>
+        private static float CorrectingDelta(int shown, int added)
+        {
+            return shown + added == 0 ? 0f : (float)shown / (shown + added);
+        }
+
         void OnStartBonusProgressCounter(ProgressBonusUIHandler handler)
         {
             ConfigureColors(true);
             // Deltas are computed from the values shown before this bonus is added, and a zero
             // total gives delta 0 to avoid division by zero.
-            expCorrectingDelta         = (currentExpValue + handler.GetExperienceAmount()) == 0 ? 0f : (float)currentExpValue / (float)(currentExpValue + handler.GetExperienceAmount());
+            expCorrectingDelta         = CorrectingDelta(currentExpValue, handler.GetExperienceAmount());
 
             if (handler.BonusType == FinishGameBonusType.MatchBonus)
             {
-                fightTokensCorrectingDelta = (currentFightTokensValue + handler.GetFightTokensAmount()) == 0 ? 0f : (float)currentFightTokensValue / (float)(currentFightTokensValue + handler.GetFightTokensAmount());
+                fightTokensCorrectingDelta = CorrectingDelta(currentFightTokensValue, handler.GetFightTokensAmount());
                 currentFightTokensValue  += handler.GetFightTokensAmount();
             }
             else
@@ -390,7 +396,7 @@ namespace Assets.Scripts.UI.ResultScreen
 
             if (handler.BonusType == FinishGameBonusType.WinMatchBonus)
             {
-                victoryTokensCorrectingDelta = (currentVictoryTokensValue + handler.GetVictoryTokensAmount()) == 0 ? 0f : (float)currentVictoryTokensValue / (float)(currentVictoryTokensValue + handler.GetVictoryTokensAmount());
+                victoryTokensCorrectingDelta = CorrectingDelta(currentVictoryTokensValue, handler.GetVictoryTokensAmount());
                 currentVictoryTokensValue += handler.GetVictoryTokensAmount();
             }
             else
@@ -398,8 +404,8 @@ namespace Assets.Scripts.UI.ResultScreen
                 victoryTokensCorrectingDelta = 1f;
             }
 
-            victoryTokensCorrectingDeltaTotal = (currentVictoryTokensValueTotal + handler.GetVictoryTokensAmount()) == 0 ? 0f : (float)currentVictoryTokensValueTotal / (float)(currentVictoryTokensValueTotal + handler.GetVictoryTokensAmount());
-            fightTokensCorrectingDeltaTotal   = (currentFightTokensValueTotal + handler.GetFightTokensAmount()) == 0 ? 0f : (float)currentFightTokensValueTotal / (float)(currentFightTokensValueTotal + handler.GetFightTokensAmount());
+            victoryTokensCorrectingDeltaTotal = CorrectingDelta(currentVictoryTokensValueTotal, handler.GetVictoryTokensAmount());
+            fightTokensCorrectingDeltaTotal   = CorrectingDelta(currentFightTokensValueTotal, handler.GetFightTokensAmount());
 
             currentExpValue          += handler.GetExperienceAmount();
 
