@@ -159,7 +159,7 @@ namespace MatchGameGroup
 
         public void SendCancelInviteMsg(string playFabId)
         {
-            CancelInviteEvent msg = new CancelInviteEvent(SolleTia.BackEnd.PlayFabCtrl.UserName, MatchGroup.ChangeOwnerIdToGroupName(playFabId));
+            CancelInviteEvent msg = new CancelInviteEvent(SolleTia.BackEnd.PlayFabCtrl.UserName, MatchGroup.ChangeOwnerIdToGroupName(SolleTia.BackEnd.PlayFabCtrl.PlayFabId));
             PhotonChatCtrl.SendPrivateMessage(playFabId, "", Message.Type.Group, msg.Serialize());
         }
 

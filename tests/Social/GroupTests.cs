@@ -147,5 +147,21 @@ namespace Game.Tests.Social
             Assert.Equal(new[] { bob.Id }, Shared("members", bob.Id));
             Assert.Contains(bob.Received, m => m.uncensoredMessage.Contains("\"code\":\"LV\""));
         }
+
+        [Fact]
+        public void AWithdrawnInvitationNamesTheInvitersGroupAndLeavesTheInviteesPanel()
+        {
+            Lobby.Lobby.Open();
+            OtherPlayer bob = OnlineFriend();
+            Invite(bob);
+            Groups.KickPlayer(bob.Id);
+            Assert.True(bob.RunUntil(() => bob.Received.Any(m => m.uncensoredMessage.Contains("\"code\":\"CI\""))));
+            Assert.Contains(bob.Received, m => m.uncensoredMessage.Contains("\"groupName\":\"G_" + PlayFabCtrl.PlayFabId + "\""));
+
+            bob.Tell(PlayFabCtrl.PlayFabId, new InviteToGroupEvent { FromName = "Bob", FromPlayFabId = bob.Id, ExpectedTeam = Team.Team0 }.Serialize());
+            Assert.True(bob.RunUntil(() => InputScript.Show("Canvas/InvitationsPanel").Contains("text \"Bob\"")));
+            bob.Tell(PlayFabCtrl.PlayFabId, new CancelInviteEvent("Bob", MatchGroup.ChangeOwnerIdToGroupName(bob.Id)).Serialize());
+            Assert.True(bob.RunUntil(() => !InputScript.Show("Canvas/InvitationsPanel").Contains("text \"Bob\"")));
+        }
     }
 }

@@ -50,8 +50,8 @@ namespace UI.UGUI
                 return;
             }
 
-            // The sender id is checked against each badge's JoinGroup value.
-            if (HasInviteToGroup(invEvent.FromPlayFabId))
+            // The sender's group is checked against each badge's JoinGroup value.
+            if (HasInviteToGroup(MatchGameGroup.MatchGroup.ChangeOwnerIdToGroupName(invEvent.FromPlayFabId)))
             {
                 return;
             }

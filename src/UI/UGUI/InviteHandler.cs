@@ -35,9 +35,9 @@ namespace UI.UGUI
         public Team _expectedTeam;
         
         /// <summary>
-        /// Get-only with no setter, so it stays null.
+        /// The name of the sender's group, which accepting joins.
         /// </summary>
-        public string JoinGroup { get;}
+        public string JoinGroup { get; private set; }
 
         public string From
         {
@@ -52,6 +52,7 @@ namespace UI.UGUI
             _fromUserName = invEvent.FromName;
             fromLabel.text = invEvent.FromName;
             _expectedTeam = invEvent.ExpectedTeam;
+            JoinGroup = MatchGameGroup.MatchGroup.ChangeOwnerIdToGroupName(invEvent.FromPlayFabId);
         }
 
         public void OnAccept()
