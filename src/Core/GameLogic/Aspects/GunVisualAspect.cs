@@ -49,9 +49,9 @@ namespace Core.GameLogic.Aspects
         //--------------------------------------------------------
         public override void AllAspectsStarted()
         {
-            InitializeGuns();
-            // Set after InitializeGuns, so that first activation uses the field's earlier value.
+            // Set before InitializeGuns, so that the first activation shows the active gun.
             switchOffVisualWeapon = true;
+            InitializeGuns();
 
             var fireControlAspect = Owner.GetActiveAspect<IFireControlAspect>();
             if (fireControlAspect != null)
