@@ -200,25 +200,20 @@ namespace UI.UGUI
 
             var availableUserCharacters = PlayFabCharacterCtrl.AvaileableCharacters;
 
-            // Owned characters are only checked when the loadout count differs from the owned
-            // count.
-            if (PlayFabEquipmentCtrl.CharactersEquipments.Count != availableUserCharacters.Count)
+            foreach (var character in availableUserCharacters)
             {
-                foreach (var character in availableUserCharacters)
+                bool isContains = false;
+                foreach (KeyValuePair<string, Equipment> currentEquip in PlayFabEquipmentCtrl.CharactersEquipments)
                 {
-                    bool isContains = false;
-                    foreach (KeyValuePair<string, Equipment> currentEquip in PlayFabEquipmentCtrl.CharactersEquipments)
+                    if (currentEquip.Value.characterId == character)
                     {
-                        if (currentEquip.Value.characterId == character)
-                        {
-                            isContains = true;
-                            break;
-                        }
+                        isContains = true;
+                        break;
                     }
-                    if (!isContains)
-                    {
-                        AddNewElement(defaultsEquip, character);
-                    }
+                }
+                if (!isContains)
+                {
+                    AddNewElement(defaultsEquip, character);
                 }
             }
 
