@@ -58,14 +58,13 @@ namespace UI.UGUI
         {
             if (PlayFabWorkshopCtrl.HasReadyItems())
             {
-                // The count is written only when the indicator switches on, so it is not refreshed
-                // while the indicator stays active.
                 if (!readyIndicator.activeSelf)
                 {
                     readyIndicator.SetActiveSafe(true);
                     timerValue.EnableSafe(false);
-                    readyItemsCount.text = PlayFabWorkshopCtrl.ReadyItemsCount().ToString();
                 }
+                // The count is written every frame, so it follows the number of ready items.
+                readyItemsCount.text = PlayFabWorkshopCtrl.ReadyItemsCount().ToString();
             }
             else
             {
@@ -94,7 +93,7 @@ namespace UI.UGUI
                 {
 
                     // If the nearest item has passed its ready time before the server reports it
-                    // as ready, the ready indicator is shown without a count.
+                    // as ready, the ready indicator is shown; the count follows once it does.
                     readyIndicator.SetActiveSafe(true);
                     timerValue.EnableSafe(false);
                 }
