@@ -121,7 +121,7 @@ namespace Core.GameLogic.Aspects
             affector.RemainingLiveTime = lifeTimeValue;
 
             OnAddAffector?.Invoke(affector);
-            (key as IAffectorClientCallback)?.OnEndAtClient(Owner);
+            (key as IAffectorClientCallback)?.OnStartAtClient(Owner);
         }
         /// <summary>
         /// Removal is keyed by config id plus hash; a missing config or hash is logged and
