@@ -6,7 +6,7 @@ namespace Core.GameLogic.GameObjects
     public class StopHealAffector : BaseAffector<StopHealAffectorConfig>
     {
         /// <summary>
-        /// Starts at 0, so while it stays 0 any heal passed to OnBeforeHeal is reduced to nothing.
+        /// Takes the config's multiplier on start; any heal passed to OnBeforeHeal is scaled by it.
         /// </summary>
         private ComplexFloatValue healModificator { get; } = new ComplexFloatValue(0);
 
@@ -17,7 +17,7 @@ namespace Core.GameLogic.GameObjects
 
         protected override void CustomStart()
         {
-
+            healModificator.InitializeValue(Config.HealModificator, Caster?.UserId ?? default);
         }
 
         protected void OnBeforeHeal(ContextFloatValue heal, IGameObject creator, IGameObject target)
