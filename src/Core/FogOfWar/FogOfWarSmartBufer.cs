@@ -282,10 +282,9 @@ namespace Core.FogOfWar
                         bool compareCurrentVisionRange = isFly || CompareVisionRange(deltaX, deltaY, visionRangeInsideBush);
                         if (blockedByCurrentHandle == false && currentBush && visionStandInBush)
                         {
-                            // From inside a bush, bush cells are visible only within the
-                            // inside-bush range. This can also hide cells revealed by other
-                            // revealers.
-                            forTeamMapData[coordinate].CurrentVisible = compareCurrentVisionRange;
+                            // From inside a bush, bush cells are revealed only within the
+                            // inside-bush range; cells revealed by other revealers stay visible.
+                            forTeamMapData[coordinate].CurrentVisible |= compareCurrentVisionRange;
                         }
 
                         bool blockedByBush = ((currentBush && visionStandInBush == false) && compareCurrentVisionRange == false 
