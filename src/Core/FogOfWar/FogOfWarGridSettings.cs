@@ -190,11 +190,12 @@ namespace Core.FogOfWar
 
         private void CurentAreaChanged(FogOfWarDynamicAreaConfig fogOfWarDynamic)
         {
-            // Clears the DynamicAreas channels on every cell first, so only the new area's cells
-            // stay marked.
-            for (int i = 0; i < Pixels.Length; i++)
+            // Clears the DynamicAreas channels on the old area's cells first, so only the new
+            // area's cells stay marked and the other cells keep their blockers and bushes.
+            int[] oldCoordinates = currentArea?.GetCoordinates();
+            for (int i = 0; oldCoordinates != null && i < oldCoordinates.Length; i++)
             {
-                SetToPixels(i, FogOfWarAreas.DynamicAreas, false);
+                SetToPixels(oldCoordinates[i], FogOfWarAreas.DynamicAreas, false);
             }
             if (fogOfWarDynamic == null)
             {
