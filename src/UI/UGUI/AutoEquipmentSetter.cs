@@ -200,24 +200,8 @@ namespace UI.UGUI
 
             var availableUserCharacters = PlayFabCharacterCtrl.AvaileableCharacters;
 
-            foreach (var character in availableUserCharacters)
-            {
-                bool isContains = false;
-                foreach (KeyValuePair<string, Equipment> currentEquip in PlayFabEquipmentCtrl.CharactersEquipments)
-                {
-                    if (currentEquip.Value.characterId == character)
-                    {
-                        isContains = true;
-                        break;
-                    }
-                }
-                if (!isContains)
-                {
-                    AddNewElement(defaultsEquip, character);
-                }
-            }
-
-            foreach (var character in PlayFabHeroRotationCtrl.Instance.RotationCharacters)
+            // Owned and rotation heroes take the same check; AddNewElement keeps each id once.
+            foreach (var character in availableUserCharacters.Concat(PlayFabHeroRotationCtrl.Instance.RotationCharacters))
             {
                 bool isContains = false;
                 foreach (KeyValuePair<string, Equipment> currentEquip in PlayFabEquipmentCtrl.CharactersEquipments)
